@@ -1,0 +1,13 @@
+using UnityEngine;
+using GarviTor;
+
+namespace GarviTor.Manager
+{
+	/// <summary>
+	/// Holds no members.
+	/// </summary>
+	public class SysTemMessage 
+    {
+	
+	}
+}

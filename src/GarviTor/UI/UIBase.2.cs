@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+using GarviTor.Physic;
+
+namespace GarviTor.UI
+{
+	public enum UpdateType
+	{
+		Up = 0,
+		Down,
+		Reset,
+		Delete,
+	}
+	public enum PageDirection
+	{
+		Up = 0,
+		Down,
+		Left,
+		Right,
+
+		/// <summary>
+		/// Unknown follows the four directions; default(PageDirection) is Up.
+		/// </summary>
+		Unknown,
+	}
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+using GarviTor.UI;
+using GarviTor.UI.Event;
+
+namespace GarviTor.UI
+{
+	/// <summary>
+	/// 换页按钮//消息
+	/// </summary>
+	public class UIChangePage_Message : UIChangePage
+	{
+		public UI_Message pageCtrl;
+
+		/// <summary>
+		/// 处理下一页按钮按下去消息
+		/// </summary>
+		protected override void NextPage(int index)
+		{
+			// A page button with no controller assigned does nothing when pressed.
+			if (pageCtrl != null)
+			{
+				pageCtrl.NextPage (index);
+			}
+		}
+		/// <summary>
+		/// 处理上一页按钮按下去消息
+		/// </summary>
+		protected override void PreviousPage()
+		{
+			if (pageCtrl != null)
+			{
+				pageCtrl.PreviousPage ();
+			}
+		}
+
+	}
+}

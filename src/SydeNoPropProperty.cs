@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SydeNoPropProperty : MonoBehaviour
+{
+    public SydeNoAttackCollProperty AttackColl;
+}

@@ -1,0 +1,85 @@
+using UnityEngine;
+using System.Collections;
+using GarviTor;
+using GarviTor.Net;
+
+public class UIConfirmPurchaseReturn : MonoBehaviour {
+
+	public GameObject Sprite_Buy;
+
+	public GameObject Sprite_Confirm;
+
+	// Use this for initialization
+	void Start () 
+	{
+		// Removing first avoids a double subscription and so a double label update and coroutine
+		// per result.
+		Game.Instance().MessageProcessor.EvnOnBuyShopGoodsRt -= HandleOnBuyStoreGoods;
+		Game.Instance().MessageProcessor.EvnOnBuyShopGoodsRt += HandleOnBuyStoreGoods;
+	}
+
+	void OnDestroy()
+	{
+		Game.Instance().MessageProcessor.EvnOnBuyShopGoodsRt -= HandleOnBuyStoreGoods;
+	}
+
+	/// <summary>
+	/// Each store result code is shown as a label text; codes not listed show an unknown-error
+	/// text.
+	/// </summary>
+	void HandleOnBuyStoreGoods (NetPacket_StoreBuy pkt)
+	{
+		switch (pkt.nStoreBuyState) { 
+			case (byte)StoreBuyState.SBS_BuySucc : 
+			GetComponent<UILabel>().text = "购买成功！"; 
+			break; 
+		case (byte)StoreBuyState.SBS_NoMoney : 
+			GetComponent<UILabel>().text = "你的钱不够了！"; 
+			break; 
+		case (byte)StoreBuyState.SBS_LvlLimit : 
+			GetComponent<UILabel>().text = "等级未达标！"; 
+			break; 
+		case (byte)StoreBuyState.SBS_VipLvlLimit : 
+			GetComponent<UILabel>().text = "VIP等级未达标！"; 
+			break; 
+		case (byte)StoreBuyState.SBS_Expire : 
+			GetComponent<UILabel>().text = "商品已过期！"; 
+			break; 
+		case (byte)StoreBuyState.SBS_TimesOver : 
+			GetComponent<UILabel>().text = "购买次数用完！"; 
+			break; 
+		case (byte)StoreBuyState.SBS_NotSale : 
+			GetComponent<UILabel>().text = "商品已下架！"; 
+			break; 
+		case (byte)StoreBuyState.SBS_PayFail : 
+			GetComponent<UILabel>().text = "付钱失败！"; 
+			break; 
+		// This code shows the same text as SBS_NoMoney.
+		case (byte)StoreBuyState.SBS_NoMoney_BD : 
+			GetComponent<UILabel>().text = "你的钱不够了！"; 
+			break; 
+		case (byte)StoreBuyState.SBS_BagIsFull : 
+			GetComponent<UILabel>().text = "背包满！"; 
+			break; 
+		case (byte)StoreBuyState.SBS_NoBuyTimesLimit : 
+			GetComponent<UILabel>().text = "没有购买次数！"; 
+			break;
+            default:
+			GetComponent<UILabel>().text = "未知错误！"; 
+			break;
+		}
+
+		// Every result, success or failure, returns to the buy view after one second.
+		StartCoroutine (ReturnWin ());
+	}
+
+	/// <summary>
+	/// Restores the buy sprite and hides the confirm sprite.
+	/// </summary>
+	IEnumerator ReturnWin()
+	{
+		yield return new WaitForSeconds(1);
+		Sprite_Buy.SetActive(true);
+		Sprite_Confirm.SetActive(false);
+	}
+}
