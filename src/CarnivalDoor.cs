@@ -18,7 +18,7 @@ public class CarnivalDoor : MonoBehaviour {
     {
         if (collider.tag == "Player")
         {
-            if (Game.Instance().StateManager.State == GameState.GS_NORMOL && sendRequest == false)
+            if (Game.Instance().StateManager.State == GameState.None && sendRequest == false)
             {
                 NetPacket_Int packet         = new NetPacket_Int(393);
                 packet.nValue                = TargetID;

@@ -122,7 +122,7 @@ public class CinemaController : MonoBehaviour
 
     private void HandleEvnOnGameKeyPressed(InputManager.GameKey key)
     {
-        if (Game.Instance().StateManager.State != GameStateManager.EGameState.E_World)
+        if (Game.Instance().StateManager.State != GameState.None)
         {
             return;
         }

@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GarviTor.Utils;
 using GarviTor.Common;
 using GarviTor.UI;
 using GarviTor.Manager;
-using GarviTor.UI.Widget;
 using GarviTor.Net;
 using GarviTor;
 

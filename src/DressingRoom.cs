@@ -41,7 +41,7 @@ public class DressingRoom : MonoBehaviour
         if (!genCharacterDone && Game.Instance().CharacterManager.GetDressDataSize() > 0)
         {
             // The shop mode decides whether the room opens in its shop or backend form.
-            UI_Shop_Room_Parameter uishopParameter = new UI_Shop_Room_Parameter(Game.Instance().UnitManager.ShopUnit.ShopMode ? UI_Shop_Room.UIRoomType.MODE_SHOP : UI_Shop_Room.UIRoomType.MODE_BACKEND);
+            UI_Shop_Room_Parameter uishopParameter = new UI_Shop_Room_Parameter(Game.Instance().UnitManager.ShopUnit.ShopMode ? UI_Shop_Room.UIRoomType.RT_Shop : UI_Shop_Room.UIRoomType.RT_DressingRoom);
             Game.Instance().UIController.OpenUI(UIType.UIT_ShopRoom, uishopParameter, this.transform);
             genCharacterDone = true;
         }
@@ -58,13 +58,13 @@ public class DressingRoom : MonoBehaviour
         // when the data arrives.
         if (Game.Instance().CharacterManager.GetDressDataSize() <= 0)
         {
-            NetPacket_CreateRoleDress packetCreateRoleDress = new NetPacket_CreateRoleDress((ushort)EMessageProtocol.PTO_CreateRoleDress);
+            NetPacket_CreateRoleDress packetCreateRoleDress = new NetPacket_CreateRoleDress((ushort)NetPacketDef.GetCreateRoleDressInfo);
             Game.Instance().SendPacket(packetCreateRoleDress);
         }
 
         if (Game.Instance().CharacterManager.GetDressDataSize() > 0) //有角色形象信息
         {
-            UI_Shop_Room_Parameter uishopParameter = new UI_Shop_Room_Parameter(Game.Instance().UnitManager.ShopUnit.ShopMode ? UI_Shop_Room.UIRoomType.MODE_SHOP : UI_Shop_Room.UIRoomType.MODE_BACKEND);
+            UI_Shop_Room_Parameter uishopParameter = new UI_Shop_Room_Parameter(Game.Instance().UnitManager.ShopUnit.ShopMode ? UI_Shop_Room.UIRoomType.RT_Shop : UI_Shop_Room.UIRoomType.RT_DressingRoom);
             Game.Instance().UIController.OpenUI(UIType.UIT_ShopRoom, uishopParameter, transformRoomUI);
             genCharacterDone = true;
         }

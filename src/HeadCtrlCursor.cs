@@ -66,7 +66,7 @@ public class HeadCtrlCursor : MonoBehaviour
 
     void Update()
     {
-        if (GarviTor.Game.Instance().StateManager.State == GameState.SceneMove)
+        if (GarviTor.Game.Instance().StateManager.State == GameState.None)
         {
 
             // While moving in the scene, a head yaw outside 120 to 240 degrees shows the tip;

@@ -23,21 +23,6 @@ using UnityEngine;
         Static
     }
 
-    public enum RecordingAnimationType
-    {
-        FillSprite,
-        FrameAnimation,
-        Unknown
-    }
-
-    public enum RecordingType
-    {
-        Public,
-        Private,
-        Owner,
-        Feeling
-    }
-
     /// <summary>
     /// The numbers rise with quality (Low 0, High 2), so a comparison like &gt;= Medium works.
     /// </summary>

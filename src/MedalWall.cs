@@ -25,7 +25,7 @@ public class MedalWall : MonoBehaviour
 		Game.Instance ().AchievementManager.EvnAskNextMedalPage += OnNextMedalPage;
 		Game.Instance ().AchievementManager.EvnUpdateMedalWallShow += UpdateShowMedalWall;
 
-		NetPacket_IntString packet = new NetPacket_IntString ((ushort)NetCommand.RequestGetMedalList);
+		NetPacket_IntString packet = new NetPacket_IntString ((ushort)NetPacketDef.AskMedalList);
 		packet.strValue = GameObject.FindGameObjectWithTag ("EnterPos").GetComponent<GarviTor.Scene.NormalScene> ().territory;
 		Game.Instance ().SendPacket(packet);
 	}
@@ -85,7 +85,7 @@ public class MedalWall : MonoBehaviour
 	{
 		// Asks for the list again only when the territory being shown belongs to the local player.
 		if (GameObject.FindGameObjectWithTag ("EnterPos").GetComponent<GarviTor.Scene.NormalScene> ().territory == Game.Instance ().CharacterManager.ChiefPlayerInfo.strCharacterName) {
-			NetPacket_IntString packet = new NetPacket_IntString ((ushort)NetCommand.RequestGetMedalList);
+			NetPacket_IntString packet = new NetPacket_IntString ((ushort)NetPacketDef.AskMedalList);
 			packet.strValue = GameObject.FindGameObjectWithTag ("EnterPos").GetComponent<GarviTor.Scene.NormalScene> ().territory;
 			Game.Instance ().SendPacket(packet);
 		}

@@ -155,9 +155,9 @@ public class MnGameManager : MonoBehaviour
     IEnumerator SetTaskStart()
     {
         #region 3555.初始化镜头--3D--2D
-        // Distortion is turned off only in VR3D mode, with both eyes set to a 60 degree field of
+        // Distortion is turned off only for VelneLor2, with both eyes set to a 60 degree field of
         // view. Other modes keep the scene settings.
-        if (GarviTor.Game.Instance().PlayerSettingManager.CameraType == CameraModeType.VR3D)
+        if (GarviTor.Game.Instance().PlayerSettingManager.CameraType == GarviTor.Common.CameraType.VelneLor2)
         {
             CameraLDistortion.enabled = false;
             CameraRDistortion.enabled = false;

@@ -165,7 +165,7 @@ public class NPCProcessor : RayRecrive {
 
 		if(!greeted)
 		{
-			NetPacket_String packetDoGreet = new NetPacket_String((ushort)EMessageProtocol.PTO_DoGreet);
+			NetPacket_String packetDoGreet = new NetPacket_String((ushort)NetPacketDef.GreetDoRequest);
 			packetDoGreet.strValue = NPCName;
 			GarviTor.Game.Instance().SendPacket(packetDoGreet);
 		}
@@ -174,7 +174,7 @@ public class NPCProcessor : RayRecrive {
 		// same press does not open the UI.
 		if(canShowUI)
 		{
-			if(GarviTor.Game.Instance().StateManager.State == EGameState.InGame)
+			if(GarviTor.Game.Instance().StateManager.State == GarviTor.Manager.GameState.None)
 				playerAppendage.OpenSocityUI(NPCName, sex, strIcon, strImageUrl);
 		}
     }

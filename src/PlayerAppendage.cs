@@ -117,7 +117,7 @@ public class PlayerAppendage : MonoBehaviour
 
     private void HandelEvnOnGameKeyRelease(InputManager.GameKey key)
     {
-        if (Game.Instance().StateManager.State == GameState.GS_Play || Game.Instance().StateManager.State == GameState.UIController)
+        if (Game.Instance().StateManager.State == GameState.None || Game.Instance().StateManager.State == GameState.UIController)
         {
             if (key == InputManager.GameKey.GK_Menu)
             {
@@ -147,7 +147,7 @@ public class PlayerAppendage : MonoBehaviour
 
     public void SetCameraType()
     {
-        if (Game.Instance().PlayerSettingManager.CameraType == GarviTor.Common.CameraType.Cardboard)
+        if (Game.Instance().PlayerSettingManager.CameraType == GarviTor.Common.CameraType.VelneLor2)
         {
             this.ChangeGlass(Mojing.glassesNameList[0]);
         }

@@ -11,7 +11,7 @@ public class Player_CreatRole : MonoBehaviour
 
     private void SetCameraType()
     {
-        if (GarviTor.Game.Instance().PlayerSettingManager.CameraType == GarviTor.Common.CameraType.Cardboard)
+        if (GarviTor.Game.Instance().PlayerSettingManager.CameraType == GarviTor.Common.CameraType.VelneLor2)
         {
             this.LeftCameraSci.enabled = false;
             this.RightCameraSci.enabled = false;

@@ -28,9 +28,9 @@ public class Player_Loading : MonoBehaviour {
     }
 
     public void SetCameraType() {
-        // Only the Normal camera type turns off the distortion scripts and uses a 60 degree field
+        // Only the VelneLor2 camera type turns off the distortion scripts and uses a 60 degree field
         // of view; any other type turns them on and widens to 95.
-        if (GarviTor.Game.Instance().PlayerSettingManager.CameraType == GarviTor.Common.CameraType.Normal) {
+        if (GarviTor.Game.Instance().PlayerSettingManager.CameraType == GarviTor.Common.CameraType.VelneLor2) {
             LeftCameraSci.enabled = false;
             RightCameraSci.enabled = false;
             LeftCamera.fieldOfView = 60;

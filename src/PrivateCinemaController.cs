@@ -83,7 +83,7 @@ public class PrivateCinemaController : MonoBehaviour
     {
         if (!m_bHugeScreen)
         {
-            if (Game.Instance().PlayerSettingManager.CameraType == CameraType.BF2_Type)
+            if (Game.Instance().PlayerSettingManager.CameraType == CameraType.VelneLor2)
             {
                 m_gScreen_BF2.SetActive(true);
                 m_gScreen_BF3.SetActive(false);
@@ -133,7 +133,7 @@ public class PrivateCinemaController : MonoBehaviour
 
     private void HandleEvnOnGameKeyPressed(InputManager.GameKey key)
     {
-        if (Game.Instance().StateManager.State != GameStateManager.EGameState.E_World)
+        if (Game.Instance().StateManager.State != GameState.None)
         {
             return;
         }

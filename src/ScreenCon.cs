@@ -33,7 +33,7 @@ public class ScreenCon : RayRecrive
     protected override void DisableEvent()
     {
         base.DisableEvent();
-        if (Game.Instance().StateManager.State == GameState.SceneMove)
+        if (Game.Instance().StateManager.State == GameState.None)
         {
             m_gUI.SetActive(true);
         }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections;
 using GarviTor;
 using GarviTor.Common;
-using GarviTor.Constant;
 using GarviTor.UI;
 using GarviTor.Unit;
 

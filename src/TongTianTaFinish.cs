@@ -27,7 +27,7 @@ public class TongTianTaFinish : MonoBehaviour
 		if( collider.tag != "Player" )
 			return; 
 
-        NetPacket_IntInt msg = new NetPacket_IntInt((ushort)NetProtocol.CS_GAMESCENE_GAME_END_GAME);
+        NetPacket_IntInt msg = new NetPacket_IntInt((ushort)NetPacketDef.TongTianFinish);
         // The packet carries the tower sort ID and the timer UI's myTime cast to int. The cast
         // throws if that UI is not a UI_TongTianTime.
         msg.nFirst = nSortID;

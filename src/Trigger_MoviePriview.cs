@@ -18,7 +18,7 @@ public class Trigger_MoviePriview : MonoBehaviour {
         {
             // Entering only sends a request. The board is opened later by
             // HandleEvnOnGetMoviePreview when the reply arrives.
-            GarviTor.Net.NetPacket_Null msg = new GarviTor.Net.NetPacket_Null((ushort)GarviTor.Net.NetProtocol.CS_GAME_GET_MOVIE_PREVIEW);
+            GarviTor.Net.NetPacket_Null msg = new GarviTor.Net.NetPacket_Null((ushort)GarviTor.Net.NetPacketDef.GetMoviePreview);
             GarviTor.Game.Instance().SendPacket(msg);
         }
     }

@@ -30,38 +30,38 @@ public class UIConfirmPurchaseReturn : MonoBehaviour {
 	void HandleOnBuyStoreGoods (NetPacket_StoreBuy pkt)
 	{
 		switch (pkt.nStoreBuyState) { 
-			case (byte)StoreBuyState.SBS_BuySucc : 
+			case (byte)NetPacket_StoreBuy.StoreBuyState.SBS_Succ : 
 			GetComponent<UILabel>().text = "购买成功！"; 
 			break; 
-		case (byte)StoreBuyState.SBS_NoMoney : 
+		case (byte)NetPacket_StoreBuy.StoreBuyState.SBS_NoEnoughMoney : 
 			GetComponent<UILabel>().text = "你的钱不够了！"; 
 			break; 
-		case (byte)StoreBuyState.SBS_LvlLimit : 
+		case (byte)NetPacket_StoreBuy.StoreBuyState.SBS_InvalidLevel : 
 			GetComponent<UILabel>().text = "等级未达标！"; 
 			break; 
-		case (byte)StoreBuyState.SBS_VipLvlLimit : 
+		case (byte)NetPacket_StoreBuy.StoreBuyState.SBS_InvalidVipLevel : 
 			GetComponent<UILabel>().text = "VIP等级未达标！"; 
 			break; 
-		case (byte)StoreBuyState.SBS_Expire : 
+		case (byte)NetPacket_StoreBuy.StoreBuyState.SBS_InvalidDateTime : 
 			GetComponent<UILabel>().text = "商品已过期！"; 
 			break; 
-		case (byte)StoreBuyState.SBS_TimesOver : 
+		case (byte)NetPacket_StoreBuy.StoreBuyState.SBS_NoEnoughCountToday : 
 			GetComponent<UILabel>().text = "购买次数用完！"; 
 			break; 
-		case (byte)StoreBuyState.SBS_NotSale : 
+		case (byte)NetPacket_StoreBuy.StoreBuyState.SBS_NoGoods : 
 			GetComponent<UILabel>().text = "商品已下架！"; 
 			break; 
-		case (byte)StoreBuyState.SBS_PayFail : 
+		case (byte)NetPacket_StoreBuy.StoreBuyState.SBS_PayError : 
 			GetComponent<UILabel>().text = "付钱失败！"; 
 			break; 
 		// This code shows the same text as SBS_NoMoney.
-		case (byte)StoreBuyState.SBS_NoMoney_BD : 
+		case (byte)NetPacket_StoreBuy.StoreBuyState.SBS_NoEnoughMoney_BD : 
 			GetComponent<UILabel>().text = "你的钱不够了！"; 
 			break; 
-		case (byte)StoreBuyState.SBS_BagIsFull : 
+		case (byte)NetPacket_StoreBuy.StoreBuyState.SBS_BagFull : 
 			GetComponent<UILabel>().text = "背包满！"; 
 			break; 
-		case (byte)StoreBuyState.SBS_NoBuyTimesLimit : 
+		case (byte)NetPacket_StoreBuy.StoreBuyState.SBS_NoEnoughCount : 
 			GetComponent<UILabel>().text = "没有购买次数！"; 
 			break;
             default:

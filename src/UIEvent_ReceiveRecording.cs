@@ -8,7 +8,7 @@ public class UIEvent_ReceiveRecording : MonoBehaviour {
 
     void OnClick()
     {
-		NetPacket_String pkt = new NetPacket_String((ushort)NetPacketType.NPT_OW_ReadMail);
+		NetPacket_String pkt = new NetPacket_String((ushort)NetPacketDef.AskOwnerVoiceUrl);
 		pkt.strValue = hostName;
 		Game.Instance().SendPacket(pkt);
     }

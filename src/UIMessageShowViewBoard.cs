@@ -1,7 +1,6 @@
 using GarviTor;
 using GarviTor.Manager;
 using GarviTor.UI;
-using GarviTor.ServerRoomManger;
 using GarviTor.UI.Common;
 
 /// <summary>

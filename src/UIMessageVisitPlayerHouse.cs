@@ -1,7 +1,6 @@
 using GarviTor;
 using GarviTor.Manager;
 using GarviTor.Unit;
-using GarviTor.ServerRoomManger;
 
 /// <summary>
 /// Button handler that enters the house for the message sender.

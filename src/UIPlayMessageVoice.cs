@@ -31,7 +31,7 @@ public class UIPlayMessageVoice : UnityEngine.MonoBehaviour
 
                 // The read notice is sent only when a voice URL exists, so mail without voice is
                 // never marked read here.
-                GarviTor.Net.NetPacket_Int64 npi = new GarviTor.Net.NetPacket_Int64((ushort)NetMsg.MsgCS_ReadMail);
+                GarviTor.Net.NetPacket_Int64 npi = new GarviTor.Net.NetPacket_Int64((ushort)NetPacketDef.TipinfoReadMail);
                 npi.nValue = parentItem.m_nMailID;
                 Game.Instance().SendPacket(npi);
             }

@@ -33,7 +33,7 @@ public class UISortSingle : MonoBehaviour {
 		if (collider.tag == "Player") {
             uiRoot.SetActive(true);
 
-            NetPacket_IntInt xabt_Key = new NetPacket_IntInt((ushort)RPCType.SortUI_LinghtUpdata);
+            NetPacket_IntInt xabt_Key = new NetPacket_IntInt((ushort)NetPacketDef.SortSingleList);
             xabt_Key.nFirst = nSortID;
             xabt_Key.nSecond = nType;
             Game.Instance().SendPacket(xabt_Key);

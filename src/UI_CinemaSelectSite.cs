@@ -65,7 +65,7 @@ public class UI_CinemaSelectSite : UIBase
 			}
 			switch (idx)
 			{
-				case UIEventIndex.UIEI_ButtonClicked:
+				case UIEventIndex.UIEI_ButtonClicked_1:
 					c.SetPlayerPos(0);
 					// Only defaultColor is set here, not the sprite colour; the highlight appears
 					// once the button refreshes its state.
@@ -128,7 +128,7 @@ public class UI_CinemaSelectSite : UIBase
 			}
 			switch (idx)
 			{
-				case UIEventIndex.UIEI_ButtonClicked:
+				case UIEventIndex.UIEI_ButtonClicked_1:
 					c.SetPlayerPos(0);
 					m_gSites[0].GetComponent<UIButton>().defaultColor = m_selectColor;
 					break;

@@ -1,4 +1,3 @@
-using Common.Base;
 using UnityEngine;
 using System.IO;
 

@@ -507,7 +507,7 @@ namespace GarviTor
         // 同步角色数据，调用Game里面发送方法
         public void SyncPlayer (Vector3 vMoveSpeed, Quaternion vLookAtPos, float fForwardValue, float fTurnValue, bool bCrouch, bool bOnGround)
         {
-            NetPacket_SynCharacterMoveAttibute packet = new NetPacket_SynCharacterMoveAttibute (cmdId.CMSG_SYN_MOVE_ATTRIBUTE);
+            NetPacket_SynCharacterMoveAttibute packet = new NetPacket_SynCharacterMoveAttibute ((ushort)NetPacketDef.SynCharacterMoveAttribute);
             packet.strCharacterName = Instance ().CharacterManager.ChiefPlayerInfo.strCharacterName;
             packet.fPosX = vMoveSpeed.x;
             packet.fPosY = vMoveSpeed.y;
@@ -527,7 +527,7 @@ namespace GarviTor
         // 同步角色数据，调用Game里面发送方法
         public void SyncPlayerMove (RoleSyncInfo syncInfo)
         {
-            NetPacket_SyncCharacter_MoveInfo packet = new NetPacket_SyncCharacter_MoveInfo (cmdId.CMSG_SYN_CHARACTER_MOVE_INFO);
+            NetPacket_SyncCharacter_MoveInfo packet = new NetPacket_SyncCharacter_MoveInfo ((ushort)NetPacketDef.SynCharacterMoveInfo);
             packet.Info = syncInfo;
             SendPacket (packet);
         }
@@ -570,13 +570,13 @@ namespace GarviTor
         {
             if (!Instance ().IsConnect ()) {
                 Instance ().ConnectServer ();
-                NetPacket_IntIntString intintPacket = new NetPacket_IntIntString (cmdId.CMSG_VERSION_CHECK);
+                NetPacket_IntIntString intintPacket = new NetPacket_IntIntString ((ushort)NetPacketDef.VerifyVersion);
                 intintPacket.nFirst = VersionDefine.c_nClientVersion;
                 intintPacket.nSecond = VersionDefine.c_nNetProtocolVersion;
                 intintPacket.strValue = string.Empty;
                 Instance ().SendPacket (intintPacket);
 
-                NetPacket_StringString packet = new NetPacket_StringString (cmdId.CMSG_START_LOGIN_SELECT_CHARACTER_VIEW);
+                NetPacket_StringString packet = new NetPacket_StringString ((ushort)NetPacketDef.ReconnectServer);
                 // 角色名字
                 packet.strFirst = Instance ().CharacterManager.ChiefPlayerInfo.strCharacterName;
                 packet.strSecond = Instance ().CharacterManager.m_strGuidReconnectPassword;
@@ -617,22 +617,22 @@ namespace GarviTor
         public void SendNetPktOnEnterGame ()
         {
             // 获取商店所有商品
-            NetPacket_Null packet = new NetPacket_Null (cmdId.CMSG_ASK_ALL_STOREGOODS);
+            NetPacket_Null packet = new NetPacket_Null ((ushort)NetPacketDef.StoreAll);
             Instance ().SendPacket (packet);
 
-            NetPacket_Null packet1 = new NetPacket_Null (cmdId.CMSG_ASK_MAIL_SYSTEMMAIL_STATE);
+            NetPacket_Null packet1 = new NetPacket_Null ((ushort)NetPacketDef.TipinfoReadMail);
             Instance ().SendPacket (packet1);
 
-            NetPacket_Null packetDailyTask = new NetPacket_Null (cmdId.CMSG_REQ_ALL_DAILY_TASK);
+            NetPacket_Null packetDailyTask = new NetPacket_Null ((ushort)NetPacketDef.AskDailyTask);
             Instance ().SendPacket (packetDailyTask);
 
-            NetPacket_Null packetAchiev = new NetPacket_Null (cmdId.CMSG_REQ_ALL_ACHIEVEMENT);
+            NetPacket_Null packetAchiev = new NetPacket_Null ((ushort)NetPacketDef.SynchAchievement);
             Instance ().SendPacket (packetAchiev);
 
-            NetPacket_Null packetMedal = new NetPacket_Null (cmdId.CMSG_REQ_ALL_MEDAL);
+            NetPacket_Null packetMedal = new NetPacket_Null ((ushort)NetPacketDef.AskMedalList);
             Instance ().SendPacket (packetMedal);
 
-            NetPacket_IntString packet2 = new NetPacket_IntString (cmdId.CMSG_GAMECOINS_UPDATA);
+            NetPacket_IntString packet2 = new NetPacket_IntString ((ushort)NetPacketDef.OnGetAllMoneyLHJ);
             packet2.nValue = 1;
             Instance ().SendPacket (packet2);
         }

@@ -571,7 +571,7 @@ namespace GarviTor
 						// uses the year, month and day fields already held in selfCharacterInfo,
 						// not values from this packet.
 						Game.Instance().CharacterManager.selfCharacterInfo.m_dwAge = (uint)pkSelBirthDay.nValue;
-						CharacterInfo selfInfo = Game.Instance().CharacterManager.selfCharacterInfo;
+						OCCharacterSelfInfo selfInfo = Game.Instance().CharacterManager.selfCharacterInfo;
 						(Game.Instance().UIManager.Controller.GetUI(UI.UIType.UIT_MainMenuCtrl) as UI.UI_MainMenu).labAge.text = string.Empty + pkSelBirthDay.nValue;
 						(Game.Instance().UIManager.Controller.GetUI(UI.UIType.UIT_MainMenuCtrl) as UI.UI_MainMenu).labBirthDay.text = string.Empty + selfInfo.m_dwYear + "-" + selfInfo.m_dwMonth + "-" + selfInfo.m_dwDay;
 					}

@@ -82,7 +82,7 @@ namespace GarviTor
             //射线打中的代码
             if(cursor && showCursorCount > 0 || myTime > rateTime)
             {
-                if(Game.Instance().StateManager.State == EGameState.InGame)
+                if(Game.Instance().StateManager.State == Manager.GameState.None)
                 {
                     ray = new Ray(transform.position, transform.forward);
 

@@ -54,7 +54,7 @@ namespace GarviTor.Manager
             {
                 return;
             }
-            if (!audio.isPlaying)
+            if (!audioSouse.isPlaying)
             {
                 Destroy(gameObject);
             }

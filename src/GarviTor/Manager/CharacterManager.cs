@@ -354,7 +354,7 @@ namespace GarviTor.Manager
 
 		public void RequestFriendList()
 		{
-			NetPacket_Null packet = new NetPacket_Null((ushort)EquipmentOpCode.EOC_RequestFriendList );
+			NetPacket_Null packet = new NetPacket_Null((ushort)NetPacketDef.SyncSocietyRequest );
 			Game.Instance().SendPacket(packet);
 		}
 		
@@ -704,7 +704,7 @@ namespace GarviTor.Manager
 		
 		public void RequestMakeFriend( string strTargetName )
 		{
-			NetPacket_String packet = new NetPacket_String( (ushort)NetOpCode.RequestRoomMakeFriend );
+			NetPacket_String packet = new NetPacket_String( (ushort)NetPacketDef.SocietyAddFriend );
 			packet.strValue = strTargetName;
 			Game.Instance().SendPacket(packet);
 		}
@@ -835,7 +835,7 @@ namespace GarviTor.Manager
 		
 		public void SendActionToServer( int iActionCode )
 		{
-			NetPacket_IntString packet = new NetPacket_IntString( (ushort)NetOpCode.SelfSyncCharacterActions );
+			NetPacket_IntString packet = new NetPacket_IntString( (ushort)NetPacketDef.SynCharacterAction );
 			packet.nValue = iActionCode;
 			Game.Instance().SendPacket(packet);
 		}

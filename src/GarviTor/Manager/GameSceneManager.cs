@@ -4,7 +4,6 @@ using System.Collections;
 using UnityEngine;
 
 using GarviTor;
-using GarviTor.Info;
 using GarviTor.Net;
 using GarviTor.UI;
 using GarviTor.UI.Common;
@@ -516,7 +515,7 @@ namespace GarviTor.Manager
             Game.Instance().CharacterManager.DeleteAllCharacter();
             Game.Instance().CharacterManager.DeleteAllDelayNPC();
 
-            NetPacket_IntStringString packet = new NetPacket_IntStringString((ushort)VRMessageCode.VRP_CLIENT_CHIEF_BEGIN_SWITCHSCENE);
+            NetPacket_IntStringString packet = new NetPacket_IntStringString((ushort)NetPacketDef.SwitchScene);
             packet.strFirst = GetSceneName(type);
             packet.strSecond = strPossession;
             // The server receives the resource path, the possession string and the numeric type.
@@ -666,7 +665,7 @@ namespace GarviTor.Manager
 
         public void EnterRandomHouse()
         {
-            NetPacket_Null packet = new NetPacket_Null((ushort)VRMessageCode.VRP_CLIENT_HOUSE_ENTERRANDOM);
+            NetPacket_Null packet = new NetPacket_Null((ushort)NetPacketDef.EnterRandomHouseRequest);
             Game.Instance().SendPacket(packet);
         }
 
@@ -680,7 +679,7 @@ namespace GarviTor.Manager
 
         public void EnterHouse(string strName)
         {
-            NetPacket_HouseInfo_Request packet = new NetPacket_HouseInfo_Request((ushort)VRMessageCode.VRP_CLIENT_HOME_INFO_REQ);
+            NetPacket_HouseInfo_Request packet = new NetPacket_HouseInfo_Request((ushort)NetPacketDef.HouseInfoRequest);
             // The name is lowercased before the request is sent.
             packet.characterName = strName.ToLower();
             Game.Instance().SendPacket(packet);

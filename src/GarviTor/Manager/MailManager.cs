@@ -100,14 +100,14 @@ namespace GarviTor.Manager
         /// </summary>
         public void AskMailPage(int nIndex)
         {
-            NetPacket_Int pkt = new NetPacket_Int((int)PacketCmd.CMSG_ASK_NEWMAIL_ALL);
+            NetPacket_Int pkt = new NetPacket_Int((ushort)NetPacketDef.TipinfoQueryMailList);
             pkt.nValue = nIndex;
             Game.Instance().SendPacket(pkt);
         }
 
         public void AskFriendMailPage(int nIndex , string strFriendName)
         {
-            NetPacket_IntString pkt = new NetPacket_IntString((int)PacketCmd.CMSG_ASK_FRIEND_NEWMAIL);
+            NetPacket_IntString pkt = new NetPacket_IntString((ushort)NetPacketDef.TipinfoQueryMailList);
             pkt.nValue = nIndex;
             pkt.strValue = strFriendName;
             Game.Instance().SendPacket(pkt);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GarviTor.Common;
-using GarviTor.Controller;
 
 namespace GarviTor.Manager
 {

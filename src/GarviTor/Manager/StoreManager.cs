@@ -211,7 +211,7 @@ namespace GarviTor.Manager
 
         public void AskShopPage(byte yPageType, int nPageIndex)
         {
-            ShopPageGoods goods = new ShopPageGoods((int)PacketCmd.CMSG_ASK_STORE_ALLGOODS);
+            ShopPageGoods goods = new ShopPageGoods((ushort)NetPacketDef.StoreAskPageGoods);
             goods.m_nPageIndex = nPageIndex;
             goods.m_yPageType = yPageType;
             Game.Instance().SendPacket(goods);
@@ -227,7 +227,7 @@ namespace GarviTor.Manager
 
         public void OnStoreBuy(uint nGoodsID, uint nBuyNum)
         {
-            NetPacket_StoreBuy pkt = new NetPacket_StoreBuy((int)PacketCmd.CMSG_AS_STORE_BUY);
+            NetPacket_StoreBuy pkt = new NetPacket_StoreBuy((ushort)NetPacketDef.StoreBuy);
             pkt.nGoodsID = nGoodsID;
             pkt.nBuyNum = nBuyNum;
             Game.Instance().SendPacket(pkt);

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using GarviTor.Net;
+using GarviTor.Manager;
 
 namespace GarviTor.MiniGameUnit
 {
@@ -97,7 +98,7 @@ namespace GarviTor.MiniGameUnit
                 if (!Game.Instance().UnitManager.MiniGame.LHJIsPlaying)
                 {
                     Game.Instance().UnitManager.MiniGame.CurrentLHJ = this;
-                    NetPacket_Int message = new NetPacket_Int((ushort)PacketType.PT_LuckyBoxStart);
+                    NetPacket_Int message = new NetPacket_Int((ushort)NetPacketDef.OnPlayLHJ);
                     message.nValue = Multiply;
                     Game.Instance().SendPacket(message);
 
@@ -297,7 +298,7 @@ namespace GarviTor.MiniGameUnit
             }
             
             // Tells the server the round is over. Start stays disabled until this point.
-            NetPacket_Null message = new NetPacket_Null((ushort)PacketType.PT_LuckyBoxEnd);
+            NetPacket_Null message = new NetPacket_Null((ushort)NetPacketDef.OnGetBonusLHJ);
             Game.Instance().SendPacket(message);
             State = LHJState.None;
             ButtonEnable = true;

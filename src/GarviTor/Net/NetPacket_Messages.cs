@@ -366,7 +366,7 @@ namespace GarviTor.Net {
 			return true;
 		}
 		/// 购买商品结果状态
-		enum StoreBuyState
+		public enum StoreBuyState
 		{
 			SBS_Succ                =   1,      //购买成功
 			SBS_NoEnoughMoney       =   2,      //没有足够金钱购买
@@ -378,6 +378,7 @@ namespace GarviTor.Net {
 			SBS_PayError		    =   8,      //付费失败
 			SBS_BagFull        	    =   9,      //背包满
 			SBS_NoEnoughCount       =   10,     //购买数量不足（需要可叠加的数量不足）
+			SBS_NoEnoughMoney_BD    =   11,     //没有足够金钱购买（另一种钱）
 		};
 	}
 }

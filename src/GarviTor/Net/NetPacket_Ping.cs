@@ -10,7 +10,7 @@ namespace GarviTor.Net
 	{
 
 		public NetPacket_Ping()
-			: base((ushort)GARVITOR_NETWORKMSG_ID.GARVITOR_NETWORKMSG_PING)
+			: base((ushort)NetPacketDef.Ping)
 		{
 
 			// Starts both times at zero so a probe that is never filled is sent with zero times.

@@ -10,7 +10,7 @@ namespace GarviTor.Net
 	{
 
 		public NetPacket_Ping2_TimeInfo()
-			: base((ushort)GARVITOR_NETWORKMSG_ID.GARVITOR_NETWORKMSG_PING2_TIMEINFO)
+			: base((ushort)NetPacketDef.Ping2_TimeInfo)
 		{
 
 			// Every value starts at zero, including the time scale, so an unfilled probe reports

@@ -97,8 +97,8 @@ namespace GarviTor.Net
         }
 
         /// <summary>
-        /// Closes any earlier socket and aborts its threads first, so two receive loops never read
-        /// one connection.
+        /// Closes any earlier socket and waits for its threads first, so two receive loops never
+        /// read one connection.
         /// </summary>
         bool Reconnect()
         {
@@ -206,25 +206,27 @@ namespace GarviTor.Net
         }
 
         /// <summary>
-        /// Aborts the worker threads before closing the socket, so neither thread uses it after
-        /// close.
+        /// Closes the socket, which ends a pending connect and a blocked Receive, then waits for
+        /// both worker threads to end, so neither uses the next socket. Bytes left from the old
+        /// connection are dropped.
         /// </summary>
         void _closesocket()
         {
-            if (m_threadConnect != null)
-            {
-                m_threadConnect.Abort();
-            }
-
-            if (m_threadReceive != null)
-            {
-                m_threadReceive.Abort();
-            }
-            
             if (m_Socket != null)
             {
                 m_Socket.Close();
             }
+
+            if (m_threadConnect != null)
+            {
+                m_threadConnect.Join();
+            }
+
+            if (m_threadReceive != null)
+            {
+                m_threadReceive.Join();
+            }
+            m_lRecvLength = 0;
         }
 
         void _socketthread()
@@ -406,7 +408,7 @@ namespace GarviTor.Net
                                 // are filled, so the last 4 stay zero.
                                 byte[] body = new byte[stNetHeader.head_length];
                                 m_streamReceiveBuffer.Read(body, 0, stNetHeader.head_length - NET_HEADER_SIZE);
-                                this.ReceiveData(this, (object)stNetHeader, stNetHeader.head_length, (object)body);
+                                this.ReceiveData(this, (object)stNetHeader, stNetHeader.head_length, body);
                             }
                             // When nobody subscribes to ReceiveData, the body is not read. The
                             // stream position then lags lCur, and the next header is read from

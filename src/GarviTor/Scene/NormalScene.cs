@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GarviTor.COMMON_Data;
 using GarviTor.Common;
 using GarviTor.Manager;
 using GarviTor.Net;
@@ -214,31 +213,31 @@ namespace GarviTor.Scene
             if (Game.Instance().CharacterManager.GetDressDataSize() <= 0)
             {
                 //发送拉取女仆衣服
-                NetPacket_CreateRoleDress createRoleDress = new NetPacket_CreateRoleDress((ushort)PacketClientServer.CSDress_CreateRoleDress);
+                NetPacket_CreateRoleDress createRoleDress = new NetPacket_CreateRoleDress((ushort)NetPacketDef.GetCreateRoleDressInfo);
                 Game.Instance().SendPacket(createRoleDress);
                 new Task(SceneLoadSuccessfulTask(), true);
             }
             else
             {
                 //发送场景加载成功命令
-                NetPacket_SceneLoadSucessful netPkt = new NetPacket_SceneLoadSucessful((ushort)PacketClientServer.CS_SCENE_LOAD_SUCESSFUL);
+                NetPacket_SceneLoadSucessful netPkt = new NetPacket_SceneLoadSucessful((ushort)NetPacketDef.SceneLoadSuccessful);
                 Game.Instance().SendPacket(netPkt);
             }
 
             // territory must be set before the house packets below, which send it in lower case.
             territory = Game.Instance().CharacterManager.ChiefPlayerInfo.strScenePossession;
-            NetPacket_Null netPkt_index = new NetPacket_Null((ushort)PacketClientServer.CS_SCENE_INDEX);
+            NetPacket_Null netPkt_index = new NetPacket_Null((ushort)NetPacketDef.QueryAllUnit);
             Game.Instance().SendPacket(netPkt_index);
             if (isPlayerHouse)//发送主场景主人
             {
-                NetPacket_String allPickServantInfo = new NetPacket_String((ushort)PacketClientServer.CS_ALLPICK_SERVANTINFO);
+                NetPacket_String allPickServantInfo = new NetPacket_String((ushort)NetPacketDef.SaidServantGetDressInfoRequest);
                 allPickServantInfo.strValue = territory.ToLower();
                 Game.Instance().SendPacket(allPickServantInfo);
                 // Visiting someone else's house also requests that owner's house info; in the
                 // player's own house the local player info serves as host info.
                 if (territory.ToLower().CompareTo(Game.Instance().CharacterManager.ChiefPlayerInfo.strCharacterName.ToLower()) != 0)
                 {
-                    NetPacket_String otherPlayerHouseInfoPkt = new NetPacket_String((ushort)PacketClientServer.CS_OTHER_PLAYER_HOUSEINFO);
+                    NetPacket_String otherPlayerHouseInfoPkt = new NetPacket_String((ushort)NetPacketDef.HostGetDressInfoRequest);
                     otherPlayerHouseInfoPkt.strValue = territory.ToLower();
                     Game.Instance().SendPacket(otherPlayerHouseInfoPkt);
                 }
@@ -284,7 +283,7 @@ namespace GarviTor.Scene
         /// </summary>
         private void OnDynamicCreateCharacterDone(GameObject createdObj, CharacterManager.DynamicCreateCharacterInfo createInfo)
         {
-            if (createInfo.addCharacterType == CharacterManager.AddCharacterType.add_npc)
+            if (createInfo.addCharacterType == CharacterManager.AddCharacterType.ACT_AddNPC)
             {
                 if (createdObj != null)
                 {
@@ -321,7 +320,7 @@ namespace GarviTor.Scene
             {
                 yield return null;
             }
-            NetPacket_SceneLoadSucessful netPkt = new NetPacket_SceneLoadSucessful((ushort)PacketClientServer.CS_SCENE_LOAD_SUCESSFUL);
+            NetPacket_SceneLoadSucessful netPkt = new NetPacket_SceneLoadSucessful((ushort)NetPacketDef.SceneLoadSuccessful);
             Game.Instance().SendPacket(netPkt);
         }
 

@@ -193,7 +193,7 @@ namespace GarviTor.UI
             // The time limit is stored before the request is sent, since the scene is entered
             // later when the server replies.
             Game.Instance().GameSceneManager.mazeTimeLimit = mazeTimeLimit;
-            GarviTor.Net.NetPacket_Int msg = new GarviTor.Net.NetPacket_Int((ushort)GarviTor.Net.NetProtocol.CS_GAME_ENTER_MAZE);
+            GarviTor.Net.NetPacket_Int msg = new GarviTor.Net.NetPacket_Int((ushort)GarviTor.Net.NetPacketDef.MazeCostRequest);
             msg.nValue = typeID;
             Game.Instance().SendPacket(msg);
         }

@@ -95,7 +95,7 @@ namespace GarviTor.UI
             if (usingThis)
             {
                 // A claim is sent only while this UI is on top of the stack.
-                if (idx == UIEventIndex.idx_Page_SpecialEvent)//领取奖励
+                if (idx == UIEventIndex.UIEI_ButtonClicked_1)//领取奖励
                 {
                     Game.Instance().UnitManager.LandRewardData.RequestLandRewardGift();
                 }

@@ -60,7 +60,7 @@ namespace GarviTor.UI
             }
         }
 
-        public override Common.Infobase GetObject(int i)
+        public override GarviTor.Common.Infobase GetObject(int i)
         {
             if (i >= m_list.Count)
             {

@@ -20,7 +20,7 @@ namespace GarviTor.UI
         /// </summary>
         public UISprite m_picTitle;
 
-        public override void Activity(Common.Infobase o = null)
+        public override void Activity(GarviTor.Common.Infobase o = null)
         {
             base.Activity(o);
 

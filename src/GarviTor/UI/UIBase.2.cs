@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GarviTor.Physic;
 
 namespace GarviTor.UI
 {

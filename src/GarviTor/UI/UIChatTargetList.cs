@@ -10,7 +10,7 @@ namespace GarviTor.UI
 
             // The list type decides which online set is fetched: all players or only friends. Any
             // other type sends no request.
-            if (m_type == ListType.ChatRoom)
+            if (m_type == ListType.ChatRoom_SelectPlayer)
             {
                 Game.Instance().UnitManager.ChatRoom.GetOnlinePlayerInfo(pageCount, currentPage);
             }

@@ -191,7 +191,7 @@ namespace GarviTor.UI
 				// Head and Unknown UIs are parented under the head anchor and follow the view.
 				// Body UIs are parented to the Player, and Specific UIs stay at the transform the
 				// caller passes.
-				if (go.GetComponent<UIBase>().posType == UIPosType.HeadPos || 
+				if (go.GetComponent<UIBase>().posType == UIPosType.Head || 
 				   	go.GetComponent<UIBase>().posType == UIPosType.Unknown)
 				{
 	                if (m_transUIPos == null)
@@ -245,7 +245,7 @@ namespace GarviTor.UI
             {
 				// On reuse, the stored instance is re-anchored. A head UI is reset to zero local
 				// offset, because CloseAllUI may have reparented it under this controller.
-				if (ui.posType == UIPosType.Unknown || ui.posType == UIPosType.HeadPos)
+				if (ui.posType == UIPosType.Unknown || ui.posType == UIPosType.Head)
 				{
 	                if (m_transUIPos == null)
 	                {
@@ -306,7 +306,7 @@ namespace GarviTor.UI
 					// 记录上一次选择的对象
 					if (ShowingUIs.First.Value.operationType == UIOperationType.UseVRMode)
 						RayCast.HideCursor();
-					if (ShowingUIs.First.Value.operationType == UIOperationType.UseControllerMode && ShowingUIs.First.Value.selectLastObjOnOpenUi && UICamera.selectedObject != null && UICamera.selectedObject.activeInHierarchy)
+					if (ShowingUIs.First.Value.operationType == UIOperationType.UseController && ShowingUIs.First.Value.selectLastObjOnOpenUi && UICamera.selectedObject != null && UICamera.selectedObject.activeInHierarchy)
 						ShowingUIs.First.Value.lastSelectedObj = UICamera.selectedObject;
 				}
 				
@@ -431,7 +431,7 @@ namespace GarviTor.UI
 				
 				if (tempui.operationType == UIOperationType.UseVRMode)
 					RayCast.HideCursor();
-				else if(tempui.operationType == UIOperationType.UseControllerMode && tempui.selectLastObjOnOpenUi)
+				else if(tempui.operationType == UIOperationType.UseController && tempui.selectLastObjOnOpenUi)
 					lastSelectObject = UICamera.selectedObject;
 				
 				if (tempui.posType == UIPosType.Body)
@@ -507,7 +507,7 @@ namespace GarviTor.UI
 		/// </summary>
 		private void SetCanControllerUI(UIBase UI)
 		{
-			if (UI.operationType == UIOperationType.UseControllerMode)
+			if (UI.operationType == UIOperationType.UseController)
 			{
 				// 控制器使用UI先关掉一些设备UI先
 				UseController();

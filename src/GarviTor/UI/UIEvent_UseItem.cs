@@ -16,7 +16,7 @@ namespace GarviTor.UI
 		void OnClick()
 		{
 			if (goodsInfo.m_eWallet == WalletClassify.WalletClassify_MaidEquip) {
-				NetPacket_WalletUseGoods pkt = new NetPacket_WalletUseGoods ((ushort)NetPacketType.NPT_OW_WalletUseGoodsRq);
+				NetPacket_WalletUseGoods pkt = new NetPacket_WalletUseGoods ((ushort)NetPacketDef.WalletUseGoods);
 				pkt.btUseway = (byte)UseGoodWay.UGW_Equip;
 				pkt.nSlot = (uint)slotIndex;
 

@@ -77,7 +77,7 @@ namespace GarviTor.UI
             
             m_spriteNoRead.gameObject.SetActive(false);
 
-            NetPacket_Int64 pa = new NetPacket_Int64((ushort)PACKAGEASKORACT.PAC_GARVITOR_READ_MAIL);
+            NetPacket_Int64 pa = new NetPacket_Int64((ushort)NetPacketDef.TipinfoReadMail);
             pa.nValue = m_mailInfo.id;
 
             Game.Instance().SendPacket(pa);

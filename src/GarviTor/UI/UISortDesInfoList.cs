@@ -372,7 +372,7 @@ namespace GarviTor.UI
             string icon = friendList[index].strGiftIcon;
             string url = friendList[index].strImageUrl;
 
-            if (idx == UIEventIndex.UIEI_UIClicked || idx == UIEventIndex.UIEI_ButtonClicked_2
+            if (idx == UIEventIndex.UIEI_ButtonClicked_1 || idx == UIEventIndex.UIEI_ButtonClicked_2
                 || idx == UIEventIndex.UIEI_ButtonClicked_3
                 || idx == UIEventIndex.UIEI_ButtonClicked_4
                  || idx == UIEventIndex.UIEI_ButtonClicked_5)

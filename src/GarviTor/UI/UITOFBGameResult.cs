@@ -204,7 +204,7 @@ namespace GarviTor.UI
 		public override void Envent(UIEventIndex idx)
 		{
 			base.Envent(idx);
-			if (idx == UIEventIndex.UIEI_UIClicked)
+			if (idx == UIEventIndex.UIEI_ButtonClicked_1)
 			{
 				Game.Instance().UIManager.Controller.CloseUI(UIType);
 			}

@@ -224,7 +224,7 @@ namespace GarviTor.UI
         public override void Envent(UIEventIndex idx)
         {
             base.Envent(idx);
-            if (idx == UIEventIndex.UIEvent_Btn_green)
+            if (idx == UIEventIndex.UIEI_ButtonClicked_1)
             {
                 Game.Instance().UIManager.Controller.OpenUI(UIType.UIT_LoginTask, null, null);
             }

@@ -119,7 +119,7 @@ namespace GarviTor.UI
             {
                 return;
             }
-            if (idx == UIEventIndex.UI_Event_Return)
+            if (idx == UIEventIndex.UIEI_ButtonClicked_1)
             {
                 if (m_bCloseAll)
                 {

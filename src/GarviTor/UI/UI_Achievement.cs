@@ -23,7 +23,7 @@ namespace GarviTor.UI
 			
 			// Return opens the details of the focused row. The row is found by matching the
 			// achievement name to the list keyword, so the first of any duplicate names wins.
-			if (idx == UIEventIndex.UI_Event_Return && m_list.m_strKeyword != null && m_list.m_strKeyword != string.Empty)
+			if (idx == UIEventIndex.UIEI_ButtonClicked_7 && m_list.m_strKeyword != null && m_list.m_strKeyword != string.Empty)
 			{
 				GarviTor.Net.SAchievementInfo pInfo = null;
 				foreach (GarviTor.Net.SAchievementInfo p in (m_list as UIAchievementList).friendList)
@@ -80,12 +80,12 @@ namespace GarviTor.UI
             // Index 0 asks for category 5. Indexes 1 to 5 are mapped to idx-1 on the enum's
             // numbers, so they depend on the enum values in order. Page count 0 is passed, but
             // RequestSynList does not use it.
-            if (idx == UIEventIndex.UI_Event_Index_0)
+            if (idx == UIEventIndex.UIEI_ButtonClicked_1)
             {
                 m_list.m_dwData = 5;
                 m_list.RequestSynList(ListUpdateType.OpenList, 0, 0);
             }
-            else if(idx >= UIEventIndex.UI_Event_Index_1 && idx <= UIEventIndex.UI_Event_Index_5)
+            else if(idx >= UIEventIndex.UIEI_ButtonClicked_2 && idx <= UIEventIndex.UIEI_ButtonClicked_6)
             {
                 m_list.m_dwData = (uint)idx-1;
                 m_list.RequestSynList(ListUpdateType.OpenList, 0, 0);

@@ -168,7 +168,7 @@ namespace GarviTor.UI
             Game.Instance().CharacterManager.selfCharacterInfo.m_dwMonth = (uint)m_nCurMonth;
             Game.Instance().CharacterManager.selfCharacterInfo.m_dwDay = (uint)m_nCurDay;
 
-            GarviTor.Net.NetPacket_IntIntInt pPacket = new GarviTor.Net.NetPacket_IntIntInt((ushort)GarviTor.Net.GameCSProto.EPacketType.PT_CS_WirteBirthday);
+            GarviTor.Net.NetPacket_IntIntInt pPacket = new GarviTor.Net.NetPacket_IntIntInt((ushort)GarviTor.Net.NetPacketDef.SelPlayerBirthDay);
             pPacket.nFirst = m_nCurrentYear;
             pPacket.nSecond = m_nCurMonth;
             pPacket.nThird = m_nCurDay;

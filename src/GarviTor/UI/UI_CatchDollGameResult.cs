@@ -36,7 +36,7 @@ namespace GarviTor.UI
                 return;
             }
 
-            if (idx == UIEventIndex.UI_Event_Return)
+            if (idx == UIEventIndex.UIEI_ButtonClicked_1)
             {
                 Game.Instance().GameSceneManager.EnterScene(Manager.GameSceneType.SquareCarnivalHall, false);
             }

@@ -62,7 +62,7 @@ namespace GarviTor.UI
 			if(!usingThis)
 				return ;
 			
-			if(idx == UIEventIndex.UIEI_ButtonClicked)
+			if(idx == UIEventIndex.UIEI_ButtonClicked_1)
 			{
 				Game.Instance().UnitManager.ChatRoom.ResponseInvite(m_labelName.text,1);
 				// Stopping the countdown here keeps the timeout reply from also being sent after

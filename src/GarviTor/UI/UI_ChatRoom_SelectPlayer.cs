@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using GarviTor.Manager;
-using GarviTor.Network.PackageCommunication;
-using GarviTor.Network.DataCommunication;
 
 namespace GarviTor.UI
 {
@@ -32,7 +30,7 @@ namespace GarviTor.UI
 		public override void Envent( UIEventIndex idx )
 		{
 			base.Envent( idx );
-			if(idx == UIEventIndex.UIEI_ButtonClicked)
+			if(idx == UIEventIndex.UIEI_ButtonClicked_1)
 			{
 				// The invitee is whatever keyword the list holds when the button is pressed; this
 				// dialog does not check it for empty or null.

@@ -3,12 +3,9 @@ using System.IO;
 using System.Collections;
 using UnityEngine;
 using GarviTor.Manager;
-using GarviTor.SceneController;
 using GarviTor.Unit;
 using GarviTor.Common;
 
-using GarviTor.Network.PackageCommunication;
-using GarviTor.Network.DataCommunication;
 
 namespace GarviTor.UI
 {
@@ -203,7 +200,7 @@ namespace GarviTor.UI
 		{
 			base.Envent(idx);
 			
-			if(idx == UIEventIndex.UIEI_ButtonClicked)
+			if(idx == UIEventIndex.UIEI_ButtonClicked_1)
 			{
     			Game.Instance().UnitManager.CinemaManage.EnterCinema();
 				Game.Instance().UIController.CloseUI (UIType.UIT_CinemaEntrance);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GarviTor.Manager;
-using GarviTor.SceneController;
 
 namespace GarviTor.UI
 {
@@ -38,7 +37,7 @@ namespace GarviTor.UI
 			if(!usingThis)
 				return ;
 				
-			if(idx == UIEventIndex.UIEI_ButtonClicked)
+			if(idx == UIEventIndex.UIEI_ButtonClicked_1)
 			{
 				Game.Instance().GameSceneManager.EnterScene(GameSceneType.SquareMainCity,false);
 			}

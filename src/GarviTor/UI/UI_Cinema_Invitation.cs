@@ -73,7 +73,7 @@ namespace GarviTor.UI
 			if(!usingThis)
 				return ;
 
-			if(idx == UIEventIndex.UIEI_ButtonClicked)
+			if(idx == UIEventIndex.UIEI_ButtonClicked_1)
 			{
 				Game.Instance().UnitManager.CinemaManage.ResponseInvite(m_labelName.text,1);
 				// Stopped after replying so the timeout cannot send a second reply.

@@ -1,5 +1,3 @@
-using GarviTor.Schema;
-using GarviTor.Widget;
 using GarviTor.Manager;
 using GarviTor.UI;
 using UnityEngine;

@@ -103,7 +103,7 @@ namespace GarviTor.UI
 		public override void Envent( UIEventIndex idx )
 		{
 			base.Envent( idx );
-			if(idx == UIEventIndex.UIEI_ButtonClicked)
+			if(idx == UIEventIndex.UIEI_ButtonClicked_1)
 			{
 				Game.Instance().UIController.CloseThisOpenNextUI(UIType,UIType.UIT_CinemaPause,null,null);
 			}

@@ -18,7 +18,7 @@ public class UI_ConfirmDel : UIBase
 			if (!usingThis)
 					return;
 			
-			if (idx == UIEventIndex.UIEI_ButtonClicked)
+			if (idx == UIEventIndex.UIEI_ButtonClicked_1)
 			{
 				if (EvnConfirmDelete != null)
 				{

@@ -99,7 +99,7 @@ namespace GarviTor.UI
                         Game.Instance().UIManager.Controller.OpenUI(GarviTor.UI.UIType.UIT_MessageBoxCtrl3D_3, new GarviTor.UI.Common.UI_MessageBos_Parameter(
                             strText,
                             "okcancel",
-                            new OnMessageBoxOK(OnOK),
+                            new CtrlMessageBox3D.OnMessageBoxOK(OnOK),
                             null,
                             (int)eType,
                             bDownload ? 1 : 0
@@ -149,7 +149,7 @@ namespace GarviTor.UI
         private void RefreshUI()
         {
             // Iterates every pack type from 0 up to, but not including, the Count marker.
-            int nCountAll = (int)GarviTor.Manager.EDownloadFileType.DownloadFileType_Count;
+            int nCountAll = (int)GarviTor.Manager.EDownloadFileType.DownloadFileType_Num;
             for (int idx = 0; idx < nCountAll; idx++)
             {
                 {

@@ -467,7 +467,7 @@ namespace GarviTor.UI
                 switch (idx)
                 {
                     //左按钮
-                    case UIEventIndex.UIEI_ButtonClicked:
+                    case UIEventIndex.UIEI_ButtonClicked_1:
         
                         CloseUI();
 

@@ -106,7 +106,7 @@ namespace GarviTor.UI
 
             switch (idx)
             {
-                case UIEventIndex.UIEI_ButtonClicked:
+                case UIEventIndex.UIEI_ButtonClicked_1:
                     //使用
 
                     NetPacket_WalletUseGoods netPugi = new NetPacket_WalletUseGoods((ushort)70);

@@ -76,7 +76,7 @@ namespace GarviTor.UI
 			m_gFriendNoRead.SetActive(false);
 			// The unread-friend tip is requested on every opening. The reply arrives through the
 			// event subscribed on the next line.
-			NetPacket_Null netPacketNull = new NetPacket_Null((ushort)PACKET_ID.ID_GARVITOR_GET_TIPINFO_FRIENDREAD);
+			NetPacket_Null netPacketNull = new NetPacket_Null((ushort)NetPacketDef.TipinfoFriendRead);
 			Game.Instance().SendPacket(netPacketNull);
 			// This subscription is removed in ResetUI. Opening twice without a ResetUI in between
 			// would register the handler twice.
@@ -402,7 +402,7 @@ namespace GarviTor.UI
 				Game.Instance().UIManager.Controller.CloseThisOpenNextUI(UIType, UIType.UIT_FriendInfo, null, null);
 			}		
 			else if (idx == UIEventIndex.UIEI_ButtonClicked_7) {
-                Game.Instance().UIManager.Controller.OpenUI(GarviTor.UI.UIType.UIT_MessageBoxCtrl3D_3, new UI_MessageBos_Parameter("请摘下眼镜，拍照或选择想要上传的头像", "okcancel", new OnMessageBoxOK(OpenPhoto), null), null);
+                Game.Instance().UIManager.Controller.OpenUI(GarviTor.UI.UIType.UIT_MessageBoxCtrl3D_3, new UI_MessageBos_Parameter("请摘下眼镜，拍照或选择想要上传的头像", "okcancel", new CtrlMessageBox3D.OnMessageBoxOK(OpenPhoto), null), null);
 			}
 			else if(idx == UIEventIndex.UIEI_ButtonClicked_8) {
 				Game.Instance().UIManager.Controller.CloseThisOpenNextUI(UIType, UIType.UIT_Title, null, null);
@@ -425,7 +425,7 @@ namespace GarviTor.UI
 			else if (idx == UIEventIndex.UIEI_ButtonClicked_16) {
 				// The province list is requested only while the cached list is empty.
 				if(Game.Instance().CharacterManager.sHomeSetInfo.vShengList.Count != 0) return;
-				NetPacket_String pKt = new NetPacket_String((ushort)PACKET_ID.ID_GARVITOR_GET_SHENG_LIST_REQ);
+				NetPacket_String pKt = new NetPacket_String((ushort)NetPacketDef.GetPlayerSelHomeInfo);
 				Game.Instance().SendPacket(pKt);
 			}
 		}

@@ -58,9 +58,9 @@ namespace GarviTor.UI
             // to a destroyed screen.
             Game.Instance().InputManager.EvnOnGameKeyPressed += HandleEvnOnGameKeyPressed;
 
-            // Only TwoD and VelneLor3 update the camera label here; any other camera type keeps the
+            // Only VelneLor2 and VelneLor3 update the camera label here; any other camera type keeps the
             // labels from the prefab.
-            if (Game.Instance().PlayerSettingManager.CameraType == GarviTor.Common.CameraType.TwoD)
+            if (Game.Instance().PlayerSettingManager.CameraType == GarviTor.Common.CameraType.VelneLor2)
             {
                 m_labelCinemaType.text = "摄像机类型(普通)";
                 m_spriteCinemaType.spriteName = "UI_DianYingYuan_TuBiao_020";
@@ -147,7 +147,7 @@ namespace GarviTor.UI
             {
 
                 Game.Instance().UIController.CloseThisOpenNextUI(UIType, UIType.UIT_MessageBoxCtrl3D_3,
-                    new UI_MessageBos_Parameter("现在退出游戏么？", "okcancel", new OnMessageBoxOK(Game.Instance().OnQuit), null));
+                    new UI_MessageBos_Parameter("现在退出游戏么？", "okcancel", new CtrlMessageBox3D.OnMessageBoxOK(Game.Instance().OnQuit), null));
             }
             //音量加
             else if (idx == UIEventIndex.UIEI_ButtonClicked_2)
@@ -221,9 +221,9 @@ namespace GarviTor.UI
             else if (idx == UIEventIndex.UIEI_ButtonClicked_9)
             {
 
-                // Immersive switches to VelneLor2 labelled "normal", and TwoD switches to
-                // immersive; VelneLor2 itself matches neither branch, so the camera type stays
-                // unchanged from there.
+                // Immersive switches to VelneLor2 labelled "normal", and VelneLor2 switches to
+                // immersive, so the button toggles between the two; any other type matches neither branch
+                // and stays unchanged.
                 if (Game.Instance().PlayerSettingManager.CameraType == GarviTor.Common.CameraType.VelneLor3)
                 {
                     Game.Instance().PlayerSettingManager.CameraType = GarviTor.Common.CameraType.VelneLor2;
@@ -231,7 +231,7 @@ namespace GarviTor.UI
                     m_labelCinemaType.text = "摄像机类型(普通)";
 
                 }
-                else if (Game.Instance().PlayerSettingManager.CameraType == GarviTor.Common.CameraType.TwoD)
+                else if (Game.Instance().PlayerSettingManager.CameraType == GarviTor.Common.CameraType.VelneLor2)
                 {
                     Game.Instance().PlayerSettingManager.CameraType = GarviTor.Common.CameraType.VelneLor3;
                     m_spriteCinemaType.spriteName = "UI_DianYingYuan_TuBiao_019";

@@ -95,7 +95,7 @@ namespace GarviTor.UI
         {
             base.Envent(idx);
 
-            if (idx == UIEventIndex.UIEI_ButtonClicked_0)
+            if (idx == UIEventIndex.UIEI_ButtonClicked_1)
             {
                 this.GetPriousPage();
             }
@@ -107,22 +107,22 @@ namespace GarviTor.UI
             {
                 // The layout is applied to the player before playback starts so the first frames
                 // use the right projection.
-                this.SetMovieType(Common.LocalMovieType.is2D);
+                this.SetMovieType(LocalMovieType.is2D);
                 StartPlayMovie();
             }
             else if (idx == UIEventIndex.UIEI_ButtonClicked_4)
             {
-                this.SetMovieType(Common.LocalMovieType.is3DLR);
+                this.SetMovieType(LocalMovieType.is3DLR);
                 StartPlayMovie();
             }
             else if (idx == UIEventIndex.UIEI_ButtonClicked_5)
             {
-                this.SetMovieType(Common.LocalMovieType.is3DUD);
+                this.SetMovieType(LocalMovieType.is3DUD);
                 StartPlayMovie();
             }
             else if (idx == UIEventIndex.UIEI_ButtonClicked_6)
             {
-                this.SetMovieType(Common.LocalMovieType.is3DRB);
+                this.SetMovieType(LocalMovieType.is3DRB);
                 StartPlayMovie();
             }
             else if (idx == UIEventIndex.UIEI_ButtonClicked_7)

@@ -44,22 +44,22 @@ namespace GarviTor.UI
             // button 7 goes back without changing the mode.
             if (idx == UIEventIndex.UIEI_ButtonClicked_3)
             {
-                SetMovieType(Common.LocalMovieType.is2D);
+                SetMovieType(LocalMovieType.is2D);
                 Game.Instance().UIController.CloseThisOpenNextUI(UIType, UIType.UIT_PrivateCinemaCtrl, null, controller.m_transUIPos);
             }
             else if (idx == UIEventIndex.UIEI_ButtonClicked_4)
             {
-                SetMovieType(Common.LocalMovieType.is3DLR);
+                SetMovieType(LocalMovieType.is3DLR);
                 Game.Instance().UIController.CloseThisOpenNextUI(UIType, UIType.UIT_PrivateCinemaCtrl, null, controller.m_transUIPos);
             }
             else if (idx == UIEventIndex.UIEI_ButtonClicked_5)
             {
-                SetMovieType(Common.LocalMovieType.is3DUD);
+                SetMovieType(LocalMovieType.is3DUD);
                 Game.Instance().UIController.CloseThisOpenNextUI(UIType, UIType.UIT_PrivateCinemaCtrl, null, controller.m_transUIPos);
             }
             else if (idx == UIEventIndex.UIEI_ButtonClicked_6)
             {
-                SetMovieType(Common.LocalMovieType.is3DRB);
+                SetMovieType(LocalMovieType.is3DRB);
                 Game.Instance().UIController.CloseThisOpenNextUI(UIType, UIType.UIT_PrivateCinemaCtrl, null, controller.m_transUIPos);
             }
             else if (idx == UIEventIndex.UIEI_ButtonClicked_7)

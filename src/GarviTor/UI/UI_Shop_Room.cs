@@ -218,7 +218,7 @@ namespace GarviTor.UI
 
             switch (pkt.nStoreBuyState)
             {
-                case (int)EStorePurchaseStateType.STORE_PURCHASE_SUCCESS:
+                case (int)NetPacket_StoreBuy.StoreBuyState.SBS_Succ:
                     {
                         strPrompt = "购买成功！";
                        
@@ -251,42 +251,42 @@ namespace GarviTor.UI
                         }
                     }
                     break;
-                case (int)EStorePurchaseStateType.STORE_PURCHASE_COIN_NOTENOUGH:
+                case (int)NetPacket_StoreBuy.StoreBuyState.SBS_NoEnoughMoney:
                     {
                         strPrompt = "你的钱不够了！";
                     }
                     break;
-                case (int)EStorePurchaseStateType.STORE_PURCHASE_LEVEL_LOWER:
+                case (int)NetPacket_StoreBuy.StoreBuyState.SBS_InvalidLevel:
                     {
                         strPrompt = "等级未达标！";
                     }
                     break;
-                case (int)EStorePurchaseStateType.STORE_PURCHASE_VIPLEVEL_LOWER:
+                case (int)NetPacket_StoreBuy.StoreBuyState.SBS_InvalidVipLevel:
                     {
                         strPrompt = "VIP等级未达标！";
                     }
                     break;
-                case (int)EStorePurchaseStateType.STORE_PURCHASE_GOODS_EXPIRED:
+                case (int)NetPacket_StoreBuy.StoreBuyState.SBS_InvalidDateTime:
                     {
                         strPrompt = "商品已过期！";
                     }
                     break;
-                case (int)EStorePurchaseStateType.STORE_PURCHASE_GOODS_NOTIMES:
+                case (int)NetPacket_StoreBuy.StoreBuyState.SBS_NoEnoughCountToday:
                     strPrompt = "购买次数用完！";
                     break;
-                case (int)EStorePurchaseStateType.STORE_PURCHASE_GOODS_GONE:
+                case (int)NetPacket_StoreBuy.StoreBuyState.SBS_NoGoods:
                     strPrompt = "商品已下架！";
                     break;
-                case (int)EStorePurchaseStateType.STORE_PURCHASE_PAY_COIN_FAILED:
+                case (int)NetPacket_StoreBuy.StoreBuyState.SBS_PayError:
                     strPrompt = "付钱失败！";
                     break;
-                case (int)EStorePurchaseStateType.STORE_PURCHASE_COIN_NOTENOUGH_ANOTHER:
+                case (int)NetPacket_StoreBuy.StoreBuyState.SBS_NoEnoughMoney_BD:
                     strPrompt = "你的钱不够了！";
                     break;
-                case (int)EStorePurchaseStateType.STORE_PURCHASE_BACKPACK_NOTENOUGH:
+                case (int)NetPacket_StoreBuy.StoreBuyState.SBS_BagFull:
                     strPrompt = "背包满！";
                     break;
-                case (int)EStorePurchaseStateType.STORE_PURCHASE_TIMES_FAILED:
+                case (int)NetPacket_StoreBuy.StoreBuyState.SBS_NoEnoughCount:
                     strPrompt = "没有购买次数！";
                     break;
                 default:
@@ -357,7 +357,7 @@ namespace GarviTor.UI
             // LeaveRoom only acts on the two known room types.
             string strMessage = (RoomType == UIRoomType.RT_DressingRoom) ? "确定要离开换衣间么？" : "确定要离开商城么?";
             Game.Instance().UIController.OpenUI(UIType.UIT_MessageBoxCtrl3D_3,
-                new UI_MessageBos_Parameter(strMessage, "okcancel", new OnMessageBoxOK(LeaveRoom)), null);
+                new UI_MessageBos_Parameter(strMessage, "okcancel", new CtrlMessageBox3D.OnMessageBoxOK(LeaveRoom)), null);
         }
 
         public override void OnKeyMenuThis()
@@ -796,7 +796,7 @@ namespace GarviTor.UI
                 if (bChiefPlayer == false && Game.Instance().CharacterManager.SaidServantInfo == null)
                 {
                     // 主角通知女仆的服装情况
-                    NetPacket_String pkt = new NetPacket_String((ushort)ClientNetCommand.CMD_MAID_OR_HUSBAND_CLOTHES);
+                    NetPacket_String pkt = new NetPacket_String((ushort)NetPacketDef.SaidServantGetDressInfoRequest);
                     pkt.strValue = Game.Instance().CharacterManager.ChiefPlayerInfo.strCharacterName.ToLower();
                     Game.Instance().SendPacket(pkt);
                     waitForGenerateMaid = true;
@@ -1223,7 +1223,7 @@ namespace GarviTor.UI
         {         
             if (IsValidClothesID(currentBuyRequestClothesID))
             {
-                NetPacket_StoreBuy pkt = new NetPacket_StoreBuy((ushort)ClientNetCommand.CMD_MSG_BUY_STORE);
+                NetPacket_StoreBuy pkt = new NetPacket_StoreBuy((ushort)NetPacketDef.StoreBuy);
                 pkt.nGoodsID = arraySGA[currentSelectedGoodsIndex].nGoodsID;
                 pkt.nBuyNum = 1;
                 Game.Instance().SendPacket(pkt);
@@ -1493,7 +1493,7 @@ namespace GarviTor.UI
                                     }
 
                                     // 发包
-                                    NetPacket_IntIntInt pkt = new NetPacket_IntIntInt((ushort)ClientNetCommand.CMD_REQUEST_DRESS);
+                                    NetPacket_IntIntInt pkt = new NetPacket_IntIntInt((ushort)NetPacketDef.ChangeCharacterClothesRequest);
                                     if (pkt != null)
                                     {
                                         // nFirst selects the target: 0 for the player character
@@ -1508,7 +1508,7 @@ namespace GarviTor.UI
                         }
                     }
                     // 指导模拟器上的呈现
-                    NetPacket_IntIntInt pkt2 = new NetPacket_IntIntInt((ushort)ClientNetCommand.CMD_REQUEST_DRESS);
+                    NetPacket_IntIntInt pkt2 = new NetPacket_IntIntInt((ushort)NetPacketDef.ChangeCharacterClothesRequest);
                     if (pkt2 != null)
                     {
                         if (CurrentSelectedCharacterIndex == 0)
@@ -1778,7 +1778,7 @@ namespace GarviTor.UI
                             // of the slot that is selected at confirm time.
                             currentBuyRequestClothesID = arraySGA[currentSelectedGoodsIndex].nGameObjectParameter;
                             Game.Instance().UIController.OpenUI(UIType.UIT_MessageBoxCtrl3D_3, new UI_MessageBos_Parameter("确定要购买物品么？",
-                            "okcancel", new OnMessageBoxOK(BuyGoods), null, 0, 0, true), null);
+                            "okcancel", new CtrlMessageBox3D.OnMessageBoxOK(BuyGoods), null, 0, 0, true), null);
                         }
                     }
                     else

@@ -39,7 +39,7 @@ namespace GarviTor.UI
             // Events are ignored unless this panel is the one currently in use.
             if (usingThis)
             {
-                if (idx == UIEventIndex.UIEI_ButtonClicked)
+                if (idx == UIEventIndex.UIEI_ButtonClicked_1)
                 {
                     if (EvnStartSwayGame != null)
                     {

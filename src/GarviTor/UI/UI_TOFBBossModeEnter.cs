@@ -52,7 +52,7 @@ namespace GarviTor.UI
             base.Envent(idx);
             // Any button click on this panel requests entry to the boss-mode activity. The panel
             // stays open until the back key closes it.
-            if (idx == UIEventIndex.UIEI_ButtonClicked)
+            if (idx == UIEventIndex.UIEI_ButtonClicked_1)
             {
                 Game.Instance().UnitManager.TearOfFamousBrandLogic.RequestTOFBBossModeActivityEnter();
             }

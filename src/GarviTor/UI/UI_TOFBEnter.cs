@@ -44,7 +44,7 @@ namespace GarviTor.UI
             base.Envent(idx);
             // Any button click requests entry to the normal activity. The panel itself does not
             // close here.
-            if (idx == UIEventIndex.UIEI_ButtonClicked)
+            if (idx == UIEventIndex.UIEI_ButtonClicked_1)
             {
                 Game.Instance().UnitManager.TearOfFamousBrandLogic.RequestEnter();
             }

@@ -16,7 +16,7 @@ namespace GarviTor.UI
 			// scene.
 			if (usingThis)
 			{
-				if (idx == UIEventIndex.UIEI_ButtonClicked)
+				if (idx == UIEventIndex.UIEI_ButtonClicked_1)
 				{
 					Game.Instance().UIManager.Controller.CloseUI(UIType);
 				}

@@ -20,7 +20,7 @@ namespace GarviTor.UI
             }
 
             // Only responds while this dialog is the active one.
-            if (idx == UIEventIndex.UIEvent_Btn_TitleReset)	//	更换称号
+            if (idx == UIEventIndex.UIEI_ButtonClicked_1)	//	更换称号
             {
                 //设置称号
                 if (m_list.m_strKeyword != null && m_list.m_strKeyword != string.Empty)
@@ -37,7 +37,7 @@ namespace GarviTor.UI
                             if (Game.Instance().AchievementManager.strCurrentTitle != title.strTitle )
                             {
                                 //服务器修改
-                                NetPacket_IntString pa = new NetPacket_IntString((ushort)PACKAGEASKORACT.PAC_GARVITOR_SYNC_SELECTED_SUBTITLE);
+                                NetPacket_IntString pa = new NetPacket_IntString((ushort)NetPacketDef.SelChengHao);
                                 pa.strValue = title.strTitle;
                                 Game.Instance().SendPacket(pa); //发包
                             }

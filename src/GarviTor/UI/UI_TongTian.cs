@@ -43,7 +43,7 @@ namespace GarviTor.UI
             //更换Avatar
             if (usingThis)
             {
-                if (idx == UIEventIndex.UIEI_ButtonClicked)
+                if (idx == UIEventIndex.UIEI_ButtonClicked_1)
                 {
                     // Sends the stored sort ID in packet 519, then closes. The finish window is
                     // shown afterwards, because it cannot close itself.

@@ -36,7 +36,7 @@ namespace GarviTor.UI
             m_textureIcon.mainTexture = texHead;
         }
 
-        public override void Activity(Common.Infobase o = null)
+        public override void Activity(GarviTor.Common.Infobase o = null)
         {
             base.Activity(o);
 

@@ -151,9 +151,9 @@ namespace GarviTor.Unit
                     else
                     {
                         if( GameObject.FindGameObjectWithTag("Player") &&
-                            GameObject.FindGameObjectWithTag("Player").GetComponent<GarviTor.ReceiveVoice>())
+                            GameObject.FindGameObjectWithTag("Player").GetComponent<global::ReceiveVoice>())
                         {
-                            GameObject.FindGameObjectWithTag("Player").GetComponent<GarviTor.ReceiveVoice>().SomebodySendVoice(strPara1, strPara2, strPara3);
+                            GameObject.FindGameObjectWithTag("Player").GetComponent<global::ReceiveVoice>().SomebodySendVoice(strPara1, strPara2, strPara3);
                         }   
                     }
                     
@@ -263,7 +263,7 @@ namespace GarviTor.Unit
             {
                 // This assumes the scene controller object and its CinemaController exist in the
                 // cinema scene; otherwise it throws a NullReferenceException, which is not caught.
-                GameObject.FindGameObjectWithTag(Game.GAME_SCENE_CONTROLLER_TAG_NAME).GetComponent<GarviTor.CinemaController>().SetVolume(0);
+                GameObject.FindGameObjectWithTag(Game.GAME_SCENE_CONTROLLER_TAG_NAME).GetComponent<global::CinemaController>().SetVolume(0);
             }
 
             // The trailing comma leaves an empty path slot, so the data returned later parses with

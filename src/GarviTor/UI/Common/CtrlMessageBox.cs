@@ -35,7 +35,7 @@ namespace GarviTor.UI.Common {
             switch (idx)
             {
                 // Ok
-                case UIEventIndex.UIEI_MessageBoxOk:
+                case UIEventIndex.UIEI_ButtonClicked_1:
                 // Button 3 is the single OK button of the "ok" layout, so it fires the same OK
                 // path as the explicit OK event.
                 case UIEventIndex.UIEI_ButtonClicked_3:

@@ -34,7 +34,7 @@ namespace GarviTor.UI.Common {
             switch (idx)
             {
                 // Ok
-                case UIEventIndex.UIEI_MessageBoxOk:
+                case UIEventIndex.UIEI_ButtonClicked_1:
                 case UIEventIndex.UIEI_ButtonClicked_3:
                     {
                         if (labelCtrl != null)

@@ -21,7 +21,7 @@ namespace GarviTor.UI.Event
 					// index 0.
 					if(lists[i].listSortDataDefine.Count == 1)
 					{
-						NetPacket_IntInt pkt = new NetPacket_IntInt((ushort)NetPacketType.NPT_Local_LookSortInfo_Rq);
+						NetPacket_IntInt pkt = new NetPacket_IntInt((ushort)NetPacketDef.SortInfo);
 						pkt.nFirst = (int)sortID;
 						pkt.nSecond = 0;
 		                // The info UI is opened before the packet is sent and told it was reached

@@ -8,7 +8,7 @@ namespace GarviTor.UI.Event
     {
         void OnClick()
         {
-			NetPacket_IntInt pkt = new NetPacket_IntInt((ushort)NetPacketType.NPT_Local_LookSortInfo_Rq);
+			NetPacket_IntInt pkt = new NetPacket_IntInt((ushort)NetPacketDef.SortInfo);
 			pkt.nFirst = GetComponent<SortChildInfo>().nSortID;
 			pkt.nSecond = GetComponent<SortChildInfo>().nType;
 			Game.Instance ().SendPacket (pkt);

@@ -321,7 +321,7 @@ namespace GarviTor.UI.HoloMap
             // is updated.
             if (itemInfo != null && itemInfo.itemStrGuid.Length > 0 && itemInfo.itemNum > 0)
             {
-                NetPacket_String itemget = new NetPacket_String((ushort)NetPacketHeaderID.MSG_ScenesOpenItemSingleIntegerProto);
+                NetPacket_String itemget = new NetPacket_String((ushort)NetPacketDef.ItemInfoRequest);
                 itemget.strValue = itemInfo.itemStrGuid;
                 Game.Instance().SendPacket(itemget);
             }

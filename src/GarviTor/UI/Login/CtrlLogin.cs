@@ -72,7 +72,7 @@ namespace GarviTor.UI.Login
 
         public override void Envent(UIEventIndex idx)
         {
-            if (idx == UIEventIndex.UIEI_ButtonClicked_0)
+            if (idx == UIEventIndex.UIEI_ButtonClicked_1)
             {
                 if (this.GO_RegisterCtrl != null)
                 {

@@ -1,0 +1,68 @@
+// Stands in for UnityEngine.Events: UnityAction delegates and UnityEvent with runtime listeners.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    [Serializable]
+    public partial class UnityEvent
+    {
+        readonly List<UnityAction> m_Listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            m_Listeners.Add(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            m_Listeners.Remove(call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            m_Listeners.Clear();
+        }
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in m_Listeners.ToArray())
+            {
+                call();
+            }
+        }
+    }
+
+    [Serializable]
+    public partial class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            m_Listeners.Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            m_Listeners.Remove(call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            m_Listeners.Clear();
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in m_Listeners.ToArray())
+            {
+                call(arg0);
+            }
+        }
+    }
+}

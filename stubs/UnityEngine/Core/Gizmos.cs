@@ -1,0 +1,38 @@
+// Stands in for UnityEngine.Gizmos and UnityEngine.GUI: nothing is drawn; values are kept.
+namespace UnityEngine
+{
+    public static partial class Gizmos
+    {
+        public static Color color = Color.white;
+        public static Matrix4x4 matrix = Matrix4x4.identity;
+
+        public static void DrawCube(Vector3 center, Vector3 size)
+        {
+        }
+
+        public static void DrawWireCube(Vector3 center, Vector3 size)
+        {
+        }
+
+        public static void DrawWireSphere(Vector3 center, float radius)
+        {
+        }
+
+        public static void DrawSphere(Vector3 center, float radius)
+        {
+        }
+
+        public static void DrawLine(Vector3 from, Vector3 to)
+        {
+        }
+    }
+
+    public static partial class GUI
+    {
+        public static Color color = Color.white;
+
+        public static void Label(Rect position, string text)
+        {
+        }
+    }
+}
