@@ -38,6 +38,7 @@ namespace GarviTor.Net
         private NetState m_eState;
         private Thread m_threadConnect = null;
         private Thread m_threadReceive = null;
+        private volatile bool m_bClosing = false;
 
         Semaphore m_SendSemaphore = null;
         Array m_SendBuffer = null;
@@ -212,6 +213,7 @@ namespace GarviTor.Net
         /// </summary>
         void _closesocket()
         {
+            m_bClosing = true;
             if (m_Socket != null)
             {
                 m_Socket.Close();
@@ -227,6 +229,7 @@ namespace GarviTor.Net
                 m_threadReceive.Join();
             }
             m_lRecvLength = 0;
+            m_bClosing = false;
         }
 
         void _socketthread()
@@ -321,7 +324,9 @@ namespace GarviTor.Net
         {
             while (true)
             {
-                
+                // A deliberate close ends the loop silently, as aborting the thread did.
+                if (m_bClosing)
+                    break;
                 if (m_Socket.Connected == false)
                  {
                      lock (syncObject)
@@ -356,6 +361,9 @@ namespace GarviTor.Net
                             m_eState = NetState.NetState_Disconnect;
                         }
                     }
+                }
+                catch (ObjectDisposedException)
+                {
                 }
 
                 // Appends the new bytes after the bytes still kept from earlier reads.

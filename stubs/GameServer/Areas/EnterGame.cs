@@ -1,0 +1,258 @@
+// The game server stand-in, entering the game: role property, house info, open scenes and the lists Game.SendNetPktOnEnterGame asks for (map protocol.md J2, J3).
+using System;
+using System.Collections.Generic;
+using GarviTor.Common;
+using GarviTor.Net;
+
+namespace GarviTor.GameServer
+{
+    public partial class GameServer
+    {
+        /// <summary>
+        /// Money and gold of the account (the two "added" amounts are 0: nothing was just given).
+        /// </summary>
+        [Handles(NetPacketDef.RolePropertyRequest)]
+        private void OnRoleProperty(ClientSession session, SerialStream body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            SendRoleProperty(session, 0, 0);
+        }
+
+        internal void SendRoleProperty(ClientSession session, int addedMoney, int addedGold)
+        {
+            NetPacket_RoleProperty_Response reply = new NetPacket_RoleProperty_Response((ushort)NetPacketDef.RolePropertyResponse);
+            reply.nMoney = session.Account.Money;
+            reply.nGold = session.Account.Gold;
+            reply.nAddMoney = addedMoney;
+            reply.nAddGold = addedGold;
+            session.Send(reply);
+        }
+
+        /// <summary>
+        /// GameSceneManager.EnterHouse(owner lower-cased): the owner's name as created and house
+        /// id; the client then loads that house. The character leaves the scene it was shown in.
+        /// </summary>
+        [Handles(NetPacketDef.HouseInfoRequest)]
+        private void OnHouseInfo(ClientSession session, SerialStream body)
+        {
+            NetPacket_HouseInfo_Request request = new NetPacket_HouseInfo_Request();
+            request.OnRead(body);
+            if (session.Character == null)
+            {
+                return;
+            }
+            Account owner = World.FindAccountByCharacter(request.characterName);
+            if (owner == null)
+            {
+                SendError(session, ErrorDef.LoadScene, "找不到该玩家的家");
+                return;
+            }
+            GoToHouse(session, owner);
+        }
+
+        /// <summary>
+        /// GameSceneManager.EnterRandomHouse: someone else's house, or the own one when nobody
+        /// else has a character.
+        /// </summary>
+        [Handles(NetPacketDef.EnterRandomHouseRequest)]
+        private void OnEnterRandomHouse(ClientSession session, SerialStream body)
+        {
+            if (session.Character == null)
+            {
+                return;
+            }
+            List<Account> others = new List<Account>();
+            foreach (Account account in World.Accounts)
+            {
+                if (account.Character != null && account != session.Account)
+                {
+                    others.Add(account);
+                }
+            }
+            Account owner = others.Count > 0 ? others[World.Random.Next(others.Count)] : session.Account;
+            GoToHouse(session, owner);
+        }
+
+        private void GoToHouse(ClientSession session, Account owner)
+        {
+            CharacterInfo c = session.Character;
+            LeaveScene(session);
+            c.nSceneID = owner.Character.nSceneID;
+            if (!World.IsHouseScene(c.nSceneID))
+            {
+                c.nSceneID = owner.Character.nSexTypeID == 2 ? FirstHouseMan : FirstHouseWoman;
+            }
+            c.strScenePossession = owner.Character.strCharacterName;
+            c.bResetPos = true;
+            session.PendingScene = World.HouseSceneKey(owner.Character.strCharacterName);
+
+            NetPacket_HouseInfo_Response reply = new NetPacket_HouseInfo_Response((ushort)NetPacketDef.HouseInfoResponse);
+            reply.strCharacterID = owner.Character.strCharacterName;
+            reply.houseInfo.nHouseID = HouseIdOf(owner.Character);
+            session.Send(reply);
+        }
+
+        /// <summary>
+        /// The house an owner lives in: the house scene its own record names when it is at home,
+        /// otherwise the first house for its sex.
+        /// </summary>
+        private static uint HouseIdOf(CharacterInfo owner)
+        {
+            if (World.IsHouseScene(owner.nSceneID) && string.Equals(owner.strScenePossession, owner.strCharacterName, StringComparison.OrdinalIgnoreCase))
+            {
+                return owner.nSceneID;
+            }
+            return owner.nSexTypeID == 2 ? FirstHouseMan : FirstHouseWoman;
+        }
+
+        [Handles(NetPacketDef.SceneOpenListRequest)]
+        private void OnSceneOpenList(ClientSession session, SerialStream body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            SerialStream reply = Wire.NewBody().Int(session.Account.OpenScenes.Count);
+            foreach (string scene in session.Account.OpenScenes)
+            {
+                reply.Str(scene);
+            }
+            session.Send(NetPacketDef.SceneOpenListResponse, reply);
+        }
+
+        /// <summary>
+        /// Game.SendNetPktOnEnterGame "all store goods": the client has no case for a reply.
+        /// </summary>
+        [Handles(NetPacketDef.StoreAll)]
+        private void OnStoreAll(ClientSession session, SerialStream body)
+        {
+        }
+
+        /// <summary>
+        /// Game.SendNetPktOnEnterGame "system mail state" (empty body): the unread count.
+        /// The mail area extends this (a body with a mail id reads that mail).
+        /// </summary>
+        [Handles(NetPacketDef.TipinfoReadMail)]
+        private void OnReadMail(ClientSession session, SerialStream body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            NetPacket_Int reply = new NetPacket_Int((ushort)NetPacketDef.TipinfoReadMail);
+            reply.nValue = UnreadMailCount(session.Account);
+            session.Send(reply);
+        }
+
+        /// <summary>
+        /// No mail is kept yet.
+        /// </summary>
+        internal int UnreadMailCount(Account account)
+        {
+            return 0;
+        }
+
+        /// <summary>
+        /// Every daily task with the names already claimed today.
+        /// </summary>
+        [Handles(NetPacketDef.AskDailyTask)]
+        private void OnAskDailyTask(ClientSession session, SerialStream body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            List<DailyTaskDef> tasks = World.Data.DailyTasks;
+            SerialStream reply = Wire.NewBody().Int(tasks.Count);
+            foreach (DailyTaskDef task in tasks)
+            {
+                List<string> names;
+                if (!session.Account.DailyTaskNames.TryGetValue(task.ID, out names))
+                {
+                    names = new List<string>();
+                }
+                uint gotGold = names.Count >= task.Count ? task.Gold : 0u;
+                reply.UInt(task.ID).UInt(task.Count).UInt(gotGold).UInt(task.Gold);
+                reply.Str(task.Desc).Str(task.Icon).Str(task.Name);
+                reply.UInt((uint)names.Count);
+                foreach (string name in names)
+                {
+                    reply.Str(name);
+                }
+            }
+            session.Send(NetPacketDef.AskDailyTask, reply);
+        }
+
+        /// <summary>
+        /// All achievements, with the time each was got (0 = not yet) and the title colour.
+        /// </summary>
+        [Handles(NetPacketDef.SynchAchievement)]
+        private void OnSynchAchievement(ClientSession session, SerialStream body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            List<SAchievementInfo> all = World.Data.Achievements;
+            SerialStream reply = Wire.NewBody().Int(all.Count);
+            foreach (SAchievementInfo a in all)
+            {
+                WriteAchievement(reply, a, session.Account);
+                reply.Byte(a.m_yColorR).Byte(a.m_yColorG).Byte(a.m_yColorB);
+            }
+            session.Send(NetPacketDef.SynchAchievement, reply);
+        }
+
+        /// <summary>
+        /// The medals: achievements with a model on the medal wall (model type not 0). Sent empty
+        /// by Game.SendNetPktOnEnterGame and as IntString by MedalWall; both get the same list.
+        /// </summary>
+        [Handles(NetPacketDef.AskMedalList)]
+        private void OnAskMedalList(ClientSession session, SerialStream body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            List<SAchievementInfo> medals = World.Data.Achievements.FindAll(a => a.m_yModelType != 0);
+            SerialStream reply = Wire.NewBody().Int(medals.Count);
+            foreach (SAchievementInfo a in medals)
+            {
+                WriteAchievement(reply, a, session.Account);
+            }
+            session.Send(NetPacketDef.AskMedalList, reply);
+        }
+
+        internal static void WriteAchievement(SerialStream s, SAchievementInfo a, Account account)
+        {
+            ulong got;
+            if (!account.Achieved.TryGetValue(a.m_dwAchieveID, out got))
+            {
+                got = 0;
+            }
+            s.UInt(a.m_dwAchieveID).Byte(a.m_yType).Str(a.m_strName).Str(a.m_strDec).Str(a.m_strIcon);
+            s.Byte(a.m_eAchieveType).UInt(a.m_dwAchieveParameter).UInt(a.m_dwGiftID).ULong(got);
+            s.UInt(a.m_dwPoint).Str(a.m_strTitle).Byte(a.m_yQulity).Byte(a.m_yFenLei);
+            s.UInt(got != 0 ? a.m_dwAchieveParameter : 0u).Str(a.m_strGiftName).Byte(a.m_yModelType);
+        }
+
+        /// <summary>
+        /// Game.SendNetPktOnEnterGame "game coins" IntString(1, ""): the coins the slot machines
+        /// show (UnitManager.LHJAllMoney) = the account's money.
+        /// </summary>
+        [Handles(NetPacketDef.OnGetAllMoneyLHJ)]
+        private void OnGetAllMoney(ClientSession session, SerialStream body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            NetPacket_Int reply = new NetPacket_Int((ushort)NetPacketDef.OnGetAllMoneyLHJ);
+            reply.nValue = session.Account.Money;
+            session.Send(reply);
+        }
+    }
+}

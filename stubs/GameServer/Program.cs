@@ -1,0 +1,72 @@
+// The game server stand-in: console entry. Usage: GameServer [game port (0 = free)] [media port (0 = free)] [media folder] [--trace]
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+namespace GarviTor.GameServer
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            List<string> plain = new List<string>();
+            bool trace = false;
+            foreach (string arg in args)
+            {
+                if (arg == "--trace")
+                {
+                    trace = true;
+                }
+                else if (arg == "-h" || arg == "--help")
+                {
+                    Console.WriteLine("usage: GameServer [game port (0 = free)] [media port (0 = free)] [media folder] [--trace]");
+                    return 0;
+                }
+                else
+                {
+                    plain.Add(arg);
+                }
+            }
+            int gamePort;
+            int mediaPort;
+            if (!ParsePort(plain, 0, out gamePort) || !ParsePort(plain, 1, out mediaPort))
+            {
+                Console.Error.WriteLine("ports must be numbers from 0 to 65535");
+                return 2;
+            }
+            string folder = plain.Count > 2 ? plain[2] : null;
+
+            GameServer server = new GameServer();
+            server.Trace = trace;
+            MediaService media = new MediaService(folder);
+            int boundGame = server.Start(gamePort);
+            int boundMedia = media.Start(mediaPort);
+            Console.WriteLine("game server on 127.0.0.1:" + boundGame);
+            Console.WriteLine("media service on " + media.BaseAddress + "media/ (files in " + media.Folder + ")");
+            Console.WriteLine("PORTS " + boundGame + " " + boundMedia);
+            Console.Out.Flush();
+
+            ManualResetEvent stop = new ManualResetEvent(false);
+            Console.CancelKeyPress += (sender, e) =>
+            {
+                e.Cancel = true;
+                stop.Set();
+            };
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => stop.Set();
+            stop.WaitOne();
+            server.Stop();
+            media.Stop();
+            return 0;
+        }
+
+        private static bool ParsePort(List<string> args, int index, out int port)
+        {
+            port = 0;
+            if (args.Count <= index)
+            {
+                return true;
+            }
+            return int.TryParse(args[index], out port) && port >= 0 && port <= 65535;
+        }
+    }
+}
