@@ -1,3 +1,7 @@
+using System.IO;
+using System.Xml;
+using UnityEngine;
+
 namespace GarviTor.Manager
 {
     /// <summary>
@@ -26,10 +30,40 @@ namespace GarviTor.Manager
         }
 
         /// <summary>
-        /// Does nothing; the values set in the field initializers are the ones used.
+        /// Reads settings.xml beside the tables; an attribute it holds replaces the value set in
+        /// the field initializers.
         /// </summary>
         public void LoadSettings()
         {
+            WWW tempWWW = new WWW(UpdateManager.GetUrlPrefix(ELoadFileInfo.LoadFileInfo_Apk) + Application.streamingAssetsPath + "/settings.xml");
+            while (!tempWWW.isDone)
+            {
+            }
+
+            XmlDocument xmldoc = new XmlDocument();
+            xmldoc.XmlResolver = null;
+            try
+            {
+                xmldoc.Load(new MemoryStream(tempWWW.bytes ?? new byte[0]));
+            }
+            catch (XmlException)
+            {
+                return;
+            }
+            XmlElement node = xmldoc.DocumentElement;
+            serverAddress = Setting(node, "server", serverAddress);
+            serverPort = ushort.Parse(Setting(node, "port", serverPort.ToString()));
+            serverTestAddress = Setting(node, "testserver", serverTestAddress);
+            serverTestPort = ushort.Parse(Setting(node, "testport", serverTestPort.ToString()));
+            httpAddress_image_php = Setting(node, "image_php", httpAddress_image_php);
+            httpAddress_uploads_image = Setting(node, "uploads_image", httpAddress_uploads_image);
+            httpAddress_media_php = Setting(node, "media_php", httpAddress_media_php);
+            httpAddress_uploads_media = Setting(node, "uploads_media", httpAddress_uploads_media);
+        }
+
+        private static string Setting(XmlElement node, string name, string value)
+        {
+            return node.HasAttribute(name) ? node.GetAttribute(name) : value;
         }
 
 

@@ -88,7 +88,12 @@ namespace GarviTor.Manager {
             set { bInited = value; }
         }
 
+        /// <summary>
+        /// The one on the GameController object of the first scene.
+        /// </summary>
         public static UpdateManager NewInstance() {
+            if (singleton == null)
+                singleton = GameObject.FindGameObjectWithTag(Game.GAME_CONTROLLER_TAG_NAME).GetComponent<UpdateManager>();
             return singleton;
         }
 

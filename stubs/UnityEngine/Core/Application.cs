@@ -20,6 +20,7 @@ namespace UnityEngine
     public static partial class Application
     {
         static string s_DataPath;
+        static string s_StreamingAssetsPath;
         static string s_PersistentDataPath;
 
         // The game's platform (stand-in-only setter for the host).
@@ -63,9 +64,11 @@ namespace UnityEngine
             set { s_DataPath = value; }
         }
 
+        // <dataPath>/StreamingAssets (the host may set it, e.g. to a copy with other settings).
         public static string streamingAssetsPath
         {
-            get { return dataPath + "/StreamingAssets"; }
+            get { return s_StreamingAssetsPath ?? dataPath + "/StreamingAssets"; }
+            set { s_StreamingAssetsPath = value; }
         }
 
         // A writable folder (the host may set it; by default one under the temp folder).

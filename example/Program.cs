@@ -1,0 +1,153 @@
+// The start: does the Unity player's part. It loads the first scene, "Login", whose objects (like
+// those of every level) are described in Assets/Resources/Levels/<level>.prefab, steps frames,
+// and takes the host's input as typed lines:
+//   type <object> <text>   the text of the UIInput on that object
+//   click <object>         an NGUI click on that object
+//   key <KeyCode>          presses and releases a key
+//   wait <seconds>         lets the game run
+//   show                   prints the labels on screen
+//   quit
+// <object> is the name of an active object, or the end of its path ("LoginPanel/OK").
+// Optional arguments: the folder to use as StreamingAssets (the settings live there), and the
+// folder for the player's own files (PlayerPrefs, downloads).
+using System;
+using System.Collections.Concurrent;
+using System.Globalization;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Program
+{
+    const float FrameTime = 1f / 30f;
+
+    public static int Main(string[] args)
+    {
+        Console.OutputEncoding = Encoding.UTF8;
+        if (args.Length > 0)
+        {
+            Application.streamingAssetsPath = args[0];
+        }
+        if (args.Length > 1)
+        {
+            Application.persistentDataPath = args[1];
+        }
+        Application.populateLevel += CreateLevelObjects;
+        Application.LoadLevel("Login");
+
+        BlockingCollection<string> lines = new BlockingCollection<string>();
+        Thread reader = new Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                lines.Add(line);
+            }
+            lines.Add("quit");
+        });
+        reader.IsBackground = true;
+        reader.Start();
+
+        float waiting = 0;
+        while (!Application.quitRequested)
+        {
+            string line;
+            if (waiting <= 0 && lines.TryTake(out line))
+            {
+                Console.WriteLine("> " + line);
+                string[] words = line.Trim().Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+                string command = words.Length > 0 ? words[0] : "";
+                try
+                {
+                    switch (command)
+                    {
+                        case "type":
+                            Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : "";
+                            break;
+                        case "click":
+                            UICamera.Notify(Find(words[1]), "OnClick", null);
+                            break;
+                        case "key":
+                            KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+                            Input.SetKey(key, true);
+                            Frame();
+                            Input.SetKey(key, false);
+                            break;
+                        case "wait":
+                            waiting = float.Parse(words[1], CultureInfo.InvariantCulture);
+                            break;
+                        case "show":
+                            Show();
+                            break;
+                        case "quit":
+                            return 0;
+                        case "":
+                            break;
+                        default:
+                            Console.WriteLine("unknown command: " + command);
+                            break;
+                    }
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("cannot " + line + ": " + e.Message);
+                }
+            }
+            Frame();
+            waiting -= FrameTime;
+        }
+        return 0;
+    }
+
+    static void Frame()
+    {
+        PlayerLoop.Step(FrameTime);
+        // Frames run about three times faster than the clock, and the network keeps up.
+        Thread.Sleep(10);
+    }
+
+    static void CreateLevelObjects(string levelName)
+    {
+        GameObject template = Resources.Load("Levels/" + levelName) as GameObject;
+        if (template == null)
+        {
+            return;
+        }
+        // The file's root holds the level's root objects.
+        GameObject level = (GameObject)Object.Instantiate(template);
+        while (level.transform.childCount > 0)
+        {
+            level.transform.GetChild(0).parent = null;
+        }
+        Object.DestroyImmediate(level);
+    }
+
+    static GameObject Find(string name)
+    {
+        foreach (Transform t in Object.FindObjectsOfType<Transform>())
+        {
+            if (t.name == name || Path(t).EndsWith("/" + name))
+            {
+                return t.gameObject;
+            }
+        }
+        throw new ArgumentException("no active object " + name);
+    }
+
+    static string Path(Transform t)
+    {
+        return t.parent == null ? "/" + t.name : Path(t.parent) + "/" + t.name;
+    }
+
+    static void Show()
+    {
+        foreach (UILabel label in Object.FindObjectsOfType<UILabel>())
+        {
+            if (label.enabled && !string.IsNullOrEmpty(label.text))
+            {
+                Console.WriteLine("[" + Path(label.transform) + "] " + label.text);
+            }
+        }
+    }
+}
