@@ -1,5 +1,5 @@
 // The start: does the Unity player's part. It loads the first scene, "Login", whose objects (like
-// those of every level) are described in Assets/Resources/Levels/<level>.prefab, steps frames,
+// those of every level) are described in the files of Assets/Resources/Levels/<level>/, steps frames,
 // and takes the host's input as typed lines:
 //   type <object> <text>   the text of the UIInput on that object
 //   click <object>         an NGUI click on that object
@@ -109,18 +109,16 @@ public static class Program
 
     static void CreateLevelObjects(string levelName)
     {
-        GameObject template = Resources.Load("Levels/" + levelName) as GameObject;
-        if (template == null)
+        foreach (Object template in Resources.LoadAll("Levels/" + levelName, typeof(GameObject)))
         {
-            return;
+            // The root of each file holds root objects of the level.
+            GameObject level = (GameObject)Object.Instantiate(template);
+            while (level.transform.childCount > 0)
+            {
+                level.transform.GetChild(0).parent = null;
+            }
+            Object.DestroyImmediate(level);
         }
-        // The file's root holds the level's root objects.
-        GameObject level = (GameObject)Object.Instantiate(template);
-        while (level.transform.childCount > 0)
-        {
-            level.transform.GetChild(0).parent = null;
-        }
-        Object.DestroyImmediate(level);
     }
 
     static GameObject Find(string name)

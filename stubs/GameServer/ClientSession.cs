@@ -8,7 +8,7 @@ using GarviTor.Net;
 
 namespace GarviTor.GameServer
 {
-    public class ClientSession
+    public partial class ClientSession
     {
         public const int HeaderSize = 4;
 

@@ -23,7 +23,7 @@ namespace GarviTor.GameServer
     /// Data/*.txt: one record per line, fields split by '|', '#' starts a comment line. The file
     /// heads say what each field is.
     /// </summary>
-    public class ServerData
+    public partial class ServerData
     {
         public int StartMoney = 1000;
         public int StartGold = 100;

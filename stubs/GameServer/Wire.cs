@@ -9,7 +9,7 @@ namespace GarviTor.GameServer
     /// Chainable writers over the client's SerialStream (the same encodings the client reads:
     /// 4-byte ints, 8-byte longs, length-prefixed UTF-8 strings, 1-byte bools).
     /// </summary>
-    internal static class Wire
+    internal static partial class Wire
     {
         /// <summary>
         /// Big enough for every reply (a frame is at most 65535 bytes).

@@ -9,7 +9,7 @@ namespace GarviTor.GameServer
     /// One registered account and what belongs to it. The character is null until the client
     /// creates one.
     /// </summary>
-    public class Account
+    public partial class Account
     {
         public string Name;
         public string Password;
@@ -43,7 +43,7 @@ namespace GarviTor.GameServer
         public ClientSession Session;
     }
 
-    public class World
+    public partial class World
     {
         private readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
         private readonly Dictionary<string, List<ClientSession>> scenes = new Dictionary<string, List<ClientSession>>();
