@@ -3,10 +3,11 @@
 // and takes the host's input as typed lines:
 //   type <object> <text>   the text of the UIInput on that object
 //   click <object>         an NGUI click on that object
-//   key <KeyCode>          presses and releases a key
+//   key <KeyCode> [seconds] presses and releases a key (holding it for the seconds given)
 //   wait <seconds>         lets the game run
 //   show                   prints the labels on screen
 //   quit
+// Each level that loads is printed as "level <name>".
 // <object> is the name of an active object, or the end of its path ("LoginPanel/OK").
 // Optional arguments: the folder to use as StreamingAssets (the settings live there), and the
 // folder for the player's own files (PlayerPrefs, downloads).
@@ -50,9 +51,15 @@ public static class Program
         reader.Start();
 
         float waiting = 0;
+        KeyCode held = KeyCode.None;
         while (!Application.quitRequested)
         {
             string line;
+            if (waiting <= 0 && held != KeyCode.None)
+            {
+                Input.SetKey(held, false);
+                held = KeyCode.None;
+            }
             if (waiting <= 0 && lines.TryTake(out line))
             {
                 Console.WriteLine("> " + line);
@@ -72,6 +79,12 @@ public static class Program
                             KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
                             Input.SetKey(key, true);
                             Frame();
+                            if (words.Length > 2)
+                            {
+                                held = key;
+                                waiting = float.Parse(words[2], CultureInfo.InvariantCulture);
+                                break;
+                            }
                             Input.SetKey(key, false);
                             break;
                         case "wait":
@@ -81,7 +94,8 @@ public static class Program
                             Show();
                             break;
                         case "quit":
-                            return 0;
+                            Application.Quit();
+                            break;
                         case "":
                             break;
                         default:
@@ -97,6 +111,8 @@ public static class Program
             Frame();
             waiting -= FrameTime;
         }
+        // Quitting the player ends its threads too (the game's network threads are not background ones).
+        Environment.Exit(0);
         return 0;
     }
 
@@ -109,6 +125,7 @@ public static class Program
 
     static void CreateLevelObjects(string levelName)
     {
+        Console.WriteLine("level " + levelName);
         foreach (Object template in Resources.LoadAll("Levels/" + levelName, typeof(GameObject)))
         {
             // The root of each file holds root objects of the level.

@@ -244,6 +244,9 @@ public class MessageItem : MonoBehaviour
     public void SetParameter(string p)
     {
         parameter = p;
+        // The accept button of a friend request asks the sender to be friends.
+        foreach (GarviTor.UI.Event.UIMakeFriend makeFriend in GetComponentsInChildren<GarviTor.UI.Event.UIMakeFriend>(true))
+            makeFriend.FriendName = p;
     }
 
     public void SetHeadIcon(string iconName)

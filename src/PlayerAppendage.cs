@@ -127,6 +127,10 @@ public class PlayerAppendage : MonoBehaviour
             {
                 Game.Instance().UIManager.OnKeyBackFunc();
             }
+            else if (key == InputManager.GameKey.GK_Ok && Game.Instance().StateManager.State == GameState.None && RayCast.currentRayRecrive != null)
+            {
+                RayCast.currentRayRecrive.OnKeyOkKeyRelease();
+            }
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Runtime.CompilerServices;
 using System.IO;
 using System.Text.RegularExpressions;
 using GarviTor.GameServer;
@@ -66,14 +67,9 @@ namespace GarviTor.Tests
             Media.Stop();
         }
 
-        static string FindRoot()
+        static string FindRoot([CallerFilePath] string source = null)
         {
-            string dir = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "Assets")))
-            {
-                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-            }
-            return dir;
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", ".."));
         }
 
         static void CopyFolder(string from, string to)

@@ -87,6 +87,7 @@ namespace GarviTor.Common
         /// </summary>
         public void _init(GoodsNetDefine def)
         {
+            m_nStackDurable = (int)def.nStackDurable;
             m_sPrototype = new ItemAttribute();
 			m_sPrototype.nID = def.nID;
 			m_sPrototype.strguid = def.strguid;

@@ -72,14 +72,10 @@ namespace GarviTor.Common
         }
 
         /// <summary>
-        /// Pages hold 20 slots, so page 2 covers slots 40 to 59. Nothing is added when the list
-        /// passed in is empty, so callers must pass a non-empty list.
+        /// Pages hold 20 slots, so page 2 covers slots 40 to 59.
         /// </summary>
         public void GetPageGoods(int nPage, List<ZSGoods> list)
         {
-            if (list.Count <= 0)
-                return;
-
             int nBegin = nPage * 20;
             int nEnd = (nPage + 1) * 20;
 

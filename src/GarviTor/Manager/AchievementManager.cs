@@ -131,11 +131,11 @@ namespace GarviTor.Manager
         }
 
         /// <summary>
-        /// This appends and never clears, so calling it again adds the earned achievements a second
-        /// time.
+        /// Rebuilds the list of earned achievements, latest first.
         /// </summary>
         public void SortLastGetAchieve()
         {
+            m_vLastGetAhcievelist.Clear();
             int nCount = m_vAchievement.Count;
             for (int i = 0; i < nCount; ++i)
             {

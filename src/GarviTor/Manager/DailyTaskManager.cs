@@ -48,7 +48,9 @@ namespace GarviTor.Manager
 
 		public void HandleEvnOnReceiveDoDailtTask (int taskID, int nResult, string strName)
 		{
-			Game.Instance ().DailyTaskManager.AddFinishDailyTask ((uint)taskID, strName);
+			if (nResult > 0) {
+				Game.Instance ().DailyTaskManager.AddFinishDailyTask ((uint)taskID, strName);
+			}
 		}
 
 		/// <summary>

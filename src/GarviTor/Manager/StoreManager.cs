@@ -112,9 +112,7 @@ namespace GarviTor.Manager
             }
             m_sWallet[pkt.btWallet].m_nTotalGoodsNum = pkt.nTotalGoodsNum;
             m_sWallet[pkt.btWallet].m_nCurPage = pkt.m_nCurPage;
-            // The view refreshes only on an empty reply, so a reply with items leaves the screen
-            // update to other code.
-            if (pkt.nCount == 0 && m_sWallet[pkt.btWallet].EvnOnUpdateAllItems != null)
+            if (m_sWallet[pkt.btWallet].EvnOnUpdateAllItems != null)
             {
                 m_sWallet[pkt.btWallet].EvnOnUpdateAllItems(m_sWallet[pkt.btWallet].m_vGoods, m_sWallet[pkt.btWallet].m_nCurPage, m_sWallet[pkt.btWallet].m_nTotalGoodsNum);
             }

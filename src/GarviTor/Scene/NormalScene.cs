@@ -160,7 +160,7 @@ namespace GarviTor.Scene
 
             if (Game.Instance().CharacterManager.ChiefRoleSwitchScene)//主角是切换场景的
             {
-                Game.Instance().CharacterManager.ChiefRoleSwitchScene = true;
+                Game.Instance().CharacterManager.ChiefRoleSwitchScene = false;
                 if (Game.Instance().CharacterManager.ChiefPlayerInfo.bResetPos)
                 {
                     ChiefRoleObject.GetComponent<ChiefRoleController>().ResetRotation();

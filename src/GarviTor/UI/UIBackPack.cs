@@ -51,6 +51,7 @@ namespace GarviTor.UI
 		public override void ResetUI()
 		{
 			base.ResetUI();
+			firstTime = false;
 			Game.Instance().BackPackManager.m_sWallet[m_type].EvnOnUpdateAllItems -= this.HandleEvnOnUpdateAllItems;
 		}
 		
@@ -227,11 +228,9 @@ namespace GarviTor.UI
 						{
 							// When the last page comes back empty, the view steps back a page and
 							// asks again. Delete mode then recounts the pages from the new total.
-							if(list.Count <= 0){
-								if(m_nPage > 1){
-									m_nPage--;
-									updateType = UpdateType.Delete;
-								}
+							if(list.Count <= 0 && m_nPage > 1){
+								m_nPage--;
+								updateType = UpdateType.Delete;
 								RequestSynchWallet();
 								return;
 							}

@@ -57,18 +57,21 @@ namespace GarviTor.UI
             totalPages = (arrayTaskData.Count-1)/(pageUnits.Length) + 1;
 
             int j = 0;
-            // Only the first page is filled here. The loop stops after 4 rows, so the grid is
-            // expected to hold at least 4 children.
+            // Only the first page is filled here; the rows past the tasks are cleared.
             foreach (Net.SDailyTaskInfoBase taskData in arrayTaskData)
             {
                 //数量
                 string TextTask = string.Format("{0}/{1}", taskData.m_vDailyTaskName.Count, taskData.nCount);
 
                 pageUnits[j++].Activity(taskData.strDesc, Convert.ToString(taskData.nTotalGold), TextTask, taskData.strIcon);
-                if (j >= 4)
+                if (j >= pageUnits.Length)
                 {
                     break;
                 }
+            }
+            for (int k = j; k < pageUnits.Length; k++)
+            {
+                pageUnits[k].Clear();
             }
 
             // A refresh always resets to page 1, whatever page was showing before.

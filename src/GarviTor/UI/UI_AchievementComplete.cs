@@ -26,9 +26,8 @@ namespace GarviTor.UI
         public override void OpenUI(UIParameterBase parameter)
         {
             UI_AchievementComplete_Parameter param = parameter as UI_AchievementComplete_Parameter;
-            // StopCoroutine on a new enumerator does not match the one already running; the
-            // earlier timer can still close a popup opened again.
-            StopCoroutine(CloseFinishAchievementUI());
+            // Stops the timer of an earlier popup, so it cannot close this one early.
+            StopAllCoroutines();
 
             uiRoot.SetActive(true);
 

@@ -131,11 +131,14 @@ namespace GarviTor.UI
 
 
         /// <summary>
-        /// Keys are taken even while another UI is the active one, because there is no usingThis
-        /// check.
+        /// Keys count only while the picker is the active screen.
         /// </summary>
         void HandleEvnOnGameKeyPressed(InputManager.GameKey key)
         {
+            if (usingThis == false)
+            {
+                return;
+            }
             switch (key)
             {
                 //负按键

@@ -92,9 +92,8 @@ namespace GarviTor.UI
 
         public void UpDateList()
         {
-            // Re-requests the current page; CurrentPage is 1-based, while the request takes a
-            // 0-based index.
-            m_list.RequestSynList(ListUpdateType.UpDate, m_list.CurrentPage - 1, m_list.m_units.Length);
+            // Re-requests the current page (CurrentPage is the 0-based index the request takes).
+            m_list.RequestSynList(ListUpdateType.UpDate, m_list.CurrentPage, m_list.m_units.Length);
         }
 
         void Update()

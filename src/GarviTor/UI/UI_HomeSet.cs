@@ -225,6 +225,8 @@ namespace GarviTor.UI
 
         void HandleEvnOnGameKeyPressed(InputManager.GameKey key)
         {
+            if (!usingThis)
+                return;
             switch (key)
             {
 

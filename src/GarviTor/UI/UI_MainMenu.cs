@@ -153,6 +153,7 @@ namespace GarviTor.UI
 					picLevel[i].spriteName = "UI_MingPian_XingXing";
 					iLevel = iLevel - 1;
 				}
+				picLevel[i].gameObject.SetActive(true);
 			}
 		}
 					
@@ -231,6 +232,23 @@ namespace GarviTor.UI
 		/// </summary>
 		void Update() {
 			if(!uiRoot.activeInHierarchy) return;
+			
+			//speek and listen//
+			if(bListen){
+				if(fListenTime < 2.0f){
+					fListenTime += UnityEngine.Time.realtimeSinceStartup - fSpeekTime;
+					if(fListenTime < 1.0f) picListen.fillAmount = fListenTime;
+					else picListen.fillAmount = fListenTime - 1.0f;
+					fSpeekTime = UnityEngine.Time.realtimeSinceStartup;
+				}
+				else
+				{
+					bListen = false;
+					fListenTime = 0;
+					fSpeekTime = 0;
+				}
+			}
+			
 			if(generator == null) return;
 			
 			if(generated) return;
@@ -261,23 +279,7 @@ namespace GarviTor.UI
 			
 			// From here on, OpenUI reuses the generator and applies changes through ChangeClothes.
 			needGenerated = false;
-			
-			
-			//speek and listen//
-			if(bListen){
-				if(fListenTime < 2.0f){
-					fListenTime += UnityEngine.Time.realtimeSinceStartup - fSpeekTime;
-					if(fListenTime < 1.0f) picListen.fillAmount = fListenTime;
-					else picListen.fillAmount = fListenTime - 1.0f;
-					fSpeekTime = UnityEngine.Time.realtimeSinceStartup;
-				}
-				else
-				{
-					bListen = false;
-					fListenTime = 0;
-					fSpeekTime = 0;
-				}
-			}
+
 		}
 		
 		void ProcessModelRender(GameObject goRenderObject){
@@ -423,8 +425,12 @@ namespace GarviTor.UI
 				Game.Instance().UIManager.Controller.OpenUI(GarviTor.UI.UIType.UIT_SelectBirthday, null, null);
 			}
 			else if (idx == UIEventIndex.UIEI_ButtonClicked_16) {
-				// The province list is requested only while the cached list is empty.
-				if(Game.Instance().CharacterManager.sHomeSetInfo.vShengList.Count != 0) return;
+				// The province list is requested only while the cached list is empty; once it is
+				// there, the picker opens at once.
+				if(Game.Instance().CharacterManager.sHomeSetInfo.vShengList.Count != 0) {
+					Game.Instance().UIManager.Controller.OpenUI(UIType.UIT_SelectHome, null, null);
+					return;
+				}
 				NetPacket_String pKt = new NetPacket_String((ushort)NetPacketDef.GetPlayerSelHomeInfo);
 				Game.Instance().SendPacket(pKt);
 			}

@@ -40,7 +40,7 @@ namespace GarviTor.UI {
 			// The parameter must be a UI_MissionComplete_Parameter. Anything else leaves param
 			// null, and the label assignment below throws.
 			UI_MissionComplete_Parameter param = parameter as UI_MissionComplete_Parameter;
-			StopCoroutine(CloseFinishMissionUI());
+			StopAllCoroutines();
 			uiRoot.SetActive(true);
 			UI_Name.text = param.m_strMissionName;
 			UI_GetMoneyCount.text = string.Empty + param.m_nMissionGetMoney;

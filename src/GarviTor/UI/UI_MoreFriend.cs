@@ -67,9 +67,9 @@ namespace GarviTor.UI {
 		
 		public void UpDateList()
 		{
-			// Refreshes the current page. CurrentPage is passed as a zero-based index, and the row
-			// count is the number of list slots.
-			m_list.RequestSynList(ListUpdateType.UpDate, m_list.CurrentPage - 1, m_list.m_units.Length);
+			// Refreshes the current page. CurrentPage is the zero-based index, and the row count is
+			// the number of list slots.
+			m_list.RequestSynList(ListUpdateType.UpDate, m_list.CurrentPage, m_list.m_units.Length);
 		}
 	}
 }

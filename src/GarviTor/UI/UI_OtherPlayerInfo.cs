@@ -37,7 +37,10 @@ namespace GarviTor.UI
 
         public override void OpenUI(UIParameterBase parameter)
         {
+            base.OpenUI(parameter);
 
+            m_labelCharacterName.text = Game.Instance().CharacterManager.otherselfCharacterInfo.m_strName;
+            labChenghao.text = Game.Instance().CharacterManager.otherselfCharacterInfo.m_strTitle;
             DealShowMyPage();
             SetIcon( Game.Instance().CharacterManager.otherselfCharacterInfo.m_strIcon, Game.Instance().CharacterManager.otherselfCharacterInfo.m_strImageUrl);
 
@@ -117,16 +120,12 @@ namespace GarviTor.UI
                     picAchieve[i].gameObject.SetActive(false);
                 }
             }
-            int j = 0;
-            // The counter advances twice per pass (in the condition and at the end), so only odd
-            // indexes 1, 3, 5, 7 and 9 are hidden, and picLevel needs at least ten entries.
-            while (j++ < 9)
+            for (int j = 0; j < 9; j++)
             {
                 if (null != picLevel[j])
                 {
                     picLevel[j].gameObject.SetActive(false);
                 }
-                j++;
             }
         }
 
@@ -159,6 +158,7 @@ namespace GarviTor.UI
                     picLevel[i].spriteName = "UI_MingPian_XingXing";
                     level -= 1;
                 }
+                picLevel[i].gameObject.SetActive(true);
             }
         }
 
@@ -228,6 +228,12 @@ namespace GarviTor.UI
                 Game.Instance().UnitManager.Media.DoDownload("otherfeeling", string.Empty, string.Empty, string.Empty, Game.Instance().CharacterManager.otherselfCharacterInfo.m_strFeelingUrl);
 
             }
+        }
+
+        public override void OnKeyBackThis()
+        {
+            base.OnKeyBackThis();
+            Game.Instance().UIManager.Controller.CloseUI(UIType);
         }
 
         //场景每帧刷新方法

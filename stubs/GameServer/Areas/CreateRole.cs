@@ -60,27 +60,7 @@ namespace GarviTor.GameServer
                 return;
             }
 
-            CharacterInfo c = Wire.Copy(wanted);
-            c.strCharacterName = name;
-            c.nCharacterID = World.NewCharacterID();
-            c.nSexTypeID = wanted.nSexTypeID == 2 ? 2u : 1u;
-            c.nSceneID = c.nSexTypeID == 2 ? FirstHouseMan : FirstHouseWoman;
-            c.strScenePossession = name;
-            // First entry: the client puts the character on the scene's spawn point.
-            c.bResetPos = true;
-            c.fPosX = 0f;
-            c.fPosY = 0f;
-            c.fPosZ = 0f;
-            c.fRotateX = 0f;
-            c.fRotateY = 0f;
-            c.fRotateZ = 0f;
-            c.fRotateW = 1f;
-            c.strVoiceUrl = c.strVoiceUrl ?? string.Empty;
-            c.strIcon = c.strIcon ?? string.Empty;
-            c.strImageUrl = c.strImageUrl ?? string.Empty;
-            c.strPlayerState = string.Empty;
-            c.strTitle = string.Empty;
-            account.Character = c;
+            CharacterInfo c = World.GiveCharacter(account, wanted, name);
 
             NetPacket_CharacterInfo done = new NetPacket_CharacterInfo((ushort)NetPacketDef.CreateNewCharacter);
             done.characterInfo = Wire.Copy(c);

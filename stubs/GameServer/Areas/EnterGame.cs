@@ -124,16 +124,22 @@ namespace GarviTor.GameServer
         }
 
         /// <summary>
-        /// Game.SendNetPktOnEnterGame "all store goods": the client has no case for a reply.
+        /// Game.SendNetPktOnEnterGame "all store goods": the client has no case for a reply; the
+        /// server pushes the wallets then (Shop.cs).
         /// </summary>
         [Handles(NetPacketDef.StoreAll)]
         private void OnStoreAll(ClientSession session, SerialStream body)
         {
+            if (session.Account != null)
+            {
+                SendWallets(session);
+            }
         }
 
         /// <summary>
         /// Game.SendNetPktOnEnterGame "system mail state" (empty body): the unread count.
-        /// The mail area extends this (a body with a mail id reads that mail).
+        /// A body with an Int64 mail id (UIPlayMessageVoice, UIFriendMessageUnit) reads that mail
+        /// first.
         /// </summary>
         [Handles(NetPacketDef.TipinfoReadMail)]
         private void OnReadMail(ClientSession session, SerialStream body)
@@ -142,17 +148,23 @@ namespace GarviTor.GameServer
             {
                 return;
             }
+            if (body.Length >= 8)
+            {
+                NetPacket_Int64 request = new NetPacket_Int64();
+                request.OnRead(body);
+                ReadMail(session.Account, request.nValue);
+            }
             NetPacket_Int reply = new NetPacket_Int((ushort)NetPacketDef.TipinfoReadMail);
             reply.nValue = UnreadMailCount(session.Account);
             session.Send(reply);
         }
 
         /// <summary>
-        /// No mail is kept yet.
+        /// Mails in the inbox not read yet (Social.cs).
         /// </summary>
         internal int UnreadMailCount(Account account)
         {
-            return 0;
+            return account.Mails.FindAll(m => !m.Read).Count;
         }
 
         /// <summary>
@@ -204,6 +216,7 @@ namespace GarviTor.GameServer
                 reply.Byte(a.m_yColorR).Byte(a.m_yColorG).Byte(a.m_yColorB);
             }
             session.Send(NetPacketDef.SynchAchievement, reply);
+            SendTitlesAndSorts(session);
         }
 
         /// <summary>
@@ -236,7 +249,7 @@ namespace GarviTor.GameServer
             s.UInt(a.m_dwAchieveID).Byte(a.m_yType).Str(a.m_strName).Str(a.m_strDec).Str(a.m_strIcon);
             s.Byte(a.m_eAchieveType).UInt(a.m_dwAchieveParameter).UInt(a.m_dwGiftID).ULong(got);
             s.UInt(a.m_dwPoint).Str(a.m_strTitle).Byte(a.m_yQulity).Byte(a.m_yFenLei);
-            s.UInt(got != 0 ? a.m_dwAchieveParameter : 0u).Str(a.m_strGiftName).Byte(a.m_yModelType);
+            s.UInt(AchieveProgressOf(account, a)).Str(a.m_strGiftName).Byte(a.m_yModelType);
         }
 
         /// <summary>

@@ -31,6 +31,7 @@ namespace GarviTor.GameServer
             NetPacket_Ping reply = new NetPacket_Ping();
             reply.m_nClientTime = ping.m_nClientTime;
             reply.m_nServerTime = Wire.UnixSeconds();
+            session.Pings++;
             session.Send(reply);
         }
 
@@ -185,6 +186,8 @@ namespace GarviTor.GameServer
             packet.characterInfo = Wire.Copy(c);
             packet.isHouseScene = World.IsHouseScene(c.nSceneID) ? 1 : 0;
             packet.m_strGuidReconnectPassword = account.ReconnectGuid;
+            // The player's own card (main menu) comes with entering the game.
+            SendPlayerSelfInfo(session, account, true);
             session.Send(packet);
             // The client loads this place next (a house after HouseInfoRequest).
             session.PendingScene = World.SceneKeyOf(c);

@@ -10,8 +10,9 @@ namespace GarviTor.GameServer
     {
         /// <summary>
         /// GameSceneManager.SwitchScene: IntStringString(scene type, scene resource path, scene
-        /// possession). Reply SwitchScene IntString(type, path): the client loads that level and
-        /// then reports it loaded. The character leaves the scene it was shown in now.
+        /// possession). A locked scene is opened first when it can be paid (Travel.cs). Reply
+        /// SwitchSceneOther(0, 0, 0, path): the client loads that level and then reports it
+        /// loaded. The character leaves the scene it was shown in now.
         /// </summary>
         [Handles(NetPacketDef.SwitchScene)]
         private void OnSwitchScene(ClientSession session, SerialStream body)
@@ -31,6 +32,10 @@ namespace GarviTor.GameServer
                 return;
             }
             uint type = (uint)request.nValue;
+            if (!OpenSceneForSwitch(session, type))
+            {
+                return;
+            }
             LeaveScene(session);
             c.nSceneID = type;
             c.bResetPos = true;
@@ -44,8 +49,9 @@ namespace GarviTor.GameServer
             }
             session.PendingScene = World.SceneKeyOf(c);
 
-            NetPacket_IntString reply = new NetPacket_IntString((ushort)NetPacketDef.SwitchScene);
-            reply.nValue = request.nValue;
+            // SwitchSceneOther with no position: the client puts the player on the level's spawn
+            // point (SwitchScene would leave the position of the last EnterLastScene in force).
+            NetPacket_IntIntIntString reply = new NetPacket_IntIntIntString((ushort)NetPacketDef.SwitchSceneOther);
             reply.strValue = path;
             session.Send(reply);
         }
@@ -170,6 +176,7 @@ namespace GarviTor.GameServer
             }
             LeaveScene(session);
             World.AddToScene(key, session);
+            OnEnteredScene(session);
             CharacterInfo c = session.Character;
             foreach (ClientSession other in World.InScene(key))
             {

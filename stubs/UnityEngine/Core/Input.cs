@@ -21,6 +21,26 @@ namespace UnityEngine
 
         public static Vector3 mousePosition;
 
+        // The project's Input Manager settings: the buttons and axes the game reads on Android,
+        // on the keys its desktop path uses (K = OK, J = menu, L = back, W/S/A/D and arrows).
+        static readonly Dictionary<string, KeyCode[]> s_ButtonKeys = new Dictionary<string, KeyCode[]>
+        {
+            { "ConfirmJoystick", new[] { KeyCode.K } },
+            { "MenuJoystick", new[] { KeyCode.J } },
+            { "BackJoystick", new[] { KeyCode.L } },
+        };
+        static readonly Dictionary<string, KeyCode[][]> s_AxisKeys = new Dictionary<string, KeyCode[][]>
+        {
+            { "HorizontalCommon", new[] { new[] { KeyCode.A, KeyCode.LeftArrow }, new[] { KeyCode.D, KeyCode.RightArrow } } },
+            { "VerticalCommon", new[] { new[] { KeyCode.S, KeyCode.DownArrow }, new[] { KeyCode.W, KeyCode.UpArrow } } },
+        };
+
+        static bool AnyOf(string buttonName, HashSet<KeyCode> keys)
+        {
+            KeyCode[] mapped;
+            return s_ButtonKeys.TryGetValue(buttonName, out mapped) && Array.Exists(mapped, keys.Contains);
+        }
+
         // ---- host side ----
 
         public static void SetKey(KeyCode key, bool down)
@@ -164,23 +184,28 @@ namespace UnityEngine
 
         public static bool GetButton(string buttonName)
         {
-            return s_Buttons.Contains(buttonName);
+            return s_Buttons.Contains(buttonName) || AnyOf(buttonName, s_Keys);
         }
 
         public static bool GetButtonDown(string buttonName)
         {
-            return s_ButtonDown.Contains(buttonName);
+            return s_ButtonDown.Contains(buttonName) || AnyOf(buttonName, s_Down);
         }
 
         public static bool GetButtonUp(string buttonName)
         {
-            return s_ButtonUp.Contains(buttonName);
+            return s_ButtonUp.Contains(buttonName) || AnyOf(buttonName, s_Up);
         }
 
         public static float GetAxis(string axisName)
         {
             float v;
-            return s_Axes.TryGetValue(axisName, out v) ? v : 0f;
+            KeyCode[][] keys;
+            if (!s_Axes.TryGetValue(axisName, out v) && s_AxisKeys.TryGetValue(axisName, out keys))
+            {
+                v = (Array.Exists(keys[1], s_Keys.Contains) ? 1f : 0f) - (Array.Exists(keys[0], s_Keys.Contains) ? 1f : 0f);
+            }
+            return v;
         }
 
         public static float GetAxisRaw(string axisName)

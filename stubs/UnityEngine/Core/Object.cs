@@ -125,6 +125,8 @@ namespace UnityEngine
             }
             if (!IsNull(go))
             {
+                // The object itself is marked too, so it is still kept once it is moved to the root.
+                go.m_DontDestroyOnLoad = true;
                 go.transform.root.gameObject.m_DontDestroyOnLoad = true;
             }
         }

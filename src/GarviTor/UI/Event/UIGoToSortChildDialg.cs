@@ -17,13 +17,12 @@ namespace GarviTor.UI.Event
 			{
 				if(lists[i].dwSortID == sortID)
 				{
-					// A single child list skips the child dialog and asks for that list's info at
-					// index 0.
+					// A single child list skips the child dialog and asks for that child's list.
 					if(lists[i].listSortDataDefine.Count == 1)
 					{
 						NetPacket_IntInt pkt = new NetPacket_IntInt((ushort)NetPacketDef.SortInfo);
 						pkt.nFirst = (int)sortID;
-						pkt.nSecond = 0;
+						pkt.nSecond = lists[i].listSortDataDefine[0].yChildType;
 		                // The info UI is opened before the packet is sent and told it was reached
 		                // from the sort list.
 		                Game.Instance().UIManager.Controller.CloseThisOpenNextUI(UIType.UIT_Sort, UIType.UIT_SortInfo, null, null);
