@@ -69,7 +69,7 @@ public class CreateRole : MonoBehaviour
         {
             yield return 0;
         }
-        GarviTor.Game.Instance().MessageProcessor.EvnOnCreateNewCharacter += new MessageProcessor.Delegate_CreateNewCharacter(HandleEvnOnCreateNewCharacter);
+        GarviTor.Game.Instance().MessageProcessor.EvnOnCharacterCreateDone += new MessageProcessor.Delegate_CharacterCreateDone(HandleEvnOnCreateNewCharacter);
         GarviTor.Game.Instance().MessageProcessor.EvnOnReceiveError += new GarviTor.MessageProcessor.Delegate_Error(HandleEvnOnReceiveError);
         GarviTor.Game.Instance().InputManager.EvnOnGameKeyPressed += new GarviTor.Manager.Delegate_OnGameKeyPressed(HandleEvnOnGameKeyPressed);
         GarviTor.Game.Instance().MessageProcessor.EvnOnEnterLastScene += new MessageProcessor.Delegate_EnterLastScene(HandleEvnOnEnterLastScene);
@@ -94,12 +94,13 @@ public class CreateRole : MonoBehaviour
     void OnDestroy()
     {
         Debug.Log("-----------EnterLastScene---CreateRoleDestroy-----------");
-        GarviTor.Game.Instance().MessageProcessor.EvnOnCreateNewCharacter -= new MessageProcessor.Delegate_CreateNewCharacter(HandleEvnOnCreateNewCharacter);
+        GarviTor.Game.Instance().MessageProcessor.EvnOnCharacterCreateDone -= new MessageProcessor.Delegate_CharacterCreateDone(HandleEvnOnCreateNewCharacter);
         GarviTor.Game.Instance().MessageProcessor.EvnOnReceiveError -= new GarviTor.MessageProcessor.Delegate_Error(HandleEvnOnReceiveError);
         GarviTor.Game.Instance().InputManager.EvnOnGameKeyPressed -= new GarviTor.Manager.Delegate_OnGameKeyPressed(HandleEvnOnGameKeyPressed);
         GarviTor.Game.Instance().MessageProcessor.EvnOnEnterLastScene -= new MessageProcessor.Delegate_EnterLastScene(HandleEvnOnEnterLastScene);
         GarviTor.Game.Instance().MessageProcessor.EvnOnGetCheateRoleDressInfo -= new GarviTor.MessageProcessor.Delegate_GetCreateRoleDressInfo(HandleEvnOnGetCreateRoleDressInfo);
         GarviTor.Game.Instance().MessageProcessor.EvnOnReceiveSyncHouseInfo -= new MessageProcessor.Delegate_OnReceiveSyncHouseInfo(HandleEvnOnReceiveSyncHouseInfo);
+        GarviTor.Game.Instance().InputManager.EvnOnGameKeyRelease -= new GarviTor.Manager.Delegate_OnGameKeyRelease(HandleEvnOnGameKeyRelease);
     }
 
     private void ChangeRole(bool next)
@@ -746,7 +747,8 @@ public class CreateRole : MonoBehaviour
 
     void HandleEvnOnCreateNewCharacter()
     {
-        Application.LoadLevel("HOME");
+        // The character exists now; the server's EnterLastScene that follows takes the player to the house.
+        Debug.Log("-----------CreateNewCharacter--CreateRole-----------");
     }
 
     void OnLevelWasLoaded(int level)

@@ -10,9 +10,12 @@ public class UIAnimationArea : MonoBehaviour
     void Awake()
     {
         InitControl();
-        // This static subscription is never removed, so the generator keeps a reference to this
-        // component after it is destroyed.
         CharacterGenerator.EvnOnGenerateCharacterDone += HandleOnGenerateCharacterDone;
+    }
+
+    void OnDestroy()
+    {
+        CharacterGenerator.EvnOnGenerateCharacterDone -= HandleOnGenerateCharacterDone;
     }
 
     private void InitControl()

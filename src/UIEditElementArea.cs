@@ -121,6 +121,7 @@ public class UIEditElementArea : MonoBehaviour
 		// Item data is written whenever this screen is destroyed, so any unsaved edits in
 		// SuitInfoTable are persisted on exit.
 		DataHolder.Singleton().SaveSuitInfoFile();
+		CharacterGenerator.EvnOnGenerateCharacterDone -= HandleOnGenerateCharacterDone;
 	}
 
 	void Update()
@@ -221,6 +222,7 @@ public class UIEditElementArea : MonoBehaviour
 
 	public void OnSelectedXMLFileButtonClicked()
 	{
+		LoadSuitXMLFile(Application.dataPath + "/" + "dress.xml");
 	}
 
 	void LoadSuitXMLFile(string strFileName)

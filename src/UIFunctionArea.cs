@@ -39,6 +39,14 @@ public class UIFunctionArea : MonoBehaviour
 		}
 		
 		LoadCharacterDBData();
+		new EditorTask( LoadCharacterDatabase() );
+	}
+
+	//---------------------------------------
+	void OnDestroy()
+	{
+		CharacterExporter.EvnOnCharacterDatabaseLoadedDone -= HandleOnCharacterDatabaseLoadedDone;
+		CharacterGenerator.EvnOnGenerateCharacterDone -= HandleOnGenerateCharacterDone;
 	}
 
 	//---------------------------------------
@@ -167,7 +175,7 @@ public class UIFunctionArea : MonoBehaviour
 	//---------------------------------------
 	IEnumerator LoadCharacterDatabase()
 	{
-		// Never started in this file. It waits each frame until CharacterGenerator.ReadyToUse,
+		// Runs as an EditorTask from Start. It waits each frame until CharacterGenerator.ReadyToUse,
 		// then lists the available characters.
 		while (!CharacterGenerator.ReadyToUse)
 		{
@@ -182,7 +190,7 @@ public class UIFunctionArea : MonoBehaviour
 	//---------------------------------------
 	void LoadCharacterDBData( )
 	{		
-		string xmlFileName = Application.dataPath + "\\" +  "config.xml";
+		string xmlFileName = Application.dataPath + "/" +  "config.xml";
 		string loadCharacterDBPath = string.Empty;		
 		try
 		{

@@ -25,6 +25,13 @@ public class UISelectElementArea : MonoBehaviour
 	
 	
 	//---------------------------------------
+	void OnDestroy()
+	{
+		CharacterGenerator.EvnOnGenerateCharacterDone -= HandleOnGenerateCharacterDone;
+	}
+	
+	
+	//---------------------------------------
 	void InitControl()
 	{
 		for( int i = 0; i < GOarrayElement.Length; i++ )

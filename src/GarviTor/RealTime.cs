@@ -174,8 +174,9 @@ namespace GarviTor
             long nNewTime = System.DateTime.Now.Ticks;
 
             // Ticks are 100 ns, so dividing by 10,000,000 gives seconds; a ping goes out every 3
-            // seconds carrying the send time.
-            if ((nNewTime - lastPingTime) / 10000000 >= 3)
+            // seconds carrying the send time, only while connected (a queued ping would carry a
+            // stale time).
+            if ((nNewTime - lastPingTime) / 10000000 >= 3 && Game.Instance().IsConnect())
             {
                 //3秒发一次
                 Net.NetPacket_Ping pingPacket = new Net.NetPacket_Ping();

@@ -1,16 +1,284 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using GarviTor.GameServer;
 using Xunit;
 
 namespace GarviTor.Tests
 {
     public class LoginTests
     {
+        const string LogIn = "click Login/Panel/OK";
+
         [Fact]
         public void EmptyNameOrPasswordIsTold()
         {
             using (GameRun run = new GameRun())
             {
-                string output = run.Play("type UserName alice", "click Login/Panel/OK", "wait 1", "show");
+                string output = run.Play("type UserName alice", LogIn, "wait 1", "show");
                 Assert.Contains("] 请输入用户名、密码！", output);
+                Assert.DoesNotContain("net=============Connect", output);
+            }
+        }
+
+        [Fact]
+        public void RegisterAnAccountGoesToRoleCreation()
+        {
+            using (GameRun run = new GameRun())
+            {
+                string output = run.Play("click Login/Panel/Register", "type Register/UserName bob",
+                    "type Register/Password pw1", "type Register/Confirm pw1", "click Register/OK", "wait 3", "show");
+                Assert.Equal("pw1", run.Server.World.FindAccount("bob").Password);
+                Assert.Null(run.Server.World.FindAccount("bob").Character);
+                Assert.Contains("level Chuangjianjiaose2", output);
+                Assert.DoesNotContain("[/LoginUI/", After(output, "> show"));
+            }
+        }
+
+        [Fact]
+        public void RegisterErrorsAreTold()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccount("bob", "old");
+                string output = run.Play("click Login/Panel/Register", "type Register/UserName bob",
+                    "type Register/Password pw1", "type Register/Confirm pw2", "click Register/OK", "wait 1", "show",
+                    "click Box/Close", "type Register/Confirm pw1", "click Register/OK", "wait 3", "show");
+                Assert.Contains("] 两次输入的密码不一致! 请重新输入.", output);
+                Assert.Contains("[/LoginUI/MessageBox/Box/Text] 账号已存在", After(output, "> show"));
+                Assert.Equal("old", run.Server.World.FindAccount("bob").Password);
+            }
+        }
+
+        [Fact]
+        public void NewAccountLogsInToRoleCreation()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccount("bob", "pw");
+                string output = run.Play("type UserName bob", "type Password pw", LogIn, "wait 3", "show");
+                Assert.Contains("Login=============ConnectServer ok", output);
+                Assert.DoesNotContain("-----------EnterLastScene-----------", output);
+                Assert.Contains("level Chuangjianjiaose2", output);
+                Assert.DoesNotContain("[/LoginUI/", After(output, "> show"));
+            }
+        }
+
+        [Fact]
+        public void AccountWithRoleEntersItsLastScene()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                string output = run.Play("type UserName alice", "type Password pw", LogIn, "wait 8", "show");
+                Assert.Contains("-----------EnterLastScene---Login-----------", output);
+                Assert.Contains("level HomeGirl_001", output);
+                Assert.DoesNotContain("[/LoginUI/", After(output, "> show"));
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordOrUnknownAccountIsTold()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccount("bob", "pw");
+                string output = run.Play("type UserName bob", "type Password nope", LogIn, "wait 3", "show",
+                    "click Box/Close", "type UserName carol", LogIn, "wait 2", "show");
+                string first = output.Substring(0, output.LastIndexOf("> show", StringComparison.Ordinal));
+                Assert.Contains("[/LoginUI/Login/Info] 密码错误", first);
+                Assert.Contains("[/LoginUI/Login/Info] 账号不存在", After(output, "> show"));
+            }
+        }
+
+        [Fact]
+        public void PingsKeepTheConnection()
+        {
+            using (GameRun run = new GameRun())
+            using (Game game = new Game(run))
+            {
+                run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                // Idle on the login screen first: no pings pile up there to arrive stale later.
+                Thread.Sleep(12000);
+                game.Type("type UserName alice", "type Password pw", LogIn);
+                game.Until(() => run.Server.Sessions.Exists(s => s.Scene == World.HouseSceneKey("Alice")));
+                ClientSession session = run.Server.Sessions[0];
+                int before = session.Pings;
+                Assert.InRange(before, 0, 2);
+                Thread.Sleep(10000);
+                // One ping every 3 s of the clock, each answered with the server time.
+                Assert.InRange(session.Pings - before, 2, 4);
+                Assert.False(session.IsClosed);
+                Assert.DoesNotContain("net=============Cut", game.Output);
+            }
+        }
+
+        [Fact]
+        public void LostConnectionIsNoticedAndConnectedAgain()
+        {
+            using (GameRun run = new GameRun())
+            using (Game game = new Game(run))
+            {
+                run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                game.Type("type UserName alice", "type Password pw", LogIn);
+                game.Until(() => run.Server.Sessions.Exists(s => s.Scene == World.HouseSceneKey("Alice")));
+                int port = run.Server.Port;
+                run.Server.Stop();
+                game.WaitFor("net=============Cut");
+                run.Server.Start(port);
+                game.Type("wait 1", "show");
+                game.WaitFor("] 网络连接断开，点确定重新连接！");
+                game.Type("click Root/Close");
+                game.Until(() => run.Server.Sessions.Exists(s => s.Scene == World.HouseSceneKey("Alice")));
+                game.Type("wait 1", "show");
+                game.WaitFor("> show", 2);
+                Assert.DoesNotContain("网络连接断开", After(game.Output, "> show"));
+            }
+        }
+
+        [Fact]
+        public void ServerDownAtLoginIsToldAndLoginRetried()
+        {
+            using (GameRun run = new GameRun())
+            using (Game game = new Game(run))
+            {
+                run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                int port = run.Server.Port;
+                run.Server.Stop();
+                game.Type("type UserName alice", "type Password pw", LogIn, "wait 3", "show");
+                game.WaitFor("[/LoginUI/MessageBox/Box/Text] 连接服务器失败，点确定重新连接！");
+                run.Server.Start(port);
+                game.Type("click Box/Close");
+                game.WaitFor("level HomeGirl_001");
+            }
+        }
+
+        [Fact]
+        public void ReconnectRefusedIsToldAndQuits()
+        {
+            using (GameRun run = new GameRun())
+            using (Game game = new Game(run))
+            {
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                game.Type("type UserName alice", "type Password pw", LogIn);
+                game.Until(() => run.Server.Sessions.Exists(s => s.Scene == World.HouseSceneKey("Alice")));
+                int port = run.Server.Port;
+                run.Server.Stop();
+                // A server started afresh no longer knows the reconnect guid it gave.
+                alice.ReconnectGuid = string.Empty;
+                game.WaitFor("net=============Cut");
+                run.Server.Start(port);
+                game.Type("wait 1", "click Root/Close", "wait 2", "show");
+                game.WaitFor("Root/Text] 重新连接失败，请重新登录");
+                game.Type("click Root/Close");
+                game.Until(() => game.HasExited);
+                Assert.Null(alice.Session);
+            }
+        }
+
+        static string After(string output, string marker)
+        {
+            return output.Substring(output.LastIndexOf(marker, StringComparison.Ordinal));
+        }
+
+        /// <summary>
+        /// The start run line by line, for a job that needs the server stopped and started while
+        /// it plays.
+        /// </summary>
+        sealed class Game : IDisposable
+        {
+            readonly Process process;
+            readonly StringBuilder output = new StringBuilder();
+            readonly string folder = Path.Combine(Path.GetTempPath(), "garvitor-test-" + Guid.NewGuid().ToString("N"));
+
+            public Game(GameRun run)
+            {
+                string root = Root();
+                string assets = Path.Combine(folder, "StreamingAssets");
+                foreach (string file in Directory.GetFiles(Path.Combine(root, "Assets", "StreamingAssets"), "*", SearchOption.AllDirectories))
+                {
+                    string target = Path.Combine(assets, Path.GetRelativePath(Path.Combine(root, "Assets", "StreamingAssets"), file));
+                    Directory.CreateDirectory(Path.GetDirectoryName(target));
+                    File.Copy(file, target);
+                }
+                string settings = File.ReadAllText(Path.Combine(assets, "settings.xml"));
+                settings = Regex.Replace(settings, "port=\"\\d+\"", "port=\"" + run.Server.Port + "\"");
+                File.WriteAllText(Path.Combine(assets, "settings.xml"), settings.Replace("http://127.0.0.1:4538/", run.Media.BaseAddress));
+                ProcessStartInfo start = new ProcessStartInfo("dotnet");
+                start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
+                start.ArgumentList.Add(assets);
+                start.ArgumentList.Add(Path.Combine(folder, "Player"));
+                start.WorkingDirectory = root;
+                start.RedirectStandardInput = true;
+                start.RedirectStandardOutput = true;
+                start.RedirectStandardError = true;
+                process = Process.Start(start);
+                process.OutputDataReceived += (sender, e) => { lock (output) { output.AppendLine(e.Data); } };
+                process.ErrorDataReceived += (sender, e) => { lock (output) { output.AppendLine(e.Data); } };
+                process.BeginOutputReadLine();
+                process.BeginErrorReadLine();
+            }
+
+            static string Root([CallerFilePath] string source = null)
+            {
+                return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", ".."));
+            }
+
+            public string Output
+            {
+                get { lock (output) { return output.ToString(); } }
+            }
+
+            public void Type(params string[] lines)
+            {
+                foreach (string line in lines)
+                {
+                    process.StandardInput.WriteLine(line);
+                }
+            }
+
+            public void WaitFor(string text, int times = 1)
+            {
+                Until(() => Regex.Matches(Output, Regex.Escape(text)).Count >= times);
+            }
+
+            public void Until(Func<bool> done)
+            {
+                DateTime end = DateTime.Now.AddSeconds(60);
+                while (!done())
+                {
+                    Assert.True(DateTime.Now < end, "timed out; the game printed:\n" + Output);
+                    Thread.Sleep(100);
+                }
+            }
+
+            public bool HasExited
+            {
+                get { return process.HasExited; }
+            }
+
+            public void Dispose()
+            {
+                if (!process.HasExited)
+                {
+                    Type("quit");
+                }
+                if (!process.WaitForExit(20000))
+                {
+                    process.Kill();
+                }
+                process.Dispose();
+                try
+                {
+                    Directory.Delete(folder, true);
+                }
+                catch (IOException)
+                {
+                }
             }
         }
     }

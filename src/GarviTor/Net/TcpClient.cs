@@ -351,6 +351,12 @@ namespace GarviTor.Net
                     // If Receive throws, lenRecv stays 0 and the loop goes on. Only Shutdown or
                     // Disconnecting errors change the state.
                     lenRecv = m_Socket.Receive(receiveData, 0, MAX_RECEIVE_BUFFER_SIZE, 0);
+                    // 0 bytes: the server closed the connection. Closing this end too lets the
+                    // check above report the cut on the next pass.
+                    if (lenRecv == 0)
+                    {
+                        m_Socket.Close();
+                    }
                 }
                 catch (SocketException exp)
                 {

@@ -61,6 +61,8 @@ namespace GarviTor.UI
                     m_gScreen.transform.localEulerAngles = new Vector3(xRot, m_gScreen.transform.localEulerAngles.y, m_gScreen.transform.localEulerAngles.z);
                 }
 
+                // A press before the countdown ends stops it, so the view is not recentred again.
+                StopAllCoroutines();
                 Game.Instance().UIController.CloseUI(UIType);
             }
         }

@@ -79,19 +79,17 @@ namespace GarviTor.GameServer
         private void GoToHouse(ClientSession session, Account owner)
         {
             CharacterInfo c = session.Character;
+            // Taken before the visitor's record changes: the visitor may be the owner.
+            uint house = HouseIdOf(owner.Character);
             LeaveScene(session);
-            c.nSceneID = owner.Character.nSceneID;
-            if (!World.IsHouseScene(c.nSceneID))
-            {
-                c.nSceneID = owner.Character.nSexTypeID == 2 ? FirstHouseMan : FirstHouseWoman;
-            }
+            c.nSceneID = house;
             c.strScenePossession = owner.Character.strCharacterName;
             c.bResetPos = true;
             session.PendingScene = World.HouseSceneKey(owner.Character.strCharacterName);
 
             NetPacket_HouseInfo_Response reply = new NetPacket_HouseInfo_Response((ushort)NetPacketDef.HouseInfoResponse);
             reply.strCharacterID = owner.Character.strCharacterName;
-            reply.houseInfo.nHouseID = HouseIdOf(owner.Character);
+            reply.houseInfo.nHouseID = house;
             session.Send(reply);
         }
 
@@ -220,8 +218,9 @@ namespace GarviTor.GameServer
         }
 
         /// <summary>
-        /// The medals: achievements with a model on the medal wall (model type not 0). Sent empty
-        /// by Game.SendNetPktOnEnterGame and as IntString by MedalWall; both get the same list.
+        /// The medals one holds: got achievements with a model on the medal wall (model type not
+        /// 0). Sent empty by Game.SendNetPktOnEnterGame (the own ones) and as IntString(0, house
+        /// owner) by MedalWall (the owner's; the own ones for an unknown owner).
         /// </summary>
         [Handles(NetPacketDef.AskMedalList)]
         private void OnAskMedalList(ClientSession session, SerialStream body)
@@ -230,11 +229,18 @@ namespace GarviTor.GameServer
             {
                 return;
             }
-            List<SAchievementInfo> medals = World.Data.Achievements.FindAll(a => a.m_yModelType != 0);
+            Account owner = session.Account;
+            if (body.Length > 0)
+            {
+                NetPacket_IntString request = new NetPacket_IntString();
+                request.OnRead(body);
+                owner = World.FindAccountByCharacter(request.strValue) ?? session.Account;
+            }
+            List<SAchievementInfo> medals = World.Data.Achievements.FindAll(a => a.m_yModelType != 0 && owner.Achieved.ContainsKey(a.m_dwAchieveID));
             SerialStream reply = Wire.NewBody().Int(medals.Count);
             foreach (SAchievementInfo a in medals)
             {
-                WriteAchievement(reply, a, session.Account);
+                WriteAchievement(reply, a, owner);
             }
             session.Send(NetPacketDef.AskMedalList, reply);
         }

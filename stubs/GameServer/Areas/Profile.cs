@@ -67,11 +67,11 @@ namespace GarviTor.GameServer
         }
 
         /// <summary>
-        /// No friend mail is kept yet.
+        /// Unread voice mails from friends (kept by the social area).
         /// </summary>
         internal int UnreadFriendMailCount(Account account)
         {
-            return 0;
+            return FriendMailUnread(account);
         }
 
         /// <summary>

@@ -60,7 +60,7 @@ namespace GarviTor.GameServer
         /// <summary>
         /// UI_Shop_Room: one page of clothes of a category for the player (goods type 0) or the
         /// companion (1). In the shop (room type 0) every such goods, "own" = bought; in the
-        /// dressing room (1) only the bought ones, "own" = worn. A default goods id moves the
+        /// dressing room (1) the catalogue's free clothes and the bought ones, "own" = worn. A default goods id moves the
         /// reply to its category and page.
         /// </summary>
         [Handles(NetPacketDef.ShopGoodsClothesInfoRequest)]
@@ -91,6 +91,14 @@ namespace GarviTor.GameServer
             Account account = session.Account;
             List<ShopGoodsDef> all = World.Data.Goods.FindAll(g => g.ClothesID != 0 && g.Sex == sex && g.GoodsType == goodsType
                 && g.Category == (int)category && (roomType == 0 || account.OwnsClothes(wallet, g.ClothesID)));
+            if (roomType == 1)
+            {
+                // The dressing room also holds the free clothes of the catalogue (those offered
+                // when the role was created); the companion wears the woman's.
+                uint dressSex = sex == 1 ? 2u : 1u;
+                all.InsertRange(0, World.Data.Dress.FindAll(d => d.uCreateVisible == 1 && d.nSexTypeID == dressSex && d.nPartID == category)
+                    .ConvertAll(d => FreeClothes(d, sex, goodsType)));
+            }
             if (wanted != null && selectedCategory >= 0 && perPage > 0)
             {
                 int at = all.IndexOf(wanted);
@@ -102,6 +110,20 @@ namespace GarviTor.GameServer
             }
             SendGoodsList(session, NetPacketDef.ShopGoodsClothesInfoResponse, all, pageIndex, perPage, roomType,
                 wanted != null ? (int)wanted.ID : -1, selectedCategory, roomType == 1 ? goodsType : 2u);
+        }
+
+        private static ShopGoodsDef FreeClothes(CharacterDressInfo d, uint sex, uint goodsType)
+        {
+            ShopGoodsDef g = new ShopGoodsDef();
+            g.ClothesID = d.nDressID;
+            g.Category = (int)d.nPartID;
+            g.Icon = d.strIcon;
+            g.Name = d.strElementName;
+            g.Desc = string.Empty;
+            g.Sex = sex;
+            g.GoodsType = goodsType;
+            g.Parameter = d.strBindPart;
+            return g;
         }
 
         private void SendGoodsList(ClientSession session, NetPacketDef id, List<ShopGoodsDef> all, uint pageIndex, uint perPage,
@@ -397,7 +419,7 @@ namespace GarviTor.GameServer
 
         /// <summary>
         /// UI_Shop_Room in the dressing room: IntIntInt(0 self / 1 companion, clothes id, part).
-        /// The player's own outfit changes to clothes it owns or that are in the dress catalogue;
+        /// The player's own outfit changes to clothes it bought or the catalogue's free ones;
         /// nothing is answered (the client waits for nothing).
         /// </summary>
         [Handles(NetPacketDef.ChangeCharacterClothesRequest)]
@@ -411,7 +433,7 @@ namespace GarviTor.GameServer
                 return;
             }
             uint clothes = (uint)request.nSecond;
-            if (session.Account.OwnsClothes(0, clothes) || World.Data.Dress.Exists(d => d.nDressID == clothes) || clothes == 0)
+            if (session.Account.OwnsClothes(0, clothes) || World.Data.Dress.Exists(d => d.nDressID == clothes && d.uCreateVisible == 1) || clothes == 0)
             {
                 c.UpdateClothes((uint)request.nThird, clothes);
             }

@@ -15,6 +15,7 @@
 //       data.speed 3              a field of a [Serializable] class field
 //       items[] first             appends to an array or List; items[2] sets element 2
 //       target Panel/Button       a reference into this file: a path from the root ("." = root);
+//                                 a path not in the file names a prefab under Resources;
 //                                 a component-typed field takes that object's component
 //       mainTexture Tex/Logo      art (Texture, Material, AudioClip, ...): a Resources path
 //     object Panel                a child object
@@ -381,9 +382,10 @@ namespace UnityEngine
                                 throw new Exception("no component type " + l.value);
                             }
                             // A component already there of exactly this type (Transform, or one a
-                            // RequireComponent added) is the one the lines set.
+                            // RequireComponent added) is the one the lines set; a second line of the
+                            // same type adds another.
                             Component c = go.GetComponent(t);
-                            if (c == null || c.GetType() != t)
+                            if (c == null || c.GetType() != t || pending.Exists(p => p.component == c))
                             {
                                 c = go.AddComponent(t);
                             }
@@ -584,7 +586,13 @@ namespace UnityEngine
                 Transform found = s == "." ? root.transform : root.transform.Find(s);
                 if (found == null)
                 {
-                    throw new Exception("no object " + s + " in this file");
+                    // Not in this file: a prefab under Resources (a template outside the scene).
+                    GameObject prefab = Resources.Load(s, typeof(GameObject)) as GameObject;
+                    if (prefab == null)
+                    {
+                        throw new Exception("no object " + s + " in this file or Resources");
+                    }
+                    found = prefab.transform;
                 }
                 if (t == typeof(GameObject))
                 {
