@@ -76,6 +76,11 @@ namespace GarviTor.GameServer
         /// </summary>
         public Dictionary<uint, uint> BoughtToday = new Dictionary<uint, uint>();
 
+        /// <summary>
+        /// The day BoughtToday counts (a new day starts it again).
+        /// </summary>
+        public DateTime BoughtDay = DateTime.Today;
+
         public List<WalletSlot> Wallet(byte type)
         {
             List<WalletSlot> wallet;

@@ -161,6 +161,11 @@ namespace GarviTor.GameServer
                 return;
             }
             ShopGoodsDef goods = World.Data.FindGoods(request.nGoodsID);
+            if (account.BoughtDay != DateTime.Today)
+            {
+                account.BoughtToday.Clear();
+                account.BoughtDay = DateTime.Today;
+            }
             uint bought = 0;
             if (goods != null)
             {

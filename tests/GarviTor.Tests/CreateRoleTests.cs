@@ -1,0 +1,91 @@
+using System.Collections.Generic;
+using GarviTor.Common;
+using Xunit;
+
+namespace GarviTor.Tests
+{
+    /// <summary>
+    /// The create-role level: the slots are, from the top, sex, hair, face, upper, lower, shoes,
+    /// random, head icon, photo, enter; the up/down arrows move between them, left/right change
+    /// the selected one, K is OK.
+    /// </summary>
+    public class CreateRoleTests
+    {
+        static string[] CreateRole(string account, params string[] keys)
+        {
+            List<string> lines = new List<string> { "type UserName " + account, "type Password pw", "click Login/Panel/OK", "wait 3" };
+            lines.AddRange(keys);
+            lines.Add("wait 6");
+            lines.Add("show");
+            return lines.ToArray();
+        }
+
+        static string[] Down(int count, params string[] then)
+        {
+            List<string> keys = new List<string>();
+            for (int i = 0; i < count; i++)
+            {
+                keys.Add("key DownArrow");
+            }
+            keys.AddRange(then);
+            return keys.ToArray();
+        }
+
+        /// <summary>
+        /// The n-th dress (from 0) of a part (0 hair, 1 face) offered at creation to a sex (1 woman, 2 man).
+        /// </summary>
+        static uint Dress(GameRun run, uint sex, uint part, int n)
+        {
+            return run.Server.World.Data.Dress.FindAll(d => d.nSexTypeID == sex && d.nPartID == part && d.uCreateVisible != 0)[n].nDressID;
+        }
+
+        [Fact]
+        public void EnterCreatesTheRoleAndLandsInTheHouse()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccount("carol", "pw");
+                string output = run.Play(CreateRole("carol", Down(9, "key K")));
+                Assert.Contains("level Chuangjianjiaose2", output);
+                Assert.Contains("level HomeGirl_001", output);
+                CharacterInfo c = run.Server.World.FindAccount("carol").Character;
+                Assert.Equal("carol", c.strCharacterName);
+                Assert.Equal(1u, c.nSexTypeID);
+                Assert.Equal(Dress(run, 1, 0, 0), c.nHairModelID);
+            }
+        }
+
+        [Fact]
+        public void ArrowsChangeSexDressPartAndHeadIcon()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccount("dave", "pw");
+                // Sex: to the man; hair: two on (left is next); head icon: the next icon.
+                string output = run.Play(CreateRole("dave", "key LeftArrow", "key DownArrow", "key LeftArrow", "key LeftArrow",
+                    "key DownArrow", "key DownArrow", "key DownArrow", "key DownArrow", "key DownArrow", "key DownArrow", "key RightArrow",
+                    "key DownArrow", "key DownArrow", "key K"));
+                Assert.Contains("level HomeMan_001", output);
+                CharacterInfo c = run.Server.World.FindAccount("dave").Character;
+                Assert.Equal(2u, c.nSexTypeID);
+                Assert.Equal(Dress(run, 2, 0, 2), c.nHairModelID);
+                Assert.Equal(Dress(run, 2, 1, 0), c.nFaceModelID);
+                Assert.Equal("icon_wanjiatouxiang_002", c.strIcon);
+            }
+        }
+
+        [Fact]
+        public void TheServersRefusalIsShown()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccountWithCharacter("bob", "pw", "erin", 2);
+                run.Server.World.AddAccount("erin", "pw");
+                string output = run.Play(CreateRole("erin", Down(9, "key K")));
+                Assert.Contains("] 角色名已存在", output);
+                Assert.DoesNotContain("level HomeGirl_001", output);
+                Assert.Null(run.Server.World.FindAccount("erin").Character);
+            }
+        }
+    }
+}
