@@ -206,7 +206,7 @@ public class MessageItem : MonoBehaviour
     {
         if(goTargetNode != null)
         {
-              UIButton[] btns=  goTargetNode.GetComponentsInChildren<UIButton>();
+              UIButton[] btns=  goTargetNode.GetComponentsInChildren<UIButton>(true);
               UIButton btn1 = null;
               UIButton btn2 = null;
 

@@ -59,6 +59,8 @@ namespace GarviTor.UI
 				labelCountOfMessage.SetActive(true);
 				PlayerPrefs.SetInt("HaveMessage",0);
 			}
+			else
+				labelCountOfMessage.SetActive(false);
 			if (Game.Instance().CharacterManager.ChiefPlayerInfo != null) {
 				SetIcon(Game.Instance().CharacterManager.ChiefPlayerInfo.strIcon, Game.Instance().CharacterManager.ChiefPlayerInfo.strImageUrl);
 			}

@@ -164,7 +164,8 @@ namespace GarviTor.GameServer
         // ---- mail ----
 
         /// <summary>
-        /// MailManager.AskMailPage Int(page from 0): the inbox, newest first, four a page; or
+        /// MailManager.AskMailPage Int(page from 0): the inbox, newest first, four a page (the notices
+        /// and friend requests on it are read then); or
         /// AskFriendMailPage IntString(page, friend): that friend's voice messages (m_bFriend 1).
         /// </summary>
         [Handles(NetPacketDef.TipinfoQueryMailList)]
@@ -204,6 +205,8 @@ namespace GarviTor.GameServer
             SerialStream reply = Wire.NewBody().Int(page).Int(mails.Count).UInt((uint)shown.Count);
             foreach (Mail mail in shown)
             {
+                // Only voice messages are read by a request of their own; the others are read once shown.
+                mail.Read |= !friendPage && mail.Type != "1";
                 reply.Long(mail.ID).Str(mail.Title).Str(mail.Type).Str(mail.Msg).Byte(mail.SenderSex);
                 reply.Str(mail.Sender).Str(mail.SenderIcon).Str(mail.SenderImageUrl).Byte((byte)(mail.Read ? 1 : 0)).ULong(mail.Time);
             }
