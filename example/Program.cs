@@ -13,6 +13,7 @@
 // folder for the player's own files (PlayerPrefs, downloads).
 using System;
 using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.Globalization;
 using System.Text;
 using System.Threading;
@@ -35,6 +36,8 @@ public static class Program
             Application.persistentDataPath = args[1];
         }
         Application.populateLevel += CreateLevelObjects;
+        // The build settings' levels whose number a script holds (TOFB.LevelIndex); others are numbered as they load.
+        Application.levelNames.AddRange(new[] { "LoadScene_01", "CJ_SiMingPaiGC_001", "CJ_SiMingPaiGC_002" });
         Application.LoadLevel("Login");
 
         BlockingCollection<string> lines = new BlockingCollection<string>();
@@ -59,6 +62,8 @@ public static class Program
             {
                 Input.SetKey(held, false);
                 held = KeyCode.None;
+                // The release is seen in a frame of its own before the next line presses a key.
+                Frame();
             }
             if (waiting <= 0 && lines.TryTake(out line))
             {
@@ -116,11 +121,17 @@ public static class Program
         return 0;
     }
 
+    static readonly Stopwatch Clock = Stopwatch.StartNew();
+    static double frameDue;
+
     static void Frame()
     {
         PlayerLoop.Step(FrameTime);
-        // Frames run about three times faster than the clock, and the network keeps up.
-        Thread.Sleep(10);
+        // Frames run three times faster than the clock, one every 1/90 s (a long frame is caught up
+        // on for at most 0.1 s), and the network keeps up. Walking and turning go by the clock, so a
+        // key held for a second of game time walks 4/3 units or turns 80/3 degrees.
+        frameDue = Math.Max(frameDue + 1000.0 / 90, Clock.Elapsed.TotalMilliseconds - 100);
+        Thread.Sleep(Math.Max((int)Math.Round(frameDue - Clock.Elapsed.TotalMilliseconds), 1));
     }
 
     static void CreateLevelObjects(string levelName)

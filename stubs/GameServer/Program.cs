@@ -41,6 +41,7 @@ namespace GarviTor.GameServer
             MediaService media = new MediaService(folder);
             int boundGame = server.Start(gamePort);
             int boundMedia = media.Start(mediaPort);
+            server.World.MediaAddress = media.BaseAddress;
             Console.WriteLine("game server on 127.0.0.1:" + boundGame);
             Console.WriteLine("media service on " + media.BaseAddress + "media/ (files in " + media.Folder + ")");
             Console.WriteLine("PORTS " + boundGame + " " + boundMedia);

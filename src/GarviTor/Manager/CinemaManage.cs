@@ -221,9 +221,8 @@ namespace GarviTor.Manager
         {
             NetPacket_IntIntString packet = new NetPacket_IntIntString(548);
             packet.nFirst = nResponseCode;
-            // Reads CurrentMovie.nID, so replying while no movie is loaded throws; the busy reply
-            // in HandleOnGetCinemaInvite reaches this line too.
-            packet.nSecond = Game.Instance().UnitManager.CinemaManage.CurrentMovie.nID;
+            // An invitee outside the cinema usually has no movie loaded and answers with 0.
+            packet.nSecond = currentMovie != null ? currentMovie.nID : 0;
             packet.strValue = strPlayer;
             Game.Instance().SendPacket(packet);
         }

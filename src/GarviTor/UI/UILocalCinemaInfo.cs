@@ -78,9 +78,9 @@ namespace GarviTor.UI
                         m_texturePic.mainTexture = tempT2D;
                     }
 
-                    // Stores the snapshot path under the film URL so later loads read the file
-                    // directly.
-                    PlayerPrefs.SetString(m_strUrl, m_strPicPath);
+                    // Stores the snapshot path under the film URL plus "_Snapshot" (the URL itself
+                    // keeps the resume position) so later loads read the file directly.
+                    PlayerPrefs.SetString(m_strUrl + "_Snapshot", m_strPicPath);
                 }
                 Game.Instance().UnitManager.Image.EvnGetLocalMoviePic -= HandleEvnGetLocalMoviePic;
             }
@@ -90,7 +90,7 @@ namespace GarviTor.UI
         {
             m_texturePic.mainTexture = m_daultTexture;
 
-            m_strPicPath = PlayerPrefs.GetString(m_strUrl, string.Empty);
+            m_strPicPath = PlayerPrefs.GetString(m_strUrl + "_Snapshot", string.Empty);
 
             Debug.Log("====LGTest====2_" + m_strPicPath);
 

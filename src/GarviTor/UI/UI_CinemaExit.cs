@@ -26,7 +26,8 @@ namespace GarviTor.UI
 			m_labelText.text = "亲！电影已经播放完毕，\n"+(10-(int)(Time.realtimeSinceStartup-m_fTime))+"秒后自动离开影院，么么哒~";
 			if(Time.realtimeSinceStartup-m_fTime > 10.01f)
 			{
-				// This is called on every frame after the threshold until the scene changes.
+				// Closing (the prefab destroys it) ends the countdown, so the scene is asked for once.
+				Game.Instance().UIController.CloseUI(UIType);
 				Game.Instance().GameSceneManager.EnterScene(GameSceneType.SquareMainCity,false);
 			}
 		}

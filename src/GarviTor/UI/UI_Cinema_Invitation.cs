@@ -22,9 +22,10 @@ namespace GarviTor.UI
 			base.OpenUI(parameter);
 			UI_Cinema_Invitation_Parameter para = parameter as UI_Cinema_Invitation_Parameter;
 			m_labelName.text = para.m_strName;
-			// Reads the film name from the current cinema state, not from the parameter, so
-			// CurrentMovie must be set before this opens.
-			m_labelText.text = "请您观看电影《" + Game.Instance().UnitManager.CinemaManage.CurrentMovie.strName + "》";
+			// Reads the film name from the current cinema state, not from the parameter; an invitee
+			// who has not seen the cinema's card has none.
+			GarviTor.Common.MovieInfo movie = Game.Instance().UnitManager.CinemaManage.CurrentMovie;
+			m_labelText.text = movie != null ? "请您观看电影《" + movie.strName + "》" : "请您看电影";
 			m_spriteIcon.spriteName = para.m_strIcon;
 			if(para.m_nSex == 1)
 			{

@@ -592,12 +592,14 @@ namespace GarviTor.Unit
         }
 
         /// <summary>
-        /// The server took the local player into a house; the scene change follows on its own.
+        /// The server took the local player into a house; the scene change follows on its own and,
+        /// as a switch of scene, puts the player where the server says.
         /// </summary>
         private void HandleOnPlayerEnterHouse(int nHouseID)
         {
             houseID = nHouseID;
             activityIsOpen = true;
+            Game.Instance().CharacterManager.ChiefRoleSwitchScene = true;
             CloseUI(UIType.UIT_TOFBEnter);
             CloseUI(UIType.UIT_TOFBBossModeEnter);
         }

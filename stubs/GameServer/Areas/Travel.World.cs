@@ -71,21 +71,22 @@ namespace GarviTor.GameServer
     public partial class GameServer
     {
         /// <summary>
-        /// How many of an item the account holds (the unlock items of sceneunlock.txt).
+        /// How many of an item the account holds in its wallets (the unlock items of sceneunlock.txt).
         /// </summary>
         internal int ItemCount(Account account, string itemGuid)
         {
-            int count;
-            account.HeldItems.TryGetValue(itemGuid ?? string.Empty, out count);
+            int count = 0;
+            foreach (List<WalletSlot> wallet in account.Wallets.Values)
+            {
+                foreach (WalletSlot slot in wallet)
+                {
+                    if (slot.Item.Guid == itemGuid)
+                    {
+                        count += (int)slot.Count;
+                    }
+                }
+            }
             return count;
         }
-    }
-
-    public partial class Account
-    {
-        /// <summary>
-        /// Item guid -> count held.
-        /// </summary>
-        public Dictionary<string, int> HeldItems = new Dictionary<string, int>();
     }
 }

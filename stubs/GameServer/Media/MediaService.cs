@@ -55,6 +55,7 @@ namespace GarviTor.GameServer
             }
             Directory.CreateDirectory(Path.Combine(Folder, "uploads"));
             Directory.CreateDirectory(Path.Combine(Folder, "uploadsimage"));
+            WriteCinemaMovies();
             listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -83,6 +84,25 @@ namespace GarviTor.GameServer
             if (acceptThread != null)
             {
                 acceptThread.Join(2000);
+            }
+        }
+
+        /// <summary>
+        /// The cinema's movies and adverts (Data/cinema.txt) as blank placeholders in Folder/movies,
+        /// served at /media/movies/: each file's text is its length in seconds.
+        /// </summary>
+        private void WriteCinemaMovies()
+        {
+            string movies = Path.Combine(Folder, "movies");
+            Directory.CreateDirectory(movies);
+            CinemaProgramme programme = CinemaProgramme.Load();
+            foreach (GarviTor.Common.MovieInfo m in programme.Movies)
+            {
+                File.WriteAllText(Path.Combine(movies, m.strURL), m.nDuration.ToString());
+            }
+            foreach (GarviTor.Common.AdMovieInfo a in programme.Ads)
+            {
+                File.WriteAllText(Path.Combine(movies, a.strURL), a.nDuration.ToString());
             }
         }
 
@@ -180,6 +200,11 @@ namespace GarviTor.GameServer
                 {
                     sub = "uploadsimage";
                     rest = path.Substring("/media/uploadsimage/".Length);
+                }
+                else if (path.StartsWith("/media/movies/"))
+                {
+                    sub = "movies";
+                    rest = path.Substring("/media/movies/".Length);
                 }
                 string name = SafeName(rest);
                 if (sub != null && name != null)

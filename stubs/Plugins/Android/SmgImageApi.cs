@@ -68,11 +68,14 @@ namespace com.mojing.smgmedia
         }
 
         /// <summary>
-        /// This machine's network counts as Wi-Fi.
+        /// Whether the network counts as Wi-Fi: yes, unless the host says otherwise (or the
+        /// environment variable GARVITOR_NETWORK is "mobile" when the player starts).
         /// </summary>
+        public static bool networkIsWifi = System.Environment.GetEnvironmentVariable("GARVITOR_NETWORK") != "mobile";
+
         public static bool IsNetworkWIFI(android.app.Activity activity)
         {
-            return true;
+            return networkIsWifi;
         }
 
         /// <summary>
