@@ -1,0 +1,373 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using GarviTor.GameServer;
+using UnityEngine;
+using Xunit;
+using Account = GarviTor.GameServer.Account;
+
+namespace GarviTor.Tests
+{
+    /// <summary>
+    /// Main menu, profile and options (issue 11): the player in the house presses the menu key (J).
+    /// </summary>
+    public class MenuTests
+    {
+        static string[] Menu(params string[] then)
+        {
+            string[] lines = new string[then.Length + 2];
+            lines[0] = "key J";
+            lines[1] = "wait 1";
+            Array.Copy(then, 0, lines, 2, then.Length);
+            return EnterGameTests.InHouse("alice", "pw", lines);
+        }
+
+        /// <summary>
+        /// The output cut at each "show": part n begins with what the n-th show printed.
+        /// </summary>
+        static string[] Shows(string output)
+        {
+            return Regex.Split(output, "\n> show\r?\n");
+        }
+
+        /// <summary>
+        /// Plays while the test, once Alice is shown in her house, does what the server would push.
+        /// </summary>
+        static string PlayPushing(GameRun run, Action<GameServer.GameServer> push, params string[] lines)
+        {
+            Task<string> play = Task.Run(() => run.Play(lines));
+            DateTime end = DateTime.Now.AddSeconds(60);
+            while (DateTime.Now < end)
+            {
+                lock (run.Server.World)
+                {
+                    Account alice = run.Server.World.FindAccount("alice");
+                    if (alice.Session != null && alice.Session.Scene == "house:alice")
+                    {
+                        break;
+                    }
+                }
+                Thread.Sleep(5);
+            }
+            push(run.Server);
+            return play.Result;
+        }
+
+        [Fact]
+        public void TheMenuShowsMyCardFromTheServer()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                alice.Level = 22;
+                alice.CurDayExp = 30;
+                alice.Address = "广东-深圳";
+                alice.Year = 2000;
+                alice.Month = 2;
+                alice.Day = 29;
+                alice.Achieved[1] = 100;
+                string[] shows = Shows(run.Play(Menu("show", "click MenuMyPage", "wait 1", "show", "click MenuMyPage", "wait 1", "show")));
+                Assert.Contains("MainMenu(Clone)/Root/Name] Alice", shows[1]);
+                Assert.Contains("Root/Title] 【点击更换称号】", shows[1]);
+                Assert.Contains("MyPage/Level] 等级：22", shows[2]);
+                Assert.Contains("MyPage/Exp] 30/100", shows[2]);
+                Assert.Contains("MyPage/Hometown] 广东-深圳", shows[2]);
+                Assert.Contains("MyPage/Birthday] 2000-2-29", shows[2]);
+                Assert.Contains("MyPage/Achieve1] 初来乍到", shows[2]);
+                // Showing the page again lists the achievement once (the list is rebuilt).
+                Assert.DoesNotContain("MyPage/Achieve2]", shows[3]);
+            }
+        }
+
+        [Fact]
+        public void HomeFromTheMenuLeavesAnotherHouse()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                Account bob = run.Server.World.AddAccountWithCharacter("bob", "pw", "Bob", 2);
+                // Alice last was in Bob's house.
+                Account alice = run.Server.World.FindAccount("alice");
+                alice.Character.nSceneID = bob.Character.nSceneID;
+                alice.Character.strScenePossession = "Bob";
+                string output = run.Play(Menu("click MenuHome", "wait 8"));
+                Assert.True(output.IndexOf("level HomeGirl_001") > output.IndexOf("level HomeMan_001"));
+                Assert.Equal("Alice", alice.Character.strScenePossession);
+            }
+        }
+
+        [Fact]
+        public void ANewPhotoIsUploadedAndBecomesMyPicture()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                string output = run.Play(Menu("click MenuMyPage", "click MenuPhoto", "wait 1", "show", "click Root/OK", "wait 3"));
+                Assert.Contains("Root/Text] 请摘下眼镜，拍照或选择想要上传的头像", output);
+                string url = alice.Character.strImageUrl;
+                Assert.StartsWith(run.Media.BaseAddress + "media/uploadsimage/", url);
+                using (HttpClient http = new HttpClient())
+                {
+                    Assert.NotEmpty(http.GetByteArrayAsync(url).Result);
+                }
+            }
+        }
+
+        [Fact]
+        public void MyMoodNoteIsFetchedAndPlayed()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                string wav = Path.Combine(Path.GetTempPath(), "mood-" + Guid.NewGuid().ToString("N") + ".wav");
+                com.mojing.smgmedia.SmgCommon.WriteSilentWav(wav, 1f);
+                using (HttpClient http = new HttpClient())
+                {
+                    alice.FeelingUrl = http.PostAsync(run.Media.BaseAddress + "media/media.php?name=mood.wav", new ByteArrayContent(File.ReadAllBytes(wav))).Result.Content.ReadAsStringAsync().Result.Trim();
+                }
+                File.Delete(wav);
+                string output = run.Play(Menu("click MenuMyPage", "click MenuMood", "wait 2"));
+                Assert.Contains("=================DoDownload" + alice.FeelingUrl, output);
+                Assert.Matches("=================StartPlay.*mood\\.wav", output);
+            }
+        }
+
+        [Fact]
+        public void AnotherPlayersCardShowsTheirProfileAndCloses()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                Account bob = run.Server.World.AddAccountWithCharacter("bob", "pw", "Bob", 2);
+                bob.Address = "四川-成都";
+                bob.Level = 5;
+                bob.Character.strTitle = "交际花";
+                bob.Achieved[2] = 200;
+                bool pushed = false;
+                string output = PlayPushing(run, s => pushed = s.PushPlayerCard("Alice", "Bob"),
+                    EnterGameTests.InHouse("alice", "pw", "wait 1", "show", "key L", "wait 1", "show"));
+                Assert.True(pushed);
+                string[] shows = Shows(output);
+                Assert.Contains("OtherPlayerInfo(Clone)/Root/Name] Bob", shows[1]);
+                Assert.Contains("OtherPlayerInfo(Clone)/Root/Title] 交际花", shows[1]);
+                Assert.Contains("OtherPlayerInfo(Clone)/Root/Level] 等级：5", shows[1]);
+                Assert.Contains("OtherPlayerInfo(Clone)/Root/Hometown] 四川-成都", shows[1]);
+                Assert.Contains("OtherPlayerInfo(Clone)/Root/Achieve1] 社交达人", shows[1]);
+                Assert.DoesNotContain("OtherPlayerInfo(Clone)", shows[2]);
+            }
+        }
+
+        [Fact]
+        public void TheHometownIsPickedFromTheServersListsAndKept()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                string[] shows = Shows(run.Play(Menu("click MenuMyPage", "click MenuHometown", "wait 1", "key DownArrow", "key RightArrow", "key UpArrow", "show",
+                    "key Return", "wait 1", "show", "click MenuHometown", "wait 1", "show")));
+                Assert.Contains("obj1/Current] 上海", shows[1]);
+                Assert.Contains("obj2/Current] 浦东", shows[1]);
+                Assert.Contains("MyPage/Hometown] 上海-浦东", shows[2]);
+                Assert.DoesNotContain("SelectHome", shows[2]);
+                // The second time the picker opens at once, on the kept hometown.
+                Assert.Contains("obj2/Current] 浦东", shows[3]);
+                Assert.Equal("上海-浦东", alice.Address);
+            }
+        }
+
+        [Fact]
+        public void AHeldTitleIsWornAndShownOnTheMenu()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                alice.Achieved[1] = 100;
+                string[] shows = Shows(run.Play(Menu("click MenuTitle", "wait 1", "key DownArrow", "wait 0.5", "show", "key Return", "wait 1", "show")));
+                Assert.Contains("Unit2/Button/Title] 新人", shows[1]);
+                Assert.Contains("MainMenu(Clone)/Root/Title] 【新人】", shows[2]);
+                Assert.Equal("新人", alice.Character.strTitle);
+            }
+        }
+
+        [Fact]
+        public void TheBirthdayIsSentAndTheAgeComesBack()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                string[] shows = Shows(run.Play(Menu("click MenuMyPage", "click MenuBirthday", "wait 1", "key DownArrow", "key RightArrow", "key UpArrow",
+                    "key RightArrow", "key UpArrow", "show", "click BirthdayOK", "wait 1", "show", "key UpArrow", "wait 1")));
+                Assert.Contains("obj1/Current] 1991", shows[1]);
+                Assert.Contains("obj2/Current] 12", shows[1]);
+                Assert.Contains("obj3/Previous] 30", shows[1]);
+                Assert.Contains("obj3/Current] 31", shows[1]);
+                Assert.Equal(1991u, alice.Year);
+                Assert.Equal(12u, alice.Month);
+                Assert.Equal(31u, alice.Day);
+                Assert.Contains("MyPage/Birthday] 1991-12-31", shows[2]);
+                Assert.Contains("MyPage/Age] " + alice.AgeOn(DateTime.Today), shows[2]);
+                // The closed picker no longer takes the arrow keys.
+                Assert.DoesNotContain("Exception", shows[2]);
+            }
+        }
+
+        [Fact]
+        public void OptionsAreKeptInThePlayersPrefs()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                string output = run.Play(Menu("click MenuOptions", "wait 1", "click SoundUp", "click MusicDown", "click MusicDown", "click Headset3", "click WifiDownload",
+                    "click ResourcePacks", "wait 1", "show"));
+                string prefs = File.ReadAllText(Path.Combine(Regex.Match(output, "MediaRootPath:(.*?)/com\\.garvitor\\.client").Groups[1].Value, "PlayerPrefs.txt"));
+                Assert.Equal(0.4, Pref(prefs, "f\tPlayerSetting_SoundVolume"), 3);
+                Assert.Equal(0.1, Pref(prefs, "f\tPlayerSetting_MusicVolume"), 3);
+                Assert.Contains("i\tPlayerSetting_CameraType\t3", prefs);
+                Assert.Contains("i\tPlayerSetting_AutoDownloadWithWifi\t0", prefs);
+                // No pack is offered for download, so each shows as done.
+                Assert.Contains("DownloadOptions(Clone)/Root/Sprite_1/LabelAction] 完成", output);
+                Assert.Contains("DownloadOptions(Clone)/Root/Sprite_2/LabelAction] 完成", output);
+            }
+        }
+
+        static double Pref(string prefs, string key)
+        {
+            return double.Parse(Regex.Match(prefs, key + "\t(.*)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        [Fact]
+        public void NoticesShowAndHideThemselves()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                string[] shows = Shows(PlayPushing(run, s =>
+                    {
+                        s.SendNotice("今晚八点广场有活动");
+                        s.GiveSystemAward("Alice", "小红花", "icon_item_001");
+                    },
+                    EnterGameTests.InHouse("alice", "pw", "wait 0.5", "show", "wait 10", "show", "key J", "wait 1", "show")));
+                Assert.Contains("GetSystemMessage(Clone)/Root/Notice] 今晚八点广场有活动", shows[1]);
+                Assert.Contains("GetItem(Clone)/Root/ItemName] 小红花", shows[1]);
+                Assert.Contains("GetMessage(Clone)/Root/MailTitle] 系统奖励", shows[1]);
+                Assert.DoesNotContain("GetSystemMessage(Clone)", shows[2]);
+                Assert.DoesNotContain("GetItem(Clone)", shows[2]);
+                Assert.DoesNotContain("GetMessage(Clone)", shows[2]);
+                // The new mail is marked on the menu, which still takes the keys.
+                Assert.Contains("MainPage/NewMail] 新邮件", shows[3]);
+            }
+        }
+    }
+
+    [CollectionDefinition("ResetScreen", DisableParallelization = true)]
+    public class ResetScreenCollection
+    {
+    }
+
+    /// <summary>
+    /// Recentring the view (UI_ResetScreen), opened by the cinema controls' UIEvent_ResetScreen
+    /// button: the button, the player rig and the screen are created in this process as the cinema
+    /// holds them, with the game controller of the first scene; the frames are stepped here.
+    /// </summary>
+    [Collection("ResetScreen")]
+    public class ResetScreenTests : IDisposable
+    {
+        public ResetScreenTests()
+        {
+            PlayerLoop.Reset();
+            string root = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(root, "Assets")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            }
+            Application.dataPath = Path.Combine(root, "Assets");
+            Application.streamingAssetsPath = Path.Combine(root, "Assets", "StreamingAssets");
+        }
+
+        public void Dispose()
+        {
+            PlayerLoop.Reset();
+            Application.dataPath = null;
+            Application.streamingAssetsPath = null;
+        }
+
+        static GameObject Tagged(string name, string tag, Transform parent = null)
+        {
+            GameObject go = new GameObject(name);
+            go.tag = tag;
+            go.transform.parent = parent;
+            return go;
+        }
+
+        [Fact]
+        public void TheViewIsRecentredAfterTheCountdown()
+        {
+            GameObject controller = Tagged("GameController", "GameController");
+            controller.AddComponent<GarviTor.UI.UIController>();
+            Tagged("UICamera", "Untagged", Tagged("MainCamera", "MainCamera").transform).AddComponent<UICamera>();
+            GameObject player = Tagged("Player", "Player");
+            GameObject head = Tagged("Head", "Head", player.transform);
+            GameObject uiPos = Tagged("UIPos", "UIPos", head.transform);
+            head.AddComponent<HeadController>().uiPos = uiPos.transform;
+            GameObject screen = Tagged("Screen", "Screen");
+            GameObject controls = new GameObject("CinemaControls");
+            GameObject button = new GameObject("ResetButton");
+            button.AddComponent<GarviTor.UI.UIEvent_ResetScreen>().m_gCtrlUI = controls;
+            head.transform.localEulerAngles = new Vector3(30, 90, 0);
+            PlayerLoop.Step(1f / 30f);
+
+            UICamera.Notify(button, "OnClick", null);
+            for (int i = 0; i < 45; i++)
+            {
+                PlayerLoop.Step(1f / 30f);
+            }
+            UILabel count = GameObject.Find("Count").GetComponent<UILabel>();
+            Assert.Equal("4", count.text);
+            Assert.False(controls.activeSelf);
+            for (int i = 0; i < 120; i++)
+            {
+                PlayerLoop.Step(1f / 30f);
+            }
+            // The player turns so that the head faces the direction kept before (0), and the screen
+            // takes the head's pitch, looking down giving the lowest screen pitch.
+            Assert.Equal(270f, player.transform.eulerAngles.y, 2);
+            Assert.Equal(0f, head.transform.eulerAngles.y, 2);
+            Assert.Equal(359f, screen.transform.localEulerAngles.x, 2);
+            Assert.Null(GameObject.Find("Count"));
+            Assert.Empty(PlayerLoop.exceptions);
+        }
+
+        [Fact]
+        public void ThePlayerRecentresAtOnceAndOnlyOnce()
+        {
+            GameObject controller = Tagged("GameController", "GameController");
+            controller.AddComponent<GarviTor.UI.UIController>();
+            Tagged("UICamera", "Untagged", Tagged("MainCamera", "MainCamera").transform).AddComponent<UICamera>();
+            GameObject player = Tagged("Player", "Player");
+            GameObject head = Tagged("Head", "Head", player.transform);
+            GameObject uiPos = Tagged("UIPos", "UIPos", head.transform);
+            head.AddComponent<HeadController>().uiPos = uiPos.transform;
+            GameObject screen = Tagged("Screen", "Screen");
+            GameObject button = new GameObject("ResetButton");
+            button.AddComponent<GarviTor.UI.UIEvent_ResetScreen>().m_gCtrlUI = new GameObject("CinemaControls");
+            head.transform.localEulerAngles = new Vector3(300, 90, 0);
+            PlayerLoop.Step(1f / 30f);
+
+            UICamera.Notify(button, "OnClick", null);
+            PlayerLoop.Step(1f / 30f);
+            UICamera.Notify(GameObject.Find("ResetNow"), "OnClick", null);
+            Assert.Equal(270f, player.transform.eulerAngles.y, 2);
+            Assert.Equal(300f, screen.transform.localEulerAngles.x, 2);
+            head.transform.localEulerAngles = new Vector3(300, 45, 0);
+            for (int i = 0; i < 180; i++)
+            {
+                PlayerLoop.Step(1f / 30f);
+            }
+            Assert.Equal(270f, player.transform.eulerAngles.y, 2);
+            Assert.Empty(PlayerLoop.exceptions);
+        }
+    }
+}
