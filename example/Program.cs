@@ -175,5 +175,9 @@ public static class Program
                 Console.WriteLine("[" + Path(label.transform) + "] " + label.text);
             }
         }
+        foreach (string text in GUI.labels)
+        {
+            Console.WriteLine("[GUI] " + text);
+        }
     }
 }

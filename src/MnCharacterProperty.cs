@@ -90,6 +90,13 @@ public class MnCharacterProperty : MonoBehaviour
                 WeaponNode.IsCharacter = transform;
                 //数据状态
                 WeaponNode.NodeState = MnWeaponNode.CopyNode(MnGameData.DataNode.WeaponDictionary[fID]);
+                //数据生效
+                WeaponNode.Attack = WeaponNode.NodeState.Attack;
+                WeaponNode.AmmoInfinite = WeaponNode.NodeState.AmmoInfinite;
+                WeaponNode.AmmoAllCountMax = WeaponNode.AmmoAllCount = WeaponNode.NodeState.AmmoAllCountMax;
+                WeaponNode.AmmoOnceCountMax = WeaponNode.NodeState.AmmoOnceCountMax;
+                WeaponNode.AttackSpeed = WeaponNode.NodeState.AttackSpeed;
+                WeaponNode.ReloadTime = WeaponNode.NodeState.ReloadTime;
                 //UI刷新
                 MnSceneProperty.SceneNode.UIFightNode.ShowUIWeaponState(WeaponNode);
             }

@@ -57,12 +57,19 @@ public class SydeNoNetManage : MonoBehaviour
             {
                 SydeNoUserController.UserNode.UserCharacterNode.State = fNode;
             }
+            else if ((GarviTor.Game.Instance().CharacterManager.GetCharacter(fNode.Name) != null) && (GarviTor.Game.Instance().CharacterManager.GetCharacter(fNode.Name).GetComponent<SydeNoCharacterProperty>() != null))
+            {
+                // A generated character was listed under its name before NormalScene renamed it to the player's.
+                SydeNoSceneManage.SceneNode.PlayDictionary[fNode.Name] = GarviTor.Game.Instance().CharacterManager.GetCharacter(fNode.Name).GetComponent<SydeNoCharacterProperty>();
+                SydeNoSceneManage.SceneNode.PlayDictionary[fNode.Name].State = fNode;
+            }
         }
     }
     public void ServerSendDie(string fTarget)
     {
         // A death turns the target into an observer.
         SydeNoSceneManage.SceneNode.SetChangeModel(fTarget, SydeNoCharacterProperty.CharacterType.Observer);
+        SydeNoGameManage.GameNode.AddOutTexts(fTarget + " 出局");
     }
     //服务器传给客户端随机外表
     public void ServerSendSelectArray(int[] fArray)
@@ -110,5 +117,10 @@ public class SydeNoNetManage : MonoBehaviour
     {
         // Lock messages from other players are only logged.
         print("有人固定");
+    }
+    //服务端向客户端发送玩家人数
+    public void ServerSendPlayerCount(string InCharacterID, int fCount)
+    {
+        SydeNoGameManage.GameNode.AddOutTexts("玩家人数 " + fCount);
     }
 }

@@ -24,16 +24,23 @@ public class SydeNoSceneManage : MonoBehaviour
         }
         else
         {
-            InChObj = GarviTor.Game.Instance().CharacterManager.GetCharacter(TargetID);
+            InChObj = GarviTor.Game.Instance().CharacterManager.GetCharacter(InCharacterID);
+        }
+        if (InChObj != null)
+        {
+            SydeNoGameManage.GameNode.AddOutTexts(InCharacterID + " 开枪");
         }
         GameObject TarChObj = GarviTor.Game.Instance().CharacterManager.GetCharacter(TargetID);
         if (TarChObj != null)
         {
+            SydeNoGameManage.GameNode.AddOutTexts(InCharacterID + " 击中 " + TargetID);
         }
     }
     public void CreatePAttack(string InCharacterID, int TargetHp)
     {
         GameObject InChObj = GarviTor.Game.Instance().CharacterManager.GetCharacter(InCharacterID);
+        SydeNoUserController.UserNode.UserCharacterNode.State.Hp = TargetHp;
+        SydeNoGameManage.GameNode.AddOutTexts("被 " + InCharacterID + " 击中,生命 " + TargetHp);
     }
 
     GameObject CreateCharacterProp(Transform fPoint, SydeNoCharacterProperty.CharacterType fCharacterType)

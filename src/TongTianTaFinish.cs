@@ -14,6 +14,7 @@ public class TongTianTaFinish : MonoBehaviour
 	
 	public void SetSortID( int nID )
 	{
+		nSortID = nID;
 	}
 
 	

@@ -1969,7 +1969,7 @@ namespace GarviTor
 						NetPacket_IntString pkDmmPlayerChange = new NetPacket_IntString();
 						if (pkDmmPlayerChange.OnRead(stream))
 						{
-							SydeNoNetManage.NetNode.ServerSendLockPos(pkDmmPlayerChange.strValue,pkDmmPlayerChange.nValue);
+							SydeNoNetManage.NetNode.ServerSendPlayerCount(pkDmmPlayerChange.strValue,pkDmmPlayerChange.nValue);
 						}
 						
 					}

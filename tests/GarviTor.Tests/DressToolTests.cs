@@ -24,7 +24,7 @@ namespace GarviTor.Tests
     [Collection("DressTools")]
     public class DressToolTests : IDisposable
     {
-        static readonly string root = Path.GetFullPath(Path.Combine(Here(), "..", ".."));
+        static readonly string root = GameRun.Root;
         readonly string dir = Path.Combine(Path.GetTempPath(), "garvitor-dress-" + Guid.NewGuid().ToString("N"));
         readonly StringWriter log = new StringWriter();
         readonly TextWriter oldOut = Console.Out, oldError = Console.Error;
@@ -236,11 +236,6 @@ namespace GarviTor.Tests
         {
             UICamera.Notify(go, "OnClick", null);
             Frames(1);
-        }
-
-        static string Here([CallerFilePath] string path = null)
-        {
-            return Path.GetDirectoryName(path);
         }
 
         /// <summary>

@@ -1,9 +1,12 @@
 using System;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using GarviTor.GameServer;
+using Xunit;
 
 namespace GarviTor.Tests
 {
@@ -16,18 +19,26 @@ namespace GarviTor.Tests
         public readonly GameServer.GameServer Server = new GameServer.GameServer();
         public readonly MediaService Media = new MediaService(null);
         readonly string folder = Path.Combine(Path.GetTempPath(), "garvitor-test-" + Guid.NewGuid().ToString("N"));
-        static readonly string root = FindRoot();
+
+        /// <summary>The repository's root folder.</summary>
+        public static readonly string Root = FindRoot();
 
         public GameRun()
         {
             Server.Start(0);
             Media.Start(0);
             string assets = Path.Combine(folder, "StreamingAssets");
-            CopyFolder(Path.Combine(root, "Assets", "StreamingAssets"), assets);
+            CopyFolder(Path.Combine(Root, "Assets", "StreamingAssets"), assets);
             string settings = File.ReadAllText(Path.Combine(assets, "settings.xml"));
             settings = Regex.Replace(settings, "port=\"\\d+\"", "port=\"" + Server.Port + "\"");
             settings = settings.Replace("http://127.0.0.1:4538/", Media.BaseAddress);
             File.WriteAllText(Path.Combine(assets, "settings.xml"), settings);
+        }
+
+        /// <summary>The player's own files (PlayerPrefs, downloads), kept between starts.</summary>
+        public string PlayerFolder
+        {
+            get { return Path.Combine(folder, "Player"); }
         }
 
         /// <summary>
@@ -36,35 +47,28 @@ namespace GarviTor.Tests
         /// </summary>
         public string Play(params string[] lines)
         {
-            ProcessStartInfo start = new ProcessStartInfo("dotnet");
-            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
-            start.ArgumentList.Add(Path.Combine(folder, "StreamingAssets"));
-            start.ArgumentList.Add(Path.Combine(folder, "Player"));
-            start.WorkingDirectory = root;
-            start.RedirectStandardInput = true;
-            start.RedirectStandardOutput = true;
-            start.RedirectStandardError = true;
-            using (Process game = Process.Start(start))
+            using (Game game = Start())
             {
-                var error = game.StandardError.ReadToEndAsync();
-                var output = game.StandardOutput.ReadToEndAsync();
-                foreach (string line in lines)
-                {
-                    game.StandardInput.WriteLine(line);
-                }
-                game.StandardInput.WriteLine("quit");
-                if (!game.WaitForExit(180000))
-                {
-                    game.Kill();
-                }
-                return output.Result + error.Result;
+                game.Type(lines);
+                game.Type("quit");
+                game.Exit(180000);
+                return game.Output;
             }
+        }
+
+        /// <summary>
+        /// Starts the game to be played line by line, e.g. while the server is stopped and started.
+        /// </summary>
+        public Game Start()
+        {
+            return new Game(Path.Combine(folder, "StreamingAssets"), PlayerFolder);
         }
 
         public void Dispose()
         {
             Server.Stop();
             Media.Stop();
+            Directory.Delete(folder, true);
         }
 
         static string FindRoot([CallerFilePath] string source = null)
@@ -79,6 +83,83 @@ namespace GarviTor.Tests
                 string target = Path.Combine(to, Path.GetRelativePath(from, file));
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
                 File.Copy(file, target);
+            }
+        }
+
+        /// <summary>One start of the game, its input and all it has printed so far.</summary>
+        public sealed class Game : IDisposable
+        {
+            readonly Process process;
+            readonly StringBuilder output = new StringBuilder();
+
+            public Game(string assets, string playerFolder)
+            {
+                ProcessStartInfo start = new ProcessStartInfo("dotnet");
+                start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
+                start.ArgumentList.Add(assets);
+                start.ArgumentList.Add(playerFolder);
+                start.WorkingDirectory = Root;
+                start.RedirectStandardInput = true;
+                start.RedirectStandardOutput = true;
+                start.RedirectStandardError = true;
+                process = Process.Start(start);
+                process.OutputDataReceived += (sender, e) => { lock (output) { output.AppendLine(e.Data); } };
+                process.ErrorDataReceived += (sender, e) => { lock (output) { output.AppendLine(e.Data); } };
+                process.BeginOutputReadLine();
+                process.BeginErrorReadLine();
+            }
+
+            public string Output
+            {
+                get { lock (output) { return output.ToString(); } }
+            }
+
+            public bool HasExited
+            {
+                get { return process.HasExited; }
+            }
+
+            public void Type(params string[] lines)
+            {
+                foreach (string line in lines)
+                {
+                    process.StandardInput.WriteLine(line);
+                }
+            }
+
+            public void WaitFor(string text, int times = 1)
+            {
+                Until(() => Regex.Matches(Output, Regex.Escape(text)).Count >= times);
+            }
+
+            public void Until(Func<bool> done)
+            {
+                DateTime end = DateTime.Now.AddSeconds(60);
+                while (!done())
+                {
+                    Assert.True(DateTime.Now < end, "timed out; the game printed:\n" + Output);
+                    Thread.Sleep(100);
+                }
+            }
+
+            public void Exit(int milliseconds)
+            {
+                if (!process.WaitForExit(milliseconds))
+                {
+                    process.Kill();
+                }
+                // The output is complete once the process has ended.
+                process.WaitForExit();
+            }
+
+            public void Dispose()
+            {
+                if (!process.HasExited)
+                {
+                    Type("quit");
+                }
+                Exit(20000);
+                process.Dispose();
             }
         }
     }

@@ -99,7 +99,7 @@ namespace GarviTor.Tests
         public void PingsKeepTheConnection()
         {
             using (GameRun run = new GameRun())
-            using (Game game = new Game(run))
+            using (GameRun.Game game = run.Start())
             {
                 run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 // Idle on the login screen first: no pings pile up there to arrive stale later.
@@ -121,7 +121,7 @@ namespace GarviTor.Tests
         public void LostConnectionIsNoticedAndConnectedAgain()
         {
             using (GameRun run = new GameRun())
-            using (Game game = new Game(run))
+            using (GameRun.Game game = run.Start())
             {
                 run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 game.Type("type UserName alice", "type Password pw", LogIn);
@@ -144,7 +144,7 @@ namespace GarviTor.Tests
         public void ServerDownAtLoginIsToldAndLoginRetried()
         {
             using (GameRun run = new GameRun())
-            using (Game game = new Game(run))
+            using (GameRun.Game game = run.Start())
             {
                 run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 int port = run.Server.Port;
@@ -161,7 +161,7 @@ namespace GarviTor.Tests
         public void ReconnectRefusedIsToldAndQuits()
         {
             using (GameRun run = new GameRun())
-            using (Game game = new Game(run))
+            using (GameRun.Game game = run.Start())
             {
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 game.Type("type UserName alice", "type Password pw", LogIn);
@@ -183,103 +183,6 @@ namespace GarviTor.Tests
         static string After(string output, string marker)
         {
             return output.Substring(output.LastIndexOf(marker, StringComparison.Ordinal));
-        }
-
-        /// <summary>
-        /// The start run line by line, for a job that needs the server stopped and started while
-        /// it plays.
-        /// </summary>
-        sealed class Game : IDisposable
-        {
-            readonly Process process;
-            readonly StringBuilder output = new StringBuilder();
-            readonly string folder = Path.Combine(Path.GetTempPath(), "garvitor-test-" + Guid.NewGuid().ToString("N"));
-
-            public Game(GameRun run)
-            {
-                string root = Root();
-                string assets = Path.Combine(folder, "StreamingAssets");
-                foreach (string file in Directory.GetFiles(Path.Combine(root, "Assets", "StreamingAssets"), "*", SearchOption.AllDirectories))
-                {
-                    string target = Path.Combine(assets, Path.GetRelativePath(Path.Combine(root, "Assets", "StreamingAssets"), file));
-                    Directory.CreateDirectory(Path.GetDirectoryName(target));
-                    File.Copy(file, target);
-                }
-                string settings = File.ReadAllText(Path.Combine(assets, "settings.xml"));
-                settings = Regex.Replace(settings, "port=\"\\d+\"", "port=\"" + run.Server.Port + "\"");
-                File.WriteAllText(Path.Combine(assets, "settings.xml"), settings.Replace("http://127.0.0.1:4538/", run.Media.BaseAddress));
-                ProcessStartInfo start = new ProcessStartInfo("dotnet");
-                start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
-                start.ArgumentList.Add(assets);
-                start.ArgumentList.Add(Path.Combine(folder, "Player"));
-                start.WorkingDirectory = root;
-                start.RedirectStandardInput = true;
-                start.RedirectStandardOutput = true;
-                start.RedirectStandardError = true;
-                process = Process.Start(start);
-                process.OutputDataReceived += (sender, e) => { lock (output) { output.AppendLine(e.Data); } };
-                process.ErrorDataReceived += (sender, e) => { lock (output) { output.AppendLine(e.Data); } };
-                process.BeginOutputReadLine();
-                process.BeginErrorReadLine();
-            }
-
-            static string Root([CallerFilePath] string source = null)
-            {
-                return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", ".."));
-            }
-
-            public string Output
-            {
-                get { lock (output) { return output.ToString(); } }
-            }
-
-            public void Type(params string[] lines)
-            {
-                foreach (string line in lines)
-                {
-                    process.StandardInput.WriteLine(line);
-                }
-            }
-
-            public void WaitFor(string text, int times = 1)
-            {
-                Until(() => Regex.Matches(Output, Regex.Escape(text)).Count >= times);
-            }
-
-            public void Until(Func<bool> done)
-            {
-                DateTime end = DateTime.Now.AddSeconds(60);
-                while (!done())
-                {
-                    Assert.True(DateTime.Now < end, "timed out; the game printed:\n" + Output);
-                    Thread.Sleep(100);
-                }
-            }
-
-            public bool HasExited
-            {
-                get { return process.HasExited; }
-            }
-
-            public void Dispose()
-            {
-                if (!process.HasExited)
-                {
-                    Type("quit");
-                }
-                if (!process.WaitForExit(20000))
-                {
-                    process.Kill();
-                }
-                process.Dispose();
-                try
-                {
-                    Directory.Delete(folder, true);
-                }
-                catch (IOException)
-                {
-                }
-            }
         }
     }
 }

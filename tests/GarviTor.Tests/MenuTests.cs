@@ -222,7 +222,7 @@ namespace GarviTor.Tests
                 run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 string output = run.Play(Menu("click MenuOptions", "wait 1", "click SoundUp", "click MusicDown", "click MusicDown", "click Headset3", "click WifiDownload",
                     "click ResourcePacks", "wait 1", "show"));
-                string prefs = File.ReadAllText(Path.Combine(Regex.Match(output, "MediaRootPath:(.*?)/com\\.garvitor\\.client").Groups[1].Value, "PlayerPrefs.txt"));
+                string prefs = File.ReadAllText(Path.Combine(run.PlayerFolder, "PlayerPrefs.txt"));
                 Assert.Equal(0.4, Pref(prefs, "f\tPlayerSetting_SoundVolume"), 3);
                 Assert.Equal(0.1, Pref(prefs, "f\tPlayerSetting_MusicVolume"), 3);
                 Assert.Contains("i\tPlayerSetting_CameraType\t3", prefs);
@@ -278,13 +278,8 @@ namespace GarviTor.Tests
         public ResetScreenTests()
         {
             PlayerLoop.Reset();
-            string root = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "Assets")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-            }
-            Application.dataPath = Path.Combine(root, "Assets");
-            Application.streamingAssetsPath = Path.Combine(root, "Assets", "StreamingAssets");
+            Application.dataPath = Path.Combine(GameRun.Root, "Assets");
+            Application.streamingAssetsPath = Path.Combine(GameRun.Root, "Assets", "StreamingAssets");
         }
 
         public void Dispose()

@@ -6,7 +6,7 @@ using GarviTor;
 using GarviTor.Net;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: CollectionBehavior(MaxParallelThreads = 3)]
 
 namespace GarviTor.Tests
 {

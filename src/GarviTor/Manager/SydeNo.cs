@@ -32,6 +32,8 @@ namespace GarviTor.Manager
         {
             NetPacket_Null packet = new NetPacket_Null(560);
             Game.Instance().SendPacket(packet);
+            // The server's scene switch follows; as any switch of scene it puts the player where the server says.
+            Game.Instance().CharacterManager.ChiefRoleSwitchScene = true;
         }
 
         public void ClientChangeModelSeleN(int fN)

@@ -194,9 +194,11 @@ namespace GarviTor.UI
             parameter = value;
             // ViewBoardLogin gets the same value, so other logic acts on the visitor shown here.
             Game.Instance().UnitManager.ViewBoardLogin.Parameter = value;
-            // The add-friend button asks this player to be friends.
+            // The add-friend button asks this player to be friends; the play button asks for their message.
             foreach (GarviTor.UI.Event.UIMakeFriend makeFriend in GetComponentsInChildren<GarviTor.UI.Event.UIMakeFriend>(true))
                 makeFriend.FriendName = value as string;
+            foreach (UIEvent_ReceiveRecording receive in GetComponentsInChildren<UIEvent_ReceiveRecording>(true))
+                receive.hostName = value as string;
         }
 
         public void DealDownHeadTexture(UnityEngine.Texture2D  texHead, string strImageUrl, string strType)

@@ -139,7 +139,7 @@ namespace GarviTor.GameServer
             reply.Int(selectedGoods).Int(selectedCategory);
             foreach (ShopGoodsDef g in page)
             {
-                reply.Goods(g, session.Account, wornBy == 0 ? session.Character : null);
+                reply.Goods(g, session.Account, wornBy == 0 ? session.Character : wornBy == 1 ? World.MaidOf(session.Account) : null);
             }
             session.Send(id, reply);
         }
@@ -424,21 +424,21 @@ namespace GarviTor.GameServer
 
         /// <summary>
         /// UI_Shop_Room in the dressing room: IntIntInt(0 self / 1 companion, clothes id, part).
-        /// The player's own outfit changes to clothes it bought or the catalogue's free ones;
-        /// nothing is answered (the client waits for nothing).
+        /// The player's outfit (or the companion's, the house maid's) changes to clothes bought
+        /// for it or the catalogue's free ones; nothing is answered (the client waits for nothing).
         /// </summary>
         [Handles(NetPacketDef.ChangeCharacterClothesRequest)]
         private void OnChangeCharacterClothes(ClientSession session, SerialStream body)
         {
             NetPacket_IntIntInt request = new NetPacket_IntIntInt();
             request.OnRead(body);
-            CharacterInfo c = session.Character;
-            if (c == null || request.nFirst != 0 || request.nSecond < 0)
+            if (session.Character == null || request.nFirst < 0 || request.nFirst > 1 || request.nSecond < 0)
             {
                 return;
             }
+            CharacterInfo c = request.nFirst == 1 ? World.MaidOf(session.Account) : session.Character;
             uint clothes = (uint)request.nSecond;
-            if (session.Account.OwnsClothes(0, clothes) || World.Data.Dress.Exists(d => d.nDressID == clothes && d.uCreateVisible == 1) || clothes == 0)
+            if (session.Account.OwnsClothes((byte)request.nFirst, clothes) || World.Data.Dress.Exists(d => d.nDressID == clothes && d.uCreateVisible == 1) || clothes == 0)
             {
                 c.UpdateClothes((uint)request.nThird, clothes);
             }

@@ -117,6 +117,22 @@ namespace GarviTor.GameServer
         }
 
         /// <summary>
+        /// Players in the room and those sent there whose level is still loading.
+        /// </summary>
+        public int ChatRoomCount(ChatRoomState room)
+        {
+            int count = 0;
+            foreach (Account account in Accounts)
+            {
+                if (account.Session != null && (account.Session.Scene == room.Key || account.Session.PendingScene == room.Key))
+                {
+                    count++;
+                }
+            }
+            return count;
+        }
+
+        /// <summary>
         /// The chat room a scene key names, or null.
         /// </summary>
         public ChatRoomState ChatRoomOf(string sceneKey)

@@ -514,7 +514,7 @@ namespace GarviTor.GameServer
             if (request.nValue == 1)
             {
                 ChatRoomState room = inviterSession != null ? World.ChatRoomOf(inviterSession.Scene) : null;
-                if (room == null || World.InScene(room.Key).Count >= ChatRoomState.Capacity)
+                if (room == null || World.ChatRoomCount(room) >= ChatRoomState.Capacity)
                 {
                     NetPacket_IntString full = new NetPacket_IntString((ushort)NetPacketDef.ChatRoomResponseInvite);
                     full.nValue = 1;

@@ -108,6 +108,7 @@ namespace GarviTor.GameServer
             else
             {
                 account.Money -= maze.nCost;
+                BeginMazeRound(session, maze);
                 reply.nFirst = 1;
                 reply.nSecond = (int)maze.nMazeID;
             }

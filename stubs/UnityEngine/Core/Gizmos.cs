@@ -31,8 +31,17 @@ namespace UnityEngine
     {
         public static Color color = Color.white;
 
+        // The texts the last frame's OnGUI drew (the start's "show" prints them).
+        public static readonly System.Collections.Generic.List<string> labels = new System.Collections.Generic.List<string>();
+
+        internal static void BeginFrame()
+        {
+            labels.Clear();
+        }
+
         public static void Label(Rect position, string text)
         {
+            labels.Add(text);
         }
     }
 }

@@ -67,6 +67,8 @@ namespace UnityEngine
                 RunInvokes();
                 RunCoroutines(Phase.Update);
                 ForEachRunnable("LateUpdate", true);
+                GUI.BeginFrame();
+                ForEachRunnable("OnGUI", true);
                 RunCoroutines(Phase.EndOfFrame);
                 EndOfFrame();
             }

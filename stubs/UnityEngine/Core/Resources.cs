@@ -22,7 +22,8 @@
 //
 // A reference field of a script (or an element of one) the file leaves empty gets a blank
 // placeholder object of its type (a GameObject and component outside the scene for a component
-// type). Loading gives an inactive template outside the scene; Instantiate makes live copies.
+// type); a field line with no value ("      IsControlNode") keeps it empty (null), as an unset
+// field in Unity. Loading gives an inactive template outside the scene; Instantiate makes live copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -338,8 +339,13 @@ namespace UnityEngine
             GameObject root = BuildObject(rootLine, null, pending);
             foreach (Pending p in pending)
             {
+                List<string> empty = new List<string>();
                 foreach (Line field in p.line.children)
                 {
+                    if (field.value.Trim().Length == 0)
+                    {
+                        empty.Add(field.key);
+                    }
                     try
                     {
                         SetPath(p.component, p.component.GetType(), ParsePath(field.key), 0, field.value, root);
@@ -349,7 +355,7 @@ namespace UnityEngine
                         Debug.LogError(file + "(" + field.number + "): " + field.key + ": " + e.Message);
                     }
                 }
-                FillPlaceholders(p.component);
+                FillPlaceholders(p.component, empty);
             }
             return root;
         }
@@ -581,6 +587,11 @@ namespace UnityEngine
             {
                 return null;
             }
+            // An Object-typed field (an NGUI event parameter's obj) takes an object of this file.
+            if (t == typeof(Object) && (s == "." || root.transform.Find(s) != null))
+            {
+                t = typeof(GameObject);
+            }
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
                 Transform found = s == "." ? root.transform : root.transform.Find(s);
@@ -630,7 +641,7 @@ namespace UnityEngine
 
         // ---- placeholders ----
 
-        static void FillPlaceholders(Component c)
+        static void FillPlaceholders(Component c, List<string> empty)
         {
             if (c.GetType().Assembly == typeof(Object).Assembly)
             {
@@ -639,6 +650,10 @@ namespace UnityEngine
             foreach (FieldInfo f in Serialization.SerializedFields(c.GetType()))
             {
                 Type ft = f.FieldType;
+                if (empty.Contains(f.Name))
+                {
+                    continue;
+                }
                 if (typeof(Object).IsAssignableFrom(ft))
                 {
                     if (f.GetValue(c) as Object == null)

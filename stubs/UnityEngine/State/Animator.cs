@@ -199,6 +199,12 @@ namespace UnityEngine
             }
         }
 
+        // As in Unity, an Animator that is enabled again plays its state from the start.
+        internal override void OnBecameEnabled()
+        {
+            m_StateStart = Time.time;
+        }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             float length = StateLength();

@@ -1,0 +1,219 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Task = System.Threading.Tasks.Task;
+using GarviTor.Common;
+using GarviTor.GameServer;
+using GarviTor.Manager;
+using Xunit;
+
+namespace GarviTor.Tests
+{
+    /// <summary>
+    /// Issue 9: being in the world -- walking, the Menu and Back keys, the square's treasure chests,
+    /// the daily-task board of the house.
+    /// </summary>
+    public class WorldTests
+    {
+        // "wait 3" more: the first-login achievement popup holds the player (UI state) for a while.
+        static string[] InWorld(string account, params string[] then)
+        {
+            return EnterGameTests.InHouse(account, "pw", new[] { "wait 3" }.Concat(then).ToArray());
+        }
+
+        // A character who left the game in the square at (x, 0, z), facing +z.
+        static Account InSquare(GameRun run, string account, string name, float x, float z)
+        {
+            Account a = run.Server.World.AddAccountWithCharacter(account, "pw", name, 1);
+            a.Character.nSceneID = (uint)GameSceneType.SquareMainCity;
+            a.Character.strScenePossession = string.Empty;
+            a.Character.bResetPos = false;
+            a.Character.fPosX = x;
+            a.Character.fPosZ = z;
+            return a;
+        }
+
+        static string[] Shows(string output)
+        {
+            return output.Split("> show");
+        }
+
+        [Fact]
+        public void WalkingForwardIsSentToTheServer()
+        {
+            using (GameRun run = new GameRun())
+            {
+                CharacterInfo c = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1).Character;
+                run.Play(InWorld("alice", "key UpArrow 3", "wait 2"));
+                // The house's spawn point is the origin, facing +z; the last sync carried the place.
+                Assert.True(c.fPosZ > 0.5f && System.Math.Abs(c.fPosX) < 0.1f, "at " + c.fPosX + " " + c.fPosZ);
+                Assert.False(c.bResetPos);
+            }
+        }
+
+        [Fact]
+        public void MenuOpensTheMainMenuAndBackAsksToQuit()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                string[] shows = Shows(run.Play(InWorld("alice", "key J", "wait 1", "show", "key L", "wait 1", "show",
+                    "key L", "wait 1", "show", "click Root/OK", "wait 1", "show")));
+                Assert.Contains("MainMenu(Clone)/Root/Name] Alice", shows[1]);
+                // Back first closes the open menu, then (nothing open) asks to quit; OK quits.
+                Assert.DoesNotContain("MainMenu(Clone)", shows[2]);
+                Assert.DoesNotContain("现在退出游戏么", shows[2]);
+                Assert.Contains("现在退出游戏么？", shows[3]);
+                Assert.Equal(4, shows.Length);
+            }
+        }
+
+        [Fact]
+        public void WalkingIntoAChestOfTheSquareOpensItForMoney()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = InSquare(run, "alice", "Alice", 15, -2);
+                string[] shows = Shows(run.Play(InWorld("alice", "show", "key UpArrow 1.5", "wait 8", "show")));
+                Assert.Equal(3, shows[1].Split("Gift(Clone)/Label] 宝箱").Length - 1);
+                Assert.Equal(2, shows[2].Split("Gift(Clone)/Label] 宝箱").Length - 1);
+                Assert.Equal(run.Server.World.Data.StartMoney + World.ActiveBoxMoney, alice.Money);
+                // The rise floats up in front of the player.
+                Assert.Contains("FloatingText(Clone)/Text] +10", shows[2]);
+                Assert.Contains(0, run.Server.World.OpenedBoxes(World.PublicSceneKey((uint)GameSceneType.SquareMainCity)));
+            }
+        }
+
+        [Fact]
+        public void AnOpenedChestGoesForEveryoneAndStaysOpened()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = InSquare(run, "alice", "Alice", 15, -2);
+                Account bob = InSquare(run, "bob", "Bob", 15, 10);
+                System.Threading.Tasks.Task<string> watching = Task.Run(() => run.Play(InWorld("bob", "show", "wait 45", "show")));
+                SpinWait.SpinUntil(() => InScene(run, "bob") || watching.IsCompleted, 60000);
+                // Alice opens chest 0; walking through its place again gives nothing more.
+                run.Play(InWorld("alice", "key UpArrow 1.5", "wait 8", "key DownArrow 1.5", "wait 1", "key UpArrow 1.5", "wait 8"));
+                string[] shows = Shows(watching.Result);
+                Assert.Equal(3, shows[1].Split("Gift(Clone)/Label] 宝箱").Length - 1);
+                Assert.Equal(2, shows[2].Split("Gift(Clone)/Label] 宝箱").Length - 1);
+                Assert.Equal(run.Server.World.Data.StartMoney + World.ActiveBoxMoney, alice.Money);
+                Assert.Equal(run.Server.World.Data.StartMoney, bob.Money);
+                // A later visit finds the two left.
+                Assert.Equal(2, Shows(run.Play(InWorld("alice", "show")))[1].Split("Gift(Clone)/Label] 宝箱").Length - 1);
+            }
+        }
+
+        [Fact]
+        public void TheSquareElevatorCountsDownAndCarriesThePlayerUp()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // Standing in the cabin; it leaves at the next 30-second mark of server time.
+                Account alice = InSquare(run, "alice", "Alice", -15, 0);
+                string[] shows = Shows(run.Play(InWorld("alice", "show", "wait 36", "key UpArrow 0.2", "wait 1")));
+                int left = int.Parse(Regex.Match(shows[1], @"Elevator/Counter\] (\d+)").Groups[1].Value);
+                Assert.InRange(left, 0, 29);
+                // The step after the ride is sent from up there.
+                Assert.Equal(5f, alice.Character.fPosY, 1);
+            }
+        }
+
+        [Fact]
+        public void AnotherPlayerArrivesIsNamedOnGazeIsGreetedAndLeaves()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = InSquare(run, "alice", "Alice", 20, 0);
+                InSquare(run, "bob", "Bob", 20, 4);
+                // Bob, four steps ahead of Alice, is there first, steps forward a little later on, and goes.
+                System.Threading.Tasks.Task<string> bob = Task.Run(() => run.Play(InWorld("bob", "wait 18", "key UpArrow 0.5", "wait 12")));
+                SpinWait.SpinUntil(() => InScene(run, "bob") || bob.IsCompleted, 60000);
+                string output = run.Play(InWorld("alice", "wait 2", "show", "key K", "wait 2", "show", "wait 21", "show"));
+                bob.Wait();
+                string[] shows = Shows(output);
+                Assert.Contains("/Bob/StatusBar(Clone)/NameUI/Name] Bob", shows[1]);
+                // The greeting counts for the daily task; Bob's step reaches Alice's copy of him.
+                Assert.Equal(new[] { "Bob" }, alice.DailyTaskNames[World.GreetTaskID]);
+                Assert.Contains("SYNC! speed:4", output);
+                Assert.DoesNotContain("/Bob/", shows[3]);
+            }
+        }
+
+        [Fact]
+        public void TheMaidGreetsHerOwnerAndVisitorsWithTheirLines()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccountWithCharacter("bob", "pw", "Bob", 1);
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                // The maid stands ahead-right of the spawn point.
+                string[] look = { "key RightArrow 0.5", "wait 1", "show" };
+                string own = Shows(run.Play(InWorld("alice", look)))[1];
+                Assert.True(own.Contains("MaidUI(Clone)/Mask/Text] 主人，欢迎回家！") || own.Contains("MaidUI(Clone)/Mask/Text] 主人，今天过得好吗？"), own);
+                alice.Character.nSceneID = (uint)GameSceneType.HomeGirl1;
+                alice.Character.strScenePossession = "bob";
+                string visit = Shows(run.Play(InWorld("alice", look)))[1];
+                Assert.True(visit.Contains("MaidUI(Clone)/Mask/Text] 欢迎光临！") || visit.Contains("MaidUI(Clone)/Mask/Text] 我家主人不在哦。"), visit);
+            }
+        }
+
+        // Turning goes by the wall clock, which the start keeps at a third of game time: a held
+        // Left/Right turns 80/3 degrees per game second. 3.4 s faces the house's task board on the right.
+        const string FaceTheBoard = "key RightArrow 3.4";
+
+        [Fact]
+        public void TheHouseBoardClaimsTheDailyTaskForThisHouse()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                string[] shows = Shows(run.Play(InWorld("alice", "show", FaceTheBoard, "key K", "wait 2", "show")));
+                Assert.Contains("DailyTask/Board/Name] 寻宝", shows[1]);
+                Assert.DoesNotContain("DailyTask/Board", shows[2]);
+                Assert.Equal(new[] { "alice" }, alice.DailyTaskNames[1]);
+            }
+        }
+
+        [Fact]
+        public void ARefusedClaimStaysShownAndAClaimedBoardIsHidden()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                // Claimed here meanwhile (another device): the server refuses this claim.
+                string[] shows = Shows(PlayPushing(run, "alice", w => alice.DailyTaskNames[1] = new List<string> { "alice" },
+                    InWorld("alice", FaceTheBoard, "key K", "wait 2", "show")));
+                // The server's answer (refused) came, and the board still offers the claim.
+                Assert.Contains("服务器确认日常任务", shows[0]);
+                Assert.Contains("DailyTask/Board/Name] 寻宝", shows[1]);
+                Assert.Single(alice.DailyTaskNames[1]);
+                // Next time the task list says so and the board is not shown.
+                Assert.DoesNotContain("DailyTask/Board", Shows(run.Play(InWorld("alice", "show")))[1]);
+            }
+        }
+
+        // Plays the lines; once the account is in a scene, changes the server's world.
+        static string PlayPushing(GameRun run, string account, System.Action<World> push, params string[] lines)
+        {
+            System.Threading.Tasks.Task<string> play = Task.Run(() => run.Play(lines));
+            SpinWait.SpinUntil(() => InScene(run, account) || play.IsCompleted, 60000);
+            lock (run.Server.World)
+            {
+                push(run.Server.World);
+            }
+            return play.Result;
+        }
+
+        static bool InScene(GameRun run, string account)
+        {
+            lock (run.Server.World)
+            {
+                ClientSession session = run.Server.World.FindAccount(account).Session;
+                return session != null && session.Scene != null;
+            }
+        }
+    }
+}
