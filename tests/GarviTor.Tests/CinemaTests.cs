@@ -258,6 +258,23 @@ namespace GarviTor.Tests
         }
 
         [Fact]
+        public void PauseScreenGoesOnWatchingOrLeavesForTheMainCity()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Player(run, "alice", "Alice", PortalX, PortalZ);
+                string output = run.Play(LogIn("alice", "wait 2", "click BuyTicket", "wait 8", "key L", "wait 0.5", "click PauseMenu",
+                    "wait 0.5", "show", "click Continue", "wait 0.5", "show", "key L", "wait 0.5", "click PauseMenu", "wait 0.5",
+                    "click Leave", "wait 10"));
+                string[] shows = output.Split("> show");
+                Assert.Contains("Text] 暂停", shows[1]);
+                Assert.Contains("Continue] 继续观看", shows[1]);
+                Assert.DoesNotContain("继续观看", shows[2]);
+                Assert.Contains("level GC_ZhuChangJing", shows[2].Split("level CJ_YingYuan_01").Last());
+            }
+        }
+
+        [Fact]
         public void ChosenSeatMovesThePlayerThere()
         {
             using (GameRun run = new GameRun())

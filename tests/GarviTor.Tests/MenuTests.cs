@@ -136,6 +136,21 @@ namespace GarviTor.Tests
         }
 
         [Fact]
+        public void MyMoodNoteIsRecordedAndHeardBack()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                string[] shows = Shows(run.Play(Menu("click MenuMyPage", "wait 1", "key Return", "wait 1", "show", "key K", "wait 3",
+                    "click MenuMood", "wait 2")));
+                Assert.Contains("MyPage/Recording] 录音中，松开发送", shows[1]);
+                Assert.StartsWith(run.Media.BaseAddress + "media/uploads/", alice.FeelingUrl);
+                Assert.Contains("=================DoDownload" + alice.FeelingUrl, shows[1]);
+                Assert.Contains("=================StartPlay", shows[1]);
+            }
+        }
+
+        [Fact]
         public void AnotherPlayersCardShowsTheirProfileAndCloses()
         {
             using (GameRun run = new GameRun())

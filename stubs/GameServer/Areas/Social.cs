@@ -279,7 +279,7 @@ namespace GarviTor.GameServer
         /// SmgMedia after an upload: VoiceChatMsg(type, "", receiver, address). Type 0 (chat room
         /// or world) goes to everyone in the sender's scene, the sender too; 1 is a voice message
         /// mailed to the receiver; 2 is the owner's recording for the house visitors (the sender
-        /// gets it back as type 2); 3 is the mood message on the player's card.
+        /// gets it back as type 2); 3 is the mood message on the player's card (the card is sent again).
         /// </summary>
         [Handles(NetPacketDef.VoiceChat)]
         private void OnVoiceChat(ClientSession session, SerialStream body)
@@ -331,6 +331,8 @@ namespace GarviTor.GameServer
             else if (request.nType == 3)
             {
                 account.FeelingUrl = request.strUrl;
+                // The client takes its mood address only from its own card (no reply to type 3).
+                SendPlayerSelfInfo(session, account, true);
             }
         }
 
