@@ -1,0 +1,300 @@
+using System.Linq;
+using GarviTor.GameServer;
+using GarviTor.Manager;
+using Xunit;
+
+namespace GarviTor.Tests
+{
+    /// <summary>
+    /// Issue 16: the carnival games (mazes, hive maze, swing ride), the tower, the slot machine and
+    /// the mystery cube.
+    /// </summary>
+    public class GamesTests
+    {
+        static string[] LogIn(string account, params string[] then)
+        {
+            return new[] { "type UserName " + account, "type Password pw", "click Login/Panel/OK", "wait 8" }.Concat(then).ToArray();
+        }
+
+        static Account Player(GameRun run, string account, GameSceneType scene)
+        {
+            Account a = run.Server.World.AddAccountWithCharacter(account, "pw", account, 1);
+            a.Character.nSceneID = (uint)scene;
+            return a;
+        }
+
+        /// <summary>
+        /// Carnival hall: walk into a game door (held keys), pay the chosen game, wait for its level.
+        /// </summary>
+        static string[] IntoGame(string[] toDoor, string game, params string[] then)
+        {
+            return LogIn("alice", toDoor.Concat(new[] { "wait 2", "click " + game, "wait 6" }).Concat(then).ToArray());
+        }
+
+        // The hall's doors are on a ring 16 units out (turn 60 degrees = 2.25 s, walk 16 units = 12 s).
+        static readonly string[] EscapeDoor = { "key W 12" };
+        static readonly string[] TreasureDoor = { "key D 2.25", "key W 12" };
+        static readonly string[] HiveDoor = { "key A 2.25", "key W 12" };
+        static readonly string[] SwingDoor = { "key A 4.5", "key W 12" };
+
+        static uint? Record(GameRun run, uint sortID, byte childType, string name)
+        {
+            SortDef def = run.Server.World.Data.Sorts.Find(s => s.SortID == sortID && s.ChildType == childType);
+            foreach (var row in run.Server.World.Board(def))
+            {
+                if (row.Key.Character.strCharacterName == name)
+                {
+                    return row.Value;
+                }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void EscapeMazeReachingTheExitWinsAndKeepsTheTime()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // Hard escape maze (101: 200 to pay, 400 reward, 4 minutes). The guide and the
+                // countdown open; an arrow closes the guide; the exit is straight ahead.
+                Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
+                string output = run.Play(IntoGame(EscapeDoor, "Game2", "show", "key W", "key W 8", "wait 2", "show", "click Ranking", "wait 2", "show"));
+                Assert.Contains("level MiGong_TaoSheng_2_001", output);
+                Assert.Contains("MazeGuide2(Clone)/Root/Text] 逃生迷宫: 在时间内走到出口", output);
+                Assert.Contains("MazeTime(Clone)/Root/Time] 03:5", output);
+                Assert.Contains("GameResult(Clone)/Root/Title] 逃生迷宫", output);
+                Assert.Contains("GameResult(Clone)/Root/Money] 400", output);
+                Assert.Contains("SortInfo(Clone)/Title] 逃生迷宫榜", output);
+                Assert.Contains("Row1/Row/Name] alice", output);
+                Assert.Equal(1000 - 200 + 400, alice.Money);
+                uint? time = Record(run, 1, 2, "alice");
+                Assert.True(time.HasValue && time.Value < 60);
+            }
+        }
+
+        [Fact]
+        public void PursuerReachingThePlayerLosesTheRound()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // Standing still: the pursuer (14 back) arrives; no reward, no record.
+                Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
+                string output = run.Play(IntoGame(EscapeDoor, "Game2", "key W", "wait 30", "show"));
+                Assert.Contains("GameResult(Clone)/Root/Title] 逃生迷宫", output);
+                Assert.DoesNotContain("GameResult(Clone)/Root/Money]", output);
+                Assert.Equal(800, alice.Money);
+                Assert.Null(Record(run, 1, 2, "alice"));
+            }
+        }
+
+        [Fact]
+        public void TreasureMazeChestMoneyIsTheScore()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // Easy treasure maze (200: 100 to pay, 200 reward): the chest ahead gives 50, the
+                // exit behind it ends the round with 50 as the score.
+                Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
+                string output = run.Play(IntoGame(TreasureDoor, "Game1", "key W", "key W 9", "wait 3", "show"));
+                Assert.Contains("level MiGong_DuoBao_1_001", output);
+                Assert.Contains("GameResult(Clone)/Root/Title] 寻宝迷宫", output);
+                Assert.Contains("Value/N0] 5", output);
+                Assert.Equal(1000 - 100 + 50 + 200, alice.Money);
+                Assert.Equal(50u, Record(run, 2, 2, "alice"));
+            }
+        }
+
+        [Fact]
+        public void PausedMazeCanBeLeftForTheHall()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
+                string output = run.Play(IntoGame(EscapeDoor, "Game2", "key W", "key L", "wait 1", "show", "click Leave", "wait 6"));
+                Assert.Contains("CanivalGamePause(Clone)/Root/Text] 游戏暂停", output);
+                Assert.Equal((uint)GameSceneType.SquareCarnivalHall, alice.Character.nSceneID);
+            }
+        }
+
+        [Fact]
+        public void TowerTrialTimesTheClimbAndStaysInTheTower()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // The sign ahead: OK opens the trial, Start starts the timer and shows the goal
+                // behind the spawn area; reaching it shows the time (sort 5), Return stays.
+                Account alice = Player(run, "alice", GameSceneType.SquareGreatTower);
+                string output = run.Play(LogIn("alice", "key K", "wait 1", "show", "click Start", "wait 3", "show", "key S 8", "wait 2", "show",
+                    "click Return", "wait 2", "show"));
+                Assert.Contains("TongTian(Clone)/Root/Title] 通天塔", output);
+                Assert.Contains("TongTianTime(Clone)/Root/Time] 00:0", output);
+                Assert.Contains("GameResult(Clone)/Root/Title] 通天塔", output);
+                string[] shows = output.Split("> show");
+                Assert.DoesNotContain("TongTianTime(Clone)", shows[3]);
+                Assert.DoesNotContain("level LoadScene_01", shows[3]);
+                uint? time = Record(run, 5, 1, "alice");
+                Assert.True(time.HasValue && time.Value < 30);
+                Assert.Equal((uint)GameSceneType.SquareGreatTower, alice.Character.nSceneID);
+            }
+        }
+
+        [Fact]
+        public void SlowerClimbKeepsTheBestTime()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Player(run, "alice", GameSceneType.SquareGreatTower);
+                run.Server.World.SetRecord(5, 1, "alice", 1);
+                string output = run.Play(LogIn("alice", "key K", "wait 1", "click Start", "wait 6", "key S 8", "wait 2", "show"));
+                Assert.Contains("History] 历史最高记录：00:00:01", output);
+                Assert.Equal(1u, Record(run, 5, 1, "alice"));
+            }
+        }
+
+        [Fact]
+        public void SlotMachineRoundPaysTheServersResult()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // Start is ahead of the spawn area; the result index 5 pays 5 times the stake (10).
+                // OK again while the reels turn starts no second round.
+                Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
+                run.Server.World.GameDraws.Enqueue(5);
+                string output = run.Play(LogIn("alice", "key K", "wait 1", "key K", "wait 12", "show"));
+                Assert.Contains("SlotMachine/Stake/Text] 10", output);
+                Assert.Contains("SlotMachine/Coins/Text] 1040", output);
+                Assert.Equal(1000 - 10 + 50, alice.Money);
+            }
+        }
+
+        [Fact]
+        public void SlotMachineStakeDoublesAndIsTaken()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // + on the right twice: 40; back to Start; a losing result (0) keeps the stake.
+                Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
+                run.Server.World.GameDraws.Enqueue(0);
+                string output = run.Play(LogIn("alice", "key D 3.4", "key K", "wait 0.5", "key K", "wait 0.5", "key A 3.4", "key K", "wait 12", "show"));
+                Assert.Contains("SlotMachine/Stake/Text] 40", output);
+                Assert.Contains("SlotMachine/Coins/Text] 960", output);
+                Assert.Equal(960, alice.Money);
+            }
+        }
+
+        [Fact]
+        public void SlotMachineWithoutCoinsIsRefused()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
+                alice.Money = 5;
+                string output = run.Play(LogIn("alice", "key K", "wait 1", "show"));
+                Assert.Contains("] 你的极乐币不足!", output);
+                Assert.Equal(5, alice.Money);
+            }
+        }
+
+        [Fact]
+        public void HiveMazeOpensWithAllFourKeysAndShowsTheTime()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // The hive door is ahead-left in the hall (500: 200 to pay). In the maze one key
+                // lies behind the spawn area, three ahead, then the exit; Return goes to the hall.
+                Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
+                string output = run.Play(IntoGame(HiveDoor, "Game1", "show", "key W", "key S 6", "wait 1", "key W 17", "wait 1", "show",
+                    "click Return", "wait 6"));
+                Assert.Contains("level JNH_FengChaoMiGong_01", output);
+                Assert.Contains("MazeGuide3(Clone)/Root/Text] 疯潮迷宫", output);
+                Assert.Contains("CazyMazeGameResult(Clone)/Root/Time/S0]", output);
+                Assert.Equal(800, alice.Money);
+                Assert.Equal((uint)GameSceneType.SquareCarnivalHall, alice.Character.nSceneID);
+            }
+        }
+
+        [Fact]
+        public void HiveMazeExitStaysShutWithoutEveryKey()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // Only the three keys ahead: walking on past the door ends nothing.
+                Player(run, "alice", GameSceneType.GameCazyMaze);
+                string output = run.Play(LogIn("alice", "key W", "key W 14", "wait 1", "show"));
+                Assert.Contains("Hive/Board/Clock] 00:", output);
+                Assert.DoesNotContain("CazyMazeGameResult(Clone)", output);
+            }
+        }
+
+        [Fact]
+        public void SwingRideRunsOnceAndReturnsToTheHall()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // The swing door is behind-left of the hall (300: 50 to pay).
+                Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
+                string output = run.Play(IntoGame(SwingDoor, "Game1", "wait 2", "show", "wait 3", "click Start", "wait 6"));
+                Assert.Contains("level JNH_DaBaiChui_001", output);
+                Assert.Contains("Sway(Clone)/Root/Start] 开始", output);
+                Assert.Contains("SwayStatus(Clone)/Root/Text] 大摆锤", output);
+                int rideEnd = output.LastIndexOf("level JiaNianHua_001");
+                Assert.True(rideEnd > output.IndexOf("> click Start"));
+                Assert.Equal(950, alice.Money);
+                Assert.Equal((uint)GameSceneType.SquareCarnivalHall, alice.Character.nSceneID);
+            }
+        }
+
+        /// <summary>
+        /// Tower square: turn right to the cube's face 1 (120 degrees), stake, turn on to Start (180).
+        /// </summary>
+        static string[] CubeRound(params string[] stakeKeys)
+        {
+            return LogIn("alice", new[] { "key D 4.5" }.Concat(stakeKeys).Concat(new[] { "key D 2.25", "key K", "wait 10", "show" }).ToArray());
+        }
+
+        [Fact]
+        public void MysteryCubeStopsOnTheServersFaceAndPays()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // Face 1 twice: 20. The light stops on face 1, which pays 2 times its stake.
+                Account alice = Player(run, "alice", GameSceneType.SquareGreatTower);
+                run.Server.World.GameDraws.Enqueue(1);
+                string output = run.Play(CubeRound("key K", "wait 0.5", "key K", "wait 0.5"));
+                Assert.Contains("MysteryCube/Face1/Stake/Text] 20", output);
+                Assert.Contains("MysteryCube/Play/Coins/Text] 1020", output);
+                Assert.Equal(1000 - 20 + 40, alice.Money);
+            }
+        }
+
+        [Fact]
+        public void MysteryCubeBonusFaceRunsTwiceMore()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // Face 7 pays nothing but adds two runs: both stop on face 1 (10 staked).
+                Account alice = Player(run, "alice", GameSceneType.SquareGreatTower);
+                foreach (int face in new[] { 7, 1, 1 })
+                {
+                    run.Server.World.GameDraws.Enqueue(face);
+                }
+                string output = run.Play(CubeRound("key K", "wait 0.5"));
+                Assert.Contains("MysteryCube/Play/Coins/Text] 1030", output);
+                Assert.Equal(1000 - 10 + 20 + 20, alice.Money);
+            }
+        }
+
+        [Fact]
+        public void MysteryCubeWithoutCoinsIsRefused()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = Player(run, "alice", GameSceneType.SquareGreatTower);
+                alice.Money = 5;
+                string output = run.Play(LogIn("alice", "key D 4.5", "key K", "wait 0.5", "key D 2.25", "key K", "wait 1", "show"));
+                Assert.Contains("] 你的极乐币不足!", output);
+                Assert.Equal(5, alice.Money);
+            }
+        }
+    }
+}
