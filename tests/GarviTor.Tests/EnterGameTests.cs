@@ -54,5 +54,37 @@ namespace GarviTor.Tests
                 Assert.True(shown < output.IndexOf("level HomeGirl_001"));
             }
         }
+
+        [Fact]
+        public void TheLoginRewardPopupOpensAndClaimingGivesTodaysGift()
+        {
+            using (GameRun run = new GameRun())
+            {
+                GarviTor.GameServer.Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                alice.LoginGiftTakenOn = null;
+                alice.LoginDays = 2;
+                int money = alice.Money;
+                string output = run.Play(InHouse("alice", "pw", "wait 1", "show", "key Return", "wait 3", "show"));
+                string[] shows = output.Split("> show");
+                Assert.Contains("LoginTask(Clone)/Root/Grid/Day3/Gift] 300", shows[1]);
+                Assert.DoesNotContain("LoginTask(Clone)/Root", shows[2]);
+                Assert.Contains("] +300", shows[2]);
+                Assert.Equal(3u, alice.LoginDays);
+                Assert.Equal(money + 300, alice.Money);
+            }
+        }
+
+        [Fact]
+        public void TheLoginRewardPopupStaysShutOnceTodaysGiftIsTaken()
+        {
+            using (GameRun run = new GameRun())
+            {
+                GarviTor.GameServer.Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                alice.LoginGiftTakenOn = null;
+                Assert.Contains("LoginTask(Clone)/Root", run.Play(InHouse("alice", "pw", "wait 1", "show", "key Return", "wait 3")));
+                Assert.DoesNotContain("LoginTask(Clone)/Root", run.Play(InHouse("alice", "pw", "wait 1", "show")));
+                Assert.Equal(1u, alice.LoginDays);
+            }
+        }
     }
 }

@@ -13,6 +13,13 @@ namespace GarviTor.Tests
     /// other players of a match are players the server holds (World.AddTofbPlayer), placed 1 m in
     /// front of where the server puts Alice, with their back to her; a chest stands at her place.
     /// </summary>
+    [CollectionDefinition("Tofb", DisableParallelization = true)]
+    public class TofbCollection
+    {
+    }
+
+    /// <remarks>Runs alone: the match timings are measured against the clock.</remarks>
+    [Collection("Tofb")]
     public class TofbTests
     {
         static readonly string[] ToNormalArena = { "key LeftArrow 3.6", "wait 1", "key K", "wait 1", "show", "click Root/Enter", "wait 12" };

@@ -59,6 +59,8 @@ namespace GarviTor.GameServer
             wanted.nLowerClothesImageID = FirstDress(sex, 4);
             wanted.nSkinColorID = FirstDress(sex, 5);
             GiveCharacter(account, wanted, characterName);
+            // Today's login gift counts as taken, so the login-reward popup stays shut in tests.
+            account.LoginGiftTakenOn = DateTime.Today;
             return account;
         }
 

@@ -58,7 +58,7 @@ namespace GarviTor.GameServer
 
         /// <summary>
         /// NormalScene.OnLevelWasLoaded: the level is up; the character is shown to the others
-        /// there.
+        /// there. The first time in a session, the month's login-reward data follows.
         /// </summary>
         [Handles(NetPacketDef.SceneLoadSuccessful)]
         private void OnSceneLoaded(ClientSession session, SerialStream body)
@@ -68,6 +68,7 @@ namespace GarviTor.GameServer
                 return;
             }
             EnterScene(session, session.PendingScene ?? World.SceneKeyOf(session.Character));
+            PushLandReward(session);
         }
 
         /// <summary>
