@@ -194,5 +194,54 @@ namespace GarviTor.Tests
                 Assert.Contains("level HomeGirl_001", shows[4]);
             }
         }
+
+        [Fact]
+        public void BackpackMarkerShowsTheItemsAndUsingOrDiscardingOneTellsTheServer()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // The backpack marker of the house's holo map is ahead on the left (about 20 degrees).
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                alice.Wallet(2).Add(new WalletSlot { Slot = 0, Item = run.Server.World.Data.FindItem(1), Count = 3 });
+                alice.Wallet(2).Add(new WalletSlot { Slot = 1, Item = run.Server.World.Data.FindItem(3), Count = 1 });
+                string[] shows = run.Play(LogIn(new[] { "wait 3", "key LeftArrow 0.75", "wait 1", "key K", "wait 2", "show",
+                    "click Item1/Icon", "wait 1", "show", "click Use", "wait 2", "show", "click Item2/Icon", "wait 1", "show",
+                    "click Use", "wait 2" })).Split("> show");
+                Assert.Contains("BackPack(Clone)/Page] (1/1)", shows[1]);
+                Assert.Contains("Item1/Icon/Num] 3", shows[1]);
+                Assert.Contains("ItemDetail(Clone)/Name] 花束：", shows[2]);
+                Assert.Contains("ItemDetail(Clone)/Use/Label] 使用", shows[2]);
+                Assert.Contains("Item1/Icon/Num] 2", shows[3]);
+                Assert.Contains("ItemDetail(Clone)/Name] 礼物盒：", shows[4]);
+                Assert.Contains("ItemDetail(Clone)/Use/Label] 丢弃", shows[4]);
+                WalletSlot left = alice.Wallet(2).Single();
+                Assert.Equal("花束", left.Item.Name);
+                Assert.Equal(2u, left.Count);
+            }
+        }
+
+        [Fact]
+        public void BackpackTurnsPagesFromItsLastAndFirstRows()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // 21 stacks of 花束: 20 rows a page, so the 21st (7 of them) is alone on page 2.
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                for (uint i = 0; i < 21; i++)
+                {
+                    alice.Wallet(2).Add(new WalletSlot { Slot = i, Item = run.Server.World.Data.FindItem(1), Count = i == 20 ? 7u : 2u });
+                }
+                string[] shows = run.Play(LogIn(new[] { "wait 3", "key LeftArrow 0.75", "wait 1", "key K", "wait 2", "show" }
+                    .Concat(Enumerable.Repeat("key DownArrow", 20)).ToArray(), "wait 1", "show", "key UpArrow", "wait 1", "show"))
+                    .Split("> show");
+                Assert.Contains("BackPack(Clone)/Page] (1/2)", shows[1]);
+                Assert.Contains("Item20/Icon/Num] 2", shows[1]);
+                Assert.Contains("BackPack(Clone)/Page] (2/2)", shows[2]);
+                Assert.Contains("Item1/Icon/Num] 7", shows[2]);
+                Assert.DoesNotContain("Item2/Icon/Num]", shows[2]);
+                Assert.Contains("BackPack(Clone)/Page] (1/2)", shows[3]);
+                Assert.Contains("Item1/Icon/Num] 2", shows[3]);
+            }
+        }
     }
 }

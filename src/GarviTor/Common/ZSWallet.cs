@@ -282,6 +282,11 @@ namespace GarviTor.Common
 
             m_vGoods.Find(s => s.m_nSlot == nSlot).m_nStackDurable = (int)nStackDurable;
 
+            if (EvnOnUpdateAllItems != null)
+            {
+                EvnOnUpdateAllItems(m_vGoods, m_nCurPage, m_nTotalGoodsNum);
+            }
+
             return true;
         }
 
