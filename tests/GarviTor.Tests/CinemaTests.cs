@@ -309,5 +309,26 @@ namespace GarviTor.Tests
                 Assert.Equal(900, bob.Money);
             }
         }
+
+        [Fact]
+        public void UnansweredInvitationClosesAfterItsCountdownAndTheInviterIsTold()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = Player(run, "alice", "Alice", PortalX, PortalZ);
+                run.Server.World.AddAccountWithCharacter("bob", "pw", "Bob", 2);
+                string[] watch = Enumerable.Repeat(new[] { "wait 1", "show" }, 40).SelectMany(l => l).ToArray();
+                var bobPlay = System.Threading.Tasks.Task.Run(() => run.Play(LogIn("bob", watch)));
+                string aliceOutput = run.Play(LogIn("alice", new[] { "wait 2", "click BuyTicket", "wait 8", "key L", "wait 0.5",
+                    "click Invite", "wait 2", "click CinemaInvitePlayer", "wait 8" }.Concat(watch.Take(16)).ToArray()));
+                string[] bobShows = bobPlay.Result.Split("> show");
+                // Bob saw the invitation counting down, then it was gone without a click.
+                Assert.Contains("CinemaInvitation(Clone)/Root/Name] Alice", bobPlay.Result);
+                Assert.DoesNotContain("CinemaInvitation", bobShows[bobShows.Length - 1]);
+                Assert.Contains("] Bob没有回应你的邀请", aliceOutput);
+                Assert.DoesNotContain("level CJ_YingYuan_01", bobPlay.Result);
+                Assert.Equal(900, alice.Money);
+            }
+        }
     }
 }
