@@ -209,7 +209,8 @@ public class CreateRole : MonoBehaviour
         GarviTor.Game.Instance().SendPacket(packetRoleProperty);
 
         GarviTor.Game.Instance().GameSceneManager.NewRoleHouseID = houseInfo.nHouseID;
-        GarviTor.Game.Instance().GameSceneManager.LoadLevelAsync(GarviTor.Manager.GameSceneManager.GetHouseSceneType(GarviTor.Game.Instance().GameSceneManager.NewRoleHouseID), false);
+        // The intro level (JingTouQieHuan) plays first and then loads the house NewRoleHouseID names.
+        Application.LoadLevel("JingTouQieHuan");
         GarviTor.Game.Instance().StateManager.State = GameState.None;
     }
     private string ChangeStrToHex(string str)

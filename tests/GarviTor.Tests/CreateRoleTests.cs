@@ -15,7 +15,7 @@ namespace GarviTor.Tests
         {
             List<string> lines = new List<string> { "type UserName " + account, "type Password pw", "click Login/Panel/OK", "wait 3" };
             lines.AddRange(keys);
-            lines.Add("wait 6");
+            lines.Add("wait 8");
             lines.Add("show");
             return lines.ToArray();
         }
@@ -46,8 +46,10 @@ namespace GarviTor.Tests
             {
                 run.Server.World.AddAccount("carol", "pw");
                 string output = run.Play(CreateRole("carol", Down(9, "key K")));
-                Assert.Contains("level Chuangjianjiaose2", output);
-                Assert.Contains("level HomeGirl_001", output);
+                // The new character sees the intro level before the house.
+                int intro = output.IndexOf("level JingTouQieHuan");
+                Assert.True(output.IndexOf("level Chuangjianjiaose2") < intro);
+                Assert.True(intro < output.IndexOf("level HomeGirl_001"));
                 CharacterInfo c = run.Server.World.FindAccount("carol").Character;
                 Assert.Equal("carol", c.strCharacterName);
                 Assert.Equal(1u, c.nSexTypeID);
@@ -71,6 +73,18 @@ namespace GarviTor.Tests
                 Assert.Equal(Dress(run, 2, 0, 2), c.nHairModelID);
                 Assert.Equal(Dress(run, 2, 1, 0), c.nFaceModelID);
                 Assert.Equal("icon_wanjiatouxiang_002", c.strIcon);
+            }
+        }
+
+        [Fact]
+        public void APhotoTakenAtCreationIsUploadedToTheMediaService()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccount("carol", "pw");
+                string output = run.Play(CreateRole("carol", Down(8, "key K", "wait 1", "show", "click Root/OK", "wait 3")));
+                Assert.Contains("Root/Text] 请摘下眼镜，拍照或选择想要上传的头像", output);
+                Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.Combine(run.Media.Folder, "uploadsimage"), "*.png"));
             }
         }
 

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
 using GarviTor.Manager;
 using Xunit;
 
@@ -52,6 +54,34 @@ namespace GarviTor.Tests
                 int shown = output.IndexOf("UI_Loading/LabelDownloadInfo] 加载中...");
                 Assert.True(output.IndexOf("level LoadScene_01") < shown);
                 Assert.True(shown < output.IndexOf("level HomeGirl_001"));
+            }
+        }
+
+        /// <summary>
+        /// Download mode for the run's starts: its copy of buildall.xml names the media service's
+        /// download site (Data/downloads.txt), looked at every second.
+        /// </summary>
+        public static void DownloadMode(GameRun run)
+        {
+            string table = Path.Combine(Path.GetDirectoryName(run.PlayerFolder), "StreamingAssets", "Tables", "buildall.xml");
+            File.WriteAllText(table, File.ReadAllText(table).Replace("download=\"false\" downloadUrl=\"\" downloadbackend=\"false\" waitseconds=\"30\"",
+                "download=\"true\" downloadUrl=\"" + run.Media.BaseAddress + "media/download/\" downloadbackend=\"true\" waitseconds=\"1\""));
+        }
+
+        [Fact]
+        public void InDownloadModeTheMissingSceneBundleIsFetchedWithProgressFirst()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                DownloadMode(run);
+                string output = run.Play("type UserName alice", "type Password pw", "click Login/Panel/OK", "wait 2", "show", "wait 1.5", "show", "wait 1.5", "show", "wait 8");
+                // The house's bundle (2 MB) is fetched with its progress shown, then the house loads.
+                Match progress = Regex.Match(output, @"UI_Loading/LabelDownloadInfo\] [01]\.\d\dM/2M");
+                Assert.True(progress.Success);
+                Assert.True(progress.Index < output.IndexOf("level HomeGirl_001"));
+                Assert.Equal(2097152, new FileInfo(Path.Combine(run.PlayerFolder, "HomeGirl_001.scenebundle")).Length);
+                Assert.Contains("HomeGirl_001.scenebundle,0,2097152,1", File.ReadAllText(Path.Combine(run.PlayerFolder, "localversion.txt")));
             }
         }
 

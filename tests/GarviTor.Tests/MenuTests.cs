@@ -248,6 +248,29 @@ namespace GarviTor.Tests
             }
         }
 
+        [Fact]
+        public void AResourcePackDownloadsWithItsProgressShown()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                EnterGameTests.DownloadMode(run);
+                // Wi-Fi auto download off, so the pack waits for the player.
+                Directory.CreateDirectory(run.PlayerFolder);
+                File.WriteAllText(Path.Combine(run.PlayerFolder, "PlayerPrefs.txt"), "i\tPlayerSetting_AutoDownloadWithWifi\t0\n");
+                string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "wait 6", "key J", "wait 1", "click MenuOptions", "wait 1", "click ResourcePacks", "wait 1", "show",
+                    "click DownloadOptions(Clone)/Root/Sprite_1", "wait 1.5", "show", "wait 30", "show")));
+                // The scene pack: three bundles of 2 MB, the house's fetched on entering it.
+                Assert.Contains("DownloadOptions(Clone)/Root/Sprite_1/State1] 6M", shows[1]);
+                Assert.Contains("DownloadOptions(Clone)/Root/Sprite_1/LabelAction] 下载", shows[1]);
+                Assert.Contains("DownloadOptions(Clone)/Root/Sprite_1/State2/LabelProgress] 33%", shows[2]);
+                Assert.Contains("DownloadOptions(Clone)/Root/Sprite_1/State2/LabelInfo] 2.00M/6M", shows[2]);
+                Assert.Contains("DownloadOptions(Clone)/Root/Sprite_1/LabelAction] 暂停", shows[2]);
+                Assert.Contains("DownloadOptions(Clone)/Root/Sprite_1/LabelAction] 完成", shows[3]);
+                Assert.True(File.Exists(Path.Combine(run.PlayerFolder, "GC_ZhuChangJing.scenebundle")));
+            }
+        }
+
         static double Pref(string prefs, string key)
         {
             return double.Parse(Regex.Match(prefs, key + "\t(.*)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);

@@ -1,4 +1,4 @@
-// The game server stand-in, media HTTP service: voice and photo files uploaded and downloaded (/media/media.php, /media/uploads/, /media/image.php, /media/uploadsimage/).
+// The game server stand-in, media HTTP service: voice and photo files uploaded and downloaded (/media/media.php, /media/uploads/, /media/image.php, /media/uploadsimage/), and the download site of download mode (/media/download/).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -187,6 +187,11 @@ namespace GarviTor.GameServer
                 Respond(stream, 200, "OK", "text/plain", Encoding.UTF8.GetBytes(address));
                 return;
             }
+            if ((method == "GET" || method == "HEAD") && path.StartsWith("/media/download/"))
+            {
+                ServeDownload(stream, method, path.Substring(path.LastIndexOf('/') + 1));
+                return;
+            }
             if (method == "GET" || method == "HEAD")
             {
                 string sub = null;
@@ -221,6 +226,41 @@ namespace GarviTor.GameServer
                 return;
             }
             Respond(stream, 405, "Method Not Allowed", "text/plain", Encoding.UTF8.GetBytes("not allowed"));
+        }
+
+        /// <summary>
+        /// The download site (buildall.xml download="true", downloadUrl = this address +
+        /// "media/download/"; the client adds its platform folder, which is ignored): version.txt
+        /// lists Data/downloads.txt as "name,crc,size,version", and each listed bundle is a blank
+        /// placeholder of its size, sent at about 1 MB a second so that the client's progress shows.
+        /// </summary>
+        private static void ServeDownload(Stream stream, string method, string name)
+        {
+            StringBuilder version = new StringBuilder();
+            foreach (string[] f in ServerData.Records("downloads.txt"))
+            {
+                version.Append(f[0]).Append(",0,").Append(f[1]).Append(',').Append(f[2]).Append("\r\n");
+                if (f[0] != name)
+                {
+                    continue;
+                }
+                int size = int.Parse(f[1]);
+                Respond(stream, 200, "OK", "application/octet-stream", null, size);
+                byte[] piece = new byte[32768];
+                for (int sent = 0; method == "GET" && sent < size; sent += piece.Length)
+                {
+                    stream.Write(piece, 0, Math.Min(piece.Length, size - sent));
+                    Thread.Sleep(31);
+                }
+                return;
+            }
+            if (name == "version.txt")
+            {
+                byte[] list = Encoding.UTF8.GetBytes(version.ToString());
+                Respond(stream, 200, "OK", "text/plain", method == "HEAD" ? null : list, list.Length);
+                return;
+            }
+            Respond(stream, 404, "Not Found", "text/plain", Encoding.UTF8.GetBytes("not found"));
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.WWW and WWWForm: file paths, file:// and http(s):// GET/POST,
-// finished by the time the constructor returns.
+// finished by the time the constructor returns, except an http(s) GET, which is fetched in the
+// background (isDone, progress) as in Unity.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,6 +16,9 @@ namespace UnityEngine
 
         byte[] m_Bytes = new byte[0];
         AssetBundle m_AssetBundle;
+        volatile bool m_Done = true;
+        long m_Received;
+        long m_Length;
 
         public string url { get; private set; }
         public string error { get; private set; }
@@ -60,6 +64,12 @@ namespace UnityEngine
             {
                 if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                 {
+                    if (postData == null)
+                    {
+                        m_Done = false;
+                        System.Threading.Tasks.Task.Run(() => FetchInBackground(url, headers));
+                        return;
+                    }
                     FetchHttp(url, postData, headers);
                 }
                 else
@@ -81,6 +91,19 @@ namespace UnityEngine
             {
                 error = e.Message;
             }
+        }
+
+        void FetchInBackground(string url, Dictionary<string, string> headers)
+        {
+            try
+            {
+                FetchHttp(url, null, headers);
+            }
+            catch (Exception e)
+            {
+                error = e.Message;
+            }
+            m_Done = true;
         }
 
         void FetchHttp(string url, byte[] postData, Dictionary<string, string> headers)
@@ -106,9 +129,21 @@ namespace UnityEngine
                 request.Content = new ByteArrayContent(postData);
                 request.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
             }
-            using (HttpResponseMessage response = s_Http.SendAsync(request).GetAwaiter().GetResult())
+            using (HttpResponseMessage response = s_Http.SendAsync(request, HttpCompletionOption.ResponseHeadersRead).GetAwaiter().GetResult())
             {
-                m_Bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                m_Length = response.Content.Headers.ContentLength ?? 0;
+                MemoryStream received = new MemoryStream();
+                using (Stream body = response.Content.ReadAsStreamAsync().GetAwaiter().GetResult())
+                {
+                    byte[] buffer = new byte[16384];
+                    int n;
+                    while ((n = body.Read(buffer, 0, buffer.Length)) > 0)
+                    {
+                        received.Write(buffer, 0, n);
+                        System.Threading.Interlocked.Exchange(ref m_Received, received.Length);
+                    }
+                }
+                m_Bytes = received.ToArray();
                 responseHeaders["STATUS"] = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
                 foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers)
                 {
@@ -127,12 +162,20 @@ namespace UnityEngine
 
         public bool isDone
         {
-            get { return true; }
+            get { return m_Done; }
         }
 
         public float progress
         {
-            get { return 1f; }
+            get
+            {
+                if (m_Done)
+                {
+                    return 1f;
+                }
+                long length = System.Threading.Interlocked.Read(ref m_Length);
+                return length > 0 ? (float)System.Threading.Interlocked.Read(ref m_Received) / length : 0f;
+            }
         }
 
         public float uploadProgress
