@@ -158,10 +158,15 @@ public partial class UICamera : MonoBehaviour
     /// <summary>
     /// Keys for the selected object, as NGUI's keyboard and controller input (done once a frame by
     /// the first enabled camera): the arrows go to it as OnKey, Return presses and then clicks it.
+    /// In VR mode (game addition) the pointer is the middle of the view: the nearest collider
+    /// straight ahead of this camera is hovered; out of VR mode nothing is.
     /// </summary>
     void Update()
     {
-        if (mList.Count == 0 || mList[0] != this || inputHasFocus) return;
+        if (mList.Count == 0 || mList[0] != this) return;
+        RaycastHit hit;
+        hoveredObject = VRMode && Physics.Raycast(new Ray(transform.position, transform.forward), out hit) ? hit.collider.gameObject : null;
+        if (inputHasFocus) return;
         GameObject sel = selectedObject;
         if (sel == null) return;
 

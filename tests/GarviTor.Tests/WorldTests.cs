@@ -195,6 +195,24 @@ namespace GarviTor.Tests
             }
         }
 
+        [Fact]
+        public void GazingAtAButtonOfAVRViewClicksItAfterItsTime()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // In the cinema hall the controls' "reset view" opens the recentring view in VR mode;
+                // its button is in the middle of the view, where the head looks.
+                run.Server.World.MediaAddress = run.Media.BaseAddress;
+                InSquare(run, "alice", "Alice", 9, -0.5f);
+                string output = run.Play("type UserName alice", "type Password pw", "click Login/Panel/OK", "wait 10",
+                    "click BuyTicket", "wait 8", "key L", "wait 0.5", "click ResetView", "wait 1", "show", "wait 2", "show");
+                string[] shows = Shows(output);
+                // Open after 1 s; clicked by the gaze after about 2 s, before its own 5 s countdown ends.
+                Assert.Contains("ResetNow] 立即校正", shows[1]);
+                Assert.DoesNotContain("立即校正", shows[2]);
+            }
+        }
+
         // Plays the lines; once the account is in a scene, changes the server's world.
         static string PlayPushing(GameRun run, string account, System.Action<World> push, params string[] lines)
         {
@@ -213,6 +231,80 @@ namespace GarviTor.Tests
             {
                 ClientSession session = run.Server.World.FindAccount(account).Session;
                 return session != null && session.Scene != null;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Fewer models when the frame rate drops (realTime.CalcuateFPS, fpscontroldata.xml): the game
+    /// loop, the player and his head camera are created in this process as a level holds them; the
+    /// frames are stepped here, as long as a slow device takes (the start's frames are all 1/30 s).
+    /// </summary>
+    [Collection("ResetScreen")]
+    public class FrameRateTests : System.IDisposable
+    {
+        public FrameRateTests()
+        {
+            UnityEngine.PlayerLoop.Reset();
+            UnityEngine.Application.dataPath = System.IO.Path.Combine(GameRun.Root, "Assets");
+            UnityEngine.Application.streamingAssetsPath = System.IO.Path.Combine(GameRun.Root, "Assets", "StreamingAssets");
+        }
+
+        public void Dispose()
+        {
+            UnityEngine.PlayerLoop.Reset();
+            UnityEngine.Application.dataPath = null;
+            UnityEngine.Application.streamingAssetsPath = null;
+        }
+
+        static UnityEngine.GameObject Child(string name, UnityEngine.GameObject parent, string tag = "Untagged")
+        {
+            UnityEngine.GameObject go = new UnityEngine.GameObject(name);
+            go.tag = tag;
+            go.transform.parent = parent == null ? null : parent.transform;
+            return go;
+        }
+
+        [Fact]
+        public void AtTenFramesASecondOnlyTheFiveNearestDummiesBecomeModels()
+        {
+            // The game controller of the first scene, and the table as the game loads it at its start
+            // (the game may have been made by an earlier test with other paths).
+            Child("GameController", null, "GameController");
+            Game.Instance().TableManager.getLimitTable.Load();
+            Child("GameLoop", null).AddComponent<realTime>();
+            UnityEngine.GameObject head = Child("Head", Child("Player", null, "Player"), "Head");
+            Child("Main Camera Left", Child("Main Camera", head)).AddComponent<UnityEngine.Camera>();
+            // Eight others shown as dummies (as NormalScene adds them), 1 to 8 units ahead.
+            CharacterManager characters = Game.Instance().CharacterManager;
+            List<string> models = new List<string>();
+            CharacterManager.Delegate_RefreshNpcShow asked = (info, model) => { if (model) models.Add(info.strCharacterName); };
+            characters.EvnOnRefreshNpcShow += asked;
+            try
+            {
+                for (int i = 1; i <= 8; i++)
+                {
+                    UnityEngine.GameObject dummy = Child("Other" + i, null);
+                    dummy.transform.position = new UnityEngine.Vector3(0, 0, i);
+                    dummy.AddComponent<NpcShowState>().info.strCharacterName = "Other" + i;
+                    characters.AddCharacter_Before_Load("Other" + i);
+                    characters.AddCharacter("Other" + i, dummy);
+                }
+                for (int i = 0; i < 25; i++)
+                {
+                    UnityEngine.PlayerLoop.Step(0.1f);
+                }
+                // Below 15 frames a second the table's first row shows 5, the nearest.
+                Assert.Equal(new[] { "Other1", "Other2", "Other3", "Other4", "Other5" }, models);
+                Assert.Equal(NpcShow.NpcShow_Dummy, characters.GetCharacter("Other6").GetComponent<NpcShowState>().showState);
+            }
+            finally
+            {
+                characters.EvnOnRefreshNpcShow -= asked;
+                for (int i = 1; i <= 8; i++)
+                {
+                    characters.DeleteCharacter("Other" + i);
+                }
             }
         }
     }
