@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using GarviTor.GameServer;
+using GarviTor.Manager;
+using GarviTor.Net;
 using Xunit;
 
 namespace GarviTor.Tests
@@ -190,6 +192,113 @@ namespace GarviTor.Tests
                 Assert.Contains("SortInfo(Clone)/MyPlace] 未入榜", output);
                 Assert.Contains("SortInfo(Clone)/Page] (1/1)", output);
                 Assert.DoesNotContain("/Grid/Row1/Row/Name]", output);
+            }
+        }
+
+        [Fact]
+        public void ClaimThatReachesTheCountShowsTaskCompleteAndTheListProgress()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Alice(run).DailyTaskNames[1] = new List<string> { "bob", "carol" };
+                // the house's daily-task board (寻宝, 3 finders) on the right: gaze + OK claims it
+                string output = run.Play(InHouse("wait 1", "key RightArrow 3.4", "key K", "wait 0.5", "show",
+                    "wait 3", "key J", "wait 1", "click MenuMission", "wait 1", "show"));
+                string[] shows = output.Split("> show");
+                Assert.Contains("MissionComplete(Clone)/Name] 寻宝", shows[1]);
+                Assert.Contains("MissionComplete(Clone)/Gold] 50", shows[1]);
+                // the popup has closed itself; the list counts the claim
+                Assert.DoesNotContain("MissionComplete(Clone)/Name]", shows[2]);
+                Assert.Contains("/Task1/Row/Progress] 3/3", shows[2]);
+            }
+        }
+
+        [Fact]
+        public void MedalWallPagesOnAndShowsAMedalsDetails()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = Alice(run);
+                alice.Achieved[2] = 1700000000;
+                for (uint id = 10; id < 22; id++)
+                {
+                    run.Server.World.Data.Achievements.Add(new SAchievementInfo { m_dwAchieveID = id, m_strName = "勋章" + id, m_strDec = "", m_strIcon = "",
+                        m_strTitle = "", m_strGiftName = "", m_yModelType = 1 });
+                    alice.Achieved[id] = 1700000000;
+                }
+                // the wall behind: the fourth medal of the top row, OK for its details, Back; then the
+                // next-page arrow at the row's right end (aimed at their near edges: a slow machine turns further)
+                string output = run.Play(InHouse("wait 3", "key RightArrow 5.65", "key K", "wait 1", "show",
+                    "key L", "wait 1", "key RightArrow 0.85", "key K", "wait 1", "show"));
+                string[] shows = output.Split("> show");
+                Assert.Contains("AchieveInfo(Clone)/Name] 勋章12", shows[1]);
+                Assert.Contains("/Medals/Medal_001(Clone)/Name] 勋章20", shows[1]);
+                Assert.DoesNotContain("AchieveInfo(Clone)", shows[2]);
+                Assert.Contains("/Medals/Medal_001(Clone)/Name] 勋章21", shows[2]);
+                Assert.DoesNotContain("勋章20", shows[2]);
+            }
+        }
+
+        [Fact]
+        public void TheCarnivalHallsBoardsShowTheRankingsToWhoStandsByThem()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = Alice(run);
+                // in the middle of the carnival hall, where both boards stand
+                alice.Character.nSceneID = (uint)GameSceneType.SquareCarnivalHall;
+                alice.Character.strScenePossession = string.Empty;
+                alice.Character.bResetPos = false;
+                run.Server.World.AddAccountWithCharacter("bob", "pw", "Bob", 2);
+                run.Server.World.SetRecord(1, 2, "Bob", 75);
+                run.Server.World.SetRecord(2, 2, "Bob", 300);
+                run.Server.World.SetRecord(4, 0, "Bob", 900);
+                run.Server.World.SetRecord(4, 0, "Alice", 500);
+                // the turning board shows the next ranking on its back face after 10 s; walking off hides both
+                string output = run.Play(InHouse("show", "wait 11", "show", "key UpArrow 4", "wait 1", "show"));
+                string[] shows = output.Split("> show");
+                Assert.Contains("/HistoryBoard/Board/Face1/Grid/Row1/Row/Record] 00:01:15", shows[1]);
+                Assert.Contains("/RunnerBoard/Board/Grid/Row1/Row/Name] Bob", shows[1]);
+                Assert.Contains("/RunnerBoard/Board/Grid/Row2/Row/Record] 500", shows[1]);
+                Assert.Contains("/RunnerBoard/Board/MyPlace] 2", shows[1]);
+                Assert.Contains("/HistoryBoard/Board/Face2/Grid/Row1/Row/Record] 300", shows[2]);
+                Assert.DoesNotContain("Board/Board/", shows[3]);
+            }
+        }
+
+        [Fact]
+        public void OthersSeeTheChosenTitleOverThePlayer()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // Bob stands in the square four steps ahead of Alice, who looks at him
+                Account[] both = { Alice(run), run.Server.World.AddAccountWithCharacter("bob", "pw", "Bob", 2) };
+                foreach (Account a in both)
+                {
+                    a.Character.nSceneID = (uint)GameSceneType.SquareMainCity;
+                    a.Character.strScenePossession = string.Empty;
+                    a.Character.bResetPos = false;
+                    a.Character.fPosX = 20;
+                }
+                both[1].Character.fPosZ = 4;
+                both[1].Achieved[2] = 1700000000;
+                // once Alice is there too, Bob wears the title he holds (the third row of his titles)
+                System.Threading.Tasks.Task<string> bob = System.Threading.Tasks.Task.Run(() => run.Play(new[] { "type UserName bob", "type Password pw",
+                    "click Login/Panel/OK", "wait 30", "key J", "wait 1", "click MenuTitle", "wait 1", "key DownArrow", "key DownArrow", "key Return", "wait 40" }));
+                System.Threading.SpinWait.SpinUntil(() => InScene(run, both[1]) || bob.IsCompleted, 60000);
+                string[] shows = run.Play(InHouse("wait 2", "show", "wait 36", "show")).Split("> show");
+                bob.Wait();
+                Assert.Contains("/Bob/StatusBar(Clone)/NameUI/Name] Bob", shows[1]);
+                Assert.DoesNotContain("交际花", shows[1]);
+                Assert.Contains("/Bob/StatusBar(Clone)/Title] 交际花", shows[2]);
+            }
+        }
+
+        static bool InScene(GameRun run, Account account)
+        {
+            lock (run.Server.World)
+            {
+                return account.Session != null && account.Session.Scene != null;
             }
         }
     }
