@@ -6,6 +6,8 @@
 //   key <KeyCode> [seconds] presses and releases a key (holding it for the seconds given)
 //   wait <seconds>         lets the game run
 //   show                   prints the labels on screen
+//   resume                 the app comes back to the front: the activity tells the controller
+//                          manager (UnitySendMessage to GameController, no controller connected)
 //   quit
 // Each level that loads is printed as "level <name>".
 // <object> is the name of an active object, or the end of its path ("LoginPanel/OK").
@@ -97,6 +99,9 @@ public static class Program
                             break;
                         case "show":
                             Show();
+                            break;
+                        case "resume":
+                            GameObject.Find("GameController").SendMessage("onResume_IsVelneLor", "false");
                             break;
                         case "quit":
                             Application.Quit();

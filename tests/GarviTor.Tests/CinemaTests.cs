@@ -330,5 +330,23 @@ namespace GarviTor.Tests
                 Assert.Equal(900, alice.Money);
             }
         }
+
+        [Fact]
+        public void ComingBackToTheAppWatchesAgainFromTheServersPosition()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Player(run, "alice", "Alice", PortalX, PortalZ);
+                CinemaProgramme p = run.Server.World.Cinema;
+                p.Show(0, DateTime.Now.AddSeconds(46 - p.Movie.nDuration));
+                string[] watch = Enumerable.Repeat(new[] { "wait 3", "show" }, 10).SelectMany(l => l).ToArray();
+                string output = run.Play(LogIn("alice", new[] { "wait 2", "click BuyTicket", "wait 30", "resume", "wait 20", "show" }.Concat(watch).ToArray()));
+                // The game runs ahead of the server's clock: played on, the movie would have ended
+                // before the first look; watched again from the server's position, it ends later.
+                string[] shows = output.Split("> show");
+                Assert.DoesNotContain("播放完毕", shows[1]);
+                Assert.Contains("] 亲！电影已经播放完毕，", string.Concat(shows.Skip(2)));
+            }
+        }
     }
 }
