@@ -296,5 +296,66 @@ namespace GarviTor.Tests
                 Assert.Equal(5, alice.Money);
             }
         }
+
+        // The runner door stands in the gap between the treasure and shooter doors, beyond them:
+        // from a place in that gap, turn right and walk in.
+        static readonly string[] RunnerDoor = { "key D 3.35", "key W 4" };
+
+        static Account NearRunnerDoor(GameRun run)
+        {
+            Account a = Player(run, "alice", GameSceneType.SquareCarnivalHall);
+            a.Character.bResetPos = false;
+            a.Character.fPosX = 10;
+            a.Character.fPosZ = -0.5f;
+            return a;
+        }
+
+        static int[] Meters(string output)
+        {
+            return System.Text.RegularExpressions.Regex.Matches(output, @"RunnerStatus\(Clone\)/Root/Meter\] (\d+)")
+                .Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+        }
+
+        [Fact]
+        public void RunnerLoadsRunsPausesAndEndsAtTheObstacle()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // Runner (400: 100 to pay). The track loads (5 s), then the runner goes 10 a second:
+                // coins at 20, 25, 40, a magnet at 30, the obstacle at 150 takes the one life.
+                Account alice = NearRunnerDoor(run);
+                string output = run.Play(LogIn("alice", RunnerDoor.Concat(new[] { "wait 2", "click Game1", "wait 7", "show",
+                    "wait 6", "show", "key L", "wait 2", "show", "wait 2", "show", "click Continue", "wait 16", "show", "key L", "wait 1", "show" }).ToArray()));
+                Assert.Contains("level JNH_PaoKu", output);
+                Assert.Contains("RunnerLoading(Clone)/Root/Tip] 小贴士", output);
+                Assert.Contains("RunnerStatus(Clone)/Root/Magnet/Name] 吸铁石", output);
+                Assert.Contains("RunnerPause(Clone)/Root/Text] 游戏暂停", output);
+                int[] meters = Meters(output);
+                Assert.Equal(5, meters.Length);
+                Assert.True(meters[0] > 0 && meters[1] >= meters[0]);
+                Assert.Equal(meters[1], meters[2]);
+                Assert.Equal(new[] { 149, 149 }, meters.Skip(3));
+                Assert.Contains("RunnerStatus(Clone)/Root/Coin] 3", output);
+                // Game over: Back no longer pauses.
+                Assert.DoesNotContain("RunnerPause(Clone)", output.Substring(output.LastIndexOf("> key L")));
+                Assert.Equal(900, alice.Money);
+            }
+        }
+
+        [Fact]
+        public void RunLeftFromThePauseLeavesTheHallsGameTimeGoing()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // The pause stops game time; leaving for the hall must start it again, or the slot
+                // machine's reels (Start ahead of the spawn area) never stop and pay.
+                Account alice = NearRunnerDoor(run);
+                run.Server.World.GameDraws.Enqueue(5);
+                string output = run.Play(LogIn("alice", RunnerDoor.Concat(new[] { "wait 2", "click Game1", "wait 20",
+                    "key L", "wait 1", "click Leave", "wait 8", "key K", "wait 12", "show" }).ToArray()));
+                Assert.Contains("SlotMachine/Coins/Text] 940", output);
+                Assert.Equal(1000 - 100 - 10 + 50, alice.Money);
+            }
+        }
     }
 }

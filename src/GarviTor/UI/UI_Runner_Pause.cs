@@ -16,7 +16,7 @@ namespace GarviTor.UI
                 else if (idx == UIEventIndex.UIEI_ButtonClicked_2)//返回大厅
                 {
 
-                    // Goes to the hall without unpausing the runner first.
+                    GameAttribute.gameAttribute.Pause(false);
                     Game.Instance().GameSceneManager.EnterScene(Manager.GameSceneType.SquareCarnivalHall, false);
 
                 }

@@ -1,4 +1,5 @@
-// Stands in for the endless-runner kit's player `Controller` (power-up timers read by the runner status screen).
+// Stands in for the endless-runner kit's player `Controller` (power-up timers read by the runner status screen),
+// as the game modified it: the run opens the game's runner status screen.
 using UnityEngine;
 
 /// <summary>
@@ -26,6 +27,17 @@ public partial class Controller : MonoBehaviour
     public float sprintLimitTime = 10f;
     public bool getSprint;
 
+    /// <summary>
+    /// Units a second the runner goes along its facing (a sprint doubles it); the way gone is
+    /// GameAttribute.distance.
+    /// </summary>
+    public float speed = 10f;
+
+    /// <summary>
+    /// True from the end of loading (PatternSystem at 100) until the last life is lost.
+    /// </summary>
+    public bool running;
+
     void Awake()
     {
         instace = this;
@@ -46,5 +58,27 @@ public partial class Controller : MonoBehaviour
         timeMagnet = Mathf.Max(0f, timeMagnet - dt);
         timeMultiply = Mathf.Max(0f, timeMultiply - dt);
         timeSprint = Mathf.Max(0f, timeSprint - dt);
+
+        GameAttribute attribute = GameAttribute.gameAttribute;
+        if (attribute == null)
+        {
+            return;
+        }
+        if (!running && attribute.life > 0 && PatternSystem.loadingPercent >= 100f)
+        {
+            running = true;
+            GarviTor.Game.Instance().UIManager.Controller.OpenUI(GarviTor.UI.UIType.UIT_RunnerStatus);
+        }
+        if (running && attribute.life <= 0)
+        {
+            // Game over: the run stops where the last life was lost.
+            running = false;
+        }
+        if (running)
+        {
+            float step = speed * (timeSprint > 0f ? 2f : 1f) * dt;
+            transform.position += transform.forward * step;
+            attribute.distance += step;
+        }
     }
 }

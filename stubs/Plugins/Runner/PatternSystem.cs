@@ -1,8 +1,10 @@
-// Stands in for the endless-runner kit's `PatternSystem` (builds the track patterns; loadingPercent is its progress).
+// Stands in for the endless-runner kit's `PatternSystem` (builds the track patterns; loadingPercent is its progress),
+// as the game modified it: building opens the game's runner loading screen.
 using UnityEngine;
 
 /// <summary>
 /// Builds patternCount track patterns, one per frame, from Start; loadingPercent runs 0 to 100.
+/// Start opens the runner loading screen, which closes itself at 100.
 /// </summary>
 public partial class PatternSystem : MonoBehaviour
 {
@@ -16,6 +18,7 @@ public partial class PatternSystem : MonoBehaviour
     {
         built = 0;
         loadingPercent = patternCount > 0 ? 0f : 100f;
+        GarviTor.Game.Instance().UIManager.Controller.OpenUI(GarviTor.UI.UIType.UIT_RunnerLoading);
     }
 
     void Update()
