@@ -3,7 +3,8 @@
 // and takes the host's input as typed lines:
 //   type <object> <text>   the text of the UIInput on that object
 //   click <object>         an NGUI click on that object
-//   key <KeyCode> [seconds] presses and releases a key (holding it for the seconds given)
+//   key <KeyCode> [seconds] presses and releases a key (holding it for the seconds given, a third
+//                          of that on the clock, which walking and turning go by)
 //   wait <seconds>         lets the game run
 //   show                   prints the labels on screen
 //   resume                 the app comes back to the front: the activity tells the controller
@@ -57,17 +58,19 @@ public static class Program
 
         float waiting = 0;
         KeyCode held = KeyCode.None;
+        double heldUntil = 0;
         while (!Application.quitRequested)
         {
             string line;
-            if (waiting <= 0 && held != KeyCode.None)
+            if (held != KeyCode.None && Clock.Elapsed.TotalMilliseconds >= heldUntil)
             {
                 Input.SetKey(held, false);
                 held = KeyCode.None;
+                waiting = 0;
                 // The release is seen in a frame of its own before the next line presses a key.
                 Frame();
             }
-            if (waiting <= 0 && lines.TryTake(out line))
+            if (waiting <= 0 && held == KeyCode.None && lines.TryTake(out line))
             {
                 Console.WriteLine("> " + line);
                 string[] words = line.Trim().Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -90,6 +93,7 @@ public static class Program
                             {
                                 held = key;
                                 waiting = float.Parse(words[2], CultureInfo.InvariantCulture);
+                                heldUntil = Clock.Elapsed.TotalMilliseconds + waiting * 1000 / 3;
                                 break;
                             }
                             Input.SetKey(key, false);

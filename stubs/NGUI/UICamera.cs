@@ -58,10 +58,14 @@ public partial class UICamera : MonoBehaviour
     static bool mInputFocus = false;
     static bool mNotifying = false;
     static bool mChangingSelection = false;
+    static GameObject mPendingSelection = null;
+    static bool mSelectionPending = false;
+    static bool mApplyingSelection = false;
 
     /// <summary>
     /// The selected object. Setting it sends OnSelect(false) to the old one (with nextSelection
-    /// naming the new one) and then OnSelect(true) to the new one.
+    /// naming the new one) and then OnSelect(true) to the new one; while a camera is enabled the
+    /// change is made at the start of its next Update, the last one set winning.
     /// </summary>
     public static GameObject selectedObject
     {
@@ -72,6 +76,12 @@ public partial class UICamera : MonoBehaviour
         }
         set
         {
+            if (mList.Count > 0 && !mApplyingSelection)
+            {
+                mPendingSelection = value;
+                mSelectionPending = true;
+                return;
+            }
             if (mChangingSelection)
             {
                 // A change made while one is under way takes its place.
@@ -164,6 +174,13 @@ public partial class UICamera : MonoBehaviour
     void Update()
     {
         if (mList.Count == 0 || mList[0] != this) return;
+        if (mSelectionPending)
+        {
+            mSelectionPending = false;
+            mApplyingSelection = true;
+            selectedObject = mPendingSelection;
+            mApplyingSelection = false;
+        }
         RaycastHit hit;
         hoveredObject = VRMode && Physics.Raycast(new Ray(transform.position, transform.forward), out hit) ? hit.collider.gameObject : null;
         if (inputHasFocus) return;

@@ -82,9 +82,10 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 run.Server.World.AddAccount("carol", "pw");
-                string output = run.Play(CreateRole("carol", Down(8, "key K", "wait 1", "show", "click Root/OK", "wait 3")));
+                string output = run.Play(CreateRole("carol", Down(8, "key K", "wait 1", "show", "click Root/OK", "wait 3", "key DownArrow", "key K", "wait 8")));
                 Assert.Contains("Root/Text] 请摘下眼镜，拍照或选择想要上传的头像", output);
                 Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.Combine(run.Media.Folder, "uploadsimage"), "*.png"));
+                Assert.Contains("level HomeGirl_001", output);
             }
         }
 
