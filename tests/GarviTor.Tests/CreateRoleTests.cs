@@ -77,7 +77,7 @@ namespace GarviTor.Tests
         }
 
         [Fact]
-        public void APhotoTakenAtCreationIsUploadedToTheMediaService()
+        public void APhotoTakenAtCreationIsUploadedAndGoesWithTheNewRole()
         {
             using (GameRun run = new GameRun())
             {
@@ -86,6 +86,7 @@ namespace GarviTor.Tests
                 Assert.Contains("Root/Text] 请摘下眼镜，拍照或选择想要上传的头像", output);
                 Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.Combine(run.Media.Folder, "uploadsimage"), "*.png"));
                 Assert.Contains("level HomeGirl_001", output);
+                Assert.Contains("/media/uploadsimage/", run.Server.World.FindAccount("carol").Character.strImageUrl);
             }
         }
 
