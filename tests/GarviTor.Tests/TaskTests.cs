@@ -227,7 +227,7 @@ namespace GarviTor.Tests
                     alice.Achieved[id] = 1700000000;
                 }
                 // the wall behind: the fourth medal of the top row, OK for its details, Back; then the
-                // next-page arrow at the row's right end (aimed at their near edges: a slow machine turns further)
+                // next-page arrow at the row's right end
                 string output = run.Play(InHouse("wait 3", "key RightArrow 5.65", "key K", "wait 1", "show",
                     "key L", "wait 1", "key RightArrow 0.85", "key K", "wait 1", "show"));
                 string[] shows = output.Split("> show");

@@ -28,8 +28,7 @@ public partial class Controller : MonoBehaviour
     public bool getSprint;
 
     /// <summary>
-    /// Units a second the runner goes along its facing (a sprint doubles it); the way gone is
-    /// GameAttribute.distance.
+    /// Units a second the runner goes along its facing; the way gone is GameAttribute.distance.
     /// </summary>
     public float speed = 10f;
 
@@ -76,7 +75,7 @@ public partial class Controller : MonoBehaviour
         }
         if (running)
         {
-            float step = speed * (timeSprint > 0f ? 2f : 1f) * dt;
+            float step = speed * dt;
             transform.position += transform.forward * step;
             attribute.distance += step;
         }

@@ -14,9 +14,8 @@ public partial class Item : MonoBehaviour
     public TypeItem typeItem;
 
     /// <summary>
-    /// The runner (Controller) going through: a coin adds 1 (2 while multiplying), an obstacle
-    /// takes a life (not while sprinting) and stays, a power-up starts its full time and raises its
-    /// get flag; coins and power-ups are taken away.
+    /// The runner (Controller) going through: a coin adds 1, an obstacle takes a life and stays, a
+    /// power-up starts its full time and raises its get flag; coins and power-ups are taken away.
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
@@ -29,14 +28,11 @@ public partial class Item : MonoBehaviour
         switch (typeItem)
         {
             case TypeItem.Coin:
-                attribute.coin += runner.timeMultiply > 0f ? 2 : 1;
+                attribute.coin++;
                 break;
             case TypeItem.Obstacle:
             case TypeItem.Obstacle_Roll:
-                if (runner.timeSprint <= 0f)
-                {
-                    attribute.life--;
-                }
+                attribute.life--;
                 return;
             case TypeItem.ItemJump:
                 runner.timeJump = runner.doubleJumpLimitTime;
