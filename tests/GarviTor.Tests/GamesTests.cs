@@ -16,11 +16,24 @@ namespace GarviTor.Tests
             return new[] { "type UserName " + account, "type Password pw", "click Login/Panel/OK", "wait 8" }.Concat(then).ToArray();
         }
 
-        static Account Player(GameRun run, string account, GameSceneType scene)
+        static Account Player(GameRun run, string account, GameSceneType? scene = null)
         {
             Account a = run.Server.World.AddAccountWithCharacter(account, "pw", account, 1);
-            a.Character.nSceneID = (uint)scene;
+            if (scene.HasValue)
+            {
+                a.Character.nSceneID = (uint)scene.Value;
+            }
             return a;
+        }
+
+        /// <summary>
+        /// From log-in in the own house to the tower square: the holo map's scene marker ahead, the
+        /// tower last in the carousel (after main city, cliff, kingdom gate, air island).
+        /// </summary>
+        static string[] ToTower(params string[] then)
+        {
+            return LogIn("alice", new[] { "key K", "wait 1", "key RightArrow", "key RightArrow", "key RightArrow", "key RightArrow",
+                "wait 1", "key K", "wait 6" }.Concat(then).ToArray());
         }
 
         /// <summary>
@@ -123,8 +136,8 @@ namespace GarviTor.Tests
             {
                 // The sign ahead: OK opens the trial, Start starts the timer and shows the goal
                 // behind the spawn area; reaching it shows the time (sort 5), Return stays.
-                Account alice = Player(run, "alice", GameSceneType.SquareGreatTower);
-                string output = run.Play(LogIn("alice", "key K", "wait 1", "show", "click Start", "wait 3", "show", "key S 8", "wait 2", "show",
+                Account alice = Player(run, "alice");
+                string output = run.Play(ToTower("key K", "wait 1", "show", "click Start", "wait 3", "show", "key S 8", "wait 2", "show",
                     "click Return", "wait 2", "show"));
                 Assert.Contains("TongTian(Clone)/Root/Title] 通天塔", output);
                 Assert.Contains("TongTianTime(Clone)/Root/Time] 00:0", output);
@@ -143,9 +156,9 @@ namespace GarviTor.Tests
         {
             using (GameRun run = new GameRun())
             {
-                Player(run, "alice", GameSceneType.SquareGreatTower);
+                Player(run, "alice");
                 run.Server.World.SetRecord(5, 1, "alice", 1);
-                string output = run.Play(LogIn("alice", "key K", "wait 1", "click Start", "wait 6", "key S 8", "wait 2", "show"));
+                string output = run.Play(ToTower("key K", "wait 1", "click Start", "wait 6", "key S 8", "wait 2", "show"));
                 Assert.Contains("History] 历史最高记录：00:00:01", output);
                 Assert.Equal(1u, Record(run, 5, 1, "alice"));
             }
@@ -249,7 +262,7 @@ namespace GarviTor.Tests
         /// </summary>
         static string[] CubeRound(params string[] stakeKeys)
         {
-            return LogIn("alice", new[] { "key D 4.5" }.Concat(stakeKeys).Concat(new[] { "key D 2.25", "key K", "wait 10", "show" }).ToArray());
+            return ToTower(new[] { "key D 4.5" }.Concat(stakeKeys).Concat(new[] { "key D 2.25", "key K", "wait 10", "show" }).ToArray());
         }
 
         [Fact]
@@ -258,7 +271,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 // Face 1 twice: 20. The light stops on face 1, which pays 2 times its stake.
-                Account alice = Player(run, "alice", GameSceneType.SquareGreatTower);
+                Account alice = Player(run, "alice");
                 run.Server.World.GameDraws.Enqueue(1);
                 string output = run.Play(CubeRound("key K", "wait 0.5", "key K", "wait 0.5"));
                 Assert.Contains("MysteryCube/Face1/Stake/Text] 20", output);
@@ -273,7 +286,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 // Face 7 pays nothing but adds two runs: both stop on face 1 (10 staked).
-                Account alice = Player(run, "alice", GameSceneType.SquareGreatTower);
+                Account alice = Player(run, "alice");
                 foreach (int face in new[] { 7, 1, 1 })
                 {
                     run.Server.World.GameDraws.Enqueue(face);
@@ -289,9 +302,9 @@ namespace GarviTor.Tests
         {
             using (GameRun run = new GameRun())
             {
-                Account alice = Player(run, "alice", GameSceneType.SquareGreatTower);
+                Account alice = Player(run, "alice");
                 alice.Money = 5;
-                string output = run.Play(LogIn("alice", "key D 4.5", "key K", "wait 0.5", "key D 2.25", "key K", "wait 1", "show"));
+                string output = run.Play(ToTower("key D 4.5", "key K", "wait 0.5", "key D 2.25", "key K", "wait 1", "show"));
                 Assert.Contains("] 你的极乐币不足!", output);
                 Assert.Equal(5, alice.Money);
             }
