@@ -138,10 +138,13 @@ namespace GarviTor.Tests
             {
                 Account alice = Player(run, "Alice", 1, true);
                 string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "key W 6", "wait 6", "key L", "wait 0.5", "show",
-                    "click Continue", "wait 0.5", "show", "key L", "wait 0.5", "click Leave", "wait 6")));
+                    "click Continue", "wait 0.5", "key L", "wait 0.5", "click Continue", "wait 0.5", "key Return", "wait 0.5", "show", "key K", "wait 1",
+                    "key L", "wait 0.5", "click Leave", "wait 6")));
                 Assert.Contains("ChatRoomPause(Clone)/Root/Text] 暂停", shows[1]);
                 Assert.Contains("/Chair/Sign] 邀请好友来聊天", shows[2]);
                 Assert.DoesNotContain("ChatRoomPause", shows[2]);
+                // Closing screens leaves Talk selected: Return records.
+                Assert.Contains("/Talk/Speaking] 说话中…", shows[2]);
                 // Left: the gate square is loaded after the second pause.
                 Assert.Contains("level WangGuoDaMenGC", shows[2]);
                 Assert.Equal((uint)GameSceneType.SquareKingdomGate, alice.Character.nSceneID);

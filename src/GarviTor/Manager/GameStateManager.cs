@@ -9,6 +9,8 @@ namespace GarviTor.Manager
     {
         UICamera camera;
         GameState state;
+        // The level camera's own useVelneLorController, which the None state keeps (the chat room's is set).
+        bool levelUseController;
 
         public GameState State
         {
@@ -48,7 +50,7 @@ namespace GarviTor.Manager
         }
 
         /// <summary>
-        /// Caches the UICamera on the main camera's first child and resets the state to None
+        /// Caches the UICamera on the main camera's first child (and its level setting) and resets the state to None
         /// outside the create-role level, bypassing the setter's side effects.
         /// </summary>
         public void OnLevelWasLoaded(int level)
@@ -56,6 +58,7 @@ namespace GarviTor.Manager
             if (GameObject.FindGameObjectWithTag("MainCamera"))
             {
                 camera = GameObject.FindGameObjectWithTag("MainCamera").transform.GetChild(0).GetComponent<UICamera>();
+                levelUseController = camera != null && camera.useVelneLorController;
             }
             if (Application.loadedLevelName != GameSceneManager.SCENE_LEVEL_NAME_CREAT_ROLE)
             {
@@ -93,7 +96,7 @@ namespace GarviTor.Manager
             if (camera != null)
             {
                 camera.VRMode = true;
-                camera.useVelneLorController = false;
+                camera.useVelneLorController = levelUseController;
             }
             if (GameObject.FindGameObjectWithTag("Player") && GameObject.FindGameObjectWithTag("Player").GetComponent<ChiefRoleController>())
             {
