@@ -65,13 +65,13 @@ public partial class UICamera : MonoBehaviour
     /// <summary>
     /// The selected object. Setting it sends OnSelect(false) to the old one (with nextSelection
     /// naming the new one) and then OnSelect(true) to the new one; while a camera is enabled the
-    /// change is made at the start of its next Update, the last one set winning.
+    /// change is made at the start of its next Update, the last one set winning. A hidden object
+    /// stays selected, as in NGUI: the keys reach it once it is shown.
     /// </summary>
     public static GameObject selectedObject
     {
         get
         {
-            if (mCurrentSelection != null && !NGUITools.GetActive(mCurrentSelection)) mCurrentSelection = null;
             return mCurrentSelection;
         }
         set

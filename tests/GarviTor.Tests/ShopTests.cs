@@ -177,9 +177,9 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 // The dressing-room door is on the left in the own house; the faces are the free ones of
-                // the catalogue, first the player's, then the companion's.
+                // the catalogue, first the player's, then the companion's. Item1 is selected on entering.
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
-                string output = run.Play(LogIn(new[] { "key LeftArrow 3.5", "key W 4", "wait 8", "show", "click Item2", "wait 2",
+                string output = run.Play(LogIn(new[] { "key LeftArrow 3.5", "key W 4", "wait 8", "show", "key RightArrow", "key Return", "wait 2",
                     "show", "click Maid", "wait 2", "show", "click Item2", "wait 2", "key L", "wait 1", "show", "click Root/OK", "wait 8" }));
                 string[] shows = output.Split("> show");
                 Assert.Contains("Item1/Equip/Label] 已穿上", shows[1]);
