@@ -224,17 +224,12 @@ namespace GarviTor.UI
 
         /// <summary>
         /// Fills the units from one page of results. list holds this page's items and totalNum is
-        /// the item count over all pages. Results are ignored for a null list, a negative page, a
-        /// total of zero or less, or a page other than the one last requested.
+        /// the item count over all pages. Results are ignored for a null list, a negative page or a
+        /// page other than the one last requested; a total of zero empties the rows.
         /// </summary>
         public virtual void UpdateList(UIListParameterBase list, int curPage, int totalNum = 0)
         {
             if (list == null || curPage < 0)
-            {
-                return;
-            }
-
-            if (totalNum <= 0)
             {
                 return;
             }
