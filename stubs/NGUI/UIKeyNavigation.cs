@@ -68,13 +68,15 @@ public partial class UIKeyNavigation : MonoBehaviour
 
     /// <summary>
     /// The explicit link if it is active; otherwise, unless the constraint forbids this direction,
-    /// the nearest navigation object lying within 45 degrees of it (sideways distance counts double).
+    /// the nearest navigation object lying within 45 degrees of it (sideways distance counts double);
+    /// the direction is this object's own (turned with it), as in NGUI.
     /// </summary>
     GameObject Pick(GameObject link, Constraint blocking, Vector3 dir)
     {
         if (NGUITools.GetActive(link)) return link;
         if (constraint == blocking || constraint == Constraint.Explicit) return null;
 
+        Vector3 myDir = transform.TransformDirection(dir);
         Vector3 myCenter = transform.position;
         float min = float.MaxValue;
         GameObject best = null;
@@ -83,7 +85,8 @@ public partial class UIKeyNavigation : MonoBehaviour
             if (nav == this || nav.constraint == Constraint.Explicit || !nav.isColliderEnabled) continue;
             if (!NGUITools.GetActive(nav.gameObject)) continue;
             Vector3 delta = nav.transform.position - myCenter;
-            if (delta.sqrMagnitude == 0f || Vector3.Dot(dir, delta.normalized) < 0.707f) continue;
+            if (delta.sqrMagnitude == 0f || Vector3.Dot(myDir, delta.normalized) < 0.707f) continue;
+            delta = Quaternion.Inverse(transform.rotation) * delta;
             if (dir.x == 0f) delta.x *= 2f;
             else delta.y *= 2f;
             float mag = delta.sqrMagnitude;

@@ -105,15 +105,20 @@ namespace GarviTor.Tests
             {
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 Account bob = Befriend(run, alice, "Bob");
-                Befriend(run, alice, "Carol");
-                string[] shows = Shows(run.Play(Menu("click MenuFriends", "wait 2", "click FriendDelete", "wait 1", "show", "click DeleteNo", "wait 1",
+                Account carol = Befriend(run, alice, "Carol");
+                string[] shows = Shows(run.Play(Menu("click MenuFriends", "wait 2", "key RightArrow", "key DownArrow", "key DownArrow", "key Return", "wait 1",
+                    "show", "click DeleteNo", "wait 1", "click FriendDelete", "wait 1", "click DeleteYes", "wait 2", "show",
                     "click FriendDelete", "wait 1", "click DeleteYes", "wait 2", "show")));
                 Assert.Contains("ConfirmDelete(Clone)/Root/Text] 确定删除该好友吗？", shows[1]);
                 // The list asks for its page again and shows who is left.
                 Assert.Contains("/Unit1/Button] Carol", shows[2]);
                 Assert.DoesNotContain("Bob", shows[2]);
-                Assert.Equal(new[] { "Carol" }, alice.Friends);
                 Assert.Empty(bob.Friends);
+                // The emptied list shows no rows and its empty page.
+                Assert.DoesNotContain("/Unit1/Button]", shows[3]);
+                Assert.Contains("/Root/Page] (1/1)", shows[3]);
+                Assert.Empty(alice.Friends);
+                Assert.Empty(carol.Friends);
             }
         }
 
@@ -130,7 +135,7 @@ namespace GarviTor.Tests
                 }
                 Mail voice = run.Server.World.AddMail(alice, "1", "Bob给你留言了", Upload(run, "bob.wav"), bob);
                 string[] shows = Shows(run.Play(Menu("show", "click MenuMail", "wait 2", "show", "key DownArrow", "key DownArrow", "key DownArrow",
-                    "key DownArrow", "wait 1", "show", "key L", "wait 1", "click MenuMail", "wait 2", "click Item1/Voice/Play", "wait 3", "key L", "wait 1", "show")));
+                    "key DownArrow", "wait 1", "show", "key UpArrow", "wait 1", "show", "key RightArrow", "key Return", "wait 3", "key L", "wait 1", "show")));
                 Assert.Contains("MainPage/NewMail] 新邮件", shows[1]);
                 Assert.Contains("FriendUnread] 好友新消息", shows[1]);
                 Assert.Contains("Root/Page] (1/2)", shows[2]);
@@ -139,11 +144,13 @@ namespace GarviTor.Tests
                 Assert.Contains("Root/Page] (2/2)", shows[3]);
                 Assert.Contains("Item1/Info/Text] 通知1", shows[3]);
                 Assert.DoesNotContain("Item2/", shows[3]);
-                Assert.Matches("=================StartPlay.*bob\\.wav", shows[3]);
+                // Up on the first row goes back to page 1; Right reaches the row's Play.
+                Assert.Contains("Root/Page] (1/2)", shows[4]);
+                Assert.Matches("=================StartPlay.*bob\\.wav", shows[4]);
                 Assert.True(voice.Read);
                 // Everything has been read: the menu shows no mark any more.
-                Assert.DoesNotContain("NewMail", shows[4]);
-                Assert.DoesNotContain("FriendUnread", shows[4]);
+                Assert.DoesNotContain("NewMail", shows[5]);
+                Assert.DoesNotContain("FriendUnread", shows[5]);
                 Assert.True(alice.Mails.TrueForAll(m => m.Read));
             }
         }
@@ -243,7 +250,7 @@ namespace GarviTor.Tests
             {
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "key LeftArrow 1.5", "wait 1", "show", "key Return", "wait 1", "show",
-                    "key K", "wait 3", "click Board/UI/ViewBoard/Buttons/Play", "wait 3")));
+                    "key K", "wait 3", "key RightArrow", "key Return", "wait 3")));
                 Assert.Contains("[/Board/UI/HostName] Alice的家", shows[1]);
                 Assert.DoesNotContain("AddFriend", shows[1]);
                 Assert.Contains("[/Board/UI/Recording] 录音中，松开发送", shows[2]);
