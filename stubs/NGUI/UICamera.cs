@@ -61,12 +61,13 @@ public partial class UICamera : MonoBehaviour
     static GameObject mPendingSelection = null;
     static bool mSelectionPending = false;
     static bool mApplyingSelection = false;
+    static bool mSelectionHidden = false;
 
     /// <summary>
     /// The selected object. Setting it sends OnSelect(false) to the old one (with nextSelection
     /// naming the new one) and then OnSelect(true) to the new one; while a camera is enabled the
     /// change is made at the start of its next Update, the last one set winning. A hidden object
-    /// stays selected, as in NGUI: the keys reach it once it is shown.
+    /// stays selected, as in NGUI: OnSelect(true) and the keys reach it once it is shown.
     /// </summary>
     public static GameObject selectedObject
     {
@@ -104,6 +105,7 @@ public partial class UICamera : MonoBehaviour
                 mChangingSelection = false;
             }
             if (mCurrentSelection != null) Send(mCurrentSelection, "OnSelect", true);
+            mSelectionHidden = mCurrentSelection != null && !NGUITools.GetActive(mCurrentSelection);
         }
     }
 
@@ -185,6 +187,12 @@ public partial class UICamera : MonoBehaviour
         hoveredObject = VRMode && Physics.Raycast(new Ray(transform.position, transform.forward), out hit) ? hit.collider.gameObject : null;
         if (inputHasFocus) return;
         GameObject sel = selectedObject;
+        if (mSelectionHidden && NGUITools.GetActive(sel))
+        {
+            // Shown at last: it learns now that it is selected.
+            mSelectionHidden = false;
+            Send(sel, "OnSelect", true);
+        }
         if (sel == null) return;
 
         if (Input.GetKeyDown(KeyCode.Return))
