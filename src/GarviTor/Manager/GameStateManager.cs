@@ -9,7 +9,7 @@ namespace GarviTor.Manager
     {
         UICamera camera;
         GameState state;
-        // The level camera's own useVelneLorController, which the None state keeps (the chat room's is set).
+        // The level camera's own useVelneLorController, which the None state keeps (the chat room sets it).
         bool levelUseController;
 
         public GameState State
@@ -50,8 +50,8 @@ namespace GarviTor.Manager
         }
 
         /// <summary>
-        /// Caches the UICamera on the main camera's first child (and its level setting) and resets the state to None
-        /// outside the create-role level, bypassing the setter's side effects.
+        /// Caches the UICamera on the main camera's first child and its level setting, and resets the
+        /// state to None outside the create-role level, bypassing the setter's side effects.
         /// </summary>
         public void OnLevelWasLoaded(int level)
         {
