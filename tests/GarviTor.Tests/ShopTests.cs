@@ -206,7 +206,7 @@ namespace GarviTor.Tests
                 alice.Wallet(2).Add(new WalletSlot { Slot = 1, Item = run.Server.World.Data.FindItem(3), Count = 1 });
                 string[] shows = run.Play(LogIn(new[] { "wait 3", "key LeftArrow 0.75", "wait 1", "key K", "wait 2", "show",
                     "click Item1/Icon", "wait 1", "show", "click Use", "wait 2", "show", "click Item2/Icon", "wait 1", "show",
-                    "click Use", "wait 2" })).Split("> show");
+                    "click Use", "wait 2", "key L", "wait 1", "key L", "wait 1", "key K", "wait 2", "show" })).Split("> show");
                 Assert.Contains("BackPack(Clone)/Page] (1/1)", shows[1]);
                 Assert.Contains("Item1/Icon/Num] 3", shows[1]);
                 Assert.Contains("ItemDetail(Clone)/Name] 花束：", shows[2]);
@@ -217,6 +217,8 @@ namespace GarviTor.Tests
                 WalletSlot left = alice.Wallet(2).Single();
                 Assert.Equal("花束", left.Item.Name);
                 Assert.Equal(2u, left.Count);
+                // Back closes it (the main menu opens; Back again shuts that), and the marker opens it again.
+                Assert.Contains("BackPack(Clone)/Page] (1/1)", shows[5]);
             }
         }
 
@@ -225,22 +227,29 @@ namespace GarviTor.Tests
         {
             using (GameRun run = new GameRun())
             {
-                // 21 stacks of 花束: 20 rows a page, so the 21st (7 of them) is alone on page 2.
+                // 21 stacks of 花束: 20 rows a page, so the 21st (7 of them) is alone on page 2. A
+                // use on either page reaches its own stack and the rows stay on their page.
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 for (uint i = 0; i < 21; i++)
                 {
-                    alice.Wallet(2).Add(new WalletSlot { Slot = i, Item = run.Server.World.Data.FindItem(1), Count = i == 20 ? 7u : 2u });
+                    alice.Wallet(2).Add(new WalletSlot { Slot = i, Item = run.Server.World.Data.FindItem(1), Count = i == 20 ? 7u : 3u });
                 }
+                string[] use = { "click Item1/Icon", "wait 1", "click Use", "wait 2", "show" };
                 string[] shows = run.Play(LogIn(new[] { "wait 3", "key LeftArrow 0.75", "wait 1", "key K", "wait 2", "show" }
-                    .Concat(Enumerable.Repeat("key DownArrow", 20)).ToArray(), "wait 1", "show", "key UpArrow", "wait 1", "show"))
+                    .Concat(Enumerable.Repeat("key DownArrow", 20)).Concat(new[] { "wait 1", "show" }).Concat(use).ToArray(),
+                    new[] { "key UpArrow", "wait 1", "show" }.Concat(use).ToArray()))
                     .Split("> show");
                 Assert.Contains("BackPack(Clone)/Page] (1/2)", shows[1]);
-                Assert.Contains("Item20/Icon/Num] 2", shows[1]);
+                Assert.Contains("Item20/Icon/Num] 3", shows[1]);
                 Assert.Contains("BackPack(Clone)/Page] (2/2)", shows[2]);
                 Assert.Contains("Item1/Icon/Num] 7", shows[2]);
                 Assert.DoesNotContain("Item2/Icon/Num]", shows[2]);
-                Assert.Contains("BackPack(Clone)/Page] (1/2)", shows[3]);
-                Assert.Contains("Item1/Icon/Num] 2", shows[3]);
+                Assert.Contains("BackPack(Clone)/Page] (2/2)", shows[3]);
+                Assert.DoesNotContain("Item2/Icon/Num]", shows[3]);
+                Assert.Contains("BackPack(Clone)/Page] (1/2)", shows[4]);
+                Assert.Contains("Item1/Icon/Num] 3", shows[4]);
+                Assert.Contains("Item1/Icon/Num] 2", shows[5]);
+                Assert.Equal(new uint[] { 2, 6 }, new[] { alice.Wallet(2)[0].Count, alice.Wallet(2)[20].Count });
             }
         }
     }

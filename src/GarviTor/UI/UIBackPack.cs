@@ -267,13 +267,17 @@ namespace GarviTor.UI
 				Game.Instance().UIManager.Controller.CloseThisOpenNextUI(UIType, GarviTor.UI.UIType.UIT_MainMenuCtrl, null, null);
             else if (m_type == (int)ZSWalletType.EZSWT_Depot)
 				Game.Instance().UIManager.Controller.CloseUI(UIType);
+            HoloMapControllerV2.ShowObj();
 		}
 		
         public override void OnKeyMenuThis() {
             // The base back-key handler is called here. Only the backpack closes on the menu key.
             base.OnKeyBackThis();
             if (m_type == (int)ZSWalletType.EZSWT_Backpack)
+            {
                 Game.Instance().UIManager.Controller.CloseUI(UIType);
+                HoloMapControllerV2.ShowObj();
+            }
         }
 
 	}

@@ -294,7 +294,8 @@ namespace GarviTor.GameServer
         /// <summary>
         /// The whole of every wallet, as the game's server pushes it when the client enters:
         /// the backpack (paged by the client itself) in pieces of 20, the other wallets their
-        /// first page (they ask for later pages).
+        /// first page (they ask for later pages). Each piece names page 0 as the wallet's current
+        /// page, which ZSWallet keeps and passes with each later change of a slot.
         /// </summary>
         internal void SendWallets(ClientSession session)
         {
@@ -304,17 +305,17 @@ namespace GarviTor.GameServer
                 int pieces = type == 2 ? Math.Max(1, (wallet.Count + ServerData.WalletPageSize - 1) / ServerData.WalletPageSize) : 1;
                 for (int p = 0; p < pieces; p++)
                 {
-                    SendWalletPage(session, NetPacketDef.WalletSynchClient, type, p, ServerData.WalletPageSize);
+                    SendWalletPage(session, NetPacketDef.WalletSynchClient, type, p, ServerData.WalletPageSize, 0);
                 }
             }
         }
 
-        private void SendWalletPage(ClientSession session, NetPacketDef id, byte type, int page, int perPage)
+        private void SendWalletPage(ClientSession session, NetPacketDef id, byte type, int page, int perPage, int curPage)
         {
             List<WalletSlot> wallet = session.Account.Wallet(type);
             int first = Math.Max(0, page) * perPage;
             List<WalletSlot> part = first < wallet.Count ? wallet.GetRange(first, Math.Min(perPage, wallet.Count - first)) : new List<WalletSlot>();
-            SerialStream reply = Wire.NewBody().Byte(0).Byte(type).UInt((uint)part.Count).UInt((uint)wallet.Count).Int(page);
+            SerialStream reply = Wire.NewBody().Byte(0).Byte(type).UInt((uint)part.Count).UInt((uint)wallet.Count).Int(curPage);
             foreach (WalletSlot s in part)
             {
                 reply.Slot(s, type);
@@ -336,7 +337,7 @@ namespace GarviTor.GameServer
                 return;
             }
             int perPage = request.countPerPage > 0 ? Math.Min(request.countPerPage, ServerData.WalletPageSize) : ServerData.WalletPageSize;
-            SendWalletPage(session, NetPacketDef.WalletAskPage, request.m_yPackType, request.m_nPage, perPage);
+            SendWalletPage(session, NetPacketDef.WalletAskPage, request.m_yPackType, request.m_nPage, perPage, request.m_nPage);
         }
 
         /// <summary>
