@@ -63,10 +63,14 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 run.Server.World.AddAccount("dave", "pw");
+                // In download mode: the clothes icons come from the bundles shipped with the game,
+                // and the house's bundle is fetched (2 s) before it loads.
+                EnterGameTests.DownloadMode(run);
                 // Sex: to the man; hair: two on (left is next); head icon: the next icon.
                 string output = run.Play(CreateRole("dave", "key LeftArrow", "key DownArrow", "key LeftArrow", "key LeftArrow",
                     "key DownArrow", "key DownArrow", "key DownArrow", "key DownArrow", "key DownArrow", "key DownArrow", "key RightArrow",
-                    "key DownArrow", "key DownArrow", "key K"));
+                    "key DownArrow", "key DownArrow", "key K", "wait 8"));
+                Assert.DoesNotContain("GetAssetbundleFile", output);
                 Assert.Contains("level HomeMan_001", output);
                 CharacterInfo c = run.Server.World.FindAccount("dave").Character;
                 Assert.Equal(2u, c.nSexTypeID);
