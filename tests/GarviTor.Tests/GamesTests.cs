@@ -322,22 +322,23 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 // Runner (400: 100 to pay). The track loads (5 s), then the runner goes 10 a second:
-                // coins at 20, 25, 40, a magnet at 30, the obstacle at 150 takes the one life.
+                // coins at 20, 25, 40, a magnet at 30, the obstacle at 150 takes the one life and
+                // the run goes back to the hall.
                 Account alice = NearRunnerDoor(run);
                 string output = run.Play(LogIn("alice", RunnerDoor.Concat(new[] { "wait 2", "click Game1", "wait 7", "show",
-                    "wait 6", "show", "key L", "wait 2", "show", "wait 2", "show", "click Continue", "wait 16", "show", "key L", "wait 1", "show" }).ToArray()));
+                    "wait 6", "show", "key L", "wait 2", "show", "wait 2", "show", "click Continue", "wait 16", "show" }).ToArray()));
                 Assert.Contains("level JNH_PaoKu", output);
                 Assert.Contains("RunnerLoading(Clone)/Root/Tip] 小贴士", output);
                 Assert.Contains("RunnerStatus(Clone)/Root/Magnet/Name] 吸铁石", output);
                 Assert.Contains("RunnerPause(Clone)/Root/Text] 游戏暂停", output);
                 int[] meters = Meters(output);
-                Assert.Equal(5, meters.Length);
+                Assert.Equal(3, meters.Length);
                 Assert.True(meters[0] > 0 && meters[1] >= meters[0]);
                 Assert.Equal(meters[1], meters[2]);
-                Assert.Equal(new[] { 149, 149 }, meters.Skip(3));
                 Assert.Contains("RunnerStatus(Clone)/Root/Coin] 3", output);
-                // Game over: Back no longer pauses.
-                Assert.DoesNotContain("RunnerPause(Clone)", output.Substring(output.LastIndexOf("> key L")));
+                Assert.True(output.LastIndexOf("level JiaNianHua_001") > output.IndexOf("level JNH_PaoKu"));
+                Assert.DoesNotContain("RunnerStatus(Clone)", output.Substring(output.LastIndexOf("> show")));
+                Assert.Equal((uint)GameSceneType.SquareCarnivalHall, alice.Character.nSceneID);
                 Assert.Equal(900, alice.Money);
             }
         }

@@ -1,5 +1,5 @@
 // Stands in for the endless-runner kit's player `Controller` (power-up timers read by the runner status screen),
-// as the game modified it: the run opens the game's runner status screen.
+// as the game modified it: the run opens the game's runner status screen; its end goes back to the carnival hall.
 using UnityEngine;
 
 /// <summary>
@@ -70,8 +70,10 @@ public partial class Controller : MonoBehaviour
         }
         if (running && attribute.life <= 0)
         {
-            // Game over: the run stops where the last life was lost.
+            // Game over: the run stops where the last life was lost, and the kit's end of a run
+            // goes back to the carnival hall, as the pause screen's Leave does.
             running = false;
+            GarviTor.Game.Instance().GameSceneManager.EnterScene(GarviTor.Manager.GameSceneType.SquareCarnivalHall, false);
         }
         if (running)
         {
