@@ -78,6 +78,9 @@ namespace GarviTor.Tests
                 Assert.Contains("-----------EnterLastScene---Login-----------", output);
                 Assert.Contains("level HomeGirl_001", output);
                 Assert.DoesNotContain("[/LoginUI/", After(output, "> show"));
+                // The analytics session: opened at the start, closed on quitting.
+                Assert.Contains("Umeng onResume(YOUR_UMENG_APP_KEY,MJ_", output);
+                Assert.Contains("Umeng onKillProcess()", After(output, "> quit"));
             }
         }
 

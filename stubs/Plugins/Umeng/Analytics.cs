@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Umeng
 {
     /// <summary>
-    /// Records each call (name and arguments) in Calls and sends nothing.
+    /// Records each call (name and arguments) in Calls and the log, and sends nothing.
     /// </summary>
     public static partial class Analytics
     {
@@ -41,6 +41,7 @@ namespace Umeng
             {
                 Calls.Add(name + "(" + args + ")");
             }
+            UnityEngine.Debug.Log("Umeng " + name + "(" + args + ")");
         }
     }
 }
