@@ -107,18 +107,37 @@ namespace GarviTor.Tests
         }
 
         [Fact]
-        public void TheSquareElevatorCountsDownAndCarriesThePlayerUp()
+        public void TheSquareElevatorCarriesThePlayerUpAtEachMarkAndDownBetween()
         {
             using (GameRun run = new GameRun())
             {
-                // Standing in the cabin; it leaves at the next 30-second mark of server time.
+                // Standing in the cabin: it goes up (3 s) at the next 30-second mark of server time,
+                // waits 5 s, comes down (3 s) and goes up again at the following mark. A step is
+                // sent from where the player is.
                 Account alice = InSquare(run, "alice", "Alice", -15, 0);
-                string[] shows = Shows(run.Play(InWorld("alice", "show", "wait 36", "key UpArrow 0.2", "wait 1")));
-                int left = int.Parse(Regex.Match(shows[1], @"Elevator/Counter\] (\d+)").Groups[1].Value);
-                Assert.InRange(left, 0, 29);
-                // The step after the ride is sent from up there.
-                Assert.Equal(5f, alice.Character.fPosY, 1);
+                using (GameRun.Game game = run.Start())
+                {
+                    int left = Counter(game, InWorld("alice", "show"));
+                    Assert.InRange(left, 0, 29);
+                    game.Type("wait " + (left + 5), "key UpArrow 0.2", "wait 4.5", "key UpArrow 0.2", "wait 2");
+                    game.Until(() => alice.Character.fPosY > 4.9f);
+                    game.Until(() => alice.Character.fPosY < 4.9f);
+                    Assert.InRange(alice.Character.fPosY, 0.1f, 4.9f);
+                    left = Counter(game, "show");
+                    game.Type("wait " + (left + 5), "key UpArrow 0.2");
+                    game.Until(() => alice.Character.fPosY > 4.9f);
+                }
             }
+        }
+
+        // Types the lines, the last a "show", and gives back the seconds left on the elevator's counter.
+        static int Counter(GameRun.Game game, params string[] lines)
+        {
+            const string counter = @"Elevator/Counter\] (\d+)";
+            int shown = Regex.Matches(game.Output, counter).Count;
+            game.Type(lines);
+            game.Until(() => Regex.Matches(game.Output, counter).Count > shown);
+            return int.Parse(Regex.Matches(game.Output, counter)[shown].Groups[1].Value);
         }
 
         [Fact]

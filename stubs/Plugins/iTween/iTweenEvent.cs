@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// One named tween on its object. vector is the goal for the *To kinds (position, angles in
 /// degrees, scale) and the change for the *By kinds (a move offset, or whole turns for RotateBy);
-/// islocal picks local space. Play runs it after delay seconds, over time seconds.
+/// islocal picks local space. Play runs it after delay seconds, over time seconds; at its end the
+/// message oncomplete (when set) goes to oncompletetarget, or to the object itself.
 /// </summary>
 public partial class iTweenEvent : MonoBehaviour
 {
@@ -19,6 +20,8 @@ public partial class iTweenEvent : MonoBehaviour
     public bool islocal;
     public float time = 1f;
     public float delay;
+    public string oncomplete;
+    public GameObject oncompletetarget;
 
     /// <summary>
     /// The event of that name on the object; an object without one is a setup error.
@@ -59,25 +62,31 @@ public partial class iTweenEvent : MonoBehaviour
         switch (type)
         {
             case TweenType.MoveTo:
-                iTween.MoveTo(gameObject, iTween.Hash("position", vector, "islocal", islocal, "time", time));
+                iTween.MoveTo(gameObject, Args("position", vector));
                 break;
             case TweenType.MoveBy:
                 Vector3 start = islocal ? t.localPosition : t.position;
-                iTween.MoveTo(gameObject, iTween.Hash("position", start + vector, "islocal", islocal, "time", time));
+                iTween.MoveTo(gameObject, Args("position", start + vector));
                 break;
             case TweenType.RotateTo:
                 Vector3 angles = islocal ? t.localEulerAngles : t.eulerAngles;
-                iTween.RotateAdd(gameObject, iTween.Hash("amount", vector - angles, "islocal", islocal, "time", time));
+                iTween.RotateAdd(gameObject, Args("amount", vector - angles));
                 break;
             case TweenType.RotateBy:
-                iTween.RotateAdd(gameObject, iTween.Hash("amount", vector * 360f, "islocal", islocal, "time", time));
+                iTween.RotateAdd(gameObject, Args("amount", vector * 360f));
                 break;
             case TweenType.RotateAdd:
-                iTween.RotateAdd(gameObject, iTween.Hash("amount", vector, "islocal", islocal, "time", time));
+                iTween.RotateAdd(gameObject, Args("amount", vector));
                 break;
             case TweenType.ScaleTo:
-                iTween.ScaleTo(gameObject, iTween.Hash("scale", vector, "time", time));
+                iTween.ScaleTo(gameObject, Args("scale", vector));
                 break;
         }
+    }
+
+    private System.Collections.Hashtable Args(string name, Vector3 value)
+    {
+        return iTween.Hash(name, value, "islocal", islocal, "time", time, "oncomplete", oncomplete,
+            "oncompletetarget", oncompletetarget != null ? oncompletetarget : gameObject);
     }
 }
