@@ -202,9 +202,11 @@ namespace GarviTor.Tests
             {
                 Alice(run).DailyTaskNames[1] = new List<string> { "bob", "carol" };
                 // the house's daily-task board (寻宝, 3 finders) on the right: gaze + OK claims it
-                string output = run.Play(InHouse("wait 1", "key RightArrow 3.4", "key K", "wait 0.5", "show",
+                string output = run.Play(InHouse("wait 1", "key RightArrow 3.4", "key K", "wait 0.5", "click Sound(Clone)", "show",
                     "wait 3", "key J", "wait 1", "click MenuMission", "wait 1", "show"));
                 string[] shows = output.Split("> show");
+                // the claim's effect makes its sound
+                Assert.DoesNotContain("cannot click Sound(Clone)", output);
                 Assert.Contains("MissionComplete(Clone)/Name] 寻宝", shows[1]);
                 Assert.Contains("MissionComplete(Clone)/Gold] 50", shows[1]);
                 // the popup has closed itself; the list counts the claim
