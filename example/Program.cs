@@ -1,19 +1,20 @@
 // The start: does the Unity player's part. It loads the first scene, "Login", whose objects (like
 // those of every level) are described in the files of Assets/Resources/Levels/<level>/, steps frames,
 // and takes the host's input as typed lines:
-//   type <object> <text>   the text of the UIInput on that object
+//   type <object> <text>   the text of the UIInput on that object (the value of a UIPopupList)
 //   click <object>         an NGUI click on that object
 //   key <KeyCode> [seconds] presses and releases a key (holding it for the seconds given, a third
 //                          of that on the clock, which walking and turning go by)
 //   wait <seconds>         lets the game run
-//   show                   prints the labels on screen
+//   show                   prints the labels on screen and the popup lists (value and items)
 //   resume                 the app comes back to the front: the activity tells the controller
 //                          manager (UnitySendMessage to GameController, no controller connected)
-//   quit
+//   quit                   destroys the objects (their OnDestroy runs), as the player does
 // Each level that loads is printed as "level <name>".
 // <object> is the name of an active object, or the end of its path ("LoginPanel/OK").
 // Optional arguments: the folder to use as StreamingAssets (the settings live there), and the
-// folder for the player's own files (PlayerPrefs, downloads).
+// folder for the player's own files (PlayerPrefs, downloads), and the level to start in instead of
+// "Login" (DressTool: the dress tools, which need no game server).
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -41,7 +42,7 @@ public static class Program
         Application.populateLevel += CreateLevelObjects;
         // The build settings' levels whose number a script holds (TOFB.LevelIndex); others are numbered as they load.
         Application.levelNames.AddRange(new[] { "LoadScene_01", "CJ_SiMingPaiGC_001", "CJ_SiMingPaiGC_002" });
-        Application.LoadLevel("Login");
+        Application.LoadLevel(args.Length > 2 ? args[2] : "Login");
 
         BlockingCollection<string> lines = new BlockingCollection<string>();
         Thread reader = new Thread(() =>
@@ -80,7 +81,14 @@ public static class Program
                     switch (command)
                     {
                         case "type":
-                            Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : "";
+                            GameObject field = Find(words[1]);
+                            string text = words.Length > 2 ? words[2] : "";
+                            if (field.GetComponent<UIPopupList>() != null)
+                            {
+                                field.GetComponent<UIPopupList>().value = text;
+                                break;
+                            }
+                            field.GetComponent<UIInput>().value = text;
                             break;
                         case "click":
                             UICamera.Notify(Find(words[1]), "OnClick", null);
@@ -125,7 +133,9 @@ public static class Program
             Frame();
             waiting -= FrameTime;
         }
-        // Quitting the player ends its threads too (the game's network threads are not background ones).
+        // Quitting the player destroys the objects (their OnDestroy runs) and ends its threads (the
+        // game's network threads are not background ones).
+        PlayerLoop.Reset();
         Environment.Exit(0);
         return 0;
     }
@@ -182,6 +192,13 @@ public static class Program
             if (label.enabled && !string.IsNullOrEmpty(label.text))
             {
                 Console.WriteLine("[" + Path(label.transform) + "] " + label.text);
+            }
+        }
+        foreach (UIPopupList list in Object.FindObjectsOfType<UIPopupList>())
+        {
+            if (list.enabled)
+            {
+                Console.WriteLine("[" + Path(list.transform) + "] " + list.value + " (" + string.Join(", ", list.items) + ")");
             }
         }
         foreach (string text in GUI.labels)

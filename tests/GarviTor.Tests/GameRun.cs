@@ -76,7 +76,7 @@ namespace GarviTor.Tests
             return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", ".."));
         }
 
-        static void CopyFolder(string from, string to)
+        internal static void CopyFolder(string from, string to)
         {
             foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
             {
@@ -92,13 +92,21 @@ namespace GarviTor.Tests
             readonly Process process;
             readonly StringBuilder output = new StringBuilder();
 
-            public Game(string assets, string playerFolder)
+            /// <summary>
+            /// The start in the repository's root, or with the level to start in and in a folder of
+            /// its own (whose Assets is Application.dataPath).
+            /// </summary>
+            public Game(string assets, string playerFolder, string level = null, string folder = null)
             {
                 ProcessStartInfo start = new ProcessStartInfo("dotnet");
                 start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
                 start.ArgumentList.Add(assets);
                 start.ArgumentList.Add(playerFolder);
-                start.WorkingDirectory = Root;
+                if (level != null)
+                {
+                    start.ArgumentList.Add(level);
+                }
+                start.WorkingDirectory = folder ?? Root;
                 start.RedirectStandardInput = true;
                 start.RedirectStandardOutput = true;
                 start.RedirectStandardError = true;
