@@ -189,13 +189,13 @@ namespace GarviTor.Tests
                 Player(run, "alice", "Alice", PrivateX, PrivateZ);
                 LocalMovie(run, "Holiday.mp4", 40);
                 string[] pick = { "wait 6", "key J", "wait 0.5", "click LocalMovies", "wait 1", "click Movie0", "click Play2D" };
-                // 12 s watched: the position is kept after 10 s. Next time the list is shown again
-                // (which keeps the snapshot) and the prompt offers 10 s.
+                // 12 s watched: quitting disables the player, which keeps the position. Next time the
+                // list is shown again (which keeps the snapshot) and the prompt offers 12 s.
                 run.Play(LogIn("alice", pick.Concat(new[] { "wait 12" }).ToArray()));
                 string output = run.Play(LogIn("alice", pick.Concat(new[] { "wait 0.5", "show", "click ContinueMovie", "key J", "wait 0.5", "show" }).ToArray()));
                 string[] shows = output.Split("> show");
-                Assert.Matches("] 您上次观看到0:(9|10)\\n", shows[1]);
-                Assert.Matches("CurrentSeek] 00:(09|10)\\n", shows[2]);
+                Assert.Matches("] 您上次观看到0:1[23]\\n", shows[1]);
+                Assert.Matches("CurrentSeek] 00:1[23]\\n", shows[2]);
             }
         }
 
