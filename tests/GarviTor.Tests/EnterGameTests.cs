@@ -98,7 +98,8 @@ namespace GarviTor.Tests
                 string[] shows = output.Split("> show");
                 Assert.Contains("LoginTask(Clone)/Root/Grid/Day3/Gift] 300", shows[1]);
                 Assert.DoesNotContain("LoginTask(Clone)/Root", shows[2]);
-                Assert.Contains("] +300", shows[2]);
+                Assert.Contains("FloatingText(Clone)/Text] +300", shows[2]);
+                Assert.DoesNotContain("FloatingText(Clone)/Friend", shows[2]);
                 Assert.Equal(3u, alice.LoginDays);
                 Assert.Equal(money + 300, alice.Money);
             }

@@ -99,6 +99,9 @@ namespace GarviTor.Tests
                 Assert.Contains("level MiGong_DuoBao_1_001", output);
                 Assert.Contains("GameResult(Clone)/Root/Title] 寻宝迷宫", output);
                 Assert.Contains("Value/N0] 5", output);
+                Assert.Contains("FloatingText(Clone)/Text] +50", output);
+                Assert.Contains("FloatingText(Clone)/Text] +200", output);
+                Assert.DoesNotContain("FloatingText(Clone)/Friend", output);
                 Assert.Equal(1000 - 100 + 50 + 200, alice.Money);
                 Assert.Equal(50u, Record(run, 2, 2, "alice"));
             }
@@ -156,14 +159,20 @@ namespace GarviTor.Tests
         {
             using (GameRun run = new GameRun())
             {
-                // Start is ahead of the spawn area; the result index 5 pays 5 times the stake (10).
-                // OK again while the reels turn starts no second round.
+                // Today's login gift (100) first: the machine shows the new coins. Start is ahead of
+                // the spawn area; the result index 5 pays 5 times the stake (10), which floats up as
+                // "+50" with no friend share. OK again while the reels turn starts no second round.
                 Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
+                alice.LoginGiftTakenOn = null;
                 run.Server.World.GameDraws.Enqueue(5);
-                string output = run.Play(LogIn("alice", "key K", "wait 1", "key K", "wait 12", "show"));
+                string output = run.Play(LogIn("alice", "wait 1", "key Return", "wait 3", "show", "key K", "wait 1", "key K", "wait 12", "show"));
+                string[] shows = output.Split("> show");
+                Assert.Contains("SlotMachine/Coins/Text] 1100", shows[1]);
                 Assert.Contains("SlotMachine/Stake/Text] 10", output);
-                Assert.Contains("SlotMachine/Coins/Text] 1040", output);
-                Assert.Equal(1000 - 10 + 50, alice.Money);
+                Assert.Contains("SlotMachine/Coins/Text] 1140", shows[2]);
+                Assert.Contains("FloatingText(Clone)/Text] +50", shows[2]);
+                Assert.DoesNotContain("FloatingText(Clone)/Friend", output);
+                Assert.Equal(1000 + 100 - 10 + 50, alice.Money);
             }
         }
 

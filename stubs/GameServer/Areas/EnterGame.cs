@@ -9,7 +9,7 @@ namespace GarviTor.GameServer
     public partial class GameServer
     {
         /// <summary>
-        /// Money and gold of the account (the two "added" amounts are 0: nothing was just given).
+        /// Money and gold of the account.
         /// </summary>
         [Handles(NetPacketDef.RolePropertyRequest)]
         private void OnRoleProperty(ClientSession session, SerialStream body)
@@ -21,6 +21,11 @@ namespace GarviTor.GameServer
             SendRoleProperty(session, 0, 0);
         }
 
+        /// <summary>
+        /// The balance; the last two values are the friend share of a gain (the client shows the
+        /// gain less the share, and the share as "Friend +N"): 0 where there is none. The slot
+        /// machine's coins (OnGetAllMoneyLHJ) follow the money.
+        /// </summary>
         internal void SendRoleProperty(ClientSession session, int addedMoney, int addedGold)
         {
             NetPacket_RoleProperty_Response reply = new NetPacket_RoleProperty_Response((ushort)NetPacketDef.RolePropertyResponse);
@@ -29,6 +34,7 @@ namespace GarviTor.GameServer
             reply.nAddMoney = addedMoney;
             reply.nAddGold = addedGold;
             session.Send(reply);
+            SendCoins(session, NetPacketDef.OnGetAllMoneyLHJ);
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ namespace GarviTor.GameServer
                 won, round.Maze.strDesc, won ? round.Maze.nReward : 0, sortID, 2);
             if (won)
             {
-                SendRoleProperty(session, round.Maze.nReward, 0);
+                SendRoleProperty(session, 0, 0);
             }
         }
 
@@ -89,7 +89,7 @@ namespace GarviTor.GameServer
             NetPacket_Int reply = new NetPacket_Int((ushort)NetPacketDef.MazeOpenChestResponse);
             reply.nValue = MazeChestMoney;
             session.Send(reply);
-            SendRoleProperty(session, MazeChestMoney, 0);
+            SendRoleProperty(session, 0, 0);
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace GarviTor.GameServer
 
         /// <summary>
         /// LHJSceneManage.OnBnStart: Int(stake). OnPlayLHJ IntInt(0, result index 0-26) with the
-        /// stake taken, or (1, 0) when the coins (the money) are short. Index 0 wins nothing, index
+        /// stake taken (then the balance), or (1, 0) when the coins (the money) are short. Index 0 wins nothing, index
         /// n pays n times the stake when the round ends.
         /// </summary>
         [Handles(NetPacketDef.OnPlayLHJ)]
@@ -163,7 +163,7 @@ namespace GarviTor.GameServer
             session.PendingSlotWin = request.nValue * index;
             reply.nSecond = index;
             session.Send(reply);
-            SendCoins(session, NetPacketDef.OnGetAllMoneyLHJ);
+            SendRoleProperty(session, 0, 0);
         }
 
         /// <summary>
@@ -259,7 +259,7 @@ namespace GarviTor.GameServer
             if (win > 0)
             {
                 session.Account.Money += win;
-                SendRoleProperty(session, win, 0);
+                SendRoleProperty(session, 0, 0);
             }
         }
 

@@ -186,7 +186,7 @@ namespace GarviTor.GameServer
                 bought += request.nBuyNum;
                 account.BoughtToday[goods.ID] = bought;
                 PutInWallet(session, goods.Item, request.nBuyNum);
-                SendRoleProperty(session, goods.MoneyType == 0 ? -cost : 0, goods.MoneyType == 0 ? 0 : -cost);
+                SendRoleProperty(session, 0, 0);
             }
             NetPacket_StoreBuy reply = new NetPacket_StoreBuy((ushort)NetPacketDef.StoreBuy);
             reply.nGoodsID = request.nGoodsID;
