@@ -131,10 +131,12 @@ namespace GarviTor.Tests
                 // Bob, four steps ahead of Alice, is there first, steps forward a little later on, and goes.
                 System.Threading.Tasks.Task<string> bob = Task.Run(() => run.Play(InWorld("bob", "wait 18", "key UpArrow 0.5", "wait 12")));
                 SpinWait.SpinUntil(() => InScene(run, "bob") || bob.IsCompleted, 60000);
-                string output = run.Play(InWorld("alice", "wait 2", "show", "key K", "wait 2", "show", "wait 21", "show"));
+                string output = run.Play(InWorld("alice", "wait 2", "show", "key K", "wait 2", "key K", "wait 1", "show", "wait 20", "show"));
                 bob.Wait();
                 string[] shows = Shows(output);
                 Assert.Contains("/Bob/StatusBar(Clone)/NameUI/Name] Bob", shows[1]);
+                // Once the greeting is answered, OK again opens Bob's board.
+                Assert.Contains("ViewBoard(Clone)/Root/Buttons/AddFriend] 加为好友", shows[2]);
                 // The greeting counts for the daily task; Bob's step reaches Alice's copy of him.
                 Assert.Equal(new[] { "Bob" }, alice.DailyTaskNames[World.GreetTaskID]);
                 Assert.Contains("SYNC! speed:4", output);

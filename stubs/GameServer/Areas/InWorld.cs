@@ -31,7 +31,7 @@ namespace GarviTor.GameServer
         /// NPCProcessor: String(name of the character greeted). A greeting of a character that
         /// exists, is not the sender and was not greeted today counts for the greet daily task
         /// (CountDailyTask: DoDailyTask reply, the task's gold at its count). Reply 385
-        /// IntIntIntString(1 counted / 0 refused, greetings today, gold given, name).
+        /// IntIntIntString, read as 1 counted / 0 refused, greetings today, name, gold given.
         /// </summary>
         [Handles(NetPacketDef.GreetDoRequest)]
         private void OnGreet(ClientSession session, SerialStream body)
@@ -51,7 +51,7 @@ namespace GarviTor.GameServer
             int count = names != null ? names.Count : 0;
             DailyTaskDef task = World.Data.DailyTasks.Find(t => t.ID == World.GreetTaskID);
             int gold = ok && task != null && count == task.Count ? (int)task.Gold : 0;
-            session.Send(NetPacketDef.GreetDoResponse, Wire.NewBody().Int(ok ? 1 : 0).Int(count).Int(gold).Str(name));
+            session.Send(NetPacketDef.GreetDoResponse, Wire.NewBody().Int(ok ? 1 : 0).Int(count).Str(name).Int(gold));
         }
 
         /// <summary>
