@@ -59,13 +59,16 @@ namespace GarviTor.Tests
                 Account alice = InShooter(run);
                 // Two head shots kill a zombie (2 x 10 + 50); the next comes ~6 s after.
                 string output = run.Play(LogIn("key K", "wait 2", "key K", "wait 0.6", "key K", "wait 7",
-                    "key K", "wait 0.6", "key K", "wait 1", "show"));
+                    "key K", "wait 0.6", "key K", "wait 1", "show", "click Ranking", "wait 2", "show"));
                 string result = Shows(output)[0];
                 Assert.Contains("UI_End(Clone)/Win] 任务完成", result);
                 Assert.Contains("UI_End(Clone)/Score] 140", result);
                 Assert.Contains("UI_End(Clone)/History] 历史最高纪录:140", result);
                 Assert.Contains("GameResult(Clone)/Root/Description] 消灭僵尸, 完成任务", result);
                 Assert.Equal(140, alice.ShooterBest);
+                // The result's ranking: the best score is on the shooter's board.
+                Assert.Contains("SortInfo(Clone)/Title] 生化危机榜", Shows(output)[1]);
+                Assert.Contains("Row1/Row/Record] 140", Shows(output)[1]);
                 // Each kill is reported when the zombie dies, before that shot's head bonus.
                 Assert.Equal(130, alice.ShooterScore);
             }

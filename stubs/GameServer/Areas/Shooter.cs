@@ -49,6 +49,7 @@ namespace GarviTor.GameServer
         /// as MazeGameDoneResponse with sort id 6: the score, the best score, whether it is a new
         /// best, and won = the player was still alive by the last reported health (which then
         /// starts over for the next round). Outside the shooter level the packet is ignored.
+        /// A new best also goes on board 6/0, the one the result's ranking asks for.
         /// </summary>
         [Handles(NetPacketDef.FinishDaJiangShi)]
         private void OnFinishShooter(ClientSession session, SerialStream body)
@@ -65,6 +66,7 @@ namespace GarviTor.GameServer
             if (best)
             {
                 account.ShooterBest = score;
+                World.SetRecord(ShooterSortID, 0, session.Character.strCharacterName, (uint)score);
             }
             bool alive = account.ShooterHp != 0;
             account.ShooterHp = -1;
