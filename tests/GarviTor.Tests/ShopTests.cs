@@ -66,14 +66,16 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = Player(run, GameSceneType.SquareMainCity);
-                // The shop room opens on the faces; the first click tries one on, the second asks to buy it.
+                // The shop room opens on the faces; the first click tries one on, the second asks to
+                // buy it. Once bought it is not sold again.
                 string output = run.Play(LogIn(ToShopRoom, "click Item1", "wait 1", "click Item1", "wait 1", "show",
-                    "click Root/OK", "wait 2", "show"));
+                    "click Root/OK", "wait 2", "show", "click Root/Close", "click Item1", "wait 1", "click Item1", "wait 1", "show"));
                 Assert.Contains("level CJ_HuanYiJian_001", output);
                 Assert.Contains("Item1/Name] 甜美脸型", output);
                 Assert.Contains("Root/Text] 确定要购买物品么？", output);
                 Assert.Contains("Root/Text] 购买成功！", output);
                 Assert.Contains("Item1/Own/Label] 已拥有", output);
+                Assert.Contains("Root/Text] 你已拥有该物品，不需要再买！", output.Split("> show")[3]);
                 Assert.Contains("Money/Gold] 900", output);
                 Assert.Equal(900, alice.Money);
                 Assert.Equal(104u, alice.Wallet(0).Single().Item.ID);

@@ -389,6 +389,7 @@ namespace GarviTor.UI
                                 // found.
                                 if (g.m_sPrototype.nRequireLevel == sga.nGameObjectParameter)
                                 {
+                                    sga.isOwn = true;
                                     if (arrayGoodsItems[i] != null)
                                     {
                                         arrayGoodsItems[i].OwnGoods(true);

@@ -148,7 +148,7 @@ namespace GarviTor.GameServer
         /// Buying: the price (discounted if there is a discount) times the count is taken from the
         /// money (money type 0) or the gold (1), the goods go in the item's wallet (stacked onto
         /// stacks of the same item first), the client gets the slot changes and its new balance,
-        /// then the purchase state.
+        /// then the purchase state. Clothes already owned are refused as no count left.
         /// </summary>
         [Handles(NetPacketDef.StoreBuy)]
         private void OnStoreBuy(ClientSession session, SerialStream body)
@@ -204,6 +204,10 @@ namespace GarviTor.GameServer
                 return NetPacket_StoreBuy.StoreBuyState.SBS_NoGoods;
             }
             if (count == 0)
+            {
+                return NetPacket_StoreBuy.StoreBuyState.SBS_NoEnoughCount;
+            }
+            if (goods.ClothesID != 0 && account.OwnsClothes(goods.GoodsType == 1 ? (byte)1 : (byte)0, goods.ClothesID))
             {
                 return NetPacket_StoreBuy.StoreBuyState.SBS_NoEnoughCount;
             }
