@@ -1,4 +1,4 @@
-// The game server stand-in: console entry. Usage: GameServer [game port (0 = free)] [media port (0 = free)] [media folder] [--trace]
+// The game server stand-in: console entry. Usage: GameServer [game port (0 = free)] [media port (0 = free)] [media folder] [--trace]; then typed lines (Command).
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -47,6 +47,18 @@ namespace GarviTor.GameServer
             Console.WriteLine("PORTS " + boundGame + " " + boundMedia);
             Console.Out.Flush();
 
+            // Typed lines act as the server; the end of the input (as under run.sh) leaves it running.
+            Thread typed = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.In.ReadLine()) != null)
+                {
+                    Console.WriteLine(Command(server, line));
+                }
+            });
+            typed.IsBackground = true;
+            typed.Start();
+
             ManualResetEvent stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (sender, e) =>
             {
@@ -58,6 +70,30 @@ namespace GarviTor.GameServer
             server.Stop();
             media.Stop();
             return 0;
+        }
+
+        /// <summary>
+        /// A typed line: "notice <text>" to everyone online, "award <character> <item> <icon>" (a
+        /// system award), "card <viewer> <owner>" (the owner's card shown to the viewer). What was
+        /// done, to print.
+        /// </summary>
+        public static string Command(GameServer server, string line)
+        {
+            string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length > 1 && words[0] == "notice")
+            {
+                server.SendNotice(line.Trim().Substring("notice".Length).Trim());
+                return "notice sent";
+            }
+            if (words.Length == 4 && words[0] == "award")
+            {
+                return server.GiveSystemAward(words[1], words[2], words[3]) ? "award sent" : words[1] + " is not online";
+            }
+            if (words.Length == 3 && words[0] == "card")
+            {
+                return server.PushPlayerCard(words[1], words[2]) ? "card sent" : "no such characters, or " + words[1] + " is not online";
+            }
+            return "commands: notice <text> | award <character> <item> <icon> | card <viewer> <owner>";
         }
 
         private static bool ParsePort(List<string> args, int index, out int port)

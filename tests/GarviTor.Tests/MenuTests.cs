@@ -161,10 +161,11 @@ namespace GarviTor.Tests
                 bob.Level = 5;
                 bob.Character.strTitle = "交际花";
                 bob.Achieved[2] = 200;
-                bool pushed = false;
-                string output = PlayPushing(run, s => pushed = s.PushPlayerCard("Alice", "Bob"),
+                // Typed on the console server.
+                string said = null;
+                string output = PlayPushing(run, s => said = GameServer.Program.Command(s, "card Alice Bob"),
                     EnterGameTests.InHouse("alice", "pw", "wait 1", "show", "key L", "wait 1", "show"));
-                Assert.True(pushed);
+                Assert.Equal("card sent", said);
                 string[] shows = Shows(output);
                 Assert.Contains("OtherPlayerInfo(Clone)/Root/Name] Bob", shows[1]);
                 Assert.Contains("OtherPlayerInfo(Clone)/Root/Title] 交际花", shows[1]);
@@ -282,10 +283,11 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                // Typed on the console server: a notice to everyone, an award to Alice.
                 string[] shows = Shows(PlayPushing(run, s =>
                     {
-                        s.SendNotice("今晚八点广场有活动");
-                        s.GiveSystemAward("Alice", "小红花", "icon_item_001");
+                        GameServer.Program.Command(s, "notice 今晚八点广场有活动");
+                        GameServer.Program.Command(s, "award Alice 小红花 icon_item_001");
                     },
                     EnterGameTests.InHouse("alice", "pw", "wait 0.5", "show", "wait 10", "show", "key J", "wait 1", "show")));
                 Assert.Contains("GetSystemMessage(Clone)/Root/Notice] 今晚八点广场有活动", shows[1]);
