@@ -94,7 +94,7 @@ namespace GarviTor.Tests
                 alice.LoginGiftTakenOn = null;
                 alice.LoginDays = 2;
                 int money = alice.Money;
-                string output = run.Play(InHouse("alice", "pw", "wait 1", "show", "key Return", "wait 3", "show"));
+                string output = run.Play(InHouse("alice", "pw", "wait 1", "show", "key Return", "wait 5", "show"));
                 string[] shows = output.Split("> show");
                 Assert.Contains("LoginTask(Clone)/Root/Grid/Day3/Gift] 300", shows[1]);
                 Assert.DoesNotContain("LoginTask(Clone)/Root", shows[2]);

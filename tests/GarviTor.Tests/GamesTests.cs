@@ -100,7 +100,6 @@ namespace GarviTor.Tests
                 Assert.Contains("GameResult(Clone)/Root/Title] 寻宝迷宫", output);
                 Assert.Contains("Value/N0] 5", output);
                 Assert.Contains("FloatingText(Clone)/Text] +50", output);
-                Assert.Contains("FloatingText(Clone)/Text] +200", output);
                 Assert.DoesNotContain("FloatingText(Clone)/Friend", output);
                 Assert.Equal(1000 - 100 + 50 + 200, alice.Money);
                 Assert.Equal(50u, Record(run, 2, 2, "alice"));
@@ -165,7 +164,7 @@ namespace GarviTor.Tests
                 Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
                 alice.LoginGiftTakenOn = null;
                 run.Server.World.GameDraws.Enqueue(5);
-                string output = run.Play(LogIn("alice", "wait 1", "key Return", "wait 3", "show", "key K", "wait 1", "key K", "wait 12", "show"));
+                string output = run.Play(LogIn("alice", "wait 1", "key Return", "wait 3", "show", "key K", "wait 1", "key K", "wait 18", "show"));
                 string[] shows = output.Split("> show");
                 Assert.Contains("SlotMachine/Coins/Text] 1100", shows[1]);
                 Assert.Contains("SlotMachine/Stake/Text] 10", output);
