@@ -44,7 +44,7 @@ namespace GarviTor.GameServer
 
         /// <summary>
         /// LandRewardAddGetRewardRequest 389: gives the next day's gift (coins or gold) and answers
-        /// 390 (1, gift id), then the role property with the amounts added; a gift already taken
+        /// 390 (1, gift id), then the role property with the new balance; a gift already taken
         /// today (or a full month) is refused with 390 (0, 0).
         /// </summary>
         [Handles(NetPacketDef.LandRewardAddGetRewardRequest)]
