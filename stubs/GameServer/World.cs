@@ -33,6 +33,11 @@ namespace GarviTor.GameServer
         public Dictionary<uint, List<string>> DailyTaskNames = new Dictionary<uint, List<string>>();
 
         /// <summary>
+        /// The day DailyTaskNames counts (a new day starts it again).
+        /// </summary>
+        public DateTime DailyTaskDay = DateTime.Today;
+
+        /// <summary>
         /// Achievement id -> time it was got (Unix seconds); absent = not got.
         /// </summary>
         public Dictionary<uint, ulong> Achieved = new Dictionary<uint, ulong>();

@@ -28,13 +28,18 @@ namespace GarviTor.Tests
         {
             using (GameRun run = new GameRun())
             {
-                Alice(run).DailyTaskNames[1] = new List<string> { "bob", "carol" };
-                string output = run.Play(InHouse("key J", "wait 1", "click MenuMission", "wait 1", "show"));
+                Account alice = Alice(run);
+                alice.DailyTaskNames[1] = new List<string> { "bob", "carol" };
+                string[] lines = InHouse("key J", "wait 1", "click MenuMission", "wait 1", "show");
+                string output = run.Play(lines);
                 Assert.Contains("/Task1/Row/Desc] 在广场找到三个宝箱", output);
                 Assert.Contains("/Task1/Row/Progress] 2/3", output);
                 Assert.Contains("/Task1/Row/Reward] 50", output);
                 Assert.Contains("/Task2/Row/Progress] 0/5", output);
                 Assert.Contains("TaskList(Clone)/Page] (1/1)", output);
+                // Those were yesterday's: a new day starts the tasks again.
+                alice.DailyTaskDay = System.DateTime.Today.AddDays(-1);
+                Assert.Contains("/Task1/Row/Progress] 0/3", run.Play(lines));
             }
         }
 

@@ -175,6 +175,7 @@ namespace GarviTor.GameServer
             {
                 return;
             }
+            StartDailyTasksToday(session.Account);
             List<DailyTaskDef> tasks = World.Data.DailyTasks;
             SerialStream reply = Wire.NewBody().Int(tasks.Count);
             foreach (DailyTaskDef task in tasks)

@@ -50,6 +50,7 @@ namespace GarviTor.GameServer
             {
                 return false;
             }
+            StartDailyTasksToday(session.Account);
             List<string> names;
             if (!session.Account.DailyTaskNames.TryGetValue(taskID, out names))
             {
@@ -78,6 +79,18 @@ namespace GarviTor.GameServer
                 AchievementEvent(session, "greet");
             }
             return true;
+        }
+
+        /// <summary>
+        /// On the first call of a new day the daily tasks start again (no names counted).
+        /// </summary>
+        internal static void StartDailyTasksToday(Account account)
+        {
+            if (account.DailyTaskDay != DateTime.Today)
+            {
+                account.DailyTaskNames.Clear();
+                account.DailyTaskDay = DateTime.Today;
+            }
         }
 
         /// <summary>
