@@ -113,10 +113,14 @@ namespace GarviTor.Tests
         {
             using (GameRun run = new GameRun())
             {
-                Alice(run).Achieved[2] = 1700000000;
-                string output = run.Play(InHouse("show"));
-                Assert.Contains("/MedalWall/Medals/Medal_001(Clone)/Name] 社交达人", output);
-                Assert.DoesNotContain("常客", output);
+                Account alice = Alice(run);
+                alice.Achieved[2] = 1700000000;
+                // Twelve seconds short of the ten hours online the regular medal wants.
+                alice.AchieveProgress[3] = 36000 - 12;
+                string[] shows = run.Play(InHouse("show", "wait 60", "show")).Split("> show");
+                Assert.Contains("/MedalWall/Medals/Medal_001(Clone)/Name] 社交达人", shows[1]);
+                Assert.DoesNotContain("常客", shows[1]);
+                Assert.Contains("/MedalWall/Medals/Medal_002(Clone)/Name] 常客", shows[2]);
             }
         }
 

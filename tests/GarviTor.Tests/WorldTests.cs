@@ -128,6 +128,10 @@ namespace GarviTor.Tests
             {
                 Account alice = InSquare(run, "alice", "Alice", 20, 0);
                 InSquare(run, "bob", "Bob", 20, 4);
+                // Yesterday's five greetings, nine in all so far.
+                alice.DailyTaskNames[World.GreetTaskID] = new List<string> { "C1", "C2", "C3", "C4", "C5" };
+                alice.DailyTaskDay = System.DateTime.Today.AddDays(-1);
+                alice.AchieveProgress[2] = 9;
                 // Bob, four steps ahead of Alice, is there first, steps forward a little later on, and goes.
                 System.Threading.Tasks.Task<string> bob = Task.Run(() => run.Play(InWorld("bob", "wait 18", "key UpArrow 0.5", "wait 12")));
                 SpinWait.SpinUntil(() => InScene(run, "bob") || bob.IsCompleted, 60000);
@@ -135,8 +139,10 @@ namespace GarviTor.Tests
                 bob.Wait();
                 string[] shows = Shows(output);
                 Assert.Contains("/Bob/StatusBar(Clone)/NameUI/Name] Bob", shows[1]);
-                // The greeting counts for the daily task; Bob's step reaches Alice's copy of him.
+                // The greeting counts for today's task and is the social medal's tenth; Bob's step
+                // reaches Alice's copy of him.
                 Assert.Equal(new[] { "Bob" }, alice.DailyTaskNames[World.GreetTaskID]);
+                Assert.True(alice.Achieved.ContainsKey(2));
                 Assert.Contains("SYNC! speed:4", output);
                 Assert.DoesNotContain("/Bob/", shows[3]);
             }

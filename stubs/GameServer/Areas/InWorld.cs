@@ -46,6 +46,11 @@ namespace GarviTor.GameServer
             string name = request.strValue ?? string.Empty;
             Account target = World.FindAccountByCharacter(name);
             bool ok = target != null && target != account && CountDailyTask(session, World.GreetTaskID, name);
+            // Every greeting of another character counts for the "greet" achievements.
+            if (target != null && target != account)
+            {
+                AchievementEvent(session, "greet");
+            }
             List<string> names;
             account.DailyTaskNames.TryGetValue(World.GreetTaskID, out names);
             int count = names != null ? names.Count : 0;

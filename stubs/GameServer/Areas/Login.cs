@@ -33,6 +33,10 @@ namespace GarviTor.GameServer
             reply.m_nServerTime = Wire.UnixSeconds();
             session.Pings++;
             session.Send(reply);
+            if (session.Account != null)
+            {
+                CountTimeOnline(session);
+            }
         }
 
         [Handles(NetPacketDef.VerifyVersion)]

@@ -30,6 +30,15 @@ namespace GarviTor.GameServer
         public Dictionary<uint, uint> AchieveProgress = new Dictionary<uint, uint>();
     }
 
+    public partial class ClientSession
+    {
+        /// <summary>
+        /// The time online is counted up to here (CountTimeOnline); null before the first ping
+        /// of the log-in.
+        /// </summary>
+        public DateTime? OnlineCountedTo;
+    }
+
     public partial class World
     {
         private readonly Dictionary<string, Dictionary<string, uint>> records = new Dictionary<string, Dictionary<string, uint>>();

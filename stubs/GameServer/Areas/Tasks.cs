@@ -40,8 +40,7 @@ namespace GarviTor.GameServer
         /// Counts a name for a daily task of the session's account and tells the client
         /// (DoDailyTask with result 1); the task's gold is given when its count is reached. False
         /// (nothing sent) for an unknown task, a task already done, or a name already counted.
-        /// Also called for greetings (EDailyTask.TaskType_NpcGreet), which move on the "greet"
-        /// achievements.
+        /// Also called for greetings (EDailyTask.TaskType_NpcGreet).
         /// </summary>
         internal bool CountDailyTask(ClientSession session, uint taskID, string name)
         {
@@ -74,10 +73,6 @@ namespace GarviTor.GameServer
                 session.Account.Gold += (int)task.Gold;
                 SendRoleProperty(session, 0, 0);
             }
-            if (taskID == (uint)EDailyTask.TaskType_NpcGreet)
-            {
-                AchievementEvent(session, "greet");
-            }
             return true;
         }
 
@@ -94,10 +89,10 @@ namespace GarviTor.GameServer
         }
 
         /// <summary>
-        /// Moves on the count achievements an event belongs to (Data/achievement_events.txt);
-        /// one that reaches its parameter is finished.
+        /// Moves on the count and time achievements an event belongs to
+        /// (Data/achievement_events.txt) by the amount; one that reaches its parameter is finished.
         /// </summary>
-        internal void AchievementEvent(ClientSession session, string gameEvent)
+        internal void AchievementEvent(ClientSession session, string gameEvent, uint amount = 1)
         {
             foreach (uint id in World.Data.AchievementsFor(gameEvent))
             {
@@ -108,12 +103,27 @@ namespace GarviTor.GameServer
                 }
                 uint got;
                 session.Account.AchieveProgress.TryGetValue(id, out got);
-                got++;
+                got += amount;
                 session.Account.AchieveProgress[id] = got;
                 if (got >= a.m_dwAchieveParameter)
                 {
                     FinishAchievement(session, a);
                 }
+            }
+        }
+
+        /// <summary>
+        /// On each ping: the whole seconds of the server's clock since the last count (or since
+        /// the first ping of the log-in) move on the "online" achievements.
+        /// </summary>
+        internal void CountTimeOnline(ClientSession session)
+        {
+            DateTime now = DateTime.Now;
+            uint seconds = session.OnlineCountedTo == null ? 0u : (uint)(now - session.OnlineCountedTo.Value).TotalSeconds;
+            session.OnlineCountedTo = session.OnlineCountedTo == null ? now : session.OnlineCountedTo.Value.AddSeconds(seconds);
+            if (seconds > 0)
+            {
+                AchievementEvent(session, "online", seconds);
             }
         }
 
