@@ -139,9 +139,9 @@ namespace GarviTor.Tests
                 bob.Wait();
                 string[] shows = Shows(output);
                 Assert.Contains("/Bob/StatusBar(Clone)/NameUI/Name] Bob", shows[1]);
-                // The greeting counts for today's task and is the social medal's tenth; Bob's step
-                // reaches Alice's copy of him.
+                // The greeting counts for the daily task; Bob's step reaches Alice's copy of him.
                 Assert.Equal(new[] { "Bob" }, alice.DailyTaskNames[World.GreetTaskID]);
+                // Today's first greeting is the social medal's tenth.
                 Assert.True(alice.Achieved.ContainsKey(2));
                 Assert.Contains("SYNC! speed:4", output);
                 Assert.DoesNotContain("/Bob/", shows[3]);
