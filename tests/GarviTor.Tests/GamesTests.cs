@@ -84,6 +84,8 @@ namespace GarviTor.Tests
                 Assert.DoesNotContain("GameResult(Clone)/Root/Money]", output);
                 Assert.Equal(800, alice.Money);
                 Assert.Null(Record(run, 1, 2, "alice"));
+                // Quitting at the result: log-in lands in the hall, not in the maze that is over.
+                Assert.Contains("level JiaNianHua_001", run.Play(LogIn("alice")));
             }
         }
 

@@ -90,7 +90,21 @@ namespace GarviTor.GameServer
             }
             else
             {
+                LandAtLogIn(account.Character);
                 SendEnterLastScene(session);
+            }
+        }
+
+        /// <summary>
+        /// A game level is not kept as the place to return to: log-in lands in the carnival hall,
+        /// where the games are entered, at its spawn point.
+        /// </summary>
+        private static void LandAtLogIn(CharacterInfo c)
+        {
+            if (c.nSceneID > (uint)Manager.GameSceneType.SquearMax && c.nSceneID < (uint)Manager.GameSceneType.PrivateCinema)
+            {
+                c.nSceneID = (uint)Manager.GameSceneType.SquareCarnivalHall;
+                c.bResetPos = true;
             }
         }
 
