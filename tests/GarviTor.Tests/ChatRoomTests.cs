@@ -87,6 +87,8 @@ namespace GarviTor.Tests
                 // Bob spoke: Alice hears it, and is shown who speaks.
                 Assert.Matches("=================StartPlay.*\\.wav", output);
                 Assert.Contains("Head/UIPos/SendVoice/Name] Bob", output);
+                // Both quit in the room: log-in lands in the gate square, where the room's Leave goes.
+                Assert.Contains("level WangGuoDaMenGC", run.Play(EnterGameTests.InHouse("bob", "pw")));
             }
         }
     

@@ -96,14 +96,20 @@ namespace GarviTor.GameServer
         }
 
         /// <summary>
-        /// A game level is not kept as the place to return to: log-in lands in the carnival hall,
-        /// where the games are entered, at its spawn point.
+        /// A game level or a chat room is not kept as the place to return to: log-in lands in the
+        /// carnival hall, where the games are entered, or in the kingdom gate square, where a
+        /// room's Leave goes, at its spawn point.
         /// </summary>
         private static void LandAtLogIn(CharacterInfo c)
         {
             if (c.nSceneID > (uint)Manager.GameSceneType.SquearMax && c.nSceneID < (uint)Manager.GameSceneType.PrivateCinema)
             {
                 c.nSceneID = (uint)Manager.GameSceneType.SquareCarnivalHall;
+                c.bResetPos = true;
+            }
+            else if (c.nSceneID >= (uint)Manager.GameSceneType.ChatRoom_DynamicScene && c.nSceneID < (uint)Manager.GameSceneType.ChatRoom_DynamicSceneMax)
+            {
+                c.nSceneID = (uint)Manager.GameSceneType.SquareKingdomGate;
                 c.bResetPos = true;
             }
         }
