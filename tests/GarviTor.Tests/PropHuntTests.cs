@@ -58,6 +58,9 @@ namespace GarviTor.Tests
                 Assert.Equal(World.DmmObserver, bob.Node.GroupN);
                 Assert.Equal(0, bob.Node.Hp);
                 Assert.Equal(World.DmmEnd, round.State);
+                // Alice has quit: the round is removed, and Bob goes back to the main city.
+                SpinWait.SpinUntil(() => !run.Server.World.DmmRounds.Contains(round), 5000);
+                Assert.Equal((uint)GameSceneType.SquareMainCity, bob.Account.Character.nSceneID);
             }
         }
 
@@ -106,6 +109,8 @@ namespace GarviTor.Tests
                 Assert.Contains("GroupN:1", output);
                 Assert.Contains("[GUI] 玩家人数 1", output.Split("> show")[1]);
                 Assert.DoesNotContain("怪物们开始躲藏", output);
+                // She quit in the round: log-in lands in the main city.
+                Assert.Contains("level GC_ZhuChangJing", run.Play(OnSquare().Take(4).ToArray()));
             }
         }
 

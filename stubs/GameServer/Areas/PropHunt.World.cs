@@ -146,13 +146,31 @@ namespace GarviTor.GameServer
             return round;
         }
 
+        /// <summary>
+        /// A removed round's players still placed in it go back to the main city.
+        /// </summary>
         internal void RemoveDmmRound(DmmRound round)
         {
             dmmRounds.Remove(round);
+            round.Members.ForEach(m => DmmToMainCity(round, m));
             if (dmmRounds.Count == 0 && dmmTimer != null)
             {
                 dmmTimer.Dispose();
                 dmmTimer = null;
+            }
+        }
+
+        /// <summary>
+        /// A character still placed in the round's level goes back to the main city's spawn point,
+        /// as name-tag players go back to the cliff (ExitTofb).
+        /// </summary>
+        internal static void DmmToMainCity(DmmRound round, DmmMember member)
+        {
+            CharacterInfo c = member.Account.Character;
+            if (c.nSceneID == round.SceneType)
+            {
+                c.nSceneID = (uint)Manager.GameSceneType.SquareMainCity;
+                c.bResetPos = true;
             }
         }
 

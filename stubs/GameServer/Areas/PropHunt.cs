@@ -254,12 +254,14 @@ namespace GarviTor.GameServer
         }
 
         /// <summary>
-        /// The player leaves the round (the others get the count); an empty round closes, a round
-        /// without hiders or hunters ends.
+        /// The player leaves the round (the others get the count; a character still placed in the
+        /// round goes back to the main city); an empty round closes, a round without hiders or
+        /// hunters ends.
         /// </summary>
         private void ExitDmm(DmmRound round, DmmMember member)
         {
             round.Members.Remove(member);
+            World.DmmToMainCity(round, member);
             if (!round.Members.Exists(m => !m.Bot))
             {
                 World.RemoveDmmRound(round);
