@@ -96,13 +96,13 @@ namespace GarviTor.GameServer
         }
 
         /// <summary>
-        /// A game level or a chat room is not kept as the place to return to: log-in lands in the
-        /// carnival hall, where the games are entered, or in the kingdom gate square, where a
-        /// room's Leave goes, at its spawn point.
+        /// An escape or treasure maze (its round begins when paid at the door) or a chat room is not
+        /// kept as the place to return to: log-in lands in the carnival hall, where the mazes are
+        /// entered, or in the kingdom gate square, where a room's Leave goes, at its spawn point.
         /// </summary>
         private static void LandAtLogIn(CharacterInfo c)
         {
-            if (c.nSceneID > (uint)Manager.GameSceneType.SquearMax && c.nSceneID < (uint)Manager.GameSceneType.PrivateCinema)
+            if (c.nSceneID >= (uint)Manager.GameSceneType.GameMazeRunEasy && c.nSceneID <= (uint)Manager.GameSceneType.GameMazeTreasureHard)
             {
                 c.nSceneID = (uint)Manager.GameSceneType.SquareCarnivalHall;
                 c.bResetPos = true;
