@@ -115,9 +115,10 @@ namespace GarviTor.Tests
             {
                 Account alice = Alice(run);
                 alice.Achieved[2] = 1700000000;
-                // Twelve seconds short of the ten hours online the regular medal wants.
-                alice.AchieveProgress[3] = 36000 - 12;
-                string[] shows = run.Play(InHouse("show", "wait 60", "show")).Split("> show");
+                // Twenty seconds (server clock) short of the ten hours online the regular medal wants;
+                // 75 s of game time are 25 s of the clock.
+                alice.AchieveProgress[3] = 36000 - 20;
+                string[] shows = run.Play(InHouse("show", "wait 75", "show")).Split("> show");
                 Assert.Contains("/MedalWall/Medals/Medal_001(Clone)/Name] 社交达人", shows[1]);
                 Assert.DoesNotContain("常客", shows[1]);
                 Assert.Contains("/MedalWall/Medals/Medal_002(Clone)/Name] 常客", shows[2]);
