@@ -119,10 +119,15 @@ namespace GarviTor.GameServer
         internal void CountTimeOnline(ClientSession session)
         {
             DateTime now = DateTime.Now;
-            uint seconds = session.OnlineCountedTo == null ? 0u : (uint)(now - session.OnlineCountedTo.Value).TotalSeconds;
-            session.OnlineCountedTo = session.OnlineCountedTo == null ? now : session.OnlineCountedTo.Value.AddSeconds(seconds);
+            if (session.OnlineCountedTo == null)
+            {
+                session.OnlineCountedTo = now;
+                return;
+            }
+            uint seconds = (uint)(now - session.OnlineCountedTo.Value).TotalSeconds;
             if (seconds > 0)
             {
+                session.OnlineCountedTo = session.OnlineCountedTo.Value.AddSeconds(seconds);
                 AchievementEvent(session, "online", seconds);
             }
         }
