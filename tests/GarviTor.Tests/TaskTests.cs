@@ -28,13 +28,18 @@ namespace GarviTor.Tests
         {
             using (GameRun run = new GameRun())
             {
-                Alice(run).DailyTaskNames[1] = new List<string> { "bob", "carol" };
-                string output = run.Play(InHouse("key J", "wait 1", "click MenuMission", "wait 1", "show"));
+                Account alice = Alice(run);
+                alice.DailyTaskNames[1] = new List<string> { "bob", "carol" };
+                string[] lines = InHouse("key J", "wait 1", "click MenuMission", "wait 1", "show");
+                string output = run.Play(lines);
                 Assert.Contains("/Task1/Row/Desc] 在广场找到三个宝箱", output);
                 Assert.Contains("/Task1/Row/Progress] 2/3", output);
                 Assert.Contains("/Task1/Row/Reward] 50", output);
                 Assert.Contains("/Task2/Row/Progress] 0/5", output);
                 Assert.Contains("TaskList(Clone)/Page] (1/1)", output);
+                // Those were yesterday's: a new day starts the tasks again.
+                alice.DailyTaskDay = System.DateTime.Today.AddDays(-1);
+                Assert.Contains("/Task1/Row/Progress] 0/3", run.Play(lines));
             }
         }
 
@@ -108,10 +113,15 @@ namespace GarviTor.Tests
         {
             using (GameRun run = new GameRun())
             {
-                Alice(run).Achieved[2] = 1700000000;
-                string output = run.Play(InHouse("show"));
-                Assert.Contains("/MedalWall/Medals/Medal_001(Clone)/Name] 社交达人", output);
-                Assert.DoesNotContain("常客", output);
+                Account alice = Alice(run);
+                alice.Achieved[2] = 1700000000;
+                // Twenty seconds (server clock) short of the ten hours online the regular medal wants;
+                // 75 s of game time are 25 s of the clock.
+                alice.AchieveProgress[3] = 36000 - 20;
+                string[] shows = run.Play(InHouse("show", "wait 75", "show")).Split("> show");
+                Assert.Contains("/MedalWall/Medals/Medal_001(Clone)/Name] 社交达人", shows[1]);
+                Assert.DoesNotContain("常客", shows[1]);
+                Assert.Contains("/MedalWall/Medals/Medal_002(Clone)/Name] 常客", shows[2]);
             }
         }
 

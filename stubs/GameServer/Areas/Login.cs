@@ -33,6 +33,10 @@ namespace GarviTor.GameServer
             reply.m_nServerTime = Wire.UnixSeconds();
             session.Pings++;
             session.Send(reply);
+            if (session.Account != null)
+            {
+                CountTimeOnline(session);
+            }
         }
 
         [Handles(NetPacketDef.VerifyVersion)]
@@ -86,7 +90,27 @@ namespace GarviTor.GameServer
             }
             else
             {
+                LandAtLogIn(account.Character);
                 SendEnterLastScene(session);
+            }
+        }
+
+        /// <summary>
+        /// An escape or treasure maze (its round begins when paid at the door) or a chat room is not
+        /// kept as the place to return to: log-in lands in the carnival hall, where the mazes are
+        /// entered, or in the kingdom gate square, where a room's Leave goes, at its spawn point.
+        /// </summary>
+        private static void LandAtLogIn(CharacterInfo c)
+        {
+            if (c.nSceneID >= (uint)Manager.GameSceneType.GameMazeRunEasy && c.nSceneID <= (uint)Manager.GameSceneType.GameMazeTreasureHard)
+            {
+                c.nSceneID = (uint)Manager.GameSceneType.SquareCarnivalHall;
+                c.bResetPos = true;
+            }
+            else if (c.nSceneID >= (uint)Manager.GameSceneType.ChatRoom_DynamicScene && c.nSceneID < (uint)Manager.GameSceneType.ChatRoom_DynamicSceneMax)
+            {
+                c.nSceneID = (uint)Manager.GameSceneType.SquareKingdomGate;
+                c.bResetPos = true;
             }
         }
 
