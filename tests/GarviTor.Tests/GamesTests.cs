@@ -280,12 +280,13 @@ namespace GarviTor.Tests
         {
             using (GameRun run = new GameRun())
             {
-                // Face 1 twice: 20. The light stops on face 1, which pays 2 times its stake.
+                // Face 1 twice: 20. The light stops on face 1, which pays 2 times its stake ("+40").
                 Account alice = Player(run, "alice");
                 run.Server.World.GameDraws.Enqueue(1);
                 string output = run.Play(CubeRound("key K", "wait 0.5", "key K", "wait 0.5"));
                 Assert.Contains("MysteryCube/Face1/Stake/Text] 20", output);
                 Assert.Contains("MysteryCube/Play/Coins/Text] 1020", output);
+                Assert.Contains("FloatingText(Clone)/Text] +40", output);
                 Assert.Equal(1000 - 20 + 40, alice.Money);
             }
         }

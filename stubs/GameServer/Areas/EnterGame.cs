@@ -24,7 +24,7 @@ namespace GarviTor.GameServer
         /// <summary>
         /// The balance; the last two values are the friend share of a gain (the client shows the
         /// gain less the share, and the share as "Friend +N"): 0 where there is none. The slot
-        /// machine's coins (OnGetAllMoneyLHJ) follow the money.
+        /// machine's and the cube's coins (OnGetAllMoneyLHJ, OnGetAllMoneySGJ) follow the money.
         /// </summary>
         internal void SendRoleProperty(ClientSession session, int addedMoney, int addedGold)
         {
@@ -35,6 +35,7 @@ namespace GarviTor.GameServer
             reply.nAddGold = addedGold;
             session.Send(reply);
             SendCoins(session, NetPacketDef.OnGetAllMoneyLHJ);
+            SendCoins(session, NetPacketDef.OnGetAllMoneySGJ);
         }
 
         /// <summary>

@@ -232,7 +232,7 @@ namespace GarviTor.GameServer
             }
             session.PendingCubeWin = win;
             session.Send(reply);
-            SendCoins(session, NetPacketDef.OnGetAllMoneySGJ);
+            SendRoleProperty(session, 0, 0);
         }
 
         private const int SGJFaces = 8;
