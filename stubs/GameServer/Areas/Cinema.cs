@@ -72,7 +72,7 @@ namespace GarviTor.GameServer
                 }
                 session.Account.Money -= p.Movie.nPrice;
                 p.Tickets.Add(c.strCharacterName);
-                SendRoleProperty(session, 0, 0);
+                SendRoleProperty(session);
             }
             EnterCinemaHall(session);
         }
@@ -255,7 +255,7 @@ namespace GarviTor.GameServer
                 }
                 inviter.Money -= p.Movie.nPrice;
                 p.Tickets.Add(c.strCharacterName);
-                SendRoleProperty(inviterSession, 0, 0);
+                SendRoleProperty(inviterSession);
             }
             inviterSession.Send(CinemaAnswer(1, c.strCharacterName));
             session.Send(CinemaAnswer(12, inviter.Character.strCharacterName));

@@ -18,21 +18,19 @@ namespace GarviTor.GameServer
             {
                 return;
             }
-            SendRoleProperty(session, 0, 0);
+            SendRoleProperty(session);
         }
 
         /// <summary>
-        /// The balance; the last two values are the friend share of a gain (the client shows the
-        /// gain less the share, and the share as "Friend +N"): 0 where there is none. The slot
-        /// machine's and the cube's coins (OnGetAllMoneyLHJ, OnGetAllMoneySGJ) follow the money.
+        /// The balance. The last two values are the friend share of a gain (the client shows the
+        /// gain less the share, and the share as "Friend +N"), left 0: nothing here is shared. The
+        /// slot machine's and the cube's coins (OnGetAllMoneyLHJ, OnGetAllMoneySGJ) follow the money.
         /// </summary>
-        internal void SendRoleProperty(ClientSession session, int addedMoney, int addedGold)
+        internal void SendRoleProperty(ClientSession session)
         {
             NetPacket_RoleProperty_Response reply = new NetPacket_RoleProperty_Response((ushort)NetPacketDef.RolePropertyResponse);
             reply.nMoney = session.Account.Money;
             reply.nGold = session.Account.Gold;
-            reply.nAddMoney = addedMoney;
-            reply.nAddGold = addedGold;
             session.Send(reply);
             SendCoins(session, NetPacketDef.OnGetAllMoneyLHJ);
             SendCoins(session, NetPacketDef.OnGetAllMoneySGJ);

@@ -66,7 +66,7 @@ namespace GarviTor.GameServer
                 won, round.Maze.strDesc, won ? round.Maze.nReward : 0, sortID, 2);
             if (won)
             {
-                SendRoleProperty(session, 0, 0);
+                SendRoleProperty(session);
             }
         }
 
@@ -89,7 +89,7 @@ namespace GarviTor.GameServer
             NetPacket_Int reply = new NetPacket_Int((ushort)NetPacketDef.MazeOpenChestResponse);
             reply.nValue = MazeChestMoney;
             session.Send(reply);
-            SendRoleProperty(session, 0, 0);
+            SendRoleProperty(session);
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace GarviTor.GameServer
             session.PendingSlotWin = request.nValue * index;
             reply.nSecond = index;
             session.Send(reply);
-            SendRoleProperty(session, 0, 0);
+            SendRoleProperty(session);
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace GarviTor.GameServer
             }
             session.PendingCubeWin = win;
             session.Send(reply);
-            SendRoleProperty(session, 0, 0);
+            SendRoleProperty(session);
         }
 
         private const int SGJFaces = 8;
@@ -259,7 +259,7 @@ namespace GarviTor.GameServer
             if (win > 0)
             {
                 session.Account.Money += win;
-                SendRoleProperty(session, 0, 0);
+                SendRoleProperty(session);
             }
         }
 

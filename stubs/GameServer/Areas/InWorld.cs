@@ -104,7 +104,7 @@ namespace GarviTor.GameServer
                 other.Send(NetPacketDef.ActiveRefreshBox, Wire.NewBody().Int(0).Int(request.nValue));
             }
             session.Account.Money += World.ActiveBoxMoney;
-            SendRoleProperty(session, 0, 0);
+            SendRoleProperty(session);
         }
     }
 }

@@ -66,7 +66,7 @@ namespace GarviTor.GameServer
             a.Money += item.nMoney;
             a.Gold += item.nGold;
             session.Send(NetPacketDef.LandRewardAddGetRewardResponse, Wire.NewBody().Int(1).Int((int)item.nGiftID));
-            SendRoleProperty(session, 0, 0);
+            SendRoleProperty(session);
         }
     }
 }

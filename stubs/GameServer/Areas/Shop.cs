@@ -186,7 +186,7 @@ namespace GarviTor.GameServer
                 bought += request.nBuyNum;
                 account.BoughtToday[goods.ID] = bought;
                 PutInWallet(session, goods.Item, request.nBuyNum);
-                SendRoleProperty(session, 0, 0);
+                SendRoleProperty(session);
             }
             NetPacket_StoreBuy reply = new NetPacket_StoreBuy((ushort)NetPacketDef.StoreBuy);
             reply.nGoodsID = request.nGoodsID;

@@ -71,7 +71,7 @@ namespace GarviTor.GameServer
             if (names.Count == task.Count)
             {
                 session.Account.Gold += (int)task.Gold;
-                SendRoleProperty(session, 0, 0);
+                SendRoleProperty(session);
             }
             return true;
         }

@@ -34,7 +34,7 @@ namespace GarviTor.GameServer
 
             SerialStream open = Wire.NewBody().Str(unlock.LevelName);
             session.Send(NetPacketDef.RefreshSceneOpen, open);
-            SendRoleProperty(session, 0, 0);
+            SendRoleProperty(session);
             return true;
         }
 
@@ -116,7 +116,7 @@ namespace GarviTor.GameServer
             session.Send(reply);
             if (reply.nFirst != 0)
             {
-                SendRoleProperty(session, 0, 0);
+                SendRoleProperty(session);
             }
         }
 
