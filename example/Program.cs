@@ -3,8 +3,7 @@
 // and takes the host's input as typed lines:
 //   type <object> <text>   the text of the UIInput on that object (the value of a UIPopupList)
 //   click <object>         an NGUI click on that object
-//   key <KeyCode> [seconds] presses and releases a key (holding it for the seconds given, a third
-//                          of that on the clock, which walking and turning go by)
+//   key <KeyCode> [seconds] presses and releases a key (holding it for the seconds given)
 //   wait <seconds>         lets the game run
 //   show                   prints the labels on screen and the popup lists (value and items)
 //   resume                 the app comes back to the front: the activity tells the controller
@@ -101,7 +100,7 @@ public static class Program
                             {
                                 held = key;
                                 waiting = float.Parse(words[2], CultureInfo.InvariantCulture);
-                                heldUntil = Clock.Elapsed.TotalMilliseconds + waiting * 1000 / 3;
+                                heldUntil = Clock.Elapsed.TotalMilliseconds + waiting * 1000;
                                 break;
                             }
                             Input.SetKey(key, false);
@@ -146,10 +145,9 @@ public static class Program
     static void Frame()
     {
         PlayerLoop.Step(FrameTime);
-        // Frames run three times faster than the clock, one every 1/90 s (a long frame is caught up
-        // on for at most 0.1 s), and the network keeps up. Walking and turning go by the clock, so a
-        // key held for a second of game time walks 4/3 units or turns 80/3 degrees.
-        frameDue = Math.Max(frameDue + 1000.0 / 90, Clock.Elapsed.TotalMilliseconds - 100);
+        // Frames keep the clock's pace, one every 1/30 s (a long frame is caught up on for at most
+        // 0.1 s), as in the player, so game time and the clock go together.
+        frameDue = Math.Max(frameDue + 1000.0 / 30, Clock.Elapsed.TotalMilliseconds - 100);
         Thread.Sleep(Math.Max((int)Math.Round(frameDue - Clock.Elapsed.TotalMilliseconds), 1));
     }
 

@@ -51,7 +51,7 @@ namespace GarviTor.Tests
             {
                 game.Type(lines);
                 game.Type("quit");
-                game.Exit(180000);
+                game.Exit(600000);
                 return game.Output;
             }
         }
@@ -142,7 +142,7 @@ namespace GarviTor.Tests
 
             public void Until(Func<bool> done)
             {
-                DateTime end = DateTime.Now.AddSeconds(60);
+                DateTime end = DateTime.Now.AddSeconds(120);
                 while (!done())
                 {
                     Assert.True(DateTime.Now < end, "timed out; the game printed:\n" + Output);

@@ -6,7 +6,7 @@ using GarviTor;
 using GarviTor.Net;
 using Xunit;
 
-[assembly: CollectionBehavior(MaxParallelThreads = 3)]
+[assembly: CollectionBehavior(MaxParallelThreads = 6)]
 
 namespace GarviTor.Tests
 {
