@@ -13,7 +13,7 @@ namespace GarviTor.Tests
     /// </summary>
     public class ChatRoomTests
     {
-        static readonly string[] ToTheChair = { "key W 6", "wait 6", "key K", "wait 2" };
+        static readonly string[] ToTheChair = { "key W 2", "wait 6", "key K", "wait 2" };
 
         static string[] Shows(string output)
         {
@@ -103,7 +103,7 @@ namespace GarviTor.Tests
                 Player(run, "Carol", 1, true);
                 Task<string> bobPlay = Invitee(run, "Bob", "InviteNo", false);
                 // Carol sits in a chat room of her own, so she answers "busy" by herself.
-                Task<string> carolPlay = Task.Run(() => run.Play(EnterGameTests.InHouse("carol", "pw", "key W 6", "wait 40")));
+                Task<string> carolPlay = Task.Run(() => run.Play(EnterGameTests.InHouse("carol", "pw", "key W 2", "wait 40")));
                 string[] shows = Shows(Alice(run, "wait 4", "click InvitePlayer", "wait 4", "show", "wait 4", "key DownArrow", "key DownArrow",
                     "click InvitePlayer", "wait 2", "show"));
                 Assert.Contains("Players/Unit2/Button] Carol", shows[1]);
@@ -139,7 +139,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = Player(run, "Alice", 1, true);
-                string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "key W 6", "wait 6", "key L", "wait 0.5", "show",
+                string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "key W 2", "wait 6", "key L", "wait 0.5", "show",
                     "click Continue", "wait 0.5", "key L", "wait 0.5", "click Continue", "wait 0.5", "key Return", "wait 0.5", "show", "key K", "wait 1",
                     "key L", "wait 0.5", "click Leave", "wait 6")));
                 Assert.Contains("ChatRoomPause(Clone)/Root/Text] 暂停", shows[1]);

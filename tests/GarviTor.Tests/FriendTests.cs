@@ -249,7 +249,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
-                string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "key LeftArrow 1.5", "wait 1", "show", "key Return", "wait 1", "show",
+                string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "key LeftArrow 0.5", "wait 1", "show", "key Return", "wait 1", "show",
                     "key K", "wait 3", "key RightArrow", "key Return", "wait 3")));
                 Assert.Contains("[/Board/UI/HostName] Alice的家", shows[1]);
                 Assert.DoesNotContain("AddFriend", shows[1]);
@@ -269,7 +269,7 @@ namespace GarviTor.Tests
                 bob.OwnerVoiceUrl = Upload(run, "welcome.wav");
                 alice.Character.nSceneID = bob.Character.nSceneID;
                 alice.Character.strScenePossession = "Bob";
-                string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "key LeftArrow 1.5", "wait 1", "show", "click Board/UI/ViewBoard/Buttons/Play",
+                string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "key LeftArrow 0.5", "wait 1", "show", "click Board/UI/ViewBoard/Buttons/Play",
                     "wait 3", "click Board/UI/ViewBoard/Buttons/AddFriend", "key Return", "wait 1", "key K", "wait 3")));
                 Assert.Contains("[/Board/UI/HostName] Bob的家", shows[1]);
                 Assert.Contains("Buttons/AddFriend] 加为好友", shows[1]);

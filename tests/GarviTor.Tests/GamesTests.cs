@@ -45,10 +45,10 @@ namespace GarviTor.Tests
         }
 
         // The hall's doors are on a ring 16 units out (turn 60 degrees = 2.25 s, walk 16 units = 12 s).
-        static readonly string[] EscapeDoor = { "key W 12" };
-        static readonly string[] TreasureDoor = { "key D 2.25", "key W 12" };
-        static readonly string[] HiveDoor = { "key A 2.25", "key W 12" };
-        static readonly string[] SwingDoor = { "key A 4.5", "key W 12" };
+        static readonly string[] EscapeDoor = { "key W 4" };
+        static readonly string[] TreasureDoor = { "key D 0.75", "key W 4" };
+        static readonly string[] HiveDoor = { "key A 0.75", "key W 4" };
+        static readonly string[] SwingDoor = { "key A 1.5", "key W 4" };
 
         static uint? Record(GameRun run, uint sortID, byte childType, string name)
         {
@@ -71,7 +71,7 @@ namespace GarviTor.Tests
                 // Hard escape maze (101: 200 to pay, 400 reward, 4 minutes). The guide and the
                 // countdown open; an arrow closes the guide; the exit is straight ahead.
                 Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
-                string output = run.Play(IntoGame(EscapeDoor, "Game2", "show", "key W", "key W 8", "wait 2", "show", "click Ranking", "wait 2", "show"));
+                string output = run.Play(IntoGame(EscapeDoor, "Game2", "show", "key W", "key W 2.667", "wait 2", "show", "click Ranking", "wait 2", "show"));
                 Assert.Contains("level MiGong_TaoSheng_2_001", output);
                 Assert.Contains("MazeGuide2(Clone)/Root/Text] 逃生迷宫: 在时间内走到出口", output);
                 Assert.Contains("MazeTime(Clone)/Root/Time] 03:5", output);
@@ -110,7 +110,7 @@ namespace GarviTor.Tests
                 // Easy treasure maze (200: 100 to pay, 200 reward): the chest ahead gives 50, the
                 // exit behind it ends the round with 50 as the score.
                 Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
-                string output = run.Play(IntoGame(TreasureDoor, "Game1", "key W", "key W 9", "wait 3", "show"));
+                string output = run.Play(IntoGame(TreasureDoor, "Game1", "key W", "key W 3", "wait 3", "show"));
                 Assert.Contains("level MiGong_DuoBao_1_001", output);
                 Assert.Contains("GameResult(Clone)/Root/Title] 寻宝迷宫", output);
                 Assert.Contains("Value/N0] 5", output);
@@ -141,7 +141,7 @@ namespace GarviTor.Tests
                 // The sign ahead: OK opens the trial, Start starts the timer and shows the goal
                 // behind the spawn area; reaching it shows the time (sort 5), Return stays.
                 Account alice = Player(run, "alice");
-                string output = run.Play(ToTower("key K", "wait 1", "show", "click Start", "wait 3", "show", "key S 8", "wait 2", "show",
+                string output = run.Play(ToTower("key K", "wait 1", "show", "click Start", "wait 3", "show", "key S 2.667", "wait 2", "show",
                     "click Return", "wait 2", "show"));
                 Assert.Contains("TongTian(Clone)/Root/Title] 通天塔", output);
                 Assert.Contains("TongTianTime(Clone)/Root/Time] 00:0", output);
@@ -162,7 +162,7 @@ namespace GarviTor.Tests
             {
                 Player(run, "alice");
                 run.Server.World.SetRecord(5, 1, "alice", 1);
-                string output = run.Play(ToTower("key K", "wait 1", "click Start", "wait 6", "key S 8", "wait 2", "show"));
+                string output = run.Play(ToTower("key K", "wait 1", "click Start", "wait 6", "key S 2.667", "wait 2", "show"));
                 Assert.Contains("History] 历史最高记录：00:00:01", output);
                 Assert.Equal(1u, Record(run, 5, 1, "alice"));
             }
@@ -198,7 +198,7 @@ namespace GarviTor.Tests
                 // + on the right twice: 40; back to Start; a losing result (0) keeps the stake.
                 Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
                 run.Server.World.GameDraws.Enqueue(0);
-                string output = run.Play(LogIn("alice", "key D 3.4", "key K", "wait 0.5", "key K", "wait 0.5", "key A 3.4", "key K", "wait 12", "show"));
+                string output = run.Play(LogIn("alice", "key D 1.133", "key K", "wait 0.5", "key K", "wait 0.5", "key A 1.133", "key K", "wait 12", "show"));
                 Assert.Contains("SlotMachine/Stake/Text] 40", output);
                 Assert.Contains("SlotMachine/Coins/Text] 960", output);
                 Assert.Equal(960, alice.Money);
@@ -226,7 +226,7 @@ namespace GarviTor.Tests
                 // The hive door is ahead-left in the hall (500: 200 to pay). In the maze one key
                 // lies behind the spawn area, three ahead, then the exit; Return goes to the hall.
                 Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
-                string output = run.Play(IntoGame(HiveDoor, "Game1", "show", "key W", "key S 6", "wait 1", "key W 17", "wait 1", "show",
+                string output = run.Play(IntoGame(HiveDoor, "Game1", "show", "key W", "key S 2", "wait 1", "key W 5.667", "wait 1", "show",
                     "click Return", "wait 6"));
                 Assert.Contains("level JNH_FengChaoMiGong_01", output);
                 Assert.Contains("MazeGuide3(Clone)/Root/Text] 疯潮迷宫", output);
@@ -243,7 +243,7 @@ namespace GarviTor.Tests
             {
                 // Only the three keys ahead: walking on past the door ends nothing.
                 Player(run, "alice", GameSceneType.GameCazyMaze);
-                string output = run.Play(LogIn("alice", "key W", "key W 14", "wait 1", "show"));
+                string output = run.Play(LogIn("alice", "key W", "key W 4.667", "wait 1", "show"));
                 Assert.Contains("Hive/Board/Clock] 00:", output);
                 Assert.DoesNotContain("CazyMazeGameResult(Clone)", output);
             }
@@ -272,7 +272,7 @@ namespace GarviTor.Tests
         /// </summary>
         static string[] CubeRound(params string[] stakeKeys)
         {
-            return ToTower(new[] { "key D 4.5" }.Concat(stakeKeys).Concat(new[] { "key D 2.25", "key K", "wait 10", "show" }).ToArray());
+            return ToTower(new[] { "key D 1.5" }.Concat(stakeKeys).Concat(new[] { "key D 0.75", "key K", "wait 10", "show" }).ToArray());
         }
 
         [Fact]
@@ -315,7 +315,7 @@ namespace GarviTor.Tests
             {
                 Account alice = Player(run, "alice");
                 alice.Money = 5;
-                string output = run.Play(ToTower("key D 4.5", "key K", "wait 0.5", "key D 2.25", "key K", "wait 1", "show"));
+                string output = run.Play(ToTower("key D 1.5", "key K", "wait 0.5", "key D 0.75", "key K", "wait 1", "show"));
                 Assert.Contains("] 你的极乐币不足!", output);
                 Assert.Equal(5, alice.Money);
             }
@@ -323,7 +323,7 @@ namespace GarviTor.Tests
 
         // The runner door stands in the gap between the treasure and shooter doors, beyond them:
         // from a place in that gap, turn right and walk in.
-        static readonly string[] RunnerDoor = { "key D 3.35", "key W 4" };
+        static readonly string[] RunnerDoor = { "key D 1.117", "key W 1.333" };
 
         static Account NearRunnerDoor(GameRun run)
         {

@@ -16,7 +16,7 @@ namespace GarviTor.Tests
     /// </summary>
     public class PropHuntTests
     {
-        static readonly string[] ToRound = { "key LeftArrow 6.75", "wait 1", "key K", "wait 10" };
+        static readonly string[] ToRound = { "key LeftArrow 2.25", "wait 1", "key K", "wait 10" };
 
         static string[] OnSquare(params string[] then)
         {

@@ -13,7 +13,7 @@ namespace GarviTor.Tests
     {
         // The player arrives in the main city -3..2 around the origin facing the shop's doorway;
         // 6 s of walking always reaches it.
-        static readonly string[] ToShopRoom = { "key W 6", "wait 2", "click EnterShop", "wait 8" };
+        static readonly string[] ToShopRoom = { "key W 2", "wait 2", "click EnterShop", "wait 8" };
 
         static string[] LogIn(string[] first, params string[] then)
         {
@@ -34,7 +34,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Player(run, GameSceneType.SquareMainCity);
-                string output = run.Play(LogIn(new[] { "key W 6", "wait 2", "show" }));
+                string output = run.Play(LogIn(new[] { "key W 2", "wait 2", "show" }));
                 Assert.Contains("Hot/Hot1/Name] 花束", output);
                 Assert.Contains("Hot/Hot3/OldPrice] 200", output);
                 Assert.Contains("Sale/Sale3/Name] 特价花束", output);
@@ -50,7 +50,7 @@ namespace GarviTor.Tests
                 Player(run, GameSceneType.SquareMainCity);
                 // The hot window one to the right shows 蛋糕, 水晶, 粉色上衣; the arrow keys go from
                 // "EnterShop" up to the middle tile, then right.
-                string output = run.Play(LogIn(new[] { "key W 6", "wait 2", "click Hot/Right", "key UpArrow", "key UpArrow",
+                string output = run.Play(LogIn(new[] { "key W 2", "wait 2", "click Hot/Right", "key UpArrow", "key UpArrow",
                     "key RightArrow", "show", "click EnterShop", "wait 8", "show" }));
                 string[] shows = output.Split("> show");
                 Assert.Contains("Hot/Hot3/Name] 粉色上衣", shows[1]);
@@ -115,7 +115,7 @@ namespace GarviTor.Tests
         // The holo map's shop marker is on the player's left in the main city: turning left by about 95
         // degrees (85..115 is enough from every spawn point) looks at it, OK opens the shop
         // (page 1: 花束 10, 蛋糕 40 once a day, 礼物盒 5000, 水晶 180 gold).
-        static readonly string[] ToHoloMapShop = { "key LeftArrow 3.6", "wait 1", "key K", "wait 2" };
+        static readonly string[] ToHoloMapShop = { "key LeftArrow 1.2", "wait 1", "key K", "wait 2" };
 
         [Fact]
         public void HoloMapShopBuysTheConfirmedGoodsIntoTheBackpack()
@@ -181,7 +181,7 @@ namespace GarviTor.Tests
                 // The dressing-room door is on the left in the own house; the faces are the free ones of
                 // the catalogue, first the player's, then the companion's. Item1 is selected on entering.
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
-                string output = run.Play(LogIn(new[] { "key LeftArrow 3.5", "key W 4", "wait 8", "show", "key RightArrow", "key Return", "wait 2",
+                string output = run.Play(LogIn(new[] { "key LeftArrow 1.167", "key W 1.333", "wait 8", "show", "key RightArrow", "key Return", "wait 2",
                     "show", "click Maid", "wait 2", "show", "click Item2", "wait 2", "key L", "wait 1", "show", "click Root/OK", "wait 8" }));
                 string[] shows = output.Split("> show");
                 Assert.Contains("Item1/Equip/Label] 已穿上", shows[1]);
@@ -206,7 +206,7 @@ namespace GarviTor.Tests
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 alice.Wallet(2).Add(new WalletSlot { Slot = 0, Item = run.Server.World.Data.FindItem(1), Count = 3 });
                 alice.Wallet(2).Add(new WalletSlot { Slot = 1, Item = run.Server.World.Data.FindItem(3), Count = 1 });
-                string[] shows = run.Play(LogIn(new[] { "wait 3", "key LeftArrow 0.75", "wait 1", "key K", "wait 2", "show",
+                string[] shows = run.Play(LogIn(new[] { "wait 3", "key LeftArrow 0.25", "wait 1", "key K", "wait 2", "show",
                     "click Item1/Icon", "wait 1", "show", "click Use", "wait 2", "show", "click Item2/Icon", "wait 1", "show",
                     "click Use", "wait 2", "key L", "wait 1", "key L", "wait 1", "key K", "wait 2", "show" })).Split("> show");
                 Assert.Contains("BackPack(Clone)/Page] (1/1)", shows[1]);
@@ -237,7 +237,7 @@ namespace GarviTor.Tests
                     alice.Wallet(2).Add(new WalletSlot { Slot = i, Item = run.Server.World.Data.FindItem(1), Count = i == 20 ? 7u : 3u });
                 }
                 string[] use = { "click Item1/Icon", "wait 1", "click Use", "wait 2", "show" };
-                string[] shows = run.Play(LogIn(new[] { "wait 3", "key LeftArrow 0.75", "wait 1", "key K", "wait 2", "show" }
+                string[] shows = run.Play(LogIn(new[] { "wait 3", "key LeftArrow 0.25", "wait 1", "key K", "wait 2", "show" }
                     .Concat(Enumerable.Repeat("key DownArrow", 20)).Concat(new[] { "wait 1", "show" }).Concat(use).ToArray(),
                     new[] { "key UpArrow", "wait 1", "show" }.Concat(use).ToArray()))
                     .Split("> show");

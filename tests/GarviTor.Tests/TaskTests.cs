@@ -212,7 +212,7 @@ namespace GarviTor.Tests
             {
                 Alice(run).DailyTaskNames[1] = new List<string> { "bob", "carol" };
                 // the house's daily-task board (寻宝, 3 finders) on the right: gaze + OK claims it
-                string output = run.Play(InHouse("wait 1", "key RightArrow 3.4", "key K", "wait 0.5", "click Sound(Clone)", "show",
+                string output = run.Play(InHouse("wait 1", "key RightArrow 1.133", "key K", "wait 0.5", "click Sound(Clone)", "show",
                     "wait 3", "key J", "wait 1", "click MenuMission", "wait 1", "show"));
                 string[] shows = output.Split("> show");
                 // the claim's effect makes its sound
@@ -240,8 +240,8 @@ namespace GarviTor.Tests
                 }
                 // the wall behind: the fourth medal of the top row, OK for its details, Back; then the
                 // next-page arrow at the row's right end
-                string output = run.Play(InHouse("wait 3", "key RightArrow 5.65", "key K", "wait 1", "show",
-                    "key L", "wait 1", "key RightArrow 0.85", "key K", "wait 1", "show"));
+                string output = run.Play(InHouse("wait 3", "key RightArrow 1.883", "key K", "wait 1", "show",
+                    "key L", "wait 1", "key RightArrow 0.283", "key K", "wait 1", "show"));
                 string[] shows = output.Split("> show");
                 Assert.Contains("AchieveInfo(Clone)/Name] 勋章12", shows[1]);
                 Assert.Contains("/Medals/Medal_001(Clone)/Name] 勋章20", shows[1]);
@@ -267,7 +267,7 @@ namespace GarviTor.Tests
                 run.Server.World.SetRecord(4, 0, "Bob", 900);
                 run.Server.World.SetRecord(4, 0, "Alice", 500);
                 // the turning board shows the next ranking on its back face after 10 s; walking off hides both
-                string output = run.Play(InHouse("show", "wait 11", "show", "key UpArrow 4", "wait 1", "show"));
+                string output = run.Play(InHouse("show", "wait 11", "show", "key UpArrow 1.333", "wait 1", "show"));
                 string[] shows = output.Split("> show");
                 Assert.Contains("/HistoryBoard/Board/Face1/Grid/Row1/Row/Record] 00:01:15", shows[1]);
                 Assert.Contains("/RunnerBoard/Board/Grid/Row1/Row/Name] Bob", shows[1]);

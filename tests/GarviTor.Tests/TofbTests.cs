@@ -22,7 +22,7 @@ namespace GarviTor.Tests
     [Collection("Tofb")]
     public class TofbTests
     {
-        static readonly string[] ToNormalArena = { "key LeftArrow 3.6", "wait 1", "key K", "wait 1", "show", "click Root/Enter", "wait 12" };
+        static readonly string[] ToNormalArena = { "key LeftArrow 1.2", "wait 1", "key K", "wait 1", "show", "click Root/Enter", "wait 12" };
 
         static string[] OnCliff(params string[][] then)
         {
@@ -115,7 +115,7 @@ namespace GarviTor.Tests
             using (GameRun run = Run())
             {
                 TofbMember boss = Rival(run, "Bob", 1, 1);
-                string output = run.Play(OnCliff(Lines("key LeftArrow 7.2", "wait 1", "key K", "wait 1", "show", "click Root/Enter", "wait 12",
+                string output = run.Play(OnCliff(Lines("key LeftArrow 2.4", "wait 1", "key K", "wait 1", "show", "click Root/Enter", "wait 12",
                     "show", "key K", "wait 1", "show", "key K", "wait 1", "show")));
                 string[] shows = output.Split("> show");
                 Assert.Contains("TOFBBossModeEnter(Clone)/Root/Enter] 进入活动", shows[1]);
@@ -137,7 +137,7 @@ namespace GarviTor.Tests
             {
                 run.Server.World.TofbBossTearInterval = 1;
                 TofbMember boss = Rival(run, "Bob", 1, 1);
-                string output = run.Play(OnCliff(Lines("key LeftArrow 7.2", "wait 1", "key K", "wait 1", "click Root/Enter", "wait 12",
+                string output = run.Play(OnCliff(Lines("key LeftArrow 2.4", "wait 1", "key K", "wait 1", "click Root/Enter", "wait 12",
                     "key K", "wait 6", "key K", "wait 6", "key K", "wait 1", "show")));
                 Assert.Contains("Success/Text] 胜利", output);
                 Assert.Equal(World.TofbDie, boss.Info.uState);
@@ -167,7 +167,7 @@ namespace GarviTor.Tests
             using (GameRun run = Run())
             {
                 run.Server.World.TofbOpen = false;
-                string output = run.Play(OnCliff(Lines("key LeftArrow 3.6", "wait 1", "key K", "wait 1", "show")));
+                string output = run.Play(OnCliff(Lines("key LeftArrow 1.2", "wait 1", "key K", "wait 1", "show")));
                 Assert.Contains("TOFBEnter(Clone)/Root/Tip] 活动尚未开启", output);
                 Assert.DoesNotContain("进入活动", output);
             }
@@ -183,7 +183,7 @@ namespace GarviTor.Tests
             {
                 run.Server.World.TofbChestCount = 0;
                 TofbMember bob = Rival(run, "Bob", 0, 1);
-                string output = run.Play(OnCliff(Lines("key LeftArrow 3.6", "wait 1", "key K", "wait 1", "click Root/Enter", "wait 5", "show", "wait 7",
+                string output = run.Play(OnCliff(Lines("key LeftArrow 1.2", "wait 1", "key K", "wait 1", "click Root/Enter", "wait 5", "show", "wait 7",
                     "key K", "wait 1", "show", "wait 3", "show", "key K", "wait 1", "show")));
                 string[] shows = output.Split("> show");
                 Assert.Contains("TOFBCampConfirm(Clone)/Root/Blue] 你是蓝方", shows[1]);

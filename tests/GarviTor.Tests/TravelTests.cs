@@ -83,7 +83,7 @@ namespace GarviTor.Tests
             {
                 // The carnival hall's portal to the main city is behind the spawn area (turn 180 degrees).
                 Account alice = Player(run, "alice", "Alice", (uint)GameSceneType.SquareCarnivalHall);
-                run.Play(LogIn("alice", "key D 6.75", "key W 12", "wait 5"));
+                run.Play(LogIn("alice", "key D 2.25", "key W 4", "wait 5"));
                 Assert.Equal((uint)GameSceneType.SquareMainCity, alice.Character.nSceneID);
             }
         }
@@ -94,7 +94,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = Player(run, "alice", "Alice", (uint)GameSceneType.SquareCarnivalHall);
-                string output = run.Play(LogIn("alice", "key W 12", "wait 2", "show", "click Game2", "wait 5"));
+                string output = run.Play(LogIn("alice", "key W 4", "wait 2", "show", "click Game2", "wait 5"));
                 Assert.Contains("] 夺命迷宫", output);
                 Assert.Contains("] 困难: 四分钟内逃出迷宫", output);
                 Assert.Equal(800, alice.Money);
@@ -109,7 +109,7 @@ namespace GarviTor.Tests
             {
                 Account alice = Player(run, "alice", "Alice", (uint)GameSceneType.SquareCarnivalHall);
                 alice.Money = 150;
-                string output = run.Play(LogIn("alice", "key W 12", "wait 2", "click Game2", "wait 0.5", "show", "wait 3"));
+                string output = run.Play(LogIn("alice", "key W 4", "wait 2", "click Game2", "wait 0.5", "show", "wait 3"));
                 Assert.Contains("] 金钱不足！", output);
                 Assert.Equal(150, alice.Money);
                 Assert.Equal((uint)GameSceneType.SquareCarnivalHall, alice.Character.nSceneID);

@@ -45,7 +45,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 CharacterInfo c = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1).Character;
-                run.Play(InWorld("alice", "key UpArrow 3", "wait 2"));
+                run.Play(InWorld("alice", "key UpArrow 1", "wait 2"));
                 // The house's spawn point is the origin, facing +z; the last sync carried the place.
                 Assert.True(c.fPosZ > 0.5f && System.Math.Abs(c.fPosX) < 0.1f, "at " + c.fPosX + " " + c.fPosZ);
                 Assert.False(c.bResetPos);
@@ -75,7 +75,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = InSquare(run, "alice", "Alice", 15, -2);
-                string[] shows = Shows(run.Play(InWorld("alice", "show", "key UpArrow 1.5", "wait 8", "show")));
+                string[] shows = Shows(run.Play(InWorld("alice", "show", "key UpArrow 0.5", "wait 8", "show")));
                 Assert.Equal(3, shows[1].Split("Gift(Clone)/Label] 宝箱").Length - 1);
                 Assert.Equal(2, shows[2].Split("Gift(Clone)/Label] 宝箱").Length - 1);
                 Assert.Equal(run.Server.World.Data.StartMoney + World.ActiveBoxMoney, alice.Money);
@@ -95,7 +95,7 @@ namespace GarviTor.Tests
                 System.Threading.Tasks.Task<string> watching = Task.Run(() => run.Play(InWorld("bob", "show", "wait 45", "show")));
                 SpinWait.SpinUntil(() => InScene(run, "bob") || watching.IsCompleted, 60000);
                 // Alice opens chest 0; walking through its place again gives nothing more.
-                run.Play(InWorld("alice", "key UpArrow 1.5", "wait 8", "key DownArrow 1.5", "wait 1", "key UpArrow 1.5", "wait 8"));
+                run.Play(InWorld("alice", "key UpArrow 0.5", "wait 8", "key DownArrow 0.5", "wait 1", "key UpArrow 0.5", "wait 8"));
                 string[] shows = Shows(watching.Result);
                 Assert.Equal(3, shows[1].Split("Gift(Clone)/Label] 宝箱").Length - 1);
                 Assert.Equal(2, shows[2].Split("Gift(Clone)/Label] 宝箱").Length - 1);
@@ -119,12 +119,12 @@ namespace GarviTor.Tests
                 {
                     int left = Counter(game, InWorld("alice", "show"));
                     Assert.InRange(left, 0, 29);
-                    game.Type("wait " + (left + 5), "key UpArrow 0.2", "wait 4.5", "key UpArrow 0.2", "wait 2");
+                    game.Type("wait " + (left + 5), "key UpArrow 0.067", "wait 4.5", "key UpArrow 0.067", "wait 2");
                     game.Until(() => alice.Character.fPosY > 4.9f);
                     game.Until(() => alice.Character.fPosY < 4.9f);
                     Assert.InRange(alice.Character.fPosY, 0.1f, 4.9f);
                     left = Counter(game, "show");
-                    game.Type("wait " + (left + 5), "key UpArrow 0.2");
+                    game.Type("wait " + (left + 5), "key UpArrow 0.067");
                     game.Until(() => alice.Character.fPosY > 4.9f);
                 }
             }
@@ -152,7 +152,7 @@ namespace GarviTor.Tests
                 alice.DailyTaskDay = System.DateTime.Today.AddDays(-1);
                 alice.AchieveProgress[2] = 9;
                 // Bob, four steps ahead of Alice, is there first, steps forward a little later on, and goes.
-                System.Threading.Tasks.Task<string> bob = Task.Run(() => run.Play(InWorld("bob", "wait 18", "key UpArrow 0.5", "wait 12")));
+                System.Threading.Tasks.Task<string> bob = Task.Run(() => run.Play(InWorld("bob", "wait 18", "key UpArrow 0.167", "wait 12")));
                 SpinWait.SpinUntil(() => InScene(run, "bob") || bob.IsCompleted, 60000);
                 string output = run.Play(InWorld("alice", "wait 2", "show", "key K", "wait 2", "key K", "wait 1", "show", "wait 20", "show"));
                 bob.Wait();
@@ -177,7 +177,7 @@ namespace GarviTor.Tests
                 run.Server.World.AddAccountWithCharacter("bob", "pw", "Bob", 1);
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 // The maid stands ahead-right of the spawn point.
-                string[] look = { "key RightArrow 0.5", "wait 1", "show" };
+                string[] look = { "key RightArrow 0.167", "wait 1", "show" };
                 string own = Shows(run.Play(InWorld("alice", look)))[1];
                 Assert.True(own.Contains("MaidUI(Clone)/Mask/Text] 主人，欢迎回家！") || own.Contains("MaidUI(Clone)/Mask/Text] 主人，今天过得好吗？"), own);
                 alice.Character.nSceneID = (uint)GameSceneType.HomeGirl1;
@@ -189,7 +189,7 @@ namespace GarviTor.Tests
 
         // Turning goes by the wall clock, which the start keeps at a third of game time: a held
         // Left/Right turns 80/3 degrees per game second. 3.4 s faces the house's task board on the right.
-        const string FaceTheBoard = "key RightArrow 3.4";
+        const string FaceTheBoard = "key RightArrow 1.133";
 
         [Fact]
         public void TheHouseBoardClaimsTheDailyTaskForThisHouse()
