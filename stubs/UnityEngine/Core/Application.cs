@@ -118,6 +118,9 @@ namespace UnityEngine
 
         public static int loadedLevel { get; private set; }
 
+        // Set once the first level is loaded; Unity sends OnLevelWasLoaded for the later loads only.
+        static bool s_FirstLevelLoaded;
+
         public static string loadedLevelName
         {
             get { return loadedLevel < levelNames.Count ? levelNames[loadedLevel] : ""; }
@@ -204,13 +207,18 @@ namespace UnityEngine
             {
                 op.m_Done = true;
             }
-            PlayerLoop.SendToAll("OnLevelWasLoaded", index);
+            if (s_FirstLevelLoaded)
+            {
+                PlayerLoop.SendToAll("OnLevelWasLoaded", index);
+            }
+            s_FirstLevelLoaded = true;
         }
 
         internal static void ResetState()
         {
             loadedLevel = 0;
             isLoadingLevel = false;
+            s_FirstLevelLoaded = false;
             quitRequested = false;
             populateLevel = null;
         }
