@@ -50,6 +50,7 @@ namespace GarviTor.Tests
             Assert.Equal(33, XDocument.Load(Suit).Root.Elements("item").Count());
             Assert.DoesNotContain("cannot ", output);
             Assert.DoesNotContain("Error:", output);
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
