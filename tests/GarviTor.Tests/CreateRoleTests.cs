@@ -13,9 +13,9 @@ namespace GarviTor.Tests
     {
         static string[] CreateRole(string account, params string[] keys)
         {
-            List<string> lines = new List<string> { "type UserName " + account, "type Password pw", "click Login/Panel/OK", "wait 3" };
+            List<string> lines = new List<string> { "type UserName " + account, "type Password pw", "click Login/Panel/OK", "wait 2" };
             lines.AddRange(keys);
-            lines.Add("wait 8");
+            lines.Add("wait 7");
             lines.Add("show");
             return lines.ToArray();
         }
@@ -69,7 +69,7 @@ namespace GarviTor.Tests
                 // Sex: to the man; hair: two on (left is next); head icon: the next icon.
                 string output = run.Play(CreateRole("dave", "key LeftArrow", "key DownArrow", "key LeftArrow", "key LeftArrow",
                     "key DownArrow", "key DownArrow", "key DownArrow", "key DownArrow", "key DownArrow", "key DownArrow", "key RightArrow",
-                    "key DownArrow", "key DownArrow", "key K", "wait 8"));
+                    "key DownArrow", "key DownArrow", "key K", "wait 3"));
                 Assert.DoesNotContain("GetAssetbundleFile", output);
                 Assert.Contains("level HomeMan_001", output);
                 CharacterInfo c = run.Server.World.FindAccount("dave").Character;
@@ -86,7 +86,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 run.Server.World.AddAccount("carol", "pw");
-                string output = run.Play(CreateRole("carol", Down(8, "key K", "wait 1", "show", "click Root/OK", "wait 3", "key DownArrow", "key K", "wait 8")));
+                string output = run.Play(CreateRole("carol", Down(8, "key K", "wait 1", "show", "click Root/OK", "wait 1", "key DownArrow", "key K")));
                 Assert.Contains("Root/Text] 请摘下眼镜，拍照或选择想要上传的头像", output);
                 Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.Combine(run.Media.Folder, "uploadsimage"), "*.png"));
                 Assert.Contains("level HomeGirl_001", output);

@@ -75,7 +75,7 @@ namespace GarviTor.Tests
             {
                 run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 DownloadMode(run);
-                string output = run.Play("type UserName alice", "type Password pw", "click Login/Panel/OK", "wait 2", "show", "wait 1.5", "show", "wait 1.5", "show", "wait 8");
+                string output = run.Play("type UserName alice", "type Password pw", "click Login/Panel/OK", "wait 2", "show", "wait 1.5", "show", "wait 1.5", "show", "wait 3");
                 // The house's bundle (2 MB) is fetched with its progress shown, then the house loads.
                 Match progress = Regex.Match(output, @"UI_Loading/LabelDownloadInfo\] [01]\.\d\dM/2M");
                 Assert.True(progress.Success);
@@ -94,7 +94,7 @@ namespace GarviTor.Tests
                 alice.LoginGiftTakenOn = null;
                 alice.LoginDays = 2;
                 int money = alice.Money;
-                string output = run.Play(InHouse("alice", "pw", "wait 1", "show", "key Return", "wait 5", "show"));
+                string output = run.Play(InHouse("alice", "pw", "wait 1", "show", "key Return", "wait 4", "show"));
                 string[] shows = output.Split("> show");
                 Assert.Contains("LoginTask(Clone)/Root/Grid/Day3/Gift] 300", shows[1]);
                 Assert.DoesNotContain("LoginTask(Clone)/Root", shows[2]);
@@ -112,7 +112,7 @@ namespace GarviTor.Tests
             {
                 GarviTor.GameServer.Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 alice.LoginGiftTakenOn = null;
-                Assert.Contains("LoginTask(Clone)/Root", run.Play(InHouse("alice", "pw", "wait 1", "show", "key Return", "wait 3")));
+                Assert.Contains("LoginTask(Clone)/Root", run.Play(InHouse("alice", "pw", "wait 1", "show", "key Return", "wait 2")));
                 Assert.DoesNotContain("LoginTask(Clone)/Root", run.Play(InHouse("alice", "pw", "wait 1", "show")));
                 Assert.Equal(1u, alice.LoginDays);
             }

@@ -18,7 +18,7 @@ namespace GarviTor.Tests
         {
             string[] lines = new string[then.Length + 2];
             lines[0] = "key J";
-            lines[1] = "wait 1";
+            lines[1] = "wait 0.5";
             Array.Copy(then, 0, lines, 2, then.Length);
             return EnterGameTests.InHouse("alice", "pw", lines);
         }
@@ -64,7 +64,7 @@ namespace GarviTor.Tests
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 Befriend(run, alice, "Bob");
                 Befriend(run, alice, "Carol");
-                string output = run.Play(Menu("click MenuFriends", "wait 2", "show"));
+                string output = run.Play(Menu("click MenuFriends", "wait 1", "show"));
                 Assert.Contains("/Unit1/Button] Bob", output);
                 Assert.Contains("/Unit2/Button] Carol", output);
                 Assert.Contains("/Root/Page] (1/1)", output);
@@ -78,7 +78,7 @@ namespace GarviTor.Tests
             {
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 Befriend(run, alice, "Bob");
-                string output = run.Play(Menu("click MenuFriends", "wait 2", "click FriendVisit", "wait 8"));
+                string output = run.Play(Menu("click MenuFriends", "wait 1", "click FriendVisit", "wait 5"));
                 Assert.True(output.IndexOf("level HomeMan_001") > output.IndexOf("level HomeGirl_001"));
                 Assert.Equal("Bob", alice.Character.strScenePossession);
             }
@@ -92,7 +92,7 @@ namespace GarviTor.Tests
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 Account bob = run.Server.World.AddAccountWithCharacter("bob", "pw", "Bob", 2);
                 run.Server.World.AddMail(alice, "1", "Bob给你留言了", Upload(run, "bob.wav"), bob);
-                string output = run.Play(Menu("click MenuMail", "wait 2", "click Item1/Voice/Visit", "wait 8"));
+                string output = run.Play(Menu("click MenuMail", "wait 1", "click Item1/Voice/Visit", "wait 5"));
                 Assert.True(output.IndexOf("level HomeMan_001") > output.IndexOf("level HomeGirl_001"));
                 Assert.Equal("Bob", alice.Character.strScenePossession);
             }
@@ -106,9 +106,9 @@ namespace GarviTor.Tests
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 Account bob = Befriend(run, alice, "Bob");
                 Account carol = Befriend(run, alice, "Carol");
-                string[] shows = Shows(run.Play(Menu("click MenuFriends", "wait 2", "key RightArrow", "key DownArrow", "key DownArrow", "key Return", "wait 1",
-                    "show", "click DeleteNo", "wait 1", "click FriendDelete", "wait 1", "click DeleteYes", "wait 2", "show",
-                    "click FriendDelete", "wait 1", "click DeleteYes", "wait 2", "show")));
+                string[] shows = Shows(run.Play(Menu("click MenuFriends", "wait 1", "key RightArrow", "key DownArrow", "key DownArrow", "key Return", "wait 0.5",
+                    "show", "click DeleteNo", "wait 0.5", "click FriendDelete", "wait 0.5", "click DeleteYes", "wait 1", "show",
+                    "click FriendDelete", "wait 0.5", "click DeleteYes", "wait 1", "show")));
                 Assert.Contains("ConfirmDelete(Clone)/Root/Text] 确定删除该好友吗？", shows[1]);
                 // The list asks for its page again and shows who is left.
                 Assert.Contains("/Unit1/Button] Carol", shows[2]);
@@ -134,8 +134,8 @@ namespace GarviTor.Tests
                     run.Server.SendSystemMail("Alice", "通知" + i, string.Empty);
                 }
                 Mail voice = run.Server.World.AddMail(alice, "1", "Bob给你留言了", Upload(run, "bob.wav"), bob);
-                string[] shows = Shows(run.Play(Menu("show", "click MenuMail", "wait 2", "show", "key DownArrow", "key DownArrow", "key DownArrow",
-                    "key DownArrow", "wait 1", "show", "key UpArrow", "wait 1", "show", "key RightArrow", "key Return", "wait 3", "key L", "wait 1", "show")));
+                string[] shows = Shows(run.Play(Menu("show", "click MenuMail", "wait 1", "show", "key DownArrow", "key DownArrow", "key DownArrow",
+                    "key DownArrow", "wait 0.5", "show", "key UpArrow", "wait 0.5", "show", "key RightArrow", "key Return", "wait 1", "key L", "wait 0.5", "show")));
                 Assert.Contains("MainPage/NewMail] 新邮件", shows[1]);
                 Assert.Contains("FriendUnread] 好友新消息", shows[1]);
                 Assert.Contains("Root/Page] (1/2)", shows[2]);
@@ -168,7 +168,7 @@ namespace GarviTor.Tests
                 run.Server.World.AddMail(alice, "0", "Carol想加你为好友", string.Empty, carol);
                 run.Server.World.AddMail(alice, "0", "Bob想加你为好友", string.Empty, bob);
                 run.Server.World.AddMail(alice, "0", "Dave想加你为好友", string.Empty, dave);
-                string[] shows = Shows(run.Play(Menu("click MenuMail", "wait 2", "show", "click Item3/Request/Accept", "click Item1/Request/Accept", "wait 2")));
+                string[] shows = Shows(run.Play(Menu("click MenuMail", "wait 1", "show", "click Item3/Request/Accept", "click Item1/Request/Accept", "wait 1")));
                 // Bob already is a friend: his request offers no accept button.
                 Assert.Contains("Item2/Request/Text] Bob想加你为好友", shows[1]);
                 Assert.DoesNotContain("Item2/Request/Accept", shows[1]);
@@ -190,8 +190,8 @@ namespace GarviTor.Tests
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 Account bob = Befriend(run, alice, "Bob");
                 Mail mail = run.Server.World.AddMail(alice, "1", "Bob给你留言了", Upload(run, "hello.wav"), bob);
-                string[] shows = Shows(run.Play(Menu("click MenuFriends", "wait 2", "click FriendChat", "wait 2", "key DownArrow", "key Return", "wait 3",
-                    "key UpArrow", "key Return", "wait 1", "show", "key K", "wait 3")));
+                string[] shows = Shows(run.Play(Menu("click MenuFriends", "wait 1", "click FriendChat", "wait 1", "key DownArrow", "key Return", "wait 1",
+                    "key UpArrow", "key Return", "wait 1", "show", "key K", "wait 1")));
                 Assert.Contains("FriendMessage(Clone)/Root/Name] Bob", shows[1]);
                 Assert.Matches("=================StartPlay.*hello\\.wav", shows[0]);
                 Assert.True(mail.Read);
@@ -212,12 +212,12 @@ namespace GarviTor.Tests
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 Befriend(run, alice, "Bob");
                 List<string> watching = new List<string>();
-                for (int i = 0; i < 25; i++)
+                for (int i = 0; i < 12; i++)
                 {
                     watching.AddRange(new[] { "wait 1", "show" });
                 }
                 Task<string> bobPlay = Task.Run(() => run.Play(EnterGameTests.InHouse("bob", "pw", watching.ToArray())));
-                run.Play(Menu("click MenuFriends", "wait 2", "click FriendChat", "wait 2", "key Return", "wait 1", "key K", "wait 3"));
+                run.Play(Menu("click MenuFriends", "wait 1", "click FriendChat", "wait 1", "key Return", "wait 1", "key K", "wait 1"));
                 Assert.Contains("GetMessage(Clone)/Root/MailTitle] Alice给你留言了", bobPlay.Result);
             }
         }
@@ -230,8 +230,8 @@ namespace GarviTor.Tests
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 Account carol = run.Server.World.AddAccountWithCharacter("carol", "pw", "Carol", 1);
                 run.Server.World.AddMail(alice, "1", "Carol给你留言了", Upload(run, "carol.wav"), carol);
-                string[] shows = Shows(run.Play(Menu("click MenuMail", "wait 2", "click Item1/Voice/Board", "wait 1", "show", "click AddFriend",
-                    "key Return", "wait 1", "key K", "wait 3")));
+                string[] shows = Shows(run.Play(Menu("click MenuMail", "wait 1", "click Item1/Voice/Board", "wait 0.5", "show", "click AddFriend",
+                    "key Return", "wait 1", "key K", "wait 1")));
                 Assert.Contains("ViewBoard(Clone)/Root/Buttons/AddFriend] 加为好友", shows[1]);
                 Assert.DoesNotContain("MessageInfo(Clone)", shows[1]);
                 Assert.Equal(new[] { "Carol" }, alice.AskedFriends);
@@ -249,8 +249,8 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
-                string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "key LeftArrow 0.5", "wait 1", "show", "key Return", "wait 1", "show",
-                    "key K", "wait 3", "key RightArrow", "key Return", "wait 3")));
+                string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "key LeftArrow 0.5", "wait 0.5", "show", "key Return", "wait 1", "show",
+                    "key K", "wait 1", "key RightArrow", "key Return", "wait 1")));
                 Assert.Contains("[/Board/UI/HostName] Alice的家", shows[1]);
                 Assert.DoesNotContain("AddFriend", shows[1]);
                 Assert.Contains("[/Board/UI/Recording] 录音中，松开发送", shows[2]);
@@ -269,8 +269,8 @@ namespace GarviTor.Tests
                 bob.OwnerVoiceUrl = Upload(run, "welcome.wav");
                 alice.Character.nSceneID = bob.Character.nSceneID;
                 alice.Character.strScenePossession = "Bob";
-                string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "key LeftArrow 0.5", "wait 1", "show", "click Board/UI/ViewBoard/Buttons/Play",
-                    "wait 3", "click Board/UI/ViewBoard/Buttons/AddFriend", "key Return", "wait 1", "key K", "wait 3")));
+                string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "key LeftArrow 0.5", "wait 0.5", "show", "click Board/UI/ViewBoard/Buttons/Play",
+                    "wait 1", "click Board/UI/ViewBoard/Buttons/AddFriend", "key Return", "wait 1", "key K", "wait 1")));
                 Assert.Contains("[/Board/UI/HostName] Bob的家", shows[1]);
                 Assert.Contains("Buttons/AddFriend] 加为好友", shows[1]);
                 Assert.Matches("=================StartPlay.*welcome\\.wav", shows[1]);

@@ -19,7 +19,7 @@ namespace GarviTor.Tests
         {
             using (GameRun run = new GameRun())
             {
-                string output = run.Play("type UserName alice", LogIn, "wait 1", "show");
+                string output = run.Play("type UserName alice", LogIn, "wait 0.5", "show");
                 Assert.Contains("] 请输入用户名、密码！", output);
                 Assert.DoesNotContain("net=============Connect", output);
             }
@@ -31,7 +31,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 string output = run.Play("click Login/Panel/Register", "type Register/UserName bob",
-                    "type Register/Password pw1", "type Register/Confirm pw1", "click Register/OK", "wait 3", "show");
+                    "type Register/Password pw1", "type Register/Confirm pw1", "click Register/OK", "wait 1", "show");
                 Assert.Equal("pw1", run.Server.World.FindAccount("bob").Password);
                 Assert.Null(run.Server.World.FindAccount("bob").Character);
                 Assert.Contains("level Chuangjianjiaose2", output);
@@ -46,8 +46,8 @@ namespace GarviTor.Tests
             {
                 run.Server.World.AddAccount("bob", "old");
                 string output = run.Play("click Login/Panel/Register", "type Register/UserName bob",
-                    "type Register/Password pw1", "type Register/Confirm pw2", "click Register/OK", "wait 1", "show",
-                    "click Box/Close", "type Register/Confirm pw1", "click Register/OK", "wait 3", "show");
+                    "type Register/Password pw1", "type Register/Confirm pw2", "click Register/OK", "wait 0.5", "show",
+                    "click Box/Close", "type Register/Confirm pw1", "click Register/OK", "wait 1", "show");
                 Assert.Contains("] 两次输入的密码不一致! 请重新输入.", output);
                 Assert.Contains("[/LoginUI/MessageBox/Box/Text] 账号已存在", After(output, "> show"));
                 Assert.Equal("old", run.Server.World.FindAccount("bob").Password);
@@ -60,7 +60,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 run.Server.World.AddAccount("bob", "pw");
-                string output = run.Play("type UserName bob", "type Password pw", LogIn, "wait 3", "show");
+                string output = run.Play("type UserName bob", "type Password pw", LogIn, "wait 2", "show");
                 Assert.Contains("Login=============ConnectServer ok", output);
                 Assert.DoesNotContain("-----------EnterLastScene-----------", output);
                 Assert.Contains("level Chuangjianjiaose2", output);
@@ -74,7 +74,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
-                string output = run.Play("type UserName alice", "type Password pw", LogIn, "wait 8", "show");
+                string output = run.Play("type UserName alice", "type Password pw", LogIn, "wait 6", "show");
                 Assert.Contains("-----------EnterLastScene---Login-----------", output);
                 Assert.Contains("level HomeGirl_001", output);
                 Assert.DoesNotContain("[/LoginUI/", After(output, "> show"));
@@ -90,7 +90,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 run.Server.World.AddAccount("bob", "pw");
-                string output = run.Play("type UserName bob", "type Password nope", LogIn, "wait 3", "show",
+                string output = run.Play("type UserName bob", "type Password nope", LogIn, "wait 2", "show",
                     "click Box/Close", "type UserName carol", LogIn, "wait 2", "show");
                 string first = output.Substring(0, output.LastIndexOf("> show", StringComparison.Ordinal));
                 Assert.Contains("[/LoginUI/Login/Info] 密码错误", first);
@@ -111,7 +111,8 @@ namespace GarviTor.Tests
                 game.Until(() => run.Server.Sessions.Exists(s => s.Scene == World.HouseSceneKey("Alice")));
                 ClientSession session = run.Server.Sessions[0];
                 int before = session.Pings;
-                Assert.InRange(before, 0, 2);
+                // The log-in (about 5 s) sends two or three; stale ones would add about three more.
+                Assert.InRange(before, 0, 3);
                 Thread.Sleep(10000);
                 // One ping every 3 s of the clock, each answered with the server time.
                 Assert.InRange(session.Pings - before, 2, 4);
@@ -152,7 +153,7 @@ namespace GarviTor.Tests
                 run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 int port = run.Server.Port;
                 run.Server.Stop();
-                game.Type("type UserName alice", "type Password pw", LogIn, "wait 3", "show");
+                game.Type("type UserName alice", "type Password pw", LogIn, "wait 2", "show");
                 game.WaitFor("[/LoginUI/MessageBox/Box/Text] 连接服务器失败，点确定重新连接！");
                 run.Server.Start(port);
                 game.Type("click Box/Close");
@@ -175,7 +176,7 @@ namespace GarviTor.Tests
                 alice.ReconnectGuid = string.Empty;
                 game.WaitFor("net=============Cut");
                 run.Server.Start(port);
-                game.Type("wait 1", "click Root/Close", "wait 2", "show");
+                game.Type("wait 1", "click Root/Close", "wait 1", "show");
                 game.WaitFor("Root/Text] 重新连接失败，请重新登录");
                 game.Type("click Root/Close");
                 game.Until(() => game.HasExited);

@@ -20,7 +20,7 @@ namespace GarviTor.Tests
         {
             string[] lines = new string[then.Length + 2];
             lines[0] = "key J";
-            lines[1] = "wait 1";
+            lines[1] = "wait 0.5";
             Array.Copy(then, 0, lines, 2, then.Length);
             return EnterGameTests.InHouse("alice", "pw", lines);
         }
@@ -69,7 +69,7 @@ namespace GarviTor.Tests
                 alice.Month = 2;
                 alice.Day = 29;
                 alice.Achieved[1] = 100;
-                string[] shows = Shows(run.Play(Menu("show", "click MenuMyPage", "wait 1", "show", "click MenuMyPage", "wait 1", "show")));
+                string[] shows = Shows(run.Play(Menu("show", "click MenuMyPage", "wait 0.5", "show", "click MenuMyPage", "wait 0.5", "show")));
                 Assert.Contains("MainMenu(Clone)/Root/Name] Alice", shows[1]);
                 Assert.Contains("Root/Title] 【点击更换称号】", shows[1]);
                 Assert.Contains("MyPage/Level] 等级：22", shows[2]);
@@ -93,7 +93,7 @@ namespace GarviTor.Tests
                 Account alice = run.Server.World.FindAccount("alice");
                 alice.Character.nSceneID = bob.Character.nSceneID;
                 alice.Character.strScenePossession = "Bob";
-                string output = run.Play(Menu("click MenuHome", "wait 8"));
+                string output = run.Play(Menu("click MenuHome", "wait 5"));
                 Assert.True(output.IndexOf("level HomeGirl_001") > output.IndexOf("level HomeMan_001"));
                 Assert.Equal("Alice", alice.Character.strScenePossession);
             }
@@ -105,7 +105,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
-                string output = run.Play(Menu("click MenuMyPage", "click MenuPhoto", "wait 1", "show", "click Root/OK", "wait 3"));
+                string output = run.Play(Menu("click MenuMyPage", "click MenuPhoto", "wait 0.5", "show", "click Root/OK", "wait 1"));
                 Assert.Contains("Root/Text] 请摘下眼镜，拍照或选择想要上传的头像", output);
                 string url = alice.Character.strImageUrl;
                 Assert.StartsWith(run.Media.BaseAddress + "media/uploadsimage/", url);
@@ -129,7 +129,7 @@ namespace GarviTor.Tests
                     alice.FeelingUrl = http.PostAsync(run.Media.BaseAddress + "media/media.php?name=mood.wav", new ByteArrayContent(File.ReadAllBytes(wav))).Result.Content.ReadAsStringAsync().Result.Trim();
                 }
                 File.Delete(wav);
-                string output = run.Play(Menu("click MenuMyPage", "click MenuMood", "wait 2"));
+                string output = run.Play(Menu("click MenuMyPage", "click MenuMood", "wait 1"));
                 Assert.Contains("=================DoDownload" + alice.FeelingUrl, output);
                 Assert.Matches("=================StartPlay.*mood\\.wav", output);
             }
@@ -141,8 +141,8 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
-                string[] shows = Shows(run.Play(Menu("click MenuMyPage", "wait 1", "key Return", "wait 1", "show", "key K", "wait 3",
-                    "click MenuMood", "wait 2")));
+                string[] shows = Shows(run.Play(Menu("click MenuMyPage", "wait 0.5", "key Return", "wait 1", "show", "key K", "wait 1",
+                    "click MenuMood", "wait 1")));
                 Assert.Contains("MyPage/Recording] 录音中，松开发送", shows[1]);
                 Assert.StartsWith(run.Media.BaseAddress + "media/uploads/", alice.FeelingUrl);
                 Assert.Contains("=================DoDownload" + alice.FeelingUrl, shows[1]);
@@ -164,7 +164,7 @@ namespace GarviTor.Tests
                 // Typed on the console server.
                 string said = null;
                 string output = PlayPushing(run, s => said = GameServer.Program.Command(s, "card Alice Bob"),
-                    EnterGameTests.InHouse("alice", "pw", "wait 1", "show", "key L", "wait 1", "show"));
+                    EnterGameTests.InHouse("alice", "pw", "wait 0.5", "show", "key L", "wait 0.5", "show"));
                 Assert.Equal("card sent", said);
                 string[] shows = Shows(output);
                 Assert.Contains("OtherPlayerInfo(Clone)/Root/Name] Bob", shows[1]);
@@ -182,8 +182,8 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
-                string[] shows = Shows(run.Play(Menu("click MenuMyPage", "click MenuHometown", "wait 1", "key DownArrow", "key RightArrow", "key UpArrow", "show",
-                    "key Return", "wait 1", "show", "click MenuHometown", "wait 1", "show")));
+                string[] shows = Shows(run.Play(Menu("click MenuMyPage", "click MenuHometown", "wait 0.5", "key DownArrow", "key RightArrow", "key UpArrow", "show",
+                    "key Return", "wait 0.5", "show", "click MenuHometown", "wait 0.5", "show")));
                 Assert.Contains("obj1/Current] 上海", shows[1]);
                 Assert.Contains("obj2/Current] 浦东", shows[1]);
                 Assert.Contains("MyPage/Hometown] 上海-浦东", shows[2]);
@@ -201,7 +201,7 @@ namespace GarviTor.Tests
             {
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 alice.Achieved[1] = 100;
-                string[] shows = Shows(run.Play(Menu("click MenuTitle", "wait 1", "key DownArrow", "wait 0.5", "show", "key Return", "wait 1", "show")));
+                string[] shows = Shows(run.Play(Menu("click MenuTitle", "wait 0.5", "key DownArrow", "wait 0.5", "show", "key Return", "wait 0.5", "show")));
                 Assert.Contains("Unit2/Button/Title] 新人", shows[1]);
                 Assert.Contains("MainMenu(Clone)/Root/Title] 【新人】", shows[2]);
                 Assert.Equal("新人", alice.Character.strTitle);
@@ -214,8 +214,8 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
-                string[] shows = Shows(run.Play(Menu("click MenuMyPage", "click MenuBirthday", "wait 1", "key DownArrow", "key RightArrow", "key UpArrow",
-                    "key RightArrow", "key UpArrow", "show", "click BirthdayOK", "wait 1", "show", "key UpArrow", "wait 1")));
+                string[] shows = Shows(run.Play(Menu("click MenuMyPage", "click MenuBirthday", "wait 0.5", "key DownArrow", "key RightArrow", "key UpArrow",
+                    "key RightArrow", "key UpArrow", "show", "click BirthdayOK", "wait 0.5", "show", "key UpArrow", "wait 0.5")));
                 Assert.Contains("obj1/Current] 1991", shows[1]);
                 Assert.Contains("obj2/Current] 12", shows[1]);
                 Assert.Contains("obj3/Previous] 30", shows[1]);
@@ -236,8 +236,8 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
-                string output = run.Play(Menu("click MenuOptions", "wait 1", "click SoundUp", "click MusicDown", "click MusicDown", "click Headset3", "click WifiDownload",
-                    "click ResourcePacks", "wait 1", "show"));
+                string output = run.Play(Menu("click MenuOptions", "wait 0.5", "click SoundUp", "click MusicDown", "click MusicDown", "click Headset3", "click WifiDownload",
+                    "click ResourcePacks", "wait 0.5", "show"));
                 string prefs = File.ReadAllText(Path.Combine(run.PlayerFolder, "PlayerPrefs.txt"));
                 Assert.Equal(0.4, Pref(prefs, "f\tPlayerSetting_SoundVolume"), 3);
                 Assert.Equal(0.1, Pref(prefs, "f\tPlayerSetting_MusicVolume"), 3);
@@ -259,8 +259,8 @@ namespace GarviTor.Tests
                 // Wi-Fi auto download off, so the pack waits for the player.
                 Directory.CreateDirectory(run.PlayerFolder);
                 File.WriteAllText(Path.Combine(run.PlayerFolder, "PlayerPrefs.txt"), "i\tPlayerSetting_AutoDownloadWithWifi\t0\n");
-                string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "wait 6", "key J", "wait 1", "click MenuOptions", "wait 1", "click ResourcePacks", "wait 1", "show",
-                    "click DownloadOptions(Clone)/Root/Sprite_1", "wait 1.5", "show", "wait 30", "show")));
+                string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "wait 2", "key J", "wait 0.5", "click MenuOptions", "wait 0.5", "click ResourcePacks", "wait 0.5", "show",
+                    "click DownloadOptions(Clone)/Root/Sprite_1", "wait 1.5", "show", "wait 5", "show")));
                 // The scene pack: three bundles of 2 MB, the house's fetched on entering it.
                 Assert.Contains("DownloadOptions(Clone)/Root/Sprite_1/State1] 6M", shows[1]);
                 Assert.Contains("DownloadOptions(Clone)/Root/Sprite_1/LabelAction] 下载", shows[1]);
@@ -289,7 +289,7 @@ namespace GarviTor.Tests
                         GameServer.Program.Command(s, "notice 今晚八点广场有活动");
                         GameServer.Program.Command(s, "award Alice 小红花 icon_item_001");
                     },
-                    EnterGameTests.InHouse("alice", "pw", "wait 0.5", "show", "wait 10", "show", "key J", "wait 1", "show")));
+                    EnterGameTests.InHouse("alice", "pw", "wait 0.5", "show", "wait 7", "show", "key J", "wait 0.5", "show")));
                 Assert.Contains("GetSystemMessage(Clone)/Root/Notice] 今晚八点广场有活动", shows[1]);
                 Assert.Contains("GetItem(Clone)/Root/ItemName] 小红花", shows[1]);
                 Assert.Contains("GetMessage(Clone)/Root/MailTitle] 系统奖励", shows[1]);

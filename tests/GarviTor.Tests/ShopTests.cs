@@ -12,12 +12,12 @@ namespace GarviTor.Tests
     public class ShopTests
     {
         // The player arrives in the main city -3..2 around the origin facing the shop's doorway;
-        // 6 s of walking always reaches it.
-        static readonly string[] ToShopRoom = { "key W 2", "wait 2", "click EnterShop", "wait 8" };
+        // 2 s of walking always reaches it.
+        static readonly string[] ToShopRoom = { "key W 2", "wait 1", "click EnterShop", "wait 5" };
 
         static string[] LogIn(string[] first, params string[] then)
         {
-            return new[] { "type UserName alice", "type Password pw", "click Login/Panel/OK", "wait 8" }.Concat(first).Concat(then).ToArray();
+            return new[] { "type UserName alice", "type Password pw", "click Login/Panel/OK", "wait 6" }.Concat(first).Concat(then).ToArray();
         }
 
         static Account Player(GameRun run, GameSceneType scene)
@@ -34,7 +34,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Player(run, GameSceneType.SquareMainCity);
-                string output = run.Play(LogIn(new[] { "key W 2", "wait 2", "show" }));
+                string output = run.Play(LogIn(new[] { "key W 2", "wait 1", "show" }));
                 Assert.Contains("Hot/Hot1/Name] 花束", output);
                 Assert.Contains("Hot/Hot3/OldPrice] 200", output);
                 Assert.Contains("Sale/Sale3/Name] 特价花束", output);
@@ -50,8 +50,8 @@ namespace GarviTor.Tests
                 Player(run, GameSceneType.SquareMainCity);
                 // The hot window one to the right shows 蛋糕, 水晶, 粉色上衣; the arrow keys go from
                 // "EnterShop" up to the middle tile, then right.
-                string output = run.Play(LogIn(new[] { "key W 2", "wait 2", "click Hot/Right", "key UpArrow", "key UpArrow",
-                    "key RightArrow", "show", "click EnterShop", "wait 8", "show" }));
+                string output = run.Play(LogIn(new[] { "key W 2", "wait 1", "click Hot/Right", "key UpArrow", "key UpArrow",
+                    "key RightArrow", "show", "click EnterShop", "wait 5", "show" }));
                 string[] shows = output.Split("> show");
                 Assert.Contains("Hot/Hot3/Name] 粉色上衣", shows[1]);
                 Assert.Contains("Category/Middle/Name] 上衣", shows[2]);
@@ -68,8 +68,8 @@ namespace GarviTor.Tests
                 Account alice = Player(run, GameSceneType.SquareMainCity);
                 // The shop room opens on the faces; the first click tries one on, the second asks to
                 // buy it. Once bought it is not sold again.
-                string output = run.Play(LogIn(ToShopRoom, "click Item1", "wait 1", "click Item1", "wait 1", "show",
-                    "click Root/OK", "wait 2", "show", "click Root/Close", "click Item1", "wait 1", "click Item1", "wait 1", "show"));
+                string output = run.Play(LogIn(ToShopRoom, "click Item1", "wait 0.5", "click Item1", "wait 0.5", "show",
+                    "click Root/OK", "wait 1", "show", "click Root/Close", "click Item1", "wait 0.5", "click Item1", "wait 0.5", "show"));
                 Assert.Contains("level CJ_HuanYiJian_001", output);
                 Assert.Contains("Item1/Name] 甜美脸型", output);
                 Assert.Contains("Root/Text] 确定要购买物品么？", output);
@@ -90,7 +90,7 @@ namespace GarviTor.Tests
             {
                 Account alice = Player(run, GameSceneType.SquareMainCity);
                 alice.Money = 50;
-                string poor = run.Play(LogIn(ToShopRoom, "click Item1", "wait 1", "click Item1", "wait 1", "click Root/OK", "wait 2",
+                string poor = run.Play(LogIn(ToShopRoom, "click Item1", "wait 0.5", "click Item1", "wait 0.5", "click Root/OK", "wait 1",
                     "show"));
                 Assert.Contains("Root/Text] 你的钱不够了！", poor);
                 Assert.Equal(50, alice.Money);
@@ -101,8 +101,8 @@ namespace GarviTor.Tests
                 alice.Wallet(0).Add(new WalletSlot { Item = run.Server.World.Data.FindItem(104), Count = 1 });
                 alice.Character.nSceneID = (uint)GameSceneType.SquareMainCity;
                 // Back leaves the shop for the main city.
-                string owner = run.Play(LogIn(ToShopRoom, "show", "click Item1", "wait 1", "click Item1", "wait 1", "show",
-                    "click Root/Close", "key L", "wait 1", "show", "click Root/OK", "wait 8"));
+                string owner = run.Play(LogIn(ToShopRoom, "show", "click Item1", "wait 0.5", "click Item1", "wait 0.5", "show",
+                    "click Root/Close", "key L", "wait 0.5", "show", "click Root/OK", "wait 5"));
                 string[] shows = owner.Split("> show");
                 Assert.Contains("Item1/Own/Label] 已拥有", shows[1]);
                 Assert.Contains("Root/Text] 你已拥有该物品，不需要再买！", shows[2]);
@@ -115,7 +115,7 @@ namespace GarviTor.Tests
         // The holo map's shop marker is on the player's left in the main city: turning left by about 95
         // degrees (85..115 is enough from every spawn point) looks at it, OK opens the shop
         // (page 1: 花束 10, 蛋糕 40 once a day, 礼物盒 5000, 水晶 180 gold).
-        static readonly string[] ToHoloMapShop = { "key LeftArrow 1.2", "wait 1", "key K", "wait 2" };
+        static readonly string[] ToHoloMapShop = { "key LeftArrow 1.2", "wait 0.5", "key K", "wait 1" };
 
         [Fact]
         public void HoloMapShopBuysTheConfirmedGoodsIntoTheBackpack()
@@ -123,7 +123,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = Player(run, GameSceneType.SquareMainCity);
-                string output = run.Play(LogIn(ToHoloMapShop, "show", "click Goods1/Item", "wait 1", "show", "click Confirm/Buy", "wait 2",
+                string output = run.Play(LogIn(ToHoloMapShop, "show", "click Goods1/Item", "wait 0.5", "show", "click Confirm/Buy", "wait 1",
                     "show"));
                 string[] shows = output.Split("> show");
                 Assert.Contains("Balance/Money] 1000", shows[1]);
@@ -145,9 +145,9 @@ namespace GarviTor.Tests
             {
                 Account alice = Player(run, GameSceneType.SquareMainCity);
                 alice.Wallet(2).Add(new WalletSlot { Item = run.Server.World.Data.FindItem(1), Count = 9 });
-                string[] shows = run.Play(LogIn(ToHoloMapShop, "click Goods3/Item", "click Confirm/Buy", "wait 2", "show",
-                    "click Goods4/Item", "click Confirm/Buy", "wait 2", "show", "click Goods2/Item", "click Confirm/Buy", "wait 2",
-                    "click Confirm/Buy", "wait 2", "show", "click Goods1/Item", "click Confirm/Buy", "wait 2", "click Confirm/Buy", "wait 2",
+                string[] shows = run.Play(LogIn(ToHoloMapShop, "click Goods3/Item", "click Confirm/Buy", "wait 1", "show",
+                    "click Goods4/Item", "click Confirm/Buy", "wait 1", "show", "click Goods2/Item", "click Confirm/Buy", "wait 1",
+                    "click Confirm/Buy", "wait 1", "show", "click Goods1/Item", "click Confirm/Buy", "wait 1", "click Confirm/Buy", "wait 1",
                     "show")).Split("> show");
                 Assert.Contains("Confirm/State] 你的钱不够了！", shows[1]);
                 Assert.Contains("Confirm/Info/Name] 水晶：", shows[2]);
@@ -166,7 +166,7 @@ namespace GarviTor.Tests
                     alice.Wallet(2).Add(new WalletSlot { Slot = i, Item = run.Server.World.Data.FindItem(3), Count = 1 });
                 }
                 alice.Character.nSceneID = (uint)GameSceneType.SquareMainCity;
-                string full = run.Play(LogIn(ToHoloMapShop, "click Goods1/Item", "click Confirm/Buy", "wait 2", "show"));
+                string full = run.Play(LogIn(ToHoloMapShop, "click Goods1/Item", "click Confirm/Buy", "wait 1", "show"));
                 Assert.Contains("Confirm/State] 背包满！", full);
                 Assert.Equal(940, alice.Money);
                 Assert.Equal(100, alice.Wallet(2).Count);
@@ -181,8 +181,8 @@ namespace GarviTor.Tests
                 // The dressing-room door is on the left in the own house; the faces are the free ones of
                 // the catalogue, first the player's, then the companion's. Item1 is selected on entering.
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
-                string output = run.Play(LogIn(new[] { "key LeftArrow 1.167", "key W 1.333", "wait 8", "show", "key RightArrow", "key Return", "wait 2",
-                    "show", "click Maid", "wait 2", "show", "click Item2", "wait 2", "key L", "wait 1", "show", "click Root/OK", "wait 8" }));
+                string output = run.Play(LogIn(new[] { "key LeftArrow 1.167", "key W 1.333", "wait 5", "show", "key RightArrow", "key Return", "wait 1",
+                    "show", "click Maid", "wait 1", "show", "click Item2", "wait 1", "key L", "wait 0.5", "show", "click Root/OK", "wait 5" }));
                 string[] shows = output.Split("> show");
                 Assert.Contains("Item1/Equip/Label] 已穿上", shows[1]);
                 Assert.Contains("Item2/Name] jszjgirl001_tou-001", shows[1]);
@@ -206,9 +206,9 @@ namespace GarviTor.Tests
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 alice.Wallet(2).Add(new WalletSlot { Slot = 0, Item = run.Server.World.Data.FindItem(1), Count = 3 });
                 alice.Wallet(2).Add(new WalletSlot { Slot = 1, Item = run.Server.World.Data.FindItem(3), Count = 1 });
-                string[] shows = run.Play(LogIn(new[] { "wait 3", "key LeftArrow 0.25", "wait 1", "key K", "wait 2", "show",
-                    "click Item1/Icon", "wait 1", "show", "click Use", "wait 2", "show", "click Item2/Icon", "wait 1", "show",
-                    "click Use", "wait 2", "key L", "wait 1", "key L", "wait 1", "key K", "wait 2", "show" })).Split("> show");
+                string[] shows = run.Play(LogIn(new[] { "key LeftArrow 0.25", "wait 0.5", "key K", "wait 1", "show",
+                    "click Item1/Icon", "wait 0.5", "show", "click Use", "wait 1", "show", "click Item2/Icon", "wait 0.5", "show",
+                    "click Use", "wait 1", "key L", "wait 0.5", "key L", "wait 0.5", "key K", "wait 1", "show" })).Split("> show");
                 Assert.Contains("BackPack(Clone)/Page] (1/1)", shows[1]);
                 Assert.Contains("Item1/Icon/Num] 3", shows[1]);
                 Assert.Contains("ItemDetail(Clone)/Name] 花束：", shows[2]);
@@ -236,10 +236,10 @@ namespace GarviTor.Tests
                 {
                     alice.Wallet(2).Add(new WalletSlot { Slot = i, Item = run.Server.World.Data.FindItem(1), Count = i == 20 ? 7u : 3u });
                 }
-                string[] use = { "click Item1/Icon", "wait 1", "click Use", "wait 2", "show" };
-                string[] shows = run.Play(LogIn(new[] { "wait 3", "key LeftArrow 0.25", "wait 1", "key K", "wait 2", "show" }
-                    .Concat(Enumerable.Repeat("key DownArrow", 20)).Concat(new[] { "wait 1", "show" }).Concat(use).ToArray(),
-                    new[] { "key UpArrow", "wait 1", "show" }.Concat(use).ToArray()))
+                string[] use = { "click Item1/Icon", "wait 0.5", "click Use", "wait 1", "show" };
+                string[] shows = run.Play(LogIn(new[] { "key LeftArrow 0.25", "wait 0.5", "key K", "wait 1", "show" }
+                    .Concat(Enumerable.Repeat("key DownArrow", 20)).Concat(new[] { "wait 0.5", "show" }).Concat(use).ToArray(),
+                    new[] { "key UpArrow", "wait 0.5", "show" }.Concat(use).ToArray()))
                     .Split("> show");
                 Assert.Contains("BackPack(Clone)/Page] (1/2)", shows[1]);
                 Assert.Contains("Item20/Icon/Num] 3", shows[1]);
