@@ -116,9 +116,9 @@ namespace GarviTor.Tests
                 Account alice = Alice(run);
                 alice.Achieved[2] = 1700000000;
                 // Twenty seconds (server clock) short of the ten hours online the regular medal wants;
-                // 75 s of game time are 25 s of the clock.
+                // the pings of every 3 s count them.
                 alice.AchieveProgress[3] = 36000 - 20;
-                string[] shows = run.Play(InHouse("show", "wait 75", "show")).Split("> show");
+                string[] shows = run.Play(InHouse("show", "wait 20", "show")).Split("> show");
                 Assert.Contains("/MedalWall/Medals/Medal_001(Clone)/Name] 社交达人", shows[1]);
                 Assert.DoesNotContain("常客", shows[1]);
                 Assert.Contains("/MedalWall/Medals/Medal_002(Clone)/Name] 常客", shows[2]);
@@ -296,9 +296,9 @@ namespace GarviTor.Tests
                 both[1].Achieved[2] = 1700000000;
                 // once Alice is there too, Bob wears the title he holds (the third row of his titles)
                 System.Threading.Tasks.Task<string> bob = System.Threading.Tasks.Task.Run(() => run.Play(new[] { "type UserName bob", "type Password pw",
-                    "click Login/Panel/OK", "wait 30", "key J", "wait 1", "click MenuTitle", "wait 1", "key DownArrow", "key DownArrow", "key Return", "wait 40" }));
+                    "click Login/Panel/OK", "wait 20", "key J", "wait 1", "click MenuTitle", "wait 1", "key DownArrow", "key DownArrow", "key Return", "wait 12" }));
                 System.Threading.SpinWait.SpinUntil(() => InScene(run, both[1]) || bob.IsCompleted, 60000);
-                string[] shows = run.Play(InHouse("wait 2", "show", "wait 36", "show")).Split("> show");
+                string[] shows = run.Play(InHouse("wait 2", "show", "wait 14", "show")).Split("> show");
                 bob.Wait();
                 Assert.Contains("/Bob/StatusBar(Clone)/NameUI/Name] Bob", shows[1]);
                 Assert.DoesNotContain("交际花", shows[1]);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading;
 using Task = System.Threading.Tasks.Task;
 using GarviTor.Common;
@@ -75,7 +74,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = InSquare(run, "alice", "Alice", 15, -2);
-                string[] shows = Shows(run.Play(InWorld("alice", "show", "key UpArrow 0.5", "wait 8", "show")));
+                string[] shows = Shows(run.Play(InWorld("alice", "show", "key UpArrow 0.5", "wait 5", "show")));
                 Assert.Equal(3, shows[1].Split("Gift(Clone)/Label] 宝箱").Length - 1);
                 Assert.Equal(2, shows[2].Split("Gift(Clone)/Label] 宝箱").Length - 1);
                 Assert.Equal(run.Server.World.Data.StartMoney + World.ActiveBoxMoney, alice.Money);
@@ -92,10 +91,10 @@ namespace GarviTor.Tests
             {
                 Account alice = InSquare(run, "alice", "Alice", 15, -2);
                 Account bob = InSquare(run, "bob", "Bob", 15, 10);
-                System.Threading.Tasks.Task<string> watching = Task.Run(() => run.Play(InWorld("bob", "show", "wait 45", "show")));
+                System.Threading.Tasks.Task<string> watching = Task.Run(() => run.Play(InWorld("bob", "show", "wait 25", "show")));
                 SpinWait.SpinUntil(() => InScene(run, "bob") || watching.IsCompleted, 60000);
                 // Alice opens chest 0; walking through its place again gives nothing more.
-                run.Play(InWorld("alice", "key UpArrow 0.5", "wait 8", "key DownArrow 0.5", "wait 1", "key UpArrow 0.5", "wait 8"));
+                run.Play(InWorld("alice", "key UpArrow 0.5", "wait 3", "key DownArrow 0.5", "wait 1", "key UpArrow 0.5", "wait 3"));
                 string[] shows = Shows(watching.Result);
                 Assert.Equal(3, shows[1].Split("Gift(Clone)/Label] 宝箱").Length - 1);
                 Assert.Equal(2, shows[2].Split("Gift(Clone)/Label] 宝箱").Length - 1);
@@ -107,37 +106,56 @@ namespace GarviTor.Tests
         }
 
         [Fact]
-        public void TheSquareElevatorCarriesThePlayerUpAtEachMarkAndDownBetween()
+        public void TwoStartsElevatorsCarryTheirPlayersUpAtTheSameMarksAndDownBetween()
         {
             using (GameRun run = new GameRun())
             {
-                // Standing in the cabin: it goes up (3 s) at the next 30-second mark of server time,
-                // waits 5 s, comes down (3 s) and goes up again at the following mark. A step is
-                // sent from where the player is.
-                Account alice = InSquare(run, "alice", "Alice", -15, 0);
-                using (GameRun.Game game = run.Start())
+                // Each stands in the cabin of his own start's elevator: it goes up (3 s) at the next
+                // 30-second mark of server time, waits 5 s, comes down (3 s) and goes up again at
+                // the following mark. Bob starts once Alice is in the square.
+                Account[] riders = { InSquare(run, "alice", "Alice", -15, 0), InSquare(run, "bob", "Bob", -15, 0.5f) };
+                using (GameRun.Game alice = run.Start())
                 {
-                    int left = Counter(game, InWorld("alice", "show"));
-                    Assert.InRange(left, 0, 29);
-                    game.Type("wait " + (left + 5), "key UpArrow 0.067", "wait 4.5", "key UpArrow 0.067", "wait 2");
-                    game.Until(() => alice.Character.fPosY > 4.9f);
-                    game.Until(() => alice.Character.fPosY < 4.9f);
-                    Assert.InRange(alice.Character.fPosY, 0.1f, 4.9f);
-                    left = Counter(game, "show");
-                    game.Type("wait " + (left + 5), "key UpArrow 0.067");
-                    game.Until(() => alice.Character.fPosY > 4.9f);
+                    alice.Type(InWorld("alice"));
+                    alice.Until(() => InScene(run, "alice"));
+                    using (GameRun.Game bob = run.Start())
+                    {
+                        bob.Type(InWorld("bob"));
+                        bob.Until(() => InScene(run, "bob"));
+                        // The server's clock when each is seen leaving the ground, twice, and the
+                        // height of the first ride.
+                        List<double>[] rises = { new List<double>(), new List<double>() };
+                        bool[] up = riders.Select(r => r.Character.fPosY > 0.1f).ToArray();
+                        float[] top = { 0, 0 };
+                        bob.Until(() =>
+                        {
+                            for (int i = 0; i < 2; i++)
+                            {
+                                float y = riders[i].Character.fPosY;
+                                if (y > 0.1f && !up[i])
+                                {
+                                    rises[i].Add(System.DateTime.Now.Ticks / (double)System.TimeSpan.TicksPerSecond);
+                                }
+                                up[i] = y > 0.1f;
+                                if (rises[i].Count == 1)
+                                {
+                                    top[i] = System.Math.Max(top[i], y);
+                                }
+                            }
+                            return rises[0].Count == 2 && rises[1].Count == 2;
+                        });
+                        // The client keeps server time in whole seconds and its countdown starts within
+                        // one: a rise is seen up to 2 s after the mark, and a sync later. Both starts'
+                        // rises are at the same marks, the second a mark after the first.
+                        string seen = string.Join(" ", rises.SelectMany(r => r).Select(t => (t % 60).ToString("0.0")));
+                        Assert.True(rises.SelectMany(r => r).All(t => t % 30 < 3.5), seen);
+                        Assert.True((long)(rises[0][0] / 30) == (long)(rises[1][0] / 30), seen);
+                        Assert.True((long)(rises[0][1] / 30) == (long)(rises[1][1] / 30), seen);
+                        Assert.True((long)(rises[0][1] / 30) == (long)(rises[0][0] / 30) + 1, seen);
+                        Assert.True(top.All(y => y > 4.9f), string.Join(" ", top));
+                    }
                 }
             }
-        }
-
-        // Types the lines, the last a "show", and gives back the seconds left on the elevator's counter.
-        static int Counter(GameRun.Game game, params string[] lines)
-        {
-            const string counter = @"Elevator/Counter\] (\d+)";
-            int shown = Regex.Matches(game.Output, counter).Count;
-            game.Type(lines);
-            game.Until(() => Regex.Matches(game.Output, counter).Count > shown);
-            return int.Parse(Regex.Matches(game.Output, counter)[shown].Groups[1].Value);
         }
 
         [Fact]
@@ -152,9 +170,9 @@ namespace GarviTor.Tests
                 alice.DailyTaskDay = System.DateTime.Today.AddDays(-1);
                 alice.AchieveProgress[2] = 9;
                 // Bob, four steps ahead of Alice, is there first, steps forward a little later on, and goes.
-                System.Threading.Tasks.Task<string> bob = Task.Run(() => run.Play(InWorld("bob", "wait 18", "key UpArrow 0.167", "wait 12")));
+                System.Threading.Tasks.Task<string> bob = Task.Run(() => run.Play(InWorld("bob", "wait 12", "key UpArrow 0.167", "wait 4")));
                 SpinWait.SpinUntil(() => InScene(run, "bob") || bob.IsCompleted, 60000);
-                string output = run.Play(InWorld("alice", "wait 2", "show", "key K", "wait 2", "key K", "wait 1", "show", "wait 20", "show"));
+                string output = run.Play(InWorld("alice", "wait 2", "show", "key K", "wait 2", "key K", "wait 1", "show", "wait 10", "show"));
                 bob.Wait();
                 string[] shows = Shows(output);
                 Assert.Contains("/Bob/StatusBar(Clone)/NameUI/Name] Bob", shows[1]);
@@ -187,8 +205,7 @@ namespace GarviTor.Tests
             }
         }
 
-        // Turning goes by the wall clock, which the start keeps at a third of game time: a held
-        // Left/Right turns 80/3 degrees per game second. 3.4 s faces the house's task board on the right.
+        // A held Left/Right turns 80 degrees a second: 1.133 s faces the house's task board on the right.
         const string FaceTheBoard = "key RightArrow 1.133";
 
         [Fact]
