@@ -16,11 +16,11 @@ namespace GarviTor.Tests
     /// </summary>
     public class PropHuntTests
     {
-        static readonly string[] ToRound = { "key LeftArrow 2.25", "wait 1", "key K", "wait 10" };
+        static readonly string[] ToRound = { "key LeftArrow 2.25", "wait 1", "key K", "wait 5" };
 
         static string[] OnSquare(params string[] then)
         {
-            return new[] { "type UserName alice", "type Password pw", "click Login/Panel/OK", "wait 8" }.Concat(ToRound).Concat(then).ToArray();
+            return new[] { "type UserName alice", "type Password pw", "click Login/Panel/OK", "wait 6" }.Concat(ToRound).Concat(then).ToArray();
         }
 
         static GameRun Run()
@@ -50,7 +50,7 @@ namespace GarviTor.Tests
                 DmmMember bob = Other(run, "Bob", World.DmmHider);
                 bob.Node.Type = SydeNoCharacterProperty.CharacterType.XiangZi;
                 DmmRound round = run.Server.World.DmmRoundOf("Bob");
-                string output = run.Play(OnSquare("wait 9", "show", "key K", "wait 1", "key K", "wait 2", "show"));
+                string output = run.Play(OnSquare("wait 3", "show", "key K", "wait 1", "key K", "wait 2", "show"));
                 string[] shows = output.Split("> show");
                 Assert.Contains("level DuoMaoMao_LuoMa01", output);
                 Assert.Contains("[GUI] 玩家人数 2\n怪物们开始躲藏\n人们开始寻找", shows[1]);
@@ -88,7 +88,7 @@ namespace GarviTor.Tests
                     Thread.Sleep(500);
                     run.Server.DmmShot("Bob", "Alice");
                 });
-                string output = run.Play(OnSquare("wait 4", "show", "key RightArrow", "wait 1", "key K", "wait 2", "key K", "wait 6", "show"));
+                string output = run.Play(OnSquare("wait 2", "show", "key RightArrow", "wait 1", "key K", "wait 2", "key K", "wait 3", "show"));
                 string[] shows = output.Split("> show");
                 Assert.Contains("PropMenu/Title] 选择变身", shows[1]);
                 Assert.Contains("PropMenu/LunTai/Label] 轮胎", shows[1]);
@@ -105,7 +105,7 @@ namespace GarviTor.Tests
         {
             using (GameRun run = Run())
             {
-                string output = run.Play(OnSquare("wait 4", "key C", "show"));
+                string output = run.Play(OnSquare("wait 2", "key C", "show"));
                 Assert.Contains("GroupN:1", output);
                 Assert.Contains("[GUI] 玩家人数 1", output.Split("> show")[1]);
                 Assert.DoesNotContain("怪物们开始躲藏", output);
@@ -124,7 +124,7 @@ namespace GarviTor.Tests
                 DmmMember bob = Other(run, "Bob", World.DmmHider);
                 bob.Node.Type = SydeNoCharacterProperty.CharacterType.ShouZhi;
                 DmmRound round = run.Server.World.DmmRoundOf("Bob");
-                string output = run.Play(OnSquare("wait 4", "key K", "wait 18", "show"));
+                string output = run.Play(OnSquare("wait 1", "key K", "wait 7", "show"));
                 Assert.Contains("怪物们开始躲藏\nAlice 开枪\nAlice 击中 Bob\n人们开始寻找\n弹出结算界面", output.Split("> show")[1]);
                 Assert.Equal(100, bob.Node.Hp);
                 Assert.Equal(World.DmmHider, bob.Node.GroupN);

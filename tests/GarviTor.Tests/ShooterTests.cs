@@ -16,7 +16,7 @@ namespace GarviTor.Tests
     {
         static string[] LogIn(params string[] then)
         {
-            return new[] { "type UserName alice", "type Password pw", "click Login/Panel/OK", "wait 8" }.Concat(then).ToArray();
+            return new[] { "type UserName alice", "type Password pw", "click Login/Panel/OK", "wait 6" }.Concat(then).ToArray();
         }
 
         static Account InShooter(GameRun run)
@@ -40,7 +40,7 @@ namespace GarviTor.Tests
                 // The shooter's door is behind-right of the hall's spawn area (turn 120 degrees).
                 Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
                 alice.Character.nSceneID = (uint)GameSceneType.SquareCarnivalHall;
-                string output = run.Play(LogIn("key D 1.5", "key W 4", "wait 1", "show", "click Game1", "wait 6", "show"));
+                string output = run.Play(LogIn("key D 1.5", "key W 4", "wait 1", "show", "click Game1", "wait 5", "show"));
                 string[] shows = Shows(output);
                 Assert.Contains("] 生化危机", shows[0]);
                 Assert.Contains("Game1/Desc] 消灭僵尸", shows[0]);
@@ -59,7 +59,7 @@ namespace GarviTor.Tests
                 Account alice = InShooter(run);
                 // Two head shots kill a zombie (2 x 10 + 50); the next comes ~6 s after.
                 string output = run.Play(LogIn("key K", "wait 2", "key K", "wait 0.6", "key K", "wait 7",
-                    "key K", "wait 0.6", "key K", "wait 1", "show", "click Ranking", "wait 2", "show"));
+                    "key K", "wait 0.6", "key K", "wait 1", "show", "click Ranking", "wait 1", "show"));
                 string result = Shows(output)[0];
                 Assert.Contains("UI_End(Clone)/Win] 任务完成", result);
                 Assert.Contains("UI_End(Clone)/Score] 140", result);
@@ -100,8 +100,8 @@ namespace GarviTor.Tests
                 InShooter(run);
                 // The weapon prefab's own numbers (20 damage, 4 shots/s, 20 a clip, 1 s reload) would
                 // kill with one shot, fire 5 shots in 1.2 s and reload in 1 s (here 1.5 s).
-                string output = run.Play(LogIn("key K", "wait 2", "show", "key K", "wait 0.1", "show", "wait 0.5", "key K 0.4", "show",
-                    "key K 0.4", "wait 1.2", "show", "wait 0.6", "show"));
+                string output = run.Play(LogIn("key K", "wait 2", "show", "key K", "wait 0.1", "show", "wait 0.5", "key K 1.2", "show",
+                    "key K 1.2", "wait 1.2", "show", "wait 0.6", "show"));
                 string[] shows = Shows(output);
                 Assert.Contains("State/Ammo] 6", shows[0]);
                 Assert.Contains("State/Ammo] 5", shows[1]);
@@ -121,7 +121,7 @@ namespace GarviTor.Tests
             {
                 Account alice = InShooter(run);
                 string output = run.Play(LogIn("key K", "wait 1", "key L", "wait 0.5", "show", "key K", "wait 0.5", "show",
-                    "key L", "wait 0.5", "key RightArrow", "key K", "wait 6"));
+                    "key L", "wait 0.5", "key RightArrow", "key K", "wait 5"));
                 string[] shows = Shows(output);
                 Assert.Contains("UI_Pause(Clone)/Leave/Label] 退出游戏", shows[0]);
                 Assert.DoesNotContain("UI_Pause", shows[1]);

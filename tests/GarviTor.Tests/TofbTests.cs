@@ -22,7 +22,7 @@ namespace GarviTor.Tests
     [Collection("Tofb")]
     public class TofbTests
     {
-        static readonly string[] ToNormalArena = { "key LeftArrow 1.2", "wait 1", "key K", "wait 1", "show", "click Root/Enter", "wait 12" };
+        static readonly string[] ToNormalArena = { "key LeftArrow 1.2", "wait 0.5", "key K", "wait 0.5", "show", "click Root/Enter", "wait 6" };
 
         static string[] OnCliff(params string[][] then)
         {
@@ -31,7 +31,7 @@ namespace GarviTor.Tests
 
         static string[] OnCliffAs(string account, params string[][] then)
         {
-            return new[] { "type UserName " + account, "type Password pw", "click Login/Panel/OK", "wait 8" }.Concat(then.SelectMany(t => t)).ToArray();
+            return new[] { "type UserName " + account, "type Password pw", "click Login/Panel/OK", "wait 6" }.Concat(then.SelectMany(t => t)).ToArray();
         }
 
         static string[] Lines(params string[] lines)
@@ -43,8 +43,6 @@ namespace GarviTor.Tests
         {
             GameRun run = new GameRun();
             run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1).Character.nSceneID = (uint)GameSceneType.SquareCliff;
-            run.Server.World.TofbWaitSeconds = 1;
-            run.Server.World.TofbPrepareSeconds = 1;
             return run;
         }
 
@@ -70,7 +68,7 @@ namespace GarviTor.Tests
             using (GameRun run = Run())
             {
                 TofbMember bob = Rival(run, "Bob", 0, 1);
-                string output = run.Play(OnCliff(ToNormalArena, Lines("show", "key K", "wait 1", "show", "wait 6", "show")));
+                string output = run.Play(OnCliff(ToNormalArena, Lines("wait 3", "show", "key K", "wait 1", "show", "wait 4", "show")));
                 string[] shows = output.Split("> show");
                 Assert.Contains("TOFBEnter(Clone)/Root/Enter] 进入活动", shows[1]);
                 Assert.Contains("level CJ_SiMingPaiGC_001", output);
@@ -95,9 +93,9 @@ namespace GarviTor.Tests
             {
                 run.Server.World.TofbChestCount = 0;
                 run.Server.World.AddAccountWithCharacter("bob", "pw", "Bob", 2).Character.nSceneID = (uint)GameSceneType.SquareCliff;
-                System.Threading.Tasks.Task<string> bob = Task.Run(() => run.Play(OnCliffAs("bob", ToNormalArena, Lines("wait 12", "show", "wait 20"))));
-                Thread.Sleep(4000);
-                string alice = run.Play(OnCliff(ToNormalArena, Lines("wait 6", "show")));
+                System.Threading.Tasks.Task<string> bob = Task.Run(() => run.Play(OnCliffAs("bob", ToNormalArena, Lines("wait 4", "show", "wait 5"))));
+                Thread.Sleep(3000);
+                string alice = run.Play(OnCliff(ToNormalArena, Lines("show", "wait 3")));
                 string[] bobShows = bob.Result.Split("> show");
                 string[] aliceShows = alice.Split("> show");
                 Assert.Contains("State234/Red/Text] 红方", bobShows[2]);
@@ -115,7 +113,7 @@ namespace GarviTor.Tests
             using (GameRun run = Run())
             {
                 TofbMember boss = Rival(run, "Bob", 1, 1);
-                string output = run.Play(OnCliff(Lines("key LeftArrow 2.4", "wait 1", "key K", "wait 1", "show", "click Root/Enter", "wait 12",
+                string output = run.Play(OnCliff(Lines("key LeftArrow 2.4", "wait 0.5", "key K", "wait 0.5", "show", "click Root/Enter", "wait 6",
                     "show", "key K", "wait 1", "show", "key K", "wait 1", "show")));
                 string[] shows = output.Split("> show");
                 Assert.Contains("TOFBBossModeEnter(Clone)/Root/Enter] 进入活动", shows[1]);
@@ -137,7 +135,7 @@ namespace GarviTor.Tests
             {
                 run.Server.World.TofbBossTearInterval = 1;
                 TofbMember boss = Rival(run, "Bob", 1, 1);
-                string output = run.Play(OnCliff(Lines("key LeftArrow 2.4", "wait 1", "key K", "wait 1", "click Root/Enter", "wait 12",
+                string output = run.Play(OnCliff(Lines("key LeftArrow 2.4", "wait 0.5", "key K", "wait 0.5", "click Root/Enter", "wait 6",
                     "key K", "wait 6", "key K", "wait 6", "key K", "wait 1", "show")));
                 Assert.Contains("Success/Text] 胜利", output);
                 Assert.Equal(World.TofbDie, boss.Info.uState);
@@ -150,7 +148,7 @@ namespace GarviTor.Tests
         {
             using (GameRun run = Run())
             {
-                string output = run.Play(OnCliff(ToNormalArena, Lines("show", "key L", "wait 1", "show", "click Root/Leave", "wait 8")));
+                string output = run.Play(OnCliff(ToNormalArena, Lines("show", "key L", "wait 1", "show", "click Root/Leave", "wait 5")));
                 string[] shows = output.Split("> show");
                 Assert.Contains("State1/WaitPlayer] 等待玩家加入,还需人数", shows[2]);
                 Assert.Contains("State1/Num] 1", shows[2]);
@@ -167,7 +165,7 @@ namespace GarviTor.Tests
             using (GameRun run = Run())
             {
                 run.Server.World.TofbOpen = false;
-                string output = run.Play(OnCliff(Lines("key LeftArrow 1.2", "wait 1", "key K", "wait 1", "show")));
+                string output = run.Play(OnCliff(Lines("key LeftArrow 1.2", "wait 0.5", "key K", "wait 0.5", "show")));
                 Assert.Contains("TOFBEnter(Clone)/Root/Tip] 活动尚未开启", output);
                 Assert.DoesNotContain("进入活动", output);
             }
@@ -183,7 +181,7 @@ namespace GarviTor.Tests
             {
                 run.Server.World.TofbChestCount = 0;
                 TofbMember bob = Rival(run, "Bob", 0, 1);
-                string output = run.Play(OnCliff(Lines("key LeftArrow 1.2", "wait 1", "key K", "wait 1", "click Root/Enter", "wait 5", "show", "wait 7",
+                string output = run.Play(OnCliff(Lines("key LeftArrow 1.2", "wait 0.5", "key K", "wait 0.5", "click Root/Enter", "wait 5", "show", "wait 3",
                     "key K", "wait 1", "show", "wait 3", "show", "key K", "wait 1", "show")));
                 string[] shows = output.Split("> show");
                 Assert.Contains("TOFBCampConfirm(Clone)/Root/Blue] 你是蓝方", shows[1]);
@@ -210,7 +208,7 @@ namespace GarviTor.Tests
                 using (GameRun.Game game = run.Start())
                 {
                     // Alice's state is read while she plays: once her game quits, the server drops her from the house.
-                    game.Type(OnCliff(ToNormalArena, Lines("show", "key K", "wait 1", "show")));
+                    game.Type(OnCliff(ToNormalArena, Lines("wait 3", "show", "key K", "wait 1", "show")));
                     game.WaitFor("> show", 3);
                     Assert.Equal(World.TofbKey, Member(run, "Alice").Info.uState);
                     game.Type("quit");
@@ -234,7 +232,7 @@ namespace GarviTor.Tests
                 run.Server.World.TofbRaceSeconds = 2;
                 run.Server.World.TofbEndSeconds = 30;
                 Rival(run, "Bob", 0, 1);
-                string output = run.Play(OnCliff(ToNormalArena, Lines("wait 12", "key L", "wait 1", "show")));
+                string output = run.Play(OnCliff(ToNormalArena, Lines("wait 5", "key L", "wait 1", "show")));
                 string[] shows = output.Split("> show");
                 Assert.Contains("TOFBGameResult(Clone)/Root/Title] 比赛结果", shows[2]);
                 Assert.Contains("/Contains/Name] Alice", shows[2]);

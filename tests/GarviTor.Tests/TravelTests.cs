@@ -13,7 +13,7 @@ namespace GarviTor.Tests
     {
         static string[] LogIn(string account, params string[] then)
         {
-            return new[] { "type UserName " + account, "type Password pw", "click Login/Panel/OK", "wait 8" }.Concat(then).ToArray();
+            return new[] { "type UserName " + account, "type Password pw", "click Login/Panel/OK", "wait 6" }.Concat(then).ToArray();
         }
 
         static Account Player(GameRun run, string account, string name, uint scene = 0, string possession = null)
@@ -50,7 +50,7 @@ namespace GarviTor.Tests
                 // Air island wants 1000 gold (alice has 100): OK does nothing. Kingdom gate wants
                 // 500 money (alice has 1000): OK takes it, opens it and goes there.
                 string output = run.Play(LogIn("alice", "key K", "wait 1", "key RightArrow", "key RightArrow", "key RightArrow",
-                    "wait 1", "show", "key K", "wait 2", "key LeftArrow", "wait 1", "show", "key K", "wait 5"));
+                    "wait 1", "show", "key K", "wait 1", "key LeftArrow", "wait 1", "show", "key K", "wait 5"));
                 Assert.Contains("] 开启条件未达成", output);
                 Assert.Contains("] 开启条件已达成,按OK键开启并进入场景", output);
                 Assert.Equal((uint)GameSceneType.SquareKingdomGate, alice.Character.nSceneID);
@@ -94,7 +94,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = Player(run, "alice", "Alice", (uint)GameSceneType.SquareCarnivalHall);
-                string output = run.Play(LogIn("alice", "key W 4", "wait 2", "show", "click Game2", "wait 5"));
+                string output = run.Play(LogIn("alice", "key W 4", "wait 1", "show", "click Game2", "wait 5"));
                 Assert.Contains("] 夺命迷宫", output);
                 Assert.Contains("] 困难: 四分钟内逃出迷宫", output);
                 Assert.Equal(800, alice.Money);
@@ -109,7 +109,7 @@ namespace GarviTor.Tests
             {
                 Account alice = Player(run, "alice", "Alice", (uint)GameSceneType.SquareCarnivalHall);
                 alice.Money = 150;
-                string output = run.Play(LogIn("alice", "key W 4", "wait 2", "click Game2", "wait 0.5", "show", "wait 3"));
+                string output = run.Play(LogIn("alice", "key W 4", "wait 1", "click Game2", "wait 0.5", "show", "wait 1"));
                 Assert.Contains("] 金钱不足！", output);
                 Assert.Equal(150, alice.Money);
                 Assert.Equal((uint)GameSceneType.SquareCarnivalHall, alice.Character.nSceneID);
@@ -123,10 +123,10 @@ namespace GarviTor.Tests
             {
                 Player(run, "bob", "Bob");
                 Account alice = Player(run, "alice", "Alice", (uint)GameSceneType.HomeGirl1, "bob");
-                System.Threading.Tasks.Task<string> host = System.Threading.Tasks.Task.Run(() => run.Play(LogIn("bob", "wait 40")));
+                System.Threading.Tasks.Task<string> host = System.Threading.Tasks.Task.Run(() => run.Play(LogIn("bob", "wait 10")));
                 // Alice logs in once Bob is at home, and lands in Bob's house: Bob is told that
                 // she came (PlayerEnterScene).
-                run.Play(new[] { "wait 10" }.Concat(LogIn("alice", "wait 4")).ToArray());
+                run.Play(new[] { "wait 4" }.Concat(LogIn("alice", "wait 1")).ToArray());
                 string hostOutput = host.Result;
                 Assert.Equal("Bob", alice.Character.strScenePossession);
                 Assert.Contains("NormalSceneEnterScene", hostOutput);
