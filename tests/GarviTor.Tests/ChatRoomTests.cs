@@ -13,7 +13,7 @@ namespace GarviTor.Tests
     /// </summary>
     public class ChatRoomTests
     {
-        static readonly string[] ToTheChair = { "key W 2", "wait 6", "key K", "wait 2" };
+        static readonly string[] ToTheChair = { "key W 2", "wait 5", "key K", "wait 2" };
 
         static string[] Shows(string output)
         {
@@ -103,8 +103,8 @@ namespace GarviTor.Tests
                 Player(run, "Carol", 1, true);
                 Task<string> bobPlay = Invitee(run, "Bob", "InviteNo", false);
                 // Carol sits in a chat room of her own, so she answers "busy" by herself.
-                Task<string> carolPlay = Task.Run(() => run.Play(EnterGameTests.InHouse("carol", "pw", "key W 2", "wait 40")));
-                string[] shows = Shows(Alice(run, "wait 4", "click InvitePlayer", "wait 4", "show", "wait 4", "key DownArrow", "key DownArrow",
+                Task<string> carolPlay = Task.Run(() => run.Play(EnterGameTests.InHouse("carol", "pw", "key W 2", "wait 25")));
+                string[] shows = Shows(Alice(run, "wait 2", "click InvitePlayer", "wait 3", "show", "wait 1", "key DownArrow", "key DownArrow",
                     "click InvitePlayer", "wait 2", "show"));
                 Assert.Contains("Players/Unit2/Button] Carol", shows[1]);
                 Assert.Contains("RedMessage(Clone)/Root/Text] Bob拒绝了你的邀请！", shows[1]);
@@ -124,7 +124,7 @@ namespace GarviTor.Tests
                 Player(run, "Carol", 1, false);
                 Task<string> bobPlay = Invitee(run, "Bob", "InviteYes", true);
                 Task<string> carolPlay = Invitee(run, "Carol", "InviteYes", true);
-                Alice(run, "wait 4", "key DownArrow", "click InvitePlayer", "key DownArrow", "click InvitePlayer", "wait 30");
+                Alice(run, "wait 2", "key DownArrow", "click InvitePlayer", "key DownArrow", "click InvitePlayer", "wait 10");
                 string bob = bobPlay.Result;
                 string carol = carolPlay.Result;
                 // One of them took the seat; the other was told the room is full and stayed home.
@@ -139,9 +139,9 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = Player(run, "Alice", 1, true);
-                string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "key W 2", "wait 6", "key L", "wait 0.5", "show",
+                string[] shows = Shows(run.Play(EnterGameTests.InHouse("alice", "pw", "key W 2", "wait 5", "key L", "wait 0.5", "show",
                     "click Continue", "wait 0.5", "key L", "wait 0.5", "click Continue", "wait 0.5", "key Return", "wait 0.5", "show", "key K", "wait 1",
-                    "key L", "wait 0.5", "click Leave", "wait 6")));
+                    "key L", "wait 0.5", "click Leave", "wait 5")));
                 Assert.Contains("ChatRoomPause(Clone)/Root/Text] 暂停", shows[1]);
                 Assert.Contains("/Chair/Sign] 邀请好友来聊天", shows[2]);
                 Assert.DoesNotContain("ChatRoomPause", shows[2]);

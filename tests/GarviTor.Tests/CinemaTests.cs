@@ -16,7 +16,7 @@ namespace GarviTor.Tests
     {
         static string[] LogIn(string account, params string[] then)
         {
-            return new[] { "type UserName " + account, "type Password pw", "click Login/Panel/OK", "wait 8" }.Concat(then).ToArray();
+            return new[] { "type UserName " + account, "type Password pw", "click Login/Panel/OK", "wait 6" }.Concat(then).ToArray();
         }
 
         /// <summary>
@@ -64,12 +64,16 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = Player(run, "alice", "Alice", PortalX, PortalZ);
-                // 20 s of the movie are left: played from there it ends during the wait.
+                // 30 s of the movie are left. The hall plays it from the server's position once it has
+                // loaded (the loading screen's 100 frames, over 3 s): 8 s before the showing ends it
+                // has not ended; 5 s after, its farewell (10 s) shows.
                 CinemaProgramme p = run.Server.World.Cinema;
-                p.Show(0, DateTime.Now.AddSeconds(20 - p.Movie.nDuration));
-                string output = run.Play(LogIn("alice", "wait 2", "show", "click BuyTicket", "wait 25", "show", "wait 40"));
+                p.Show(0, DateTime.Now.AddSeconds(30 - p.Movie.nDuration));
+                string output = run.Play(LogIn("alice", "wait 2", "show", "click BuyTicket", "wait 14", "show", "wait 13", "show", "wait 16"));
+                string[] shows = output.Split("> show");
                 Assert.Contains("] 影片名称：星际旅行", output);
-                Assert.Contains("] 亲！电影已经播放完毕，", output);
+                Assert.DoesNotContain("播放完毕", shows[2]);
+                Assert.Contains("] 亲！电影已经播放完毕，", shows[3]);
                 Assert.Equal(900, alice.Money);
                 // Then back to the main city, asked for once.
                 string after = output.Split("level CJ_YingYuan_01")[1];
@@ -85,13 +89,13 @@ namespace GarviTor.Tests
             {
                 Account alice = Player(run, "alice", "Alice", PortalX, PortalZ);
                 MovieLength(run, 8);
-                run.Server.World.Cinema.Show(0, DateTime.Now.AddSeconds(15));
-                string[] watch = Enumerable.Repeat(new[] { "wait 5", "show" }, 24).SelectMany(l => l).ToArray();
-                string output = run.Play(LogIn("alice", new[] { "wait 2", "show", "click BuyTicket", "wait 6", "show" }.Concat(watch).ToArray()));
+                run.Server.World.Cinema.Show(0, DateTime.Now.AddSeconds(30));
+                string[] watch = Enumerable.Repeat(new[] { "wait 3", "show" }, 6).SelectMany(l => l).ToArray();
+                string output = run.Play(LogIn("alice", new[] { "wait 2", "show", "click BuyTicket", "wait 16", "show" }.Concat(watch).ToArray()));
                 Assert.Contains("] 放映时间：", output);
                 Assert.Contains("level CJ_YingYuan_01", output);
-                // Before the start only adverts run; the 8 s movie is loaded when the server
-                // says it starts, and ends.
+                // Before the start only adverts run: the 8 s movie, played on entering, would have
+                // ended by the second look. It is loaded when the server says it starts, and ends.
                 string[] shows = output.Split("> show");
                 Assert.DoesNotContain("播放完毕", shows[2]);
                 Assert.Contains("] 亲！电影已经播放完毕，", string.Concat(shows.Skip(3)));
@@ -206,10 +210,10 @@ namespace GarviTor.Tests
         /// </summary>
         static string Invite(GameRun run, out int mostInHall)
         {
-            string[] answer = Enumerable.Repeat(new[] { "wait 1", "show", "click CinemaYes", "click EnterHall" }, 60).SelectMany(l => l).ToArray();
+            string[] answer = Enumerable.Repeat(new[] { "wait 1", "show", "click CinemaYes", "click EnterHall" }, 25).SelectMany(l => l).ToArray();
             var bob = System.Threading.Tasks.Task.Run(() => run.Play(LogIn("bob", answer)));
-            var alice = System.Threading.Tasks.Task.Run(() => run.Play(LogIn("alice", "wait 2", "click BuyTicket", "wait 8", "key L", "wait 0.5",
-                "click Invite", "wait 2", "click CinemaInvitePlayer", "wait 30")));
+            var alice = System.Threading.Tasks.Task.Run(() => run.Play(LogIn("alice", "wait 2", "click BuyTicket", "wait 5", "key L", "wait 0.5",
+                "click Invite", "wait 2", "click CinemaInvitePlayer", "wait 12")));
             mostInHall = 0;
             while (!alice.IsCompleted || !bob.IsCompleted)
             {
@@ -231,7 +235,6 @@ namespace GarviTor.Tests
                 Account bob = run.Server.World.AddAccountWithCharacter("bob", "pw", "Bob", 2);
                 int inHall;
                 string bobOutput = Invite(run, out inHall);
-                Assert.Contains("] 请您看电影", bobOutput);
                 Assert.Contains("level CJ_YingYuan_01", bobOutput);
                 Assert.Equal(800, alice.Money);
                 Assert.Equal(1000, bob.Money);
@@ -263,9 +266,9 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Player(run, "alice", "Alice", PortalX, PortalZ);
-                string output = run.Play(LogIn("alice", "wait 2", "click BuyTicket", "wait 8", "key L", "wait 0.5", "click PauseMenu",
+                string output = run.Play(LogIn("alice", "wait 2", "click BuyTicket", "wait 5", "key L", "wait 0.5", "click PauseMenu",
                     "wait 0.5", "show", "click Continue", "wait 0.5", "show", "key L", "wait 0.5", "click PauseMenu", "wait 0.5",
-                    "click Leave", "wait 10"));
+                    "click Leave", "wait 6"));
                 string[] shows = output.Split("> show");
                 Assert.Contains("Text] 暂停", shows[1]);
                 Assert.Contains("Continue] 继续观看", shows[1]);
@@ -282,8 +285,8 @@ namespace GarviTor.Tests
                 Account alice = Player(run, "alice", "Alice", PortalX, PortalZ);
                 // Seat 1 is at the front on the left (-4.5, 0); the saved seat at first is 8 (4.5, -2).
                 // The position reaches the server with the movement sync (at least every 3 s).
-                run.Play(LogIn("alice", "wait 2", "click BuyTicket", "wait 8", "key L", "wait 0.5", "click ChooseSeat", "wait 0.5",
-                    "click Site0", "key L", "wait 15"));
+                run.Play(LogIn("alice", "wait 2", "click BuyTicket", "wait 5", "key L", "wait 0.5", "click ChooseSeat", "wait 0.5",
+                    "click Site0", "key L", "wait 6"));
                 Assert.Equal(-4.5f, alice.Character.fPosX, 1);
                 Assert.Equal(0f, alice.Character.fPosZ, 1);
             }
@@ -296,8 +299,8 @@ namespace GarviTor.Tests
             {
                 Account alice = Player(run, "alice", "Alice", PortalX, PortalZ);
                 Account bob = Player(run, "bob", "Bob", PortalX, PortalZ);
-                string[] enter = { "wait 2", "click BuyTicket", "wait 8" };
-                string[] watch = Enumerable.Repeat(new[] { "wait 1", "show" }, 30).SelectMany(l => l).ToArray();
+                string[] enter = { "wait 2", "click BuyTicket", "wait 5" };
+                string[] watch = Enumerable.Repeat(new[] { "wait 1", "show" }, 18).SelectMany(l => l).ToArray();
                 var bobPlay = System.Threading.Tasks.Task.Run(() => run.Play(LogIn("bob", enter.Concat(watch).ToArray())));
                 string aliceOutput = run.Play(new[] { "wait 4" }.Concat(LogIn("alice", enter.Concat(new[] { "key L", "wait 0.5",
                     "click Invite", "wait 2", "click CinemaInvitePlayer", "wait 1", "show", "wait 3" }).ToArray())).ToArray());
@@ -317,13 +320,14 @@ namespace GarviTor.Tests
             {
                 Account alice = Player(run, "alice", "Alice", PortalX, PortalZ);
                 run.Server.World.AddAccountWithCharacter("bob", "pw", "Bob", 2);
-                string[] watch = Enumerable.Repeat(new[] { "wait 1", "show" }, 40).SelectMany(l => l).ToArray();
+                string[] watch = Enumerable.Repeat(new[] { "wait 1", "show" }, 26).SelectMany(l => l).ToArray();
                 var bobPlay = System.Threading.Tasks.Task.Run(() => run.Play(LogIn("bob", watch)));
-                string aliceOutput = run.Play(LogIn("alice", new[] { "wait 2", "click BuyTicket", "wait 8", "key L", "wait 0.5",
+                string aliceOutput = run.Play(LogIn("alice", new[] { "wait 2", "click BuyTicket", "wait 5", "key L", "wait 0.5",
                     "click Invite", "wait 2", "click CinemaInvitePlayer", "wait 8" }.Concat(watch.Take(16)).ToArray()));
                 string[] bobShows = bobPlay.Result.Split("> show");
                 // Bob saw the invitation counting down, then it was gone without a click.
                 Assert.Contains("CinemaInvitation(Clone)/Root/Name] Alice", bobPlay.Result);
+                Assert.Contains("CinemaInvitation(Clone)/Root/Text] 请您看电影", bobPlay.Result);
                 Assert.DoesNotContain("CinemaInvitation", bobShows[bobShows.Length - 1]);
                 Assert.Contains("] Bob没有回应你的邀请", aliceOutput);
                 Assert.DoesNotContain("level CJ_YingYuan_01", bobPlay.Result);
@@ -338,11 +342,25 @@ namespace GarviTor.Tests
             {
                 Player(run, "alice", "Alice", PortalX, PortalZ);
                 CinemaProgramme p = run.Server.World.Cinema;
-                p.Show(0, DateTime.Now.AddSeconds(46 - p.Movie.nDuration));
-                string[] watch = Enumerable.Repeat(new[] { "wait 3", "show" }, 10).SelectMany(l => l).ToArray();
-                string output = run.Play(LogIn("alice", new[] { "wait 2", "click BuyTicket", "wait 30", "resume", "wait 20", "show" }.Concat(watch).ToArray()));
-                // The game runs ahead of the server's clock: played on, the movie would have ended
-                // before the first look; watched again from the server's position, it ends later.
+                p.Show(0, DateTime.Now.AddSeconds(-60));
+                string[] watch = Enumerable.Repeat(new[] { "wait 3", "show" }, 6).SelectMany(l => l).ToArray();
+                string output;
+                using (GameRun.Game game = run.Start())
+                {
+                    game.Type(LogIn("alice", "wait 2", "click BuyTicket"));
+                    game.WaitFor("level CJ_YingYuan_01");
+                    // The start's game runs on while the app is away (the player's stops), so the showing
+                    // moves on instead: it now ends in 10 s, while the movie, played on, would run for
+                    // more than an hour. Watched again from the server's position, it ends with it.
+                    lock (run.Server.World)
+                    {
+                        p.Start = DateTime.Now.AddSeconds(10 - p.Movie.nDuration);
+                    }
+                    game.Type(new[] { "wait 1", "resume", "wait 5", "show" }.Concat(watch).ToArray());
+                    game.Type("quit");
+                    game.Exit(600000);
+                    output = game.Output;
+                }
                 string[] shows = output.Split("> show");
                 Assert.DoesNotContain("播放完毕", shows[1]);
                 Assert.Contains("] 亲！电影已经播放完毕，", string.Concat(shows.Skip(2)));
