@@ -140,8 +140,8 @@ namespace GarviTor.Tests
             {
                 // The sign ahead: OK opens the trial, Start starts the timer and shows the goal
                 // behind the spawn area; reaching it shows the time (sort 5), Return stays.
-                Account alice = Player(run, "alice");
-                string output = run.Play(ToTower("key K", "wait 1", "show", "click Start", "wait 3", "show", "key S 2.667", "wait 2", "show",
+                Account alice = Player(run, "alice", GameSceneType.SquareGreatTower);
+                string output = run.Play(LogIn("alice", "key K", "wait 1", "show", "click Start", "wait 3", "show", "key S 2.667", "wait 2", "show",
                     "click Return", "wait 2", "show"));
                 Assert.Contains("TongTian(Clone)/Root/Title] 通天塔", output);
                 Assert.Contains("TongTianTime(Clone)/Root/Time] 00:0", output);
@@ -152,6 +152,11 @@ namespace GarviTor.Tests
                 uint? time = Record(run, 5, 1, "alice");
                 Assert.True(time.HasValue && time.Value < 30);
                 Assert.Equal((uint)GameSceneType.SquareGreatTower, alice.Character.nSceneID);
+                // Log-in again in the goal, where the result stopped the walk: the sign is out of
+                // reach there, so no trial starts around the player.
+                string again = run.Play(LogIn("alice", "key K", "wait 1", "click Start", "wait 1", "show"));
+                Assert.DoesNotContain("TongTian(Clone)", again);
+                Assert.DoesNotContain("NullReferenceException", again);
             }
         }
 
@@ -160,9 +165,9 @@ namespace GarviTor.Tests
         {
             using (GameRun run = new GameRun())
             {
-                Player(run, "alice");
+                Player(run, "alice", GameSceneType.SquareGreatTower);
                 run.Server.World.SetRecord(5, 1, "alice", 1);
-                string output = run.Play(ToTower("key K", "wait 1", "click Start", "wait 6", "key S 2.667", "wait 2", "show"));
+                string output = run.Play(LogIn("alice", "key K", "wait 1", "click Start", "wait 1", "key S 2.667", "wait 2", "show"));
                 Assert.Contains("History] 历史最高记录：00:00:01", output);
                 Assert.Equal(1u, Record(run, 5, 1, "alice"));
             }
