@@ -41,10 +41,10 @@ namespace GarviTor.Tests
         /// </summary>
         static string[] IntoGame(string[] toDoor, string game, params string[] then)
         {
-            return LogIn("alice", toDoor.Concat(new[] { "wait 2", "click " + game, "wait 6" }).Concat(then).ToArray());
+            return LogIn("alice", toDoor.Concat(new[] { "wait 1", "click " + game, "wait 6" }).Concat(then).ToArray());
         }
 
-        // The hall's doors are on a ring 16 units out (turn 60 degrees = 2.25 s, walk 16 units = 12 s).
+        // The hall's doors are on a ring 16 units out (turn 60 degrees = 0.75 s, walk 16 units = 4 s).
         static readonly string[] EscapeDoor = { "key W 4" };
         static readonly string[] TreasureDoor = { "key D 0.75", "key W 4" };
         static readonly string[] HiveDoor = { "key A 0.75", "key W 4" };
@@ -71,7 +71,7 @@ namespace GarviTor.Tests
                 // Hard escape maze (101: 200 to pay, 400 reward, 4 minutes). The guide and the
                 // countdown open; an arrow closes the guide; the exit is straight ahead.
                 Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
-                string output = run.Play(IntoGame(EscapeDoor, "Game2", "show", "key W", "key W 2.667", "wait 2", "show", "click Ranking", "wait 2", "show"));
+                string output = run.Play(IntoGame(EscapeDoor, "Game2", "show", "key W", "key W 2.667", "wait 2", "show", "click Ranking", "wait 1", "show"));
                 Assert.Contains("level MiGong_TaoSheng_2_001", output);
                 Assert.Contains("MazeGuide2(Clone)/Root/Text] 逃生迷宫: 在时间内走到出口", output);
                 Assert.Contains("MazeTime(Clone)/Root/Time] 03:5", output);
@@ -92,7 +92,7 @@ namespace GarviTor.Tests
             {
                 // Standing still: the pursuer (14 back) arrives; no reward, no record.
                 Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
-                string output = run.Play(IntoGame(EscapeDoor, "Game2", "key W", "wait 30", "show"));
+                string output = run.Play(IntoGame(EscapeDoor, "Game2", "key W", "wait 15", "show"));
                 Assert.Contains("GameResult(Clone)/Root/Title] 逃生迷宫", output);
                 Assert.DoesNotContain("GameResult(Clone)/Root/Money]", output);
                 Assert.Equal(800, alice.Money);
@@ -184,7 +184,7 @@ namespace GarviTor.Tests
                 Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
                 alice.LoginGiftTakenOn = null;
                 run.Server.World.GameDraws.Enqueue(5);
-                string output = run.Play(LogIn("alice", "wait 1", "key Return", "wait 3", "show", "key K", "wait 1", "key K", "wait 18", "show"));
+                string output = run.Play(LogIn("alice", "wait 1", "key Return", "wait 3", "show", "key K", "wait 1", "key K", "wait 14", "show"));
                 string[] shows = output.Split("> show");
                 Assert.Contains("SlotMachine/Coins/Text] 1100", shows[1]);
                 Assert.Contains("SlotMachine/Stake/Text] 10", output);
@@ -261,7 +261,7 @@ namespace GarviTor.Tests
             {
                 // The swing door is behind-left of the hall (300: 50 to pay).
                 Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
-                string output = run.Play(IntoGame(SwingDoor, "Game1", "wait 2", "show", "wait 3", "click Start", "wait 6"));
+                string output = run.Play(IntoGame(SwingDoor, "Game1", "show", "click Start", "wait 6"));
                 Assert.Contains("level JNH_DaBaiChui_001", output);
                 Assert.Contains("Sway(Clone)/Root/Start] 开始", output);
                 Assert.Contains("SwayStatus(Clone)/Root/Text] 大摆锤", output);
@@ -354,7 +354,7 @@ namespace GarviTor.Tests
                 // coins at 20, 25, 40, a magnet at 30, the obstacle at 150 takes the one life and
                 // the run goes back to the hall.
                 Account alice = NearRunnerDoor(run);
-                string output = run.Play(LogIn("alice", RunnerDoor.Concat(new[] { "wait 2", "click Game1", "wait 7", "show",
+                string output = run.Play(LogIn("alice", RunnerDoor.Concat(new[] { "wait 1", "click Game1", "wait 7", "show",
                     "wait 6", "show", "key L", "wait 2", "show", "wait 2", "show", "click Continue", "wait 16", "show" }).ToArray()));
                 Assert.Contains("level JNH_PaoKu", output);
                 Assert.Contains("RunnerLoading(Clone)/Root/Tip] 小贴士", output);
@@ -381,8 +381,8 @@ namespace GarviTor.Tests
                 // machine's reels (Start ahead of the spawn area) never stop and pay.
                 Account alice = NearRunnerDoor(run);
                 run.Server.World.GameDraws.Enqueue(5);
-                string output = run.Play(LogIn("alice", RunnerDoor.Concat(new[] { "wait 2", "click Game1", "wait 20",
-                    "key L", "wait 1", "click Leave", "wait 8", "key K", "wait 12", "show" }).ToArray()));
+                string output = run.Play(LogIn("alice", RunnerDoor.Concat(new[] { "wait 1", "click Game1", "wait 12",
+                    "key L", "wait 1", "click Leave", "wait 6", "key K", "wait 12", "show" }).ToArray()));
                 Assert.Contains("SlotMachine/Coins/Text] 940", output);
                 Assert.Equal(1000 - 100 - 10 + 50, alice.Money);
             }
