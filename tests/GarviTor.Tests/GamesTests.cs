@@ -13,7 +13,7 @@ namespace GarviTor.Tests
     {
         static string[] LogIn(string account, params string[] then)
         {
-            return new[] { "type UserName " + account, "type Password pw", "click Login/Panel/OK", "wait 8" }.Concat(then).ToArray();
+            return new[] { "type UserName " + account, "type Password pw", "click Login/Panel/OK", "wait 7" }.Concat(then).ToArray();
         }
 
         static Account Player(GameRun run, string account, GameSceneType? scene = null)
@@ -140,8 +140,8 @@ namespace GarviTor.Tests
             {
                 // The sign ahead: OK opens the trial, Start starts the timer and shows the goal
                 // behind the spawn area; reaching it shows the time (sort 5), Return stays.
-                Account alice = Player(run, "alice", GameSceneType.SquareGreatTower);
-                string output = run.Play(LogIn("alice", "key K", "wait 1", "show", "click Start", "wait 3", "show", "key S 2.667", "wait 2", "show",
+                Account alice = Player(run, "alice");
+                string output = run.Play(ToTower("key K", "wait 1", "show", "click Start", "wait 3", "show", "key S 2.667", "wait 2", "show",
                     "click Return", "wait 2", "show"));
                 Assert.Contains("TongTian(Clone)/Root/Title] 通天塔", output);
                 Assert.Contains("TongTianTime(Clone)/Root/Time] 00:0", output);
@@ -277,7 +277,18 @@ namespace GarviTor.Tests
         /// </summary>
         static string[] CubeRound(params string[] stakeKeys)
         {
-            return ToTower(new[] { "key D 1.5" }.Concat(stakeKeys).Concat(new[] { "key D 0.75", "key K", "wait 10", "show" }).ToArray());
+            return LogIn("alice", new[] { "key D 1.5" }.Concat(stakeKeys).Concat(new[] { "key D 0.75", "key K", "wait 8", "show" }).ToArray());
+        }
+
+        // The cube's buttons stand on a circle round the middle of the spawn area: from its edges
+        // a turn a little long or short misses them, so the player logs in in the middle.
+        static Account AtCube(GameRun run)
+        {
+            Account a = Player(run, "alice", GameSceneType.SquareGreatTower);
+            a.Character.bResetPos = false;
+            a.Character.fPosX = -0.5f;
+            a.Character.fPosZ = -0.5f;
+            return a;
         }
 
         [Fact]
@@ -286,7 +297,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 // Face 1 twice: 20. The light stops on face 1, which pays 2 times its stake ("+40").
-                Account alice = Player(run, "alice");
+                Account alice = AtCube(run);
                 run.Server.World.GameDraws.Enqueue(1);
                 string output = run.Play(CubeRound("key K", "wait 0.5", "key K", "wait 0.5"));
                 Assert.Contains("MysteryCube/Face1/Stake/Text] 20", output);
@@ -302,7 +313,7 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 // Face 7 pays nothing but adds two runs: both stop on face 1 (10 staked).
-                Account alice = Player(run, "alice");
+                Account alice = AtCube(run);
                 foreach (int face in new[] { 7, 1, 1 })
                 {
                     run.Server.World.GameDraws.Enqueue(face);
@@ -318,9 +329,9 @@ namespace GarviTor.Tests
         {
             using (GameRun run = new GameRun())
             {
-                Account alice = Player(run, "alice");
+                Account alice = AtCube(run);
                 alice.Money = 5;
-                string output = run.Play(ToTower("key D 1.5", "key K", "wait 0.5", "key D 0.75", "key K", "wait 1", "show"));
+                string output = run.Play(LogIn("alice", "key D 1.5", "key K", "wait 0.5", "key D 0.75", "key K", "wait 1", "show"));
                 Assert.Contains("] 你的极乐币不足!", output);
                 Assert.Equal(5, alice.Money);
             }
