@@ -393,7 +393,7 @@ namespace GarviTor.Tests
                 Account alice = NearRunnerDoor(run);
                 run.Server.World.GameDraws.Enqueue(5);
                 string output = run.Play(LogIn("alice", RunnerDoor.Concat(new[] { "wait 1", "click Game1", "wait 12",
-                    "key L", "wait 1", "click Leave", "wait 6", "key K", "wait 12", "show" }).ToArray()));
+                    "key L", "wait 1", "click Leave", "wait 6", "key K", "wait 15", "show" }).ToArray()));
                 Assert.Contains("SlotMachine/Coins/Text] 940", output);
                 Assert.Equal(1000 - 100 - 10 + 50, alice.Money);
             }

@@ -6,7 +6,7 @@ using GarviTor;
 using GarviTor.Net;
 using Xunit;
 
-[assembly: CollectionBehavior(MaxParallelThreads = 6)]
+[assembly: CollectionBehavior(MaxParallelThreads = 8)]
 
 namespace GarviTor.Tests
 {

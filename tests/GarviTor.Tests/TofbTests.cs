@@ -13,13 +13,6 @@ namespace GarviTor.Tests
     /// other players of a match are players the server holds (World.AddTofbPlayer), placed 1 m in
     /// front of where the server puts Alice, with their back to her; a chest stands at her place.
     /// </summary>
-    [CollectionDefinition("Tofb", DisableParallelization = true)]
-    public class TofbCollection
-    {
-    }
-
-    /// <remarks>Runs alone: the match timings are measured against the clock.</remarks>
-    [Collection("Tofb")]
     public class TofbTests
     {
         static readonly string[] ToNormalArena = { "key LeftArrow 1.2", "wait 0.5", "key K", "wait 0.5", "show", "click Root/Enter", "wait 6" };
