@@ -190,12 +190,17 @@ namespace GarviTor.Tests
         {
             using (GameRun run = new GameRun())
             {
-                Player(run, "alice", "Alice", PrivateX, PrivateZ);
+                Account alice = Player(run, "alice", "Alice", PrivateX, PrivateZ);
                 LocalMovie(run, "Holiday.mp4", 40);
                 string[] pick = { "wait 6", "key J", "wait 0.5", "click LocalMovies", "wait 1", "click Movie0", "click Play2D" };
-                // 12 s watched: quitting disables the player, which keeps the position. Next time the
-                // list is shown again (which keeps the snapshot) and the prompt offers 12 s.
+                // 12 s watched: quitting disables the player, which keeps the position. Next time (log-in
+                // lands in the main city; at the portal again) the list is shown again (which keeps the
+                // snapshot) and the prompt offers 12 s.
                 run.Play(LogIn("alice", pick.Concat(new[] { "wait 12" }).ToArray()));
+                alice.Character.nSceneID = (uint)GameSceneType.SquareMainCity;
+                alice.Character.bResetPos = false;
+                alice.Character.fPosX = PrivateX;
+                alice.Character.fPosZ = PrivateZ;
                 string output = run.Play(LogIn("alice", pick.Concat(new[] { "wait 0.5", "show", "click ContinueMovie", "key J", "wait 0.5", "show" }).ToArray()));
                 string[] shows = output.Split("> show");
                 Assert.Matches("] 您上次观看到0:1[23]\\n", shows[1]);

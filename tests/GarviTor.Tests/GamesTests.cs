@@ -49,6 +49,7 @@ namespace GarviTor.Tests
         static readonly string[] TreasureDoor = { "key D 0.75", "key W 4" };
         static readonly string[] HiveDoor = { "key A 0.75", "key W 4" };
         static readonly string[] SwingDoor = { "key A 1.5", "key W 4" };
+        static readonly string[] ShooterDoor = { "key D 1.5", "key W 4" };
 
         static uint? Record(GameRun run, uint sortID, byte childType, string name)
         {
@@ -99,6 +100,31 @@ namespace GarviTor.Tests
                 Assert.Null(Record(run, 1, 2, "alice"));
                 // Quitting at the result: log-in lands in the hall, not in the maze that is over.
                 Assert.Contains("level JiaNianHua_001", run.Play(LogIn("alice")));
+            }
+        }
+
+        [Fact]
+        public void QuittingInAPaidGameOrThePrivateCinemaLogsInOutsideIt()
+        {
+            using (GameRun run = new GameRun())
+            {
+                // Quitting in the shooter just paid: log-in lands in the hall, and no round is paid again.
+                Account alice = Player(run, "alice", GameSceneType.SquareCarnivalHall);
+                Assert.Contains("level JNH_DaJiangShi_001", run.Play(IntoGame(ShooterDoor, "Game1")));
+                string output = run.Play(LogIn("alice"));
+                Assert.Contains("level JiaNianHua_001", output);
+                Assert.DoesNotContain("level JNH_DaJiangShi_001", output);
+                Assert.Equal(700, alice.Money);
+                // The private cinema, entered at its portal behind the main city's spawn area, is
+                // left only by quitting: log-in lands in the main city.
+                alice.Character.nSceneID = (uint)GameSceneType.SquareMainCity;
+                alice.Character.bResetPos = false;
+                alice.Character.fPosX = -0.5f;
+                alice.Character.fPosZ = -11;
+                Assert.Contains("level CJ_YingYuan_02", run.Play(LogIn("alice", "wait 5")));
+                output = run.Play(LogIn("alice"));
+                Assert.Contains("level GC_ZhuChangJing", output);
+                Assert.DoesNotContain("level CJ_YingYuan_02", output);
             }
         }
 
@@ -247,8 +273,8 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 // Only the three keys ahead: walking on past the door ends nothing.
-                Player(run, "alice", GameSceneType.GameCazyMaze);
-                string output = run.Play(LogIn("alice", "key W", "key W 4.667", "wait 1", "show"));
+                Player(run, "alice", GameSceneType.SquareCarnivalHall);
+                string output = run.Play(IntoGame(HiveDoor, "Game1", "key W", "key W 4.667", "wait 1", "show"));
                 Assert.Contains("Hive/Board/Clock] 00:", output);
                 Assert.DoesNotContain("CazyMazeGameResult(Clone)", output);
             }

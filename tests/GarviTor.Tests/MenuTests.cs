@@ -282,14 +282,16 @@ namespace GarviTor.Tests
         {
             using (GameRun run = new GameRun())
             {
-                run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                run.Server.World.AddMail(alice, "2", "通知", string.Empty, null).Read = true;
                 // Typed on the console server: a notice to everyone, an award to Alice.
                 string[] shows = Shows(PlayPushing(run, s =>
                     {
                         GameServer.Program.Command(s, "notice 今晚八点广场有活动");
                         GameServer.Program.Command(s, "award Alice 小红花 icon_item_001");
                     },
-                    EnterGameTests.InHouse("alice", "pw", "wait 0.5", "show", "wait 7", "show", "key J", "wait 0.5", "show")));
+                    EnterGameTests.InHouse("alice", "pw", "wait 0.5", "show", "wait 7", "show", "key J", "wait 0.5", "show",
+                        "click MenuMail", "wait 1", "show")));
                 Assert.Contains("GetSystemMessage(Clone)/Root/Notice] 今晚八点广场有活动", shows[1]);
                 Assert.Contains("GetItem(Clone)/Root/ItemName] 小红花", shows[1]);
                 Assert.Contains("GetMessage(Clone)/Root/MailTitle] 系统奖励", shows[1]);
@@ -298,6 +300,10 @@ namespace GarviTor.Tests
                 Assert.DoesNotContain("GetMessage(Clone)", shows[2]);
                 // The new mail is marked on the menu, which still takes the keys.
                 Assert.Contains("MainPage/NewMail] 新邮件", shows[3]);
+                // The award is the newest mail of the inbox, beside the one read before.
+                Assert.Contains("Root/Page] (1/1)", shows[4]);
+                Assert.Contains("Item1/Info/Text] 系统奖励", shows[4]);
+                Assert.Contains("Item2/Info/Text] 通知", shows[4]);
             }
         }
     }

@@ -11,7 +11,8 @@ namespace GarviTor.Tests
     /// Issue 19: the prop-hunt round (躲猫猫, SydeNo). Alice starts on the main city square, where the
     /// round's NPC stands behind the spawn area; OK on it takes her into a round (level
     /// DuoMaoMao_LuoMa01). The other player of the round is a player the server holds
-    /// (World.AddDmmPlayer), standing 3 m straight ahead of where the server puts Alice.
+    /// (World.AddDmmPlayer), standing 3 m straight ahead of where the server puts Alice, or a
+    /// player on a second start.
     /// The round's texts are the game's OnGUI label, printed by "show" as "[GUI] ...".
     /// </summary>
     public class PropHuntTests
@@ -20,7 +21,12 @@ namespace GarviTor.Tests
 
         static string[] OnSquare(params string[] then)
         {
-            return new[] { "type UserName alice", "type Password pw", "click Login/Panel/OK", "wait 6" }.Concat(ToRound).Concat(then).ToArray();
+            return OnSquareAs("alice", then);
+        }
+
+        static string[] OnSquareAs(string account, params string[] then)
+        {
+            return new[] { "type UserName " + account, "type Password pw", "click Login/Panel/OK", "wait 6" }.Concat(ToRound).Concat(then).ToArray();
         }
 
         static GameRun Run()
@@ -65,11 +71,22 @@ namespace GarviTor.Tests
         }
 
         [Fact]
-        public void HiderTakesAFormFromTheMenuLocksItsPlaceAndIsShotUntilOut()
+        public void HiderWhoJoinsAWaitingHunterTakesAFormFromTheMenuLocksItsPlaceAndIsShotUntilOut()
         {
             using (GameRun run = Run())
+            using (GameRun.Game hunter = run.Start())
             {
-                Other(run, "Bob", World.DmmHunter);
+                // Bob, on a start of his own, is the round's hunter and has it before Alice enters.
+                run.Server.World.AddAccountWithCharacter("bob", "pw", "Bob", 2).Character.nSceneID = (uint)GameSceneType.SquareMainCity;
+                hunter.Type(OnSquareAs("bob"));
+                hunter.Until(() =>
+                {
+                    lock (run.Server.World)
+                    {
+                        DmmRound r = run.Server.World.DmmRoundOf("Bob");
+                        return r != null && r.Find("Bob").Synced;
+                    }
+                });
                 DmmRound round = run.Server.World.DmmRoundOf("Bob");
                 DmmMember alice = null;
                 Task shots = Task.Run(() =>

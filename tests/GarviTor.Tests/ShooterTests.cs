@@ -19,10 +19,18 @@ namespace GarviTor.Tests
             return new[] { "type UserName alice", "type Password pw", "click Login/Panel/OK", "wait 6" }.Concat(then).ToArray();
         }
 
+        /// <summary>
+        /// Log-in in the carnival hall, through the shooter's door (300 paid) into the level, then the lines.
+        /// </summary>
+        static string[] ThroughTheDoor(params string[] then)
+        {
+            return LogIn(new[] { "key D 1.5", "key W 4", "wait 1", "click Game1", "wait 6" }.Concat(then).ToArray());
+        }
+
         static Account InShooter(GameRun run)
         {
             Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
-            alice.Character.nSceneID = (uint)GameSceneType.GameFightUnDead;
+            alice.Character.nSceneID = (uint)GameSceneType.SquareCarnivalHall;
             return alice;
         }
 
@@ -58,7 +66,7 @@ namespace GarviTor.Tests
             {
                 Account alice = InShooter(run);
                 // Two head shots kill a zombie (2 x 10 + 50); the next comes ~6 s after.
-                string output = run.Play(LogIn("key K", "wait 2", "key K", "wait 0.6", "key K", "wait 7",
+                string output = run.Play(ThroughTheDoor("key K", "wait 2", "key K", "wait 0.6", "key K", "wait 7",
                     "key K", "wait 0.6", "key K", "wait 1", "show", "click Ranking", "wait 1", "show"));
                 string result = Shows(output)[0];
                 Assert.Contains("UI_End(Clone)/Win] 任务完成", result);
@@ -81,7 +89,7 @@ namespace GarviTor.Tests
             {
                 Account alice = InShooter(run);
                 alice.ShooterBest = 500;
-                string output = run.Play(LogIn("key K", "wait 12", "show"));
+                string output = run.Play(ThroughTheDoor("key K", "wait 12", "show"));
                 string result = Shows(output)[0];
                 Assert.Contains("State/Hp] 0", result);
                 Assert.Contains("UI_End(Clone)/Lose] 任务失败", result);
@@ -100,7 +108,7 @@ namespace GarviTor.Tests
                 InShooter(run);
                 // The weapon prefab's own numbers (20 damage, 4 shots/s, 20 a clip, 1 s reload) would
                 // kill with one shot, fire 5 shots in 1.2 s and reload in 1 s (here 1.5 s).
-                string output = run.Play(LogIn("key K", "wait 2", "show", "key K", "wait 0.1", "show", "wait 0.5", "key K 1.2", "show",
+                string output = run.Play(ThroughTheDoor("key K", "wait 2", "show", "key K", "wait 0.1", "show", "wait 0.5", "key K 1.2", "show",
                     "key K 1.2", "wait 1.2", "show", "wait 0.6", "show"));
                 string[] shows = Shows(output);
                 Assert.Contains("State/Ammo] 6", shows[0]);
@@ -120,13 +128,13 @@ namespace GarviTor.Tests
             using (GameRun run = new GameRun())
             {
                 Account alice = InShooter(run);
-                string output = run.Play(LogIn("key K", "wait 1", "key L", "wait 0.5", "show", "key K", "wait 0.5", "show",
+                string output = run.Play(ThroughTheDoor("key K", "wait 1", "key L", "wait 0.5", "show", "key K", "wait 0.5", "show",
                     "key L", "wait 0.5", "key RightArrow", "key K", "wait 5"));
                 string[] shows = Shows(output);
                 Assert.Contains("UI_Pause(Clone)/Leave/Label] 退出游戏", shows[0]);
                 Assert.DoesNotContain("UI_Pause", shows[1]);
                 Assert.Contains("UI_Fight(Clone)/State/Hp] 100", shows[1]);
-                Assert.Contains("level JiaNianHua_001", output);
+                Assert.True(output.LastIndexOf("level JiaNianHua_001") > output.IndexOf("level JNH_DaJiangShi_001"));
                 Assert.Equal((uint)GameSceneType.SquareCarnivalHall, alice.Character.nSceneID);
             }
         }

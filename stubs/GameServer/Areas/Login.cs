@@ -96,15 +96,22 @@ namespace GarviTor.GameServer
         }
 
         /// <summary>
-        /// An escape or treasure maze (its round begins when paid at the door) or a chat room is not
-        /// kept as the place to return to: log-in lands in the carnival hall, where the mazes are
-        /// entered, or in the kingdom gate square, where a room's Leave goes, at its spawn point.
+        /// A carnival game (a maze, the swing ride, the runner, the hive maze or the shooter: its
+        /// round begins when paid at the door), the private cinema or a chat room is not kept as the
+        /// place to return to: log-in lands in the carnival hall, where the games are entered, in the
+        /// main city, where the private cinema is, or in the kingdom gate square, where a room's
+        /// Leave goes, at its spawn point.
         /// </summary>
         private static void LandAtLogIn(CharacterInfo c)
         {
-            if (c.nSceneID >= (uint)Manager.GameSceneType.GameMazeRunEasy && c.nSceneID <= (uint)Manager.GameSceneType.GameMazeTreasureHard)
+            if (c.nSceneID >= (uint)Manager.GameSceneType.GameMazeRunEasy && c.nSceneID <= (uint)Manager.GameSceneType.GameFightUnDead)
             {
                 c.nSceneID = (uint)Manager.GameSceneType.SquareCarnivalHall;
+                c.bResetPos = true;
+            }
+            else if (c.nSceneID == (uint)Manager.GameSceneType.PrivateCinema)
+            {
+                c.nSceneID = (uint)Manager.GameSceneType.SquareMainCity;
                 c.bResetPos = true;
             }
             else if (c.nSceneID >= (uint)Manager.GameSceneType.ChatRoom_DynamicScene && c.nSceneID < (uint)Manager.GameSceneType.ChatRoom_DynamicSceneMax)

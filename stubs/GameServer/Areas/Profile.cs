@@ -207,8 +207,9 @@ namespace GarviTor.GameServer
         }
 
         /// <summary>
-        /// A system award given to a logged-in character: TipinfoAdd 144 of type "SystemAward"
-        /// with "active", which shows the new-mail and the item-received notices. False when the
+        /// A system award given to a logged-in character: a mail of type "SystemAward" (the item as
+        /// its text and sender, with the item's icon) in the inbox, and TipinfoAdd 144 for it with
+        /// "active", which shows the new-mail and the item-received notices. False when the
         /// character is not online.
         /// </summary>
         public bool GiveSystemAward(string characterName, string itemName, string itemIcon)
@@ -220,8 +221,11 @@ namespace GarviTor.GameServer
                 {
                     return false;
                 }
-                SerialStream tip = Wire.NewBody().Long(DateTime.UtcNow.Ticks).Str("SystemAward").Str("系统奖励").Str(itemName);
-                tip.Str("active").Str(itemName).Str(itemIcon).Byte(0).Str(string.Empty);
+                Mail mail = World.AddMail(to, "SystemAward", "系统奖励", itemName, null);
+                mail.Sender = itemName;
+                mail.SenderIcon = itemIcon;
+                SerialStream tip = Wire.NewBody().Long(mail.ID).Str(mail.Type).Str(mail.Title).Str(mail.Msg);
+                tip.Str("active").Str(mail.Sender).Str(mail.SenderIcon).Byte(0).Str(string.Empty);
                 to.Session.Send(NetPacketDef.TipinfoAdd, tip);
                 return true;
             }

@@ -166,7 +166,8 @@ namespace GarviTor.GameServer
         /// <summary>
         /// Every 0.1 s: players gone from the round's level leave it; a player whose level is up is shown
         /// the players the server holds, and a little later gets the round (groups, forms, state,
-        /// count; a hider while hiding its forms); a round with a hunter and a hider starts; hiding ends in seeking, seeking
+        /// count; a hider while hiding its forms); a round with a hunter and a hider starts once its
+        /// hiders have the round; hiding ends in seeking, seeking
         /// (time up) in the end, and the end closes the round.
         /// </summary>
         private void DmmClock(DmmRound round)
@@ -202,7 +203,7 @@ namespace GarviTor.GameServer
             }
             bool due = round.StateEnds.HasValue && now >= round.StateEnds.Value;
             if (round.State == World.DmmNone && round.Count(World.DmmHunter) > 0 && round.Count(World.DmmHider) > 0
-                && round.Members.Exists(m => m.Synced))
+                && round.Members.Exists(m => m.Synced) && !round.Members.Exists(m => !m.Bot && !m.Synced && m.Node.GroupN == World.DmmHider))
             {
                 SetDmmState(round, World.DmmReady, World.DmmHideSeconds);
                 foreach (DmmMember m in round.Members.FindAll(x => x.Synced && x.Node.GroupN == World.DmmHider))

@@ -6,7 +6,8 @@ namespace GarviTor.GameServer
 {
     /// <summary>
     /// One mail in an inbox, as NetPacket_MailList carries it. Type "1" is a voice message (Msg =
-    /// the voice file's address), "0" a friend request, "2" anything else (a notice).
+    /// the voice file's address), "0" a friend request, "SystemAward" a system award (Profile.cs), "2"
+    /// anything else (a notice).
     /// </summary>
     public class Mail
     {
