@@ -215,6 +215,7 @@ public class ChiefRoleController : MonoBehaviour
 				dvelocity = dvelocity.normalized * velocity.magnitude * (lNow - lLastMoveTime) * 0.001f;
 				lLastMoveTime = lNow;
 				transform.position += dvelocity;
+				bMoving = true;
 				
 				needReset = true;
 				
