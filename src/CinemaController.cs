@@ -160,6 +160,8 @@ public class CinemaController : MonoBehaviour
                 m_gLoading.SetActive(false);
                 mediaController.PlayMovie(currentSeek);
                 mediaController.SetVolume(Game.Instance().PlayerSettingManager.CinemaVolume);
+                // Re-arms the END handler for the film that has just started playing.
+                once = true;
             }
             else if (mediaController.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.END && once)
             {

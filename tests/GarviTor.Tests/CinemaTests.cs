@@ -371,5 +371,31 @@ namespace GarviTor.Tests
                 Assert.Contains("] 亲！电影已经播放完毕，", string.Concat(shows.Skip(2)));
             }
         }
+
+        [Fact]
+        public void ComingBackDuringTheFarewellSaysFarewellAgainAndLeaves()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Player(run, "alice", "Alice", PortalX, PortalZ);
+                CinemaProgramme p = run.Server.World.Cinema;
+                p.Show(0, DateTime.Now.AddSeconds(20 - p.Movie.nDuration));
+                string output;
+                using (GameRun.Game game = run.Start())
+                {
+                    game.Type(LogIn("alice", "wait 2", "click BuyTicket"));
+                    game.WaitFor("level CJ_YingYuan_01");
+                    // Coming back to the app closes the farewell; the showing is over, so an advert
+                    // is played in its place, and its end says farewell again.
+                    game.Type("wait 12", "show", "resume", "wait 14");
+                    game.Type("quit");
+                    game.Exit(600000);
+                    output = game.Output;
+                }
+                string[] parts = output.Split("> resume");
+                Assert.Contains("] 亲！电影已经播放完毕，", parts[0]);
+                Assert.Contains("level GC_ZhuChangJing", parts[1]);
+            }
+        }
     }
 }
