@@ -32,6 +32,7 @@ public class DressingRoom : MonoBehaviour
 
     void OnDestroy()
     {
+        GarviTor.Game.Instance().CharacterManager.EvnOnGetDressInfoDone -= HandleGetDressInfoDone;
         GarviTor.Game.Instance().UpdateManager.DownloadBackend = downloadBackend;
     }
 
