@@ -10,11 +10,13 @@ namespace GarviTor.Common
         public int Compare(GarviTor.Net.SAchievementInfo left, GarviTor.Net.SAchievementInfo right)
         {
             // Orders by get time ascending, then by point ascending; equal time and equal point
-            // still yields -1, never 0.
+            // yields 0.
             if (left.m_tGetTime == right.m_tGetTime)
             {
                 if (left.m_dwPoint > right.m_dwPoint)
                     return 1;
+                else if (left.m_dwPoint == right.m_dwPoint)
+                    return 0;
                 else
                     return -1;
             }
