@@ -18,19 +18,23 @@ namespace GarviTor.Common
             {
                 if (left.id > right.id)
                     return -1;
-                else
+                else if (left.id < right.id)
                     return 1;
+                else
+                    return 0;
             }
             else if (left.id < 0 && right.id > 0)
-                return -1;
-            else if (left.id > 0 && right.id < 0)
                 return 1;
+            else if (left.id > 0 && right.id < 0)
+                return -1;
             else if (left.id < 0 && right.id < 0) // ID小的先显示
             {
                 if (left.id < right.id)
                     return -1;
-                else
+                else if (left.id > right.id)
                     return 1;
+                else
+                    return 0;
             }
             else
             {
