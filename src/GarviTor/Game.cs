@@ -215,12 +215,13 @@ namespace GarviTor
         }
 
         /// <summary>
-        /// Adds elapsed milliseconds onto serverTime, which UpdateServerTime stores in seconds.
+        /// Turns serverTime, which UpdateServerTime stores in seconds, into milliseconds and adds
+        /// the elapsed milliseconds.
         /// </summary>
         public ulong GetServerTimeLongMilliseconds ()
         {
             TimeSpan timeElsper = System.DateTime.Now - dateTimeElapsed;
-            return serverTime + (ulong)timeElsper.TotalMilliseconds;
+            return serverTime * 1000 + (ulong)timeElsper.TotalMilliseconds;
         }
 
         public GameSettingsManager GameSettingsManager {
