@@ -37,6 +37,7 @@ namespace GarviTor.Manager
         public SoundInfo m_Info;
         public AudioSource audioSouse;
         private bool m_bWaitPlay = false;
+        private bool m_bPaused = false;
 
         void Awake()
         {
@@ -45,12 +46,12 @@ namespace GarviTor.Manager
         }
 
         /// <summary>
-        /// Looping or delayed sounds are skipped here; others destroy their object once playback
+        /// Looping, delayed or paused sounds are skipped here; others destroy their object once playback
         /// ends.
         /// </summary>
         void Update()
         {
-            if (m_Info.loop || m_bWaitPlay)
+            if (m_Info.loop || m_bWaitPlay || m_bPaused)
             {
                 return;
             }
@@ -85,6 +86,7 @@ namespace GarviTor.Manager
 
         public void Play()
         {
+            m_bPaused = false;
             if(!audioSouse.isPlaying)
                 audioSouse.Play();
         }
@@ -92,7 +94,10 @@ namespace GarviTor.Manager
         public void Pause()
         {
             if (audioSouse.isPlaying)
+            {
                 audioSouse.Pause();
+                m_bPaused = true;
+            }
         }
 
         public void Stop()
