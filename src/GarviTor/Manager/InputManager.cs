@@ -360,7 +360,7 @@ namespace GarviTor.Manager
                     {
                         joystickPressEnable = true;
 
-                        if (EvnOnGameKeyPressed != null && lastPressedGameKey != GameKey.GK_AllKeyRelease)
+                        if (!Input.anyKey && EvnOnGameKeyPressed != null && lastPressedGameKey != GameKey.GK_AllKeyRelease)
                         {
                             EvnOnGameKeyPressed(GameKey.GK_AllKeyRelease);
                             lastPressedGameKey = GameKey.GK_AllKeyRelease;
