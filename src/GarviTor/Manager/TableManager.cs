@@ -177,9 +177,10 @@ namespace GarviTor.Manager
         /// </summary>
         public string GetStringValue(uint uID)
         {
-            if (stringTables.Contains(uID))
+            foreach (ItemInfo info in stringTables.Values)
             {
-                return (stringTables[uID] as ItemInfo).itemStringValue;
+                if (info.itemID == uID)
+                    return info.itemStringValue;
             }
             return string.Empty;
         }
@@ -742,36 +743,40 @@ namespace GarviTor.Manager
 
         public SceneInfo GetSceneInfo(int id)
         {
-            if (stringTables_Scene.Contains(id))
+            foreach (SceneInfo info in stringTables_Scene.Values)
             {
-                return stringTables_Scene[id] as SceneInfo;
+                if (info.itemID == id)
+                    return info;
             }
             return null;
         }
 
         public BodyPartInfo GetBodyPartInfo(int id)
         {
-            if (stringTables_BodyPart.Contains(id))
+            foreach (BodyPartInfo info in stringTables_BodyPart.Values)
             {
-                return stringTables_BodyPart[id] as BodyPartInfo;
+                if (info.itemID == id)
+                    return info;
             }
             return null;
         }
 
         public TextureInfo GetTextureInfo(int id)
         {
-            if (stringTables_Texture.Contains(id))
+            foreach (TextureInfo info in stringTables_Texture.Values)
             {
-                return stringTables_Texture[id] as TextureInfo;
+                if (info.itemID == id)
+                    return info;
             }
             return null;
         }
 
         public UpdateSceneInfo GetUpdateSceneInfo(int id)
         {
-            if (stringTables_UpdateScene.Contains(id))
+            foreach (UpdateSceneInfo info in stringTables_UpdateScene.Values)
             {
-                return stringTables_UpdateScene[id] as UpdateSceneInfo;
+                if (info.itemID == id)
+                    return info;
             }
             return null;
         }
