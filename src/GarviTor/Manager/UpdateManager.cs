@@ -284,7 +284,7 @@ namespace GarviTor.Manager {
 
             foreach (DictionaryEntry downloadItem in htblRemoteVersion) {
                 string strAssetBundleName = downloadItem.Key as string;
-                if (htblLocalVersion.ContainsKey(strAssetBundleName)) {
+                if (!IsNeedDownload(strAssetBundleName)) {
                     continue;
                 }
 
@@ -730,6 +730,9 @@ namespace GarviTor.Manager {
             Texture2D texture = null;
 
             WWW wwwTexture = GetWWW(ConvertTextureExt(strImageName));
+            if (wwwTexture == null) {
+                yield break;
+            }
             while (!wwwTexture.isDone) {
                 yield return 0;
             }
@@ -743,6 +746,7 @@ namespace GarviTor.Manager {
                 Debug.Log("-----------UpdateManager-------------:" + "wwwTexture is valid:load texture from assetbundle for " + strImageName + " replaced with " + strNewImageName);
             } else {
                 Debug.Log("-----------UpdateManager-------------:" + "wwwTexture is null:load texture from assetbundle for " + strImageName + " replaced with " + strNewImageName);
+                yield break;
             }
             texture = wwwTexture.assetBundle.Load(strNewImageName, typeof(Texture2D)) as Texture2D;
             if (texture) {
@@ -818,6 +822,7 @@ namespace GarviTor.Manager {
                     Debug.Log("-----------UpdateManager-------------:" + "wwwTexture is valid:load texture from assetbundle for " + strImageName + " replaced with " + strNewImageName);
                 } else {
                     Debug.Log("-----------UpdateManager-------------:" + "wwwTexture is null:load texture from assetbundle for " + strImageName + " replaced with " + strNewImageName);
+                    return null;
                 }
                 Texture2D texture = wwwTexture.assetBundle.Load(strNewImageName, typeof(Texture2D)) as Texture2D;
                 if (texture) {
