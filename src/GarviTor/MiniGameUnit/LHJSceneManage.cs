@@ -219,7 +219,7 @@ namespace GarviTor.MiniGameUnit
                     {
                         // Only the first 11 in a partial-win row is replaced. The loop breaks
                         // after one replacement, so {0,0,11} changes only its third slot.
-                        fReturn[i] = Mathf.FloorToInt(UnityEngine.Random.Range(0, 11-0.001f));
+                        fReturn[i] = Mathf.FloorToInt(UnityEngine.Random.Range(1, 11-0.001f));
                         break;
                     }                    
                 }
