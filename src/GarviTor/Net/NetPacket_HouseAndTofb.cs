@@ -19,7 +19,7 @@ namespace GarviTor.Net
 			Clear();
 		}
 		
-		public NetPacket_TofbRoleAndHouseState(ushort id)
+		public NetPacket_TofbRoleAndHouseState(ushort id) : base(id)
 		{
 			Clear();
 		}
