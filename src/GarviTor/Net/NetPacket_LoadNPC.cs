@@ -102,6 +102,9 @@ namespace GarviTor.Net
                 stream.value_serial(ref (info.fRotateZ), true);
                 stream.value_serial(ref (info.fRotateW), true);
                 stream.value_serial(ref (info.strIcon), true);
+                stream.value_serial(ref (info.bResetPos), true);
+                stream.value_serial(ref (info.strImageUrl), true);
+                stream.value_serial(ref (info.strTitle), true);
             }
 
             return true;
