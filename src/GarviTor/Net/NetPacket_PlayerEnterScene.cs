@@ -97,6 +97,7 @@ namespace GarviTor.Net
 			stream.value_serial( ref( characterInfo.fRotateW ), true );
 			stream.value_serial( ref( changeScene ), true );
 			stream.value_serial( ref( characterInfo.bResetPos ), true );
+			stream.value_serial( ref( characterInfo.strTitle ), true );
 			
 			return true;
 		}
