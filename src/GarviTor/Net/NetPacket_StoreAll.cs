@@ -72,7 +72,7 @@ namespace GarviTor.Net {
 	public class NetPacket_StoreAll : NetPacket
 	{
 		/// 商店的必要数据
-		public ZSStoreGoodsData data ;
+		public ZSStoreGoodsData data = new ZSStoreGoodsData();
 
 		public NetPacket_StoreAll()
 		{
