@@ -47,8 +47,8 @@ namespace GarviTor
         private void Update()
         {
             myTime += Time.deltaTime;
-            // If the cursor field is unassigned, this check fails and the else branch dereferences
-            // cursor.
+            // If the cursor field is unassigned, this check fails and the else branch leaves the
+            // cursor alone.
             if(cursor && showCursorCount > 0)
             {
                 //显示光标
@@ -73,7 +73,7 @@ namespace GarviTor
             }
             else
             {
-                if(cursor.activeSelf)
+                if(cursor && cursor.activeSelf)
                 {
                     cursor.SetActive(false);
                 }
@@ -91,7 +91,7 @@ namespace GarviTor
 						// This length feeds the range checks in RayRecrive.Update through the
 						// static field.
 						lengh = (transform.position - hit.transform.position).magnitude;
-                        if (cursor.activeInHierarchy)
+                        if (cursor && cursor.activeInHierarchy)
                         {
                             // When the target is closer than cursorLengh the cursor sits on the
                             // hit point. Otherwise it goes back to its parent's origin.
