@@ -229,6 +229,7 @@ namespace GarviTor
 
         void  OnDestroy()
         {
+            Game.Instance().MessageProcessor.EvnOnReceiveSyncHouseInfo -= HandleEvnOnReceiveSyncHouseInfo;
             Game.Instance().UnitManager.Release();
         }
     }
