@@ -63,7 +63,7 @@ namespace GarviTor.Scene
             //输入监听器
             Game.Instance().InputManager.EvnOnGameKeyPressed += HandleEvnOnGameKeyPressed;
 
-            // EvnOnRefreshNpcShow and EvnOnDeleteNPC are added here but never removed in
+            // EvnOnRefreshNpcShow and EvnOnDeleteNPC are added here and removed in
             // OnDestroy.
             Game.Instance().CharacterManager.EvnOnDynamicCreateCharacterDone += OnDynamicCreateCharacterDone;
             Game.Instance().MessageProcessor.EvnOnReceiveSaidServantDressInfo += HandleEvnOnReceiveSaidServantDressInfo;
@@ -100,6 +100,8 @@ namespace GarviTor.Scene
             Game.Instance().MessageProcessor.EvnOnReceiveSaidServantDressInfo -= HandleEvnOnReceiveSaidServantDressInfo;
             Game.Instance().MessageProcessor.EvnOnReceiveSaidServantChangeSuitInfo -= HandleEvnOnReceiveSaidServantDressInfo;
             Game.Instance().MessageProcessor.EvnOnReceiveHostDressInfo -= HandleEvnOnReceiveHostDressInfo;
+            Game.Instance().CharacterManager.EvnOnRefreshNpcShow -= HandleEvnOnRefreshNpcShow;
+            Game.Instance().MessageProcessor.EvnOnDeleteNPC -= HandleOnDeleteNPC;
 
         }
 
@@ -428,13 +430,13 @@ namespace GarviTor.Scene
                             info.strCharacterName, info.nSexTypeID, info.strIcon, info.strImageUrl, String.Empty, info.strTitle);
                         if (newNPC.GetComponent<NpcShowState>() && newNPC.GetComponent<NpcShowState>().showState == NpcShow.NpcShow_Dummy)
                         {
-                            // The host bar uses a further factor of 100 beyond the Other bars, so
-                            // the two types sit at different heights for the same show state.
-                            hostStatusBar.transform.localPosition = new Vector3(0, 123.333336f * 100, 0);
+                            // The host bar uses the same heights as the Other bars for the same
+                            // show state.
+                            hostStatusBar.transform.localPosition = new Vector3(0, 123.333336f, 0);
                         }
                         else
                         {
-                            hostStatusBar.transform.localPosition = new Vector3(0, 1.85f * 100, 0);
+                            hostStatusBar.transform.localPosition = new Vector3(0, 1.85f, 0);
                         }
                     }
                     break;
@@ -516,13 +518,14 @@ namespace GarviTor.Scene
 
                         }
                     }
-                    // Trigger sphere around the maid. Radius 180 and centre height 96 are in the
-                    // object's local scale, which is 1.8 and 0.96 world units on a dummy at 0.015.
+                    // Trigger sphere around the maid, 1.8 world units in radius with its centre
+                    // 0.96 up; on a dummy at 0.015 the local values are divided by that scale.
                     SphereCollider collider = newNPC.AddComponent<SphereCollider>();
                     if (collider != null)
                     {
-                        collider.radius = 1.8f * 100;
-                        collider.center = new Vector3(0, 0.96f * 100, 0);
+                        bool bDummy = newNPC.GetComponent<NpcShowState>() && newNPC.GetComponent<NpcShowState>().showState == NpcShow.NpcShow_Dummy;
+                        collider.radius = bDummy ? 1.8f / 0.015f : 1.8f;
+                        collider.center = new Vector3(0, bDummy ? 0.96f / 0.015f : 0.96f, 0);
                         collider.isTrigger = true;
                     }
                     newNPC.AddComponent<AutoTowardToPlayer>();
