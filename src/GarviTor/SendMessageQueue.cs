@@ -28,7 +28,7 @@ namespace GarviTor
 
         /// <summary>
         /// Sends at most one packet per call. A packet whose send fails is kept in
-        /// currentSendPacket and retried next call, but a later dequeue replaces it.
+        /// currentSendPacket and retried next call before any further packet is dequeued.
         /// </summary>
         public void ProcessSend()
         {
@@ -39,7 +39,7 @@ namespace GarviTor
                 // connection returns.
                 if(packetmanager != null && packetmanager.GetTcpClient().IsConnect())
                 {
-                    if(queueSendNetPacket.Count > 0)
+                    if(currentSendPacket == null && queueSendNetPacket.Count > 0)
                     {
                         currentSendPacket = queueSendNetPacket.Dequeue();
                     }
