@@ -68,16 +68,19 @@ namespace GarviTor.UI.Common
             UIScrollImageButton midButton = arrayFilterButtons[midIndex];
             UIScrollImageButton rightButton = arrayFilterButtons[rightIndex];
 
-            Vector3 pos = leftButton.transform.position;
-            // Side buttons move relative to where they already are, so the offset adds up every
-            // frame instead of landing at a fixed spot.
+            Vector3 pos = Vector3.zero;
+            // Side buttons sit one button width either side of the middle button's fixed spot.
             leftButton.transform.position = new Vector3(pos.x - buttonSize.x, pos.y, pos.z);
 
             midButton.transform.position = Vector3.zero;
 
-            pos = rightButton.transform.position;
             rightButton.transform.position = new Vector3(pos.x + buttonSize.x, pos.y, pos.z);
 
+            foreach (UIScrollImageButton but in buttonList)
+            {
+                if (but != null && but != leftButton && but != midButton && but != rightButton)
+                    but.gameObject.SetActive(false);
+            }
             leftButton.gameObject.SetActive(true);
             midButton.gameObject.SetActive(true);
             rightButton.gameObject.SetActive(true);
