@@ -99,6 +99,7 @@ namespace GarviTor.UI.Login
         {
             Game.Instance().MessageProcessor.EvnOnRegisterAccountExist -= new MessageProcessor.Delegate_RegisterAccountExist(this.OnRegisterError_AccountExist);
             Game.Instance().MessageProcessor.EvnOnCreateNewAccountSuccess -= new MessageProcessor.Delegate_CreateNewAccountSuccess(this.HandleEvnOnCreateNewAccountSuccess);
+            Game.Instance().MessageProcessor.EvnOnReceiveError -= new MessageProcessor.Delegate_Error(this.HandleReceiveError);
         }
 
         private void OnRegisterError_AccountExist(string strErrorMessage)
