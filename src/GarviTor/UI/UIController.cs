@@ -432,7 +432,7 @@ namespace GarviTor.UI
 				if (tempui.operationType == UIOperationType.UseVRMode)
 					RayCast.HideCursor();
 				else if(tempui.operationType == UIOperationType.UseController && tempui.selectLastObjOnOpenUi)
-					lastSelectObject = UICamera.selectedObject;
+					tempui.lastSelectedObj = UICamera.selectedObject;
 				
 				if (tempui.posType == UIPosType.Body)
 				{
