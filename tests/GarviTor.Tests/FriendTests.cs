@@ -205,6 +205,25 @@ namespace GarviTor.Tests
     
 
         [Fact]
+        public void BackFromAFriendOnTheShortLastPageFillsOnlyItsRows()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                for (int i = 1; i <= 5; i++)
+                {
+                    Befriend(run, alice, "Friend" + i);
+                }
+                string[] shows = Shows(run.Play(Menu("click MenuFriends", "wait 1", "key DownArrow", "key DownArrow", "key DownArrow", "key DownArrow",
+                    "wait 0.5", "click FriendChat", "wait 1", "key L", "wait 1", "show")));
+                Assert.Contains("Root/Page] (2/2)", shows[1]);
+                Assert.Contains("Unit1/Button] Friend5", shows[1]);
+                Assert.DoesNotContain("Unit2/", shows[1]);
+                Assert.DoesNotContain("NullReferenceException", shows[0]);
+            }
+        }
+
+        [Fact]
         public void AFriendOnlineIsToldOfTheVoiceMessageAtOnce()
         {
             using (GameRun run = new GameRun())

@@ -260,9 +260,9 @@ namespace GarviTor.UI
                 {
                     if (m_currentPage == curPage)
                     {
-                        // On a page that is not the last, every unit is filled, so list must hold
-                        // at least m_units.Length items.
-                        for (int i = 0; i < m_units.Length; ++i)
+                        // On a page that is not the last, every unit is filled; a short last page
+                        // fills only the items that came back and the rest stay cleared.
+                        for (int i = 0; i < m_units.Length && i < list.Count; ++i)
                         {
                             m_units[i].Activity(list.GetObject(i));
                         }
