@@ -54,8 +54,6 @@ namespace GarviTor.UI
 			friendList = param.m_lList;
 			countOfList = friendList.Count;
 
-			// Slots are cleared only when they are first built. Reopening the screen with fewer
-			// players leaves the old rows visible past the new entries.
 			if (pageUnits == null) {
 				pageUnits = new UITOFBInfo[grid.transform.childCount];
 				for (int i = 0; i < grid.transform.childCount; i++)
@@ -63,6 +61,13 @@ namespace GarviTor.UI
 					pageUnits [i] = grid.transform.GetChild (i).GetComponent<UITOFBInfo> ();
 					pageUnits [i].Clear ();
 				}
+			}
+
+			// Slots are cleared each time the screen opens, so rows from a previous match
+			// do not stay visible past the new entries.
+			for (int i = 0; i < pageUnits.Length; i++)
+			{
+				pageUnits [i].Clear ();
 			}
 
 			// Round-up page count. 11 players over 5 slots give 3 pages, and the third page shows
