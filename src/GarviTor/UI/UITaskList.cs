@@ -28,6 +28,11 @@ namespace GarviTor.UI
             Game.Instance().DailyTaskManager.EvnUpdateDailyTaskProcess += HandleUpdateDailyTaskProcess;
         }
 
+        void OnDestroy()
+        {
+            Game.Instance().DailyTaskManager.EvnUpdateDailyTaskProcess -= HandleUpdateDailyTaskProcess;
+        }
+
         //进度刷新
         void HandleUpdateDailyTaskProcess()
         {
