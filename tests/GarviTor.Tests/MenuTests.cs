@@ -231,6 +231,21 @@ namespace GarviTor.Tests
         }
 
         [Fact]
+        public void ADayPastTheNewMonthsEndBecomesItsLastDay()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                string[] shows = Shows(run.Play(Menu("click MenuMyPage", "click MenuBirthday", "wait 0.5", "key RightArrow", "key RightArrow",
+                    "key UpArrow", "key LeftArrow", "key DownArrow", "show", "click BirthdayOK", "wait 0.5")));
+                Assert.Contains("obj2/Current] 2", shows[1]);
+                Assert.Contains("obj3/Current] 28", shows[1]);
+                Assert.Equal(2u, alice.Month);
+                Assert.Equal(28u, alice.Day);
+            }
+        }
+
+        [Fact]
         public void OptionsAreKeptInThePlayersPrefs()
         {
             using (GameRun run = new GameRun())

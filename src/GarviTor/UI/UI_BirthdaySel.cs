@@ -225,8 +225,7 @@ namespace GarviTor.UI
                 }
                 else if (UICamera.selectedObject.name == "obj2") // month
                 {
-                    // Changing month or year does not clamp the day, so 31 can remain after moving
-                    // to a 30-day month.
+                    // Changing month or year clamps the day to the new month length below.
                     m_nCurMonth += 1;
                     if (m_nCurMonth > 12)
                     {
@@ -241,6 +240,11 @@ namespace GarviTor.UI
                         m_nCurDay = 1;
                     }
                 }
+            }
+
+            if (m_nCurDay > GetMaxDay())
+            {
+                m_nCurDay = GetMaxDay();
             }
 
             ShowBirthDay();
