@@ -23,7 +23,7 @@ namespace GarviTor.UI
             labTime0.text = "0";
             // Seconds are truncated first. For 3725 s: 1, 0, 2, 0, 5, which reads 01:02:05.
             labTime1.text = "" + ((int)p.m_fTime / 3600) % 10;
-            labTime2.text = "" + ((int)p.m_fTime / 600) % 10;
+            labTime2.text = "" + ((int)p.m_fTime / 600) % 6;
             labTime3.text = "" + ((int)p.m_fTime / 60) % 10;
             labTime4.text = "" + ((int)p.m_fTime / 10) % 6;
             labTime5.text = "" + ((int)p.m_fTime) % 10;
