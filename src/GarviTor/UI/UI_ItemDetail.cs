@@ -40,7 +40,7 @@ namespace GarviTor.UI
             }
             else if (parameterValue.m_goodsInfo.m_eWallet == WalletClassify.WalletClassify_MaidEquip)
             {
-                m_spriteItemIcon.atlas = m_atlas_DaoJu;
+                m_spriteItemIcon.atlas = m_atlas_Maid;
             }
             m_spriteItemIcon.spriteName = parameterValue.m_goodsInfo.m_sPrototype.strIconPath;
             m_labelItemName.text = parameterValue.m_goodsInfo.m_sPrototype.strName+"：";
