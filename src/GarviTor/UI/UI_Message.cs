@@ -204,10 +204,12 @@ namespace GarviTor.UI
                             break;
 
                         MailListUnit listUnit = list[i];
-                        if(listUnit != null)
+                        if(listUnit == null)
                         {
-                            Items[index].Active(true);
+                            ++index;
+                            continue;
                         }
+                        Items[index].Active(true);
 
                         // 传入内容
                         if ((listUnit.strTypename.CompareTo(MailManager.MAIL_TYPE_VOICE) == 0))		// 语音消息
@@ -246,10 +248,12 @@ namespace GarviTor.UI
                 for (int i = 0; i < pagecount; i++)
                 {
                     MailListUnit listUnit = list[i];
-                    if(listUnit != null)
+                    if(listUnit == null)
                     {
-                        Items[index].Active(true);
+                        ++index;
+                        continue;
                     }
+                    Items[index].Active(true);
 
                     // 传入内容
                     if ((listUnit.strTypename.CompareTo(MailManager.MAIL_TYPE_VOICE) == 0))	// 语音消息
