@@ -411,6 +411,9 @@ namespace GarviTor.Tests
             button.AddComponent<GarviTor.UI.UIEvent_ResetScreen>().m_gCtrlUI = new GameObject("CinemaControls");
             head.transform.localEulerAngles = new Vector3(300, 90, 0);
             PlayerLoop.Step(1f / 30f);
+            System.Reflection.FieldInfo cursorCount = typeof(GarviTor.RayCast).GetField("showCursorCount",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object cursorsBefore = cursorCount.GetValue(null);
 
             UICamera.Notify(button, "OnClick", null);
             PlayerLoop.Step(1f / 30f);
@@ -423,6 +426,8 @@ namespace GarviTor.Tests
                 PlayerLoop.Step(1f / 30f);
             }
             Assert.Equal(270f, player.transform.eulerAngles.y, 2);
+            // The cursor hidden for the countdown is shown again.
+            Assert.Equal(cursorsBefore, cursorCount.GetValue(null));
             Assert.Empty(PlayerLoop.exceptions);
         }
     }

@@ -14,6 +14,9 @@ namespace GarviTor.UI
         //缓存屏幕体
         GameObject m_gScreen;
 
+        //计数协程
+        Coroutine m_coWait;
+
         //响应按钮事件
         public override void Envent(UIEventIndex idx)
         {
@@ -63,6 +66,12 @@ namespace GarviTor.UI
 
                 // A press before the countdown ends stops it, so the view is not recentred again.
                 StopAllCoroutines();
+                if (m_coWait != null)
+                {
+                    m_coWait = null;
+                    RayCast.ShowCursor();
+                }
+
                 Game.Instance().UIController.CloseUI(UIType);
             }
         }
@@ -77,7 +86,7 @@ namespace GarviTor.UI
 
             // Counts down five seconds, then aims as if the button were pressed, hiding the cursor
             // meanwhile.
-            StartCoroutine(WaitResetScreen());
+            m_coWait = StartCoroutine(WaitResetScreen());
 
             RayCast.HideCursor();
         }
@@ -101,6 +110,8 @@ namespace GarviTor.UI
 
                 yield return null;
             }
+
+            m_coWait = null;
 
             Envent(UIEventIndex.UIEI_ButtonClicked_1);
 
