@@ -55,6 +55,8 @@ namespace GarviTor.UI
 
         void OnDestroy()
         {
+            Game.Instance().MessageProcessor.EvnOnGetShopGoodsInfoResponse -= HandleOnGetShopGoodsInfo;
+            Game.Instance().InputManager.EvnOnGameKeyPressed -= HandleEvnOnGameKeyPressed;
         }
 
         private void HandleEvnOnGameKeyPressed(InputManager.GameKey key)
