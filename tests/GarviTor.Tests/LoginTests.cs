@@ -22,6 +22,8 @@ namespace GarviTor.Tests
                 string output = run.Play("type UserName alice", LogIn, "wait 0.5", "show");
                 Assert.Contains("] 请输入用户名、密码！", output);
                 Assert.DoesNotContain("net=============Connect", output);
+                // Starting makes no recording, which would pause the music.
+                Assert.DoesNotContain("=================StartRecorder", output);
             }
         }
 

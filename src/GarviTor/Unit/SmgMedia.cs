@@ -61,6 +61,7 @@ namespace GarviTor.Unit
                 Debug.LogError("Cannot access SmgMediaApi. Verify that the jar is in Assets/Plugins/Android. " + ex);
             }
 
+#if SMGMEDIA_RECORDER_TEST
             //start recorder test
             string strTestType = "type";
             string strTestPara1 = "1";
@@ -69,6 +70,7 @@ namespace GarviTor.Unit
             string strTestSavePath = string.Empty;
             bool bStartRecorderRet = StartRecorder(strTestType, strTestPara1, strTestPara2, strTestPara3);
             bool bStopRecorderRet = StopRecorder(ref strTestType, ref strTestPara1, ref strTestPara2, ref strTestPara3, ref strTestSavePath);
+#endif
 
         }
 
