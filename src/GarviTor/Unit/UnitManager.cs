@@ -407,15 +407,14 @@ namespace GarviTor.Unit
         /// <summary>
         /// Assumes symmetric latency: estimated server time now = server time + half the round
         /// trip; the difference from local now is kept. Example: begin 1000, end 1200, server 5000
-        /// gives 5100, so the offset is 5100 - 1200 = 3900. The end time is ticks since year 1
-        /// while the begin time counts from 1970, so the round trip includes that epoch gap. The
-        /// float step keeps only about 7 significant digits, so large tick values lose precision.
+        /// gives 5100, so the offset is 5100 - 1200 = 3900. Both times count ticks since 1970, and
+        /// the arithmetic stays in whole ticks.
         /// </summary>
         public void EndSync(ulong timeClient, ulong timeServer)
         {
-            syncEndTime =(ulong)DateTime.Now.ToLocalTime().Ticks;
-            float temp = (float)(syncEndTime - syncBeginTime);
-            long rel = (long)(temp / 2 + (float)timeServer);
+            syncEndTime =(ulong)(DateTime.Now.ToLocalTime() - new DateTime(1970, 1, 1)).Ticks;
+            ulong temp = syncEndTime - syncBeginTime;
+            long rel = (long)(temp / 2 + timeServer);
             // Unsigned arithmetic: when the server is behind, this wraps to a large value instead
             // of going negative.
             timeServerDelay = (ulong)rel - syncEndTime;
