@@ -86,6 +86,10 @@ public class LoadScene : MonoBehaviour
 
 		//系统场景加载完成
 		GarviTor.Game.Instance().GameSceneManager.LoadLevelComplate();
+		// Kept through the level change, so the bundle is released once the level has loaded.
+		transform.parent = null;
+		DontDestroyOnLoad(gameObject);
+		yield return op;
 
 		//释放资源包
 		try
@@ -101,6 +105,7 @@ public class LoadScene : MonoBehaviour
 			Debug.Log("-----------LoadScene-------------:" + strAssetbundleName + " unload failed!" + ex.Message);
 		}
 		yield return 0;
+		Destroy(gameObject);
 	}
 	
 	void ShowDisplayInfo(float fProgress, string strText)
