@@ -130,7 +130,10 @@ public class MedalWall : MonoBehaviour
 				int arrayIndex = 0;
 				arrayIndex = nCount%m_nPageCount;
 				// A new instance is created for each shown medal on every redraw; the old one is
-				// only hidden.
+				// destroyed first.
+				if(medalInfo[arrayIndex] != null){
+					Destroy(medalInfo[arrayIndex]);
+				}
 				medalInfo[arrayIndex] = Instantiate(prefab, posObj[arrayIndex].transform.position, new Quaternion(0,0,0,0)) as GameObject;
 				medalInfo[arrayIndex].transform.SetParent(objempty.transform);
 				medalInfo[arrayIndex].transform.localEulerAngles = Vector3.zero;
