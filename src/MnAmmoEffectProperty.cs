@@ -120,10 +120,10 @@ public class MnAmmoEffectProperty : MonoBehaviour
                     Vector3[] FacePoss = new Vector3[4];
                     // Corners are in the mark's local XY plane, MarkSize from its centre, so the
                     // quad is 2*MarkSize wide, scaled by the mark's transform.
-                    FacePoss[0] = PointList[i].TransformPoint(new Vector3(MarkSize, MarkSize, 0));
-                    FacePoss[1] = PointList[i].TransformPoint(new Vector3(MarkSize, -MarkSize, 0));
-                    FacePoss[2] = PointList[i].TransformPoint(new Vector3(-MarkSize, -MarkSize, 0));
-                    FacePoss[3] = PointList[i].TransformPoint(new Vector3(-MarkSize, MarkSize, 0));
+                    FacePoss[0] = transform.InverseTransformPoint(PointList[i].TransformPoint(new Vector3(MarkSize, MarkSize, 0)));
+                    FacePoss[1] = transform.InverseTransformPoint(PointList[i].TransformPoint(new Vector3(MarkSize, -MarkSize, 0)));
+                    FacePoss[2] = transform.InverseTransformPoint(PointList[i].TransformPoint(new Vector3(-MarkSize, -MarkSize, 0)));
+                    FacePoss[3] = transform.InverseTransformPoint(PointList[i].TransformPoint(new Vector3(-MarkSize, MarkSize, 0)));
 
 
                     for (int j = 0; j < 4; j++)
