@@ -321,7 +321,11 @@ public class MnCharacterProperty : MonoBehaviour
             }
 
             //判断属性
-            if (IsMoveSpeed > 0)
+            if (TranState == TranStateType.Stun)
+            {
+                //眩晕时保持状态，不移动
+            }
+            else if (IsMoveSpeed > 0)
             {
                 TranState = TranStateType.Move;
                 SetPlayerMove();
