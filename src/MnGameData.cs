@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Xml;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class MnGameData : MonoBehaviour
 {
@@ -54,14 +55,14 @@ public class MnGameData : MonoBehaviour
         return 0;
     }
     /// <summary>
-    /// float.Parse follows the current culture, so a decimal point in the XML depends on the device
-    /// locale.
+    /// float.Parse uses the invariant culture, so a decimal point in the XML does not depend on the
+    /// device locale.
     /// </summary>
     float ToFloat(string fT)
     {
         if (fT != string.Empty)
         {
-            return float.Parse(fT);
+            return float.Parse(fT, CultureInfo.InvariantCulture);
         }
         return 0;
     }
