@@ -118,6 +118,22 @@ public class MnInputManager : MonoBehaviour
 		{
 			DownKeyRight();
 		}
+		if (Input.GetButtonUp("KeyU"))
+		{
+			UpKeyUp();
+		}
+		if (Input.GetButtonUp("KeyD"))
+		{
+			UpKeyDown();
+		}
+		if (Input.GetButtonUp("KeyL"))
+		{
+			UpKeyLeft();
+		}
+		if (Input.GetButtonUp("KeyR"))
+		{
+			UpKeyRight();
+		}
 		if (Input.GetButtonDown("MenuJoystick"))
 		{
 			DownKeyMenu();
@@ -604,6 +620,7 @@ public class MnInputManager : MonoBehaviour
 		else
 		{
 			KeyMoveDirection = Vector2.zero;
+			RotateValue = 0;
 		}
 	// Keys and gamepad add together, so each axis can reach 2.
 	MoveDirection = KeyMoveDirection + JoypadMoveDirection;
