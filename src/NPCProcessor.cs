@@ -225,7 +225,7 @@ public class NPCProcessor : RayRecrive {
     	{
     		UIroot.SetActive(false);
 	    	//如果是自己就显示
-	    	if(name == NPCName)
+	    	if(strName == NPCName)
 	    	{
 	    		if(strState != string.Empty) 
 	    		{

@@ -458,7 +458,7 @@ namespace GarviTor.Scene
                             {
                                 statusbar.GetComponent<NPCProcessor>().GetCharacterInfo(info.nCharacterID,
                                           info.strCharacterName, info.nSexTypeID, info.strIcon, info.strImageUrl, info.strPlayerState, info.strTitle);
-                                statusbar.GetComponent<NPCProcessor>().ShowOnlineState(info.strCharacterName, info.strPlayerState);
+                                statusbar.GetComponent<NPCProcessor>().ShowOnlineState(info.strPlayerState, info.strCharacterName);
                             }
                             else
                             {
