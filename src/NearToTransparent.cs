@@ -40,9 +40,9 @@ public class NearToTransparent : MonoBehaviour {
                     {
                         if (meshRenderer != null)
                         {
-                            // These are shared materials, so the change reaches every renderer
-                            // that uses them and stays after play.
-                            Material[] materials = meshRenderer.sharedMaterials;
+                            // These are this renderer's own material instances, so the change
+                            // stays on this wall only.
+                            Material[] materials = meshRenderer.materials;
                             foreach (Material material in materials)
                             {
                                 if (material != null)
