@@ -125,7 +125,7 @@ public class PrivateCinemaController : MonoBehaviour
     /// </summary>
     void OnDisable()
     {
-        if (mediaController)
+        if (mediaController && mediaController.GetCurrentState() != MediaPlayerCtrl.MEDIAPLAYER_STATE.END)
         {
             PlayerPrefs.SetInt(mediaController.m_strFileName, mediaController.GetSeekPosition());
         }

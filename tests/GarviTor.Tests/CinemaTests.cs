@@ -208,6 +208,26 @@ namespace GarviTor.Tests
             }
         }
 
+        [Fact]
+        public void LocalMovieWatchedToItsEndStartsAgainFromTheBeginning()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Account alice = Player(run, "alice", "Alice", PrivateX, PrivateZ);
+                LocalMovie(run, "Short.mp4", 5);
+                string[] pick = { "wait 6", "key J", "wait 0.5", "click LocalMovies", "wait 1", "click Movie0", "click Play2D" };
+                run.Play(LogIn("alice", pick.Concat(new[] { "wait 8" }).ToArray()));
+                alice.Character.nSceneID = (uint)GameSceneType.SquareMainCity;
+                alice.Character.bResetPos = false;
+                alice.Character.fPosX = PrivateX;
+                alice.Character.fPosZ = PrivateZ;
+                string output = run.Play(LogIn("alice", pick.Concat(new[] { "wait 0.5", "show", "key J", "wait 0.5", "show" }).ToArray()));
+                string[] shows = output.Split("> show");
+                Assert.DoesNotContain("您上次观看到", shows[1]);
+                Assert.Matches("CurrentSeek] 00:0[01]\\n", shows[2]);
+            }
+        }
+
         /// <summary>
         /// Alice in the hall invites the one player online, Bob, who is at home, accepts whatever
         /// comes and enters with the card that follows. Bob's output, and the most viewers seen in
