@@ -70,7 +70,7 @@ public class PursueTarget : MonoBehaviour
                       // Speed is reapplied every frame so a change to the maze's pursue scale
                       // takes effect mid-chase; for example, a scale of 2 gives 7 units per
                       // second.
-                      sourceNavMeshAgent.speed = MOVE_SPEED * ParentMaze.pursueSpeedScale;
+                      sourceNavMeshAgent.speed = ParentMaze != null ? MOVE_SPEED * ParentMaze.pursueSpeedScale : MOVE_SPEED;
                       sourceNavMeshAgent.destination = targetPlayer.position;
                   }
             }
@@ -151,7 +151,7 @@ public class PursueTarget : MonoBehaviour
 
     void TriggerUpdate(Collider collider)
     {
-        if (triggerEnable)
+        if (triggerEnable && currentState != BehaviourState.BS_Done)
         {
             currentState = BehaviourState.BS_CatchTarget;
         }
