@@ -80,6 +80,7 @@ public class SyncCharacter : MonoBehaviour
             if (this.queueSyncData.Count > 0)
             {
                 currentSyncInfo = (RoleSyncInfo)this.queueSyncData.Dequeue();
+                arraySyncData.RemoveAt(0);
 
                 characterMoveDone = false;
 
@@ -154,8 +155,8 @@ public class SyncCharacter : MonoBehaviour
 	public void SetSyncValue(RoleSyncInfo syncInfo)
 	{
 		this.queueSyncData.Enqueue(syncInfo);
-        // Every update is also appended to this list, which is never trimmed, so it grows for the
-        // life of the character.
+        // Every update is also appended to this list, which drops its oldest entry whenever the
+        // queue is dequeued, so it only holds updates still waiting.
         arraySyncData.Add(syncInfo);
 	}
 
