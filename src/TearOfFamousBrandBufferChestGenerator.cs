@@ -24,7 +24,7 @@ public class TearOfFamousBrandBufferChestGenerator : MonoBehaviour
 
     void Start()
     {
-        // These handlers are never unsubscribed in this class.
+        // These handlers are unsubscribed in OnDestroy.
         Game.Instance().MessageProcessor.EvnOnReceiveTOFBACtivityBoardcastGeneratedChest += HandleOnReceiveTOFBActivityBoardcastGeneratedChest;
         Game.Instance().MessageProcessor.EvnOnReceiveTOFBActivityBoardcastDestroyChest += HandleOnReceiveTOFBActivityBoardcastDestroyChest;
         Game.Instance().MessageProcessor.EvnOnReceiveTOFBActivityBoardcastMatchStop += HandleOnReceiveTOFBActivityBoardcastMatchStop;
@@ -37,6 +37,13 @@ public class TearOfFamousBrandBufferChestGenerator : MonoBehaviour
 
         // The first argument is always 0 here; activityMode comes from the inspector.
         Game.Instance().UnitManager.TearOfFamousBrandLogic.OnPlayerEnterHouse(0, activityMode);
+    }
+
+    void OnDestroy()
+    {
+        Game.Instance().MessageProcessor.EvnOnReceiveTOFBACtivityBoardcastGeneratedChest -= HandleOnReceiveTOFBActivityBoardcastGeneratedChest;
+        Game.Instance().MessageProcessor.EvnOnReceiveTOFBActivityBoardcastDestroyChest -= HandleOnReceiveTOFBActivityBoardcastDestroyChest;
+        Game.Instance().MessageProcessor.EvnOnReceiveTOFBActivityBoardcastMatchStop -= HandleOnReceiveTOFBActivityBoardcastMatchStop;
     }
 
     void HandleOnReceiveTOFBActivityBoardcastMatchStop(System.Collections.Generic.List<TofbPlayerInfo> arrayPlayerInfo, int nWinnerFlag)
