@@ -7,10 +7,15 @@ public class Trigger_MoviePriview : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        // The handler is added once in Start and never removed in this class. Every preview reply
+        // The handler is added once in Start and removed in OnDestroy. Every preview reply
         // opens the UI at m_transUIPos, whether or not the player is still inside.
         GarviTor.Game.Instance().MessageProcessor.EvnOnGetMoviePreview += new MessageProcessor.Delegate_OnGetMoviePreview(HandleEvnOnGetMoviePreview);
 	}
+
+    void OnDestroy()
+    {
+        GarviTor.Game.Instance().MessageProcessor.EvnOnGetMoviePreview -= new MessageProcessor.Delegate_OnGetMoviePreview(HandleEvnOnGetMoviePreview);
+    }
 
     void OnTriggerEnter(Collider co)
     {
