@@ -20,11 +20,12 @@ public class UIHistorySortMgr : MonoBehaviour
     private bool bRote;
     private float fRoteTime;
     public float speed = 1f;
+    private Quaternion qStartRotation;
 
 	// Use this for initialization
 	void Start () 
     {
-        
+        qStartRotation = uiRoot.transform.localRotation;
 	}
 	
 	void OnEnable()
@@ -140,6 +141,8 @@ public class UIHistorySortMgr : MonoBehaviour
             nSortID = 1;
             nType = 2;
             uiRoot.SetActive(true);
+            iTween.Stop(uiRoot);
+            uiRoot.transform.localRotation = qStartRotation;
             uiRoot1.nSortID = nSortID;
             uiRoot1.nChildType = 2;
             uiRoot2.nSortID = 0;

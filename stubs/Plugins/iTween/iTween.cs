@@ -1,4 +1,4 @@
-// Stands in for iTween (the tweening library): MoveTo, ScaleTo, RotateAdd, RotateBy and Hash as the game calls them.
+// Stands in for iTween (the tweening library): MoveTo, ScaleTo, RotateAdd, RotateBy, Stop and Hash as the game calls them.
 using System.Collections;
 using UnityEngine;
 
@@ -73,6 +73,18 @@ public partial class iTween : MonoBehaviour
     {
         Vector3 start = target.transform.eulerAngles;
         Launch(target, Kind.Rotate, false, start, start + amount * 360f, Hash("time", time));
+    }
+
+    /// <summary>
+    /// Stops every tween running on target where it stands.
+    /// </summary>
+    public static void Stop(GameObject target)
+    {
+        foreach (iTween running in target.GetComponents<iTween>())
+        {
+            running.enabled = false;
+            Destroy(running);
+        }
     }
 
     private static void Launch(GameObject target, Kind kind, bool local, Vector3 start, Vector3 end, Hashtable args)
