@@ -69,13 +69,15 @@ public class UIRecording : MonoBehaviour
     private void OnDestroy()
     {
         Game.Instance().InputManager.EvnOnGameKeyRelease -= new Delegate_OnGameKeyRelease(HandleEvnOnGameKeyRelease);
-        if (recording)
+        if (recording && onceStop == false)
         {
             if (type == RecordingType.Public) { Stop_Public(); }
             else if (type == RecordingType.Private) { Stop_Private(); }
             else if (type == RecordingType.Owner) { Stop_Ower(); }
             else if (type == RecordingType.Feeling) { Stop_Feeling(); }
         }
+        if (recording)
+            GarviTor.Game.Instance().StateManager.State = lastState;
     }
 
     private void OnPress(bool isDown)
