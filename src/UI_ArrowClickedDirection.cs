@@ -28,9 +28,15 @@ public class UI_ArrowClickedDirection : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        // These handlers are never removed.
+        // These handlers are removed in OnDestroy.
         GarviTor.Game.Instance().InputManager.EvnOnGameKeyRelease += HandleEvnOnGameKeyRelease;
         GarviTor.Game.Instance().InputManager.EvnOnGameKeyPressed += HandleEvnOnGameKeyPressed;
+    }
+
+    void OnDestroy()
+    {
+        GarviTor.Game.Instance().InputManager.EvnOnGameKeyRelease -= HandleEvnOnGameKeyRelease;
+        GarviTor.Game.Instance().InputManager.EvnOnGameKeyPressed -= HandleEvnOnGameKeyPressed;
     }
 
     void HandleEvnOnGameKeyPressed(InputManager.GameKey key)
