@@ -4,7 +4,7 @@ using Umeng;
 public class UmengManager : MonoBehaviour {
 
     /// <summary>
-    /// Starts true because Start has already opened a session, so the first call must pause it.
+    /// Starts true because Start has already opened a session, so the first real pause must pause it.
     /// </summary>
     private bool isPause = true;
     /// <summary>
@@ -19,11 +19,15 @@ public class UmengManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Unity calls this with no argument on both pause and resume. The flag assumes the calls
-    /// alternate, starting with a pause.
+    /// Unity calls this with the actual pause state on both pause and resume. The flag skips calls
+    /// that do not change the session state, such as the one right after Start.
     /// </summary>
-    void OnApplicationPause()
+    void OnApplicationPause(bool pauseStatus)
     {
+        if (pauseStatus != isPause)
+        {
+            return;
+        }
         if (isPause)
         {
             Analytics.onPause();
