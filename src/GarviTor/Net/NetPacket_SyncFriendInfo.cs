@@ -83,6 +83,8 @@ namespace GarviTor.Net
 				stream.value_serial( ref (info.nFarmData), true );
 				stream.value_serial( ref (info.nExterior), true );
 				stream.value_serial( ref( info.strIcon ), true );
+				stream.value_serial( ref( info.bHaveNoRead ), true );
+				stream.value_serial( ref( info.strImage ), true );
 			}
 			
 			stream.value_serial( ref( nParameter1 ), true );
