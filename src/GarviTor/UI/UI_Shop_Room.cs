@@ -168,6 +168,9 @@ namespace GarviTor.UI
                 new MessageProcessor.Delegate_OnReceiveSaidServantDressInfo(HandleReceiveSaidServantDressInfo);
             Game.Instance().MessageProcessor.EvnOnBuyShopGoodsRt -=
                 new MessageProcessor.Delegate_OnBuyShopStoreGoodsRt(HandleOnBuyStoreGoods);
+            Game.Instance().MessageProcessor.EvnOnGetShopCharacterAnimation -=
+                new MessageProcessor.Delegate_OnGetShopCharacterAnimation(HandleOnGetShopCharacterAnimation);
+            CharacterGenerator.EvnOnGenerateCharacterDone -= HandleOnGenerateCharacterDone;
         }
 
         private void HandleOnGetShopCharacterAnimation(string strParameter)
