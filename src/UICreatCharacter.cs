@@ -18,11 +18,16 @@ public class UICreatCharacter : MonoBehaviour
 	public static CreateRole.CreateRoleOprationType currentOprationType = CreateRole.CreateRoleOprationType.CROT_ChangeHeadIcon;
 
     /// <summary>
-    /// Subscribes to a static event with no matching removal in this class.
+    /// Subscribes to a static event, which OnDestroy removes.
     /// </summary>
     void Start()
     {
         CreateRole.EvnOnCreateRoleChangeDressPart += HandleOnCreateRoleChangeDressPart;
+    }
+
+    void OnDestroy()
+    {
+        CreateRole.EvnOnCreateRoleChangeDressPart -= HandleOnCreateRoleChangeDressPart;
     }
 
     /// <summary>
