@@ -513,9 +513,7 @@ namespace GarviTor.Manager
                         info.download = Convert.ToBoolean(itemNode.Attributes.GetNamedItem("download").Value);
                         info.downloadUrl = Convert.ToString(itemNode.Attributes.GetNamedItem("downloadUrl").Value);
                         info.downloadBackend = Convert.ToBoolean(itemNode.Attributes.GetNamedItem("downloadbackend").Value);
-                        // Parsed with the current culture, so the decimal separator in the file
-                        // must match it.
-                        info.waitSecond = (float)Convert.ToDouble(itemNode.Attributes.GetNamedItem("waitseconds").Value);
+                        info.waitSecond = (float)Convert.ToDouble(itemNode.Attributes.GetNamedItem("waitseconds").Value, System.Globalization.CultureInfo.InvariantCulture);
                         // Unlike StringTable, a repeated id here replaces the earlier row, so the
                         // last one wins.
                         if (stringTables_Downdown.Contains(info.itemID))
