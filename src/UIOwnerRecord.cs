@@ -26,6 +26,8 @@ public class UIOwnerRecord : MonoBehaviour {
 	void OnDestroy()
 	{
 		GarviTor.Game.Instance().InputManager.EvnOnGameKeyRelease  -= HandleEvnOnGameKeyRelease;
+		if(recording)
+			GarviTor.Game.Instance ().StateManager.State = lastState;
 	}
 
 	/// <summary>
