@@ -25,6 +25,8 @@ public class UIPrivateRecording : MonoBehaviour {
 	void OnDestroy()
 	{
 		GarviTor.Game.Instance().InputManager.EvnOnGameKeyRelease  -= HandleEvnOnGameKeyRelease;
+		if(recording)
+			GarviTor.Game.Instance ().StateManager.State = lastState;
 	}
 	
 	/// <summary>
