@@ -86,11 +86,22 @@ namespace GarviTor.Tests
             {
                 run.Server.World.TofbChestCount = 0;
                 run.Server.World.AddAccountWithCharacter("bob", "pw", "Bob", 2).Character.nSceneID = (uint)GameSceneType.SquareCliff;
-                System.Threading.Tasks.Task<string> bob = Task.Run(() => run.Play(OnCliffAs("bob", ToNormalArena, Lines("wait 4", "show", "wait 5"))));
-                Thread.Sleep(3000);
-                string alice = run.Play(OnCliff(ToNormalArena, Lines("show", "wait 3")));
-                string[] bobShows = bob.Result.Split("> show");
-                string[] aliceShows = alice.Split("> show");
+                string[] bobShows, aliceShows;
+                using (GameRun.Game bob = run.Start())
+                using (GameRun.Game alice = run.Start())
+                {
+                    bob.Type(OnCliffAs("bob", ToNormalArena));
+                    bob.WaitFor("level CJ_SiMingPaiGC_001");
+                    alice.Type(OnCliff(ToNormalArena));
+                    // Both look once Alice has come into the arena after Bob and the round is on.
+                    bob.Until(() => { lock (run.Server.World) { return run.Server.World.TofbHouses.Single().State == World.TofbRacing; } });
+                    bob.Type("wait 1", "show", "wait 2", "quit");
+                    alice.Type("wait 1", "show", "wait 2", "quit");
+                    bob.Exit(600000);
+                    alice.Exit(600000);
+                    bobShows = bob.Output.Split("> show");
+                    aliceShows = alice.Output.Split("> show");
+                }
                 Assert.Contains("State234/Red/Text] 红方", bobShows[2]);
                 Assert.Contains("/Alice/TearOfFamousBrand(Clone)/Icon/Blue/Text] 蓝方", bobShows[2]);
                 Assert.Contains("State234/Blue/Text] 蓝方", aliceShows[2]);
