@@ -134,7 +134,7 @@ public class ActiveBox : MonoBehaviour {
             InitMaze();
 
             //请求服务器发送Active Box 的位置信息
-            GarviTor.Net.NetPacket_Null packet = new GarviTor.Net.NetPacket_Null((ushort)410);
+            GarviTor.Net.NetPacket_Null packet = new GarviTor.Net.NetPacket_Null((ushort)GarviTor.Net.NetPacketDef.ActiveAskAllBox);
             GarviTor.Game.Instance().SendPacket(packet);
             initMaze = true;
         }

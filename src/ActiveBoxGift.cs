@@ -37,7 +37,7 @@ public class ActiveBoxGift : MonoBehaviour {
                 // ActiveBox removes it.
                 timer = 0;
 
-                GarviTor.Net.NetPacket_Int packet = new GarviTor.Net.NetPacket_Int((ushort)411);
+                GarviTor.Net.NetPacket_Int packet = new GarviTor.Net.NetPacket_Int((ushort)GarviTor.Net.NetPacketDef.ActiveBoxOpen);
                 packet.nValue = m_nPos;
                 GarviTor.Game.Instance().SendPacket(packet);
             }

@@ -48,7 +48,7 @@ public class AddChiefSaidServant : MonoBehaviour {
         {
             // Asks the server for the maid data, keyed by the lower-cased chief player name. The
             // reply arrives through OnReceiveSaidServantDressInfo.
-            NetPacket_String packet         = new NetPacket_String(401);
+            NetPacket_String packet         = new NetPacket_String((ushort)NetPacketDef.SaidServantGetDressInfoRequest);
             packet.strValue                 = Game.Instance().CharacterManager.ChiefPlayerInfo.strCharacterName.ToLower();       //游戏总管
             Game.Instance().SendPacket(packet);                                                                                     //向服务发送请求管家信息请求
         }
@@ -81,7 +81,7 @@ public class AddChiefSaidServant : MonoBehaviour {
         // OnReceiveRoleDressInfo then finishes the build.
         if (Game.Instance().CharacterManager.GetDressDataSize() <= 0)                      //如果客户端物品数据丢失 重新请求
         {
-            NetPacket_CreateRoleDress pack                      = new NetPacket_CreateRoleDress(408);
+            NetPacket_CreateRoleDress pack                      = new NetPacket_CreateRoleDress((ushort)NetPacketDef.GetCreateRoleDressInfo);
             Game.Instance().SendPacket(pack);
         }
         else

@@ -20,7 +20,7 @@ public class CarnivalDoor : MonoBehaviour {
         {
             if (Game.Instance().StateManager.State == GameState.None && sendRequest == false)
             {
-                NetPacket_Int packet         = new NetPacket_Int(393);
+                NetPacket_Int packet         = new NetPacket_Int((ushort)NetPacketDef.EnterMazeRequest);
                 packet.nValue                = TargetID;
                 Game.Instance().SendPacket(packet);
                 sendRequest = true;

@@ -197,7 +197,7 @@ public class CreateRole : MonoBehaviour
 
     private void RequestCreateRoleDressInfo()
     {
-        NetPacket_CreateRoleDress packet = new NetPacket_CreateRoleDress((ushort)408);
+        NetPacket_CreateRoleDress packet = new NetPacket_CreateRoleDress((ushort)NetPacketDef.GetCreateRoleDressInfo);
         GarviTor.Game.Instance().SendPacket(packet);
     }
 
@@ -205,7 +205,7 @@ public class CreateRole : MonoBehaviour
     {
         GarviTor.Game.Instance().CharacterManager.ChiefPlayerInfo.strScenePossession = strCharacterID;
 
-        NetPacket_RoleProperty_Request packetRoleProperty = new NetPacket_RoleProperty_Request((ushort)377);
+        NetPacket_RoleProperty_Request packetRoleProperty = new NetPacket_RoleProperty_Request((ushort)NetPacketDef.RolePropertyRequest);
         GarviTor.Game.Instance().SendPacket(packetRoleProperty);
 
         GarviTor.Game.Instance().GameSceneManager.NewRoleHouseID = houseInfo.nHouseID;
@@ -312,7 +312,7 @@ public class CreateRole : MonoBehaviour
     void CreateRoleSend()
     {
         //发送创建角色
-        NetPacket_CharacterInfo packetRoleCreate = new NetPacket_CharacterInfo((ushort)356);
+        NetPacket_CharacterInfo packetRoleCreate = new NetPacket_CharacterInfo((ushort)NetPacketDef.CreateNewCharacter);
         packetRoleCreate.characterInfo.nHairModelID = roleDress.Hair.CurrentDressID;
         packetRoleCreate.characterInfo.nFaceModelID = roleDress.Head.CurrentDressID;
         packetRoleCreate.characterInfo.nUpperBodyModelID = roleDress.UpperBody.CurrentDressID;

@@ -233,7 +233,7 @@ public class Maze : MonoBehaviour {
                 EvnOnMazeFailed(playerName);
             }
 
-            GarviTor.Net.NetPacket_IntInt packet = new GarviTor.Net.NetPacket_IntInt((ushort)395);
+            GarviTor.Net.NetPacket_IntInt packet = new GarviTor.Net.NetPacket_IntInt((ushort)GarviTor.Net.NetPacketDef.MazeGameDoneRequest);
             packet.nFirst = mazeID;
             packet.nSecond = successful ? 1 : 0;
             GarviTor.Game.Instance().SendPacket(packet);

@@ -38,7 +38,7 @@ public class MazeGiftChest : MonoBehaviour {
 	            // on touch, so they just destroy themselves.
 	            if (activebox)
 	            {
-                    GarviTor.Net.NetPacket_Int packet = new GarviTor.Net.NetPacket_Int((ushort)411);
+                    GarviTor.Net.NetPacket_Int packet = new GarviTor.Net.NetPacket_Int((ushort)GarviTor.Net.NetPacketDef.ActiveBoxOpen);
                     packet.nValue = m_nPos;
                     GarviTor.Game.Instance().SendPacket(packet);
 	            }
@@ -87,7 +87,7 @@ public class MazeGiftChest : MonoBehaviour {
             {
                 // Packet 399 is sent on touch itself, so the claim goes out even without an
                 // Animator, but then the chest is never destroyed.
-                GarviTor.Net.NetPacket_Int packet = new GarviTor.Net.NetPacket_Int((ushort)399);
+                GarviTor.Net.NetPacket_Int packet = new GarviTor.Net.NetPacket_Int((ushort)GarviTor.Net.NetPacketDef.MazeOpenChestRequest);
                 packet.nValue = m_nMazeType;
                 GarviTor.Game.Instance().SendPacket(packet);
                 requestGift = true;

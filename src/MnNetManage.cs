@@ -15,20 +15,20 @@ public class MnNetManage : MonoBehaviour
 	public void ClientClearanceGame()
 	{
 		// Packet 407 carries the final score.
-		NetPacket_IntInt intIntPacket = new NetPacket_IntInt (407);
+		NetPacket_IntInt intIntPacket = new NetPacket_IntInt ((ushort)NetPacketDef.FinishDaJiangShi);
 		intIntPacket.nFirst = MnGameData.DataNode.UserState.Score;
 		Game.Instance ().SendPacket (intIntPacket);
 	}
 	public void ClientPAttack()
 	{		
 		// Packet 575 carries the character's current Hp after being hit.
-		NetPacket_Int intRecvPacket = new NetPacket_Int(575);
+		NetPacket_Int intRecvPacket = new NetPacket_Int((ushort)NetPacketDef.Ping3_DJS_Hp);
 		intRecvPacket.nValue = MnSceneProperty.SceneNode.CharacterNode.Hp;
 		Game.Instance().SendPacket(intRecvPacket);
 	}
 	public void ClientKillMonster()
 	{
-		NetPacket_Int intRecvPacket = new NetPacket_Int(576);
+		NetPacket_Int intRecvPacket = new NetPacket_Int((ushort)NetPacketDef.Ping4_DJS_Score);
 		intRecvPacket.nValue = MnGameData.DataNode.UserState.Score;
 		Game.Instance().SendPacket(intRecvPacket);
 	}

@@ -45,7 +45,7 @@ public class TOFB : MonoBehaviour
             // Check has player history, ask for server when no.
             if (!bossMode)
             {
-                GarviTor.Net.NetPacket_Null nullPacket = new GarviTor.Net.NetPacket_Null(442);
+                GarviTor.Net.NetPacket_Null nullPacket = new GarviTor.Net.NetPacket_Null((ushort)GarviTor.Net.NetPacketDef.TOFBActivityIsPlayerInActivity);
                 GarviTor.Game.Instance().SendPacket(nullPacket);
             }
         }

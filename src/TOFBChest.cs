@@ -39,7 +39,7 @@ public class TOFBChest : MonoBehaviour {
 
                 if (activebox)
                 {
-                    GarviTor.Net.NetPacket_Int packet = new GarviTor.Net.NetPacket_Int((ushort)429);
+                    GarviTor.Net.NetPacket_Int packet = new GarviTor.Net.NetPacket_Int((ushort)GarviTor.Net.NetPacketDef.TOFBActivityOpenChest);
                     // Index is uint, so values above int.MaxValue wrap negative in the cast.
                     packet.nValue = (int)Index;
                     GarviTor.Game.Instance().SendPacket(packet);

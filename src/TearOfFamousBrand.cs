@@ -627,28 +627,28 @@ public class TearOfFamousBrand : MonoBehaviour
 
     void RequestTearOfFamousBrand()
     {
-        GarviTor.Net.NetPacket_String stringPacket = new GarviTor.Net.NetPacket_String(414);
+        GarviTor.Net.NetPacket_String stringPacket = new GarviTor.Net.NetPacket_String((ushort)GarviTor.Net.NetPacketDef.TearOfFamousBrandRequest);
         stringPacket.strValue = characterName;
         GarviTor.Game.Instance().SendPacket(stringPacket);
     }
 
     void RequestTearOfFamousBrandFocus()
     {
-        GarviTor.Net.NetPacket_String stringPacket = new GarviTor.Net.NetPacket_String(416);
+        GarviTor.Net.NetPacket_String stringPacket = new GarviTor.Net.NetPacket_String((ushort)GarviTor.Net.NetPacketDef.TearOfFamousBrandFocusRequest);
         stringPacket.strValue = characterName;
         GarviTor.Game.Instance().SendPacket(stringPacket);
     }
 
     void RequestTearOfFamousBrandCancelFocus()
     {
-        GarviTor.Net.NetPacket_String stringPacket = new GarviTor.Net.NetPacket_String(418);
+        GarviTor.Net.NetPacket_String stringPacket = new GarviTor.Net.NetPacket_String((ushort)GarviTor.Net.NetPacketDef.TearOfFamousBrandFocusCancelRequest);
         stringPacket.strValue = characterName;
         GarviTor.Game.Instance().SendPacket(stringPacket);
     }
 
     void RequestTearOfFamousBrandFinish(string strCharacterName, string strPlayer2)
     {
-        GarviTor.Net.NetPacket_StringString stringstringPacket = new GarviTor.Net.NetPacket_StringString(420);
+        GarviTor.Net.NetPacket_StringString stringstringPacket = new GarviTor.Net.NetPacket_StringString((ushort)GarviTor.Net.NetPacketDef.TearOfFamousBrandFinishRequest);
         stringstringPacket.strFirst = strCharacterName;
         stringstringPacket.strSecond = strPlayer2;
         GarviTor.Game.Instance().SendPacket(stringstringPacket);
@@ -656,7 +656,7 @@ public class TearOfFamousBrand : MonoBehaviour
 
     void RequestTearOfFamousBrandFinishBossMode(string strCharacterName, string strPlayer2)
     {
-        GarviTor.Net.NetPacket_StringString stringstringPacket = new GarviTor.Net.NetPacket_StringString(421);
+        GarviTor.Net.NetPacket_StringString stringstringPacket = new GarviTor.Net.NetPacket_StringString((ushort)GarviTor.Net.NetPacketDef.TearOfFamousBrandBossModeFinishRequest);
         stringstringPacket.strFirst = strCharacterName;
         stringstringPacket.strSecond = strPlayer2;
         GarviTor.Game.Instance().SendPacket(stringstringPacket);

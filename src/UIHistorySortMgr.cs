@@ -122,7 +122,7 @@ public class UIHistorySortMgr : MonoBehaviour
         }
 
         // Asks the server for the data of the new ranking, given as sort id and type.
-        NetPacket_IntInt temp = new NetPacket_IntInt((ushort)523);
+        NetPacket_IntInt temp = new NetPacket_IntInt((ushort)NetPacketDef.SortHistoryList);
         temp.nFirst = nSortID;
         temp.nSecond = nType;
         Game.Instance().SendPacket(temp);
@@ -147,7 +147,7 @@ public class UIHistorySortMgr : MonoBehaviour
             uiRoot1.nChildType = 2;
             uiRoot2.nSortID = 0;
             uiRoot2.nChildType = 0;
-            NetPacket_IntInt temp = new NetPacket_IntInt((ushort)523);
+            NetPacket_IntInt temp = new NetPacket_IntInt((ushort)NetPacketDef.SortHistoryList);
             temp.nFirst = nSortID;
             temp.nSecond = nType;
             Game.Instance().SendPacket(temp);

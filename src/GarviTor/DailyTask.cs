@@ -103,7 +103,7 @@ namespace GarviTor
             {
                 // 373 is the message id for claiming this task. Its payload is the lower-case host
                 // name and the task id.
-                NetPacket_IntString packet = new NetPacket_IntString((ushort)373);
+                NetPacket_IntString packet = new NetPacket_IntString((ushort)NetPacketDef.DoDailyTask);
                 packet.strValue = host.ToLower();
                 packet.nValue = dailyTaskID;
                 Game.Instance().SendPacket(packet);

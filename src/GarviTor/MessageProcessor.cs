@@ -402,7 +402,7 @@ namespace GarviTor
                             // Right after a successful login read, the client sends a request of
                             // its own, built with a fixed message type. The login strings
                             // themselves are not used here.
-                            NetPacket_Int askRedPoint = new NetPacket_Int((ushort)333);
+                            NetPacket_Int askRedPoint = new NetPacket_Int((ushort)NetPacketDef.TimePrision_Attack);
                             Game.Instance().SendPacket(askRedPoint);
 
                         }

@@ -229,7 +229,7 @@ namespace GarviTor.Common
         /// </summary>
         public void SortAndMerge()
         {
-            NetPacket_Int def = new NetPacket_Int((ushort)66);
+            NetPacket_Int def = new NetPacket_Int((ushort)NetPacketDef.WalletSortMerge);
             def.nValue = (int)m_eClassify;
 
             Game.Instance().SendPacket(def);
@@ -251,7 +251,7 @@ namespace GarviTor.Common
         /// </summary>
         public void AskPageByIndex(int nType)
         {
-            NetPacket_AskBackPackPage def = new NetPacket_AskBackPackPage((ushort)62);
+            NetPacket_AskBackPackPage def = new NetPacket_AskBackPackPage((ushort)NetPacketDef.WalletAskPage);
 
             def.m_yPackType = (byte)m_eClassify;
             def.m_nPage = nType;
@@ -261,7 +261,7 @@ namespace GarviTor.Common
 
         public void QueryOnePage(int nPageIndex, int nCountPerPage)
         {
-            NetPacket_AskBackPackPage def = new NetPacket_AskBackPackPage((ushort)62);
+            NetPacket_AskBackPackPage def = new NetPacket_AskBackPackPage((ushort)NetPacketDef.WalletAskPage);
 
             def.m_yPackType = (byte)m_eClassify;
             def.m_nPage = nPageIndex;

@@ -61,7 +61,7 @@ namespace GarviTor.Manager
 
         public void GetMovieInfo()
         {
-            NetPacket_Null packet = new NetPacket_Null(543);
+            NetPacket_Null packet = new NetPacket_Null((ushort)NetPacketDef.GetMovieInfo);
             Game.Instance().SendPacket(packet);
         }
 
@@ -77,7 +77,7 @@ namespace GarviTor.Manager
 
         public void EnterCinema()
         {
-            NetPacket_Int packet = new NetPacket_Int(544);
+            NetPacket_Int packet = new NetPacket_Int((ushort)NetPacketDef.EnterCinema);
             // Requires a movie from GetMovieInfo first; currentMovie is null before that or after
             // the movie ends, and this line then throws.
             packet.nValue = currentMovie.nID;
@@ -168,7 +168,7 @@ namespace GarviTor.Manager
 
         public void InvitePlayer(string strPlayerName)
         {
-            NetPacket_String packet = new NetPacket_String(547);
+            NetPacket_String packet = new NetPacket_String((ushort)NetPacketDef.CinemaInvite);
             packet.strValue = strPlayerName;
             Game.Instance().SendPacket(packet);
         }
@@ -219,7 +219,7 @@ namespace GarviTor.Manager
 
         public void ResponseInvite(string strPlayer, int nResponseCode)
         {
-            NetPacket_IntIntString packet = new NetPacket_IntIntString(548);
+            NetPacket_IntIntString packet = new NetPacket_IntIntString((ushort)NetPacketDef.CinemaResponseInvite);
             packet.nFirst = nResponseCode;
             // An invitee outside the cinema usually has no movie loaded and answers with 0.
             packet.nSecond = currentMovie != null ? currentMovie.nID : 0;
@@ -276,7 +276,7 @@ namespace GarviTor.Manager
 
         public void RequestCinemaPlayerSuitInfo()
         {
-            NetPacket_Null packet = new NetPacket_Null(550);
+            NetPacket_Null packet = new NetPacket_Null((ushort)NetPacketDef.CinemaGetPlayerSuitInfo);
             Game.Instance().SendPacket(packet);
         }
 
@@ -302,7 +302,7 @@ namespace GarviTor.Manager
 
         public void OnReplay()
         {
-            NetPacket_Null packet = new NetPacket_Null(552);
+            NetPacket_Null packet = new NetPacket_Null((ushort)NetPacketDef.RePlayOnReturn);
             Game.Instance().SendPacket(packet);
         }
 

@@ -23,7 +23,7 @@ namespace GarviTor.Manager
 
         public void GetIsChiefPlayerFriend(string strName)
         {
-            NetPacket_String packet = new NetPacket_String( 535 );
+            NetPacket_String packet = new NetPacket_String( (ushort)NetPacketDef.GetIsChiefPlayerFriend );
             packet.strValue = strName;
             Game.Instance().SendPacket(packet);
         }
@@ -34,7 +34,7 @@ namespace GarviTor.Manager
         /// </summary>
         public void GetFriendInfo(int nCountPerPage, int nCountPage)
         {
-            NetPacket_IntInt packet = new NetPacket_IntInt( 534 );
+            NetPacket_IntInt packet = new NetPacket_IntInt( (ushort)NetPacketDef.GetFriendInfo );
             packet.nFirst = nCountPerPage;
             packet.nSecond = nCountPage;
             Game.Instance().SendPacket(packet);
@@ -74,7 +74,7 @@ namespace GarviTor.Manager
 
         public void DeleteFriend(string strFriendName)
         {
-            NetPacket_String packet = new NetPacket_String(122);
+            NetPacket_String packet = new NetPacket_String((ushort)NetPacketDef.SocietyDelFriend);
             packet.strValue = strFriendName;
             Game.Instance().SendPacket(packet);
         }

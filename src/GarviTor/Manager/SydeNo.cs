@@ -30,7 +30,7 @@ namespace GarviTor.Manager
 
         public void RequestEnterGame()
         {
-            NetPacket_Null packet = new NetPacket_Null(560);
+            NetPacket_Null packet = new NetPacket_Null((ushort)NetPacketDef.EnterDmmGameRequest);
             Game.Instance().SendPacket(packet);
             // The server's scene switch follows; as any switch of scene it puts the player where the server says.
             Game.Instance().CharacterManager.ChiefRoleSwitchScene = true;
@@ -38,7 +38,7 @@ namespace GarviTor.Manager
 
         public void ClientChangeModelSeleN(int fN)
         {
-            NetPacket_Int packet = new NetPacket_Int(561);
+            NetPacket_Int packet = new NetPacket_Int((ushort)NetPacketDef.DmmReceiveSeleRequest);
             packet.nValue = fN;
             Game.Instance().SendPacket(packet);
         }
@@ -47,14 +47,14 @@ namespace GarviTor.Manager
         {
             // Logs to the Unity console on every shot.
             MonoBehaviour.print("开枪");
-            NetPacket_String packet = new NetPacket_String(562);
+            NetPacket_String packet = new NetPacket_String((ushort)NetPacketDef.DmmReceiveAttackRequest);
             packet.strValue = TargetID;
             Game.Instance().SendPacket(packet);
         }
 
         public void ClientSendLockPos(int fN)
         {
-            NetPacket_Int packet = new NetPacket_Int(563);
+            NetPacket_Int packet = new NetPacket_Int((ushort)NetPacketDef.DmmReceiveLockPosRequest);
             packet.nValue = fN;
             Game.Instance().SendPacket(packet);
         }

@@ -491,7 +491,7 @@ namespace GarviTor.UI
 
 
                         // Requests the rank list for this mode and its sub type with packet 518.
-                        NetPacket_IntInt netinfo = new NetPacket_IntInt((ushort)518);
+                        NetPacket_IntInt netinfo = new NetPacket_IntInt((ushort)NetPacketDef.SortInfo);
                         netinfo.nFirst = m_sResultInfo.nSortID;
                         netinfo.nSecond = m_sResultInfo.ySortChildType;
 

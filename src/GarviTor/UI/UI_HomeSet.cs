@@ -255,7 +255,7 @@ namespace GarviTor.UI
                 return;
 
             //发送修改信息给服务器。
-            NetPacket_StringString mynetInfoss = new NetPacket_StringString((ushort)365);
+            NetPacket_StringString mynetInfoss = new NetPacket_StringString((ushort)NetPacketDef.SelPlayerHome);
             mynetInfoss.strFirst = strSheng;
             mynetInfoss.strSecond = strShi;
             Game.Instance().SendPacket(mynetInfoss);

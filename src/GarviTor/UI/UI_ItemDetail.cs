@@ -109,7 +109,7 @@ namespace GarviTor.UI
                 case UIEventIndex.UIEI_ButtonClicked_1:
                     //使用
 
-                    NetPacket_WalletUseGoods netPugi = new NetPacket_WalletUseGoods((ushort)70);
+                    NetPacket_WalletUseGoods netPugi = new NetPacket_WalletUseGoods((ushort)NetPacketDef.WalletUseGoods);
                     netPugi.btBuddy = (byte)0;
                     netPugi.btWallet = (byte)m_goodsInfo.m_eWallet;
                     netPugi.nSlot = (uint)m_goodsInfo.m_nSlot;

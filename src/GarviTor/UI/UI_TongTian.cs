@@ -47,7 +47,7 @@ namespace GarviTor.UI
                 {
                     // Sends the stored sort ID in packet 519, then closes. The finish window is
                     // shown afterwards, because it cannot close itself.
-                    NetPacket_Int packet = new NetPacket_Int(519);
+                    NetPacket_Int packet = new NetPacket_Int((ushort)NetPacketDef.TongTianBegin);
                     packet.nValue = m_sTongTian.nSortID;
                     Game.Instance().SendPacket(packet);
                     CloseUI();

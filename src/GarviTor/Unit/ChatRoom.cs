@@ -202,7 +202,7 @@ namespace GarviTor.Unit
         /// </summary>
         public void GetOnlinePlayerInfo(int nCountPerPage, int nCountPage)
         {
-            NetPacket_IntInt packet = new NetPacket_IntInt(452);
+            NetPacket_IntInt packet = new NetPacket_IntInt((ushort)NetPacketDef.ChatRoomGetOnlinePlayerInfo);
             packet.nFirst = nCountPerPage;
             packet.nSecond = nCountPage;
             Game.Instance().SendPacket(packet);
@@ -210,7 +210,7 @@ namespace GarviTor.Unit
 
         public void GetOnlineFriendInfo(int nCountPerPage, int nCountPage)
         {
-            NetPacket_IntInt packet = new NetPacket_IntInt(453);
+            NetPacket_IntInt packet = new NetPacket_IntInt((ushort)NetPacketDef.ChatRoomGetOnlineFriendInfo);
             packet.nFirst = nCountPerPage;
             packet.nSecond = nCountPage;
             Game.Instance().SendPacket(packet);
@@ -218,13 +218,13 @@ namespace GarviTor.Unit
 
         public void EnterChatRoom()
         {
-            NetPacket_Null packet = new NetPacket_Null(454);
+            NetPacket_Null packet = new NetPacket_Null((ushort)NetPacketDef.ChatRoomEnterScene);
             Game.Instance().SendPacket(packet);
         }
 
         public void InvitePlayer(string strPlayerName)
         {
-            NetPacket_String packet = new NetPacket_String(455);
+            NetPacket_String packet = new NetPacket_String((ushort)NetPacketDef.ChatRoomInvite);
             packet.strValue = strPlayerName;
             Game.Instance().SendPacket(packet);
         }
@@ -235,7 +235,7 @@ namespace GarviTor.Unit
         /// </summary>
         public void ResponseInvite(string strPlayer, int nResponseCode)
         {
-            NetPacket_IntString packet = new NetPacket_IntString(456);
+            NetPacket_IntString packet = new NetPacket_IntString((ushort)NetPacketDef.ChatRoomResponseInvite);
             packet.nValue = nResponseCode;
             packet.strValue = strPlayer;
             Game.Instance().SendPacket(packet);
@@ -244,7 +244,7 @@ namespace GarviTor.Unit
 
         public void RequestChatRoomPlayerSuitInfo()
         {
-            NetPacket_Null packet = new NetPacket_Null(457);
+            NetPacket_Null packet = new NetPacket_Null((ushort)NetPacketDef.ChatRoomGetPlayerSuitInfo);
             Game.Instance().SendPacket(packet);
         }
     }

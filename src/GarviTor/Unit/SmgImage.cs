@@ -230,7 +230,7 @@ namespace GarviTor.Unit
                         // server (packet 524).
                         Game.Instance().CharacterManager.ChiefPlayerInfo.strImageUrl = strSelfImageUrl;
                     }
-                    GarviTor.Net.NetPacket_String netPacket = new GarviTor.Net.NetPacket_String(524);
+                    GarviTor.Net.NetPacket_String netPacket = new GarviTor.Net.NetPacket_String((ushort)GarviTor.Net.NetPacketDef.UploadSelfPhoto);
                     netPacket.strValue = strSelfImageUrl;
                     Game.Instance().SendPacket(netPacket);
                     Debug.Log("------------------OnUploadOk:" + strImage);

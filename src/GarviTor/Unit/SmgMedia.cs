@@ -109,7 +109,7 @@ namespace GarviTor.Unit
                 {
                     // After a successful upload, the uploaded file's URL is sent to the server so
                     // that it can forward the clip.
-                    NetPacket_VoiceChatMsg pPacket = new NetPacket_VoiceChatMsg(348);
+                    NetPacket_VoiceChatMsg pPacket = new NetPacket_VoiceChatMsg((ushort)NetPacketDef.VoiceChat);
 
                     // Clip type to packet type: "private" is 1 and also carries the receiver from
                     // para1; "owner" is 2; "feeling" is 3; any other type is 0.

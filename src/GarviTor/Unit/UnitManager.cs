@@ -133,7 +133,7 @@ namespace GarviTor.Unit
             // when this object is that instance.
             if (Game.Instance().UnitManager.LandRewardData != null && !Game.Instance().UnitManager.LandRewardData.LandRewardRequest)
             {
-                GarviTor.Net.NetPacket_Null packet = new GarviTor.Net.NetPacket_Null(386);
+                GarviTor.Net.NetPacket_Null packet = new GarviTor.Net.NetPacket_Null((ushort)GarviTor.Net.NetPacketDef.LandRewardAddRequest);
                 Game.Instance().SendPacket(packet);
             }
         }
@@ -165,7 +165,7 @@ namespace GarviTor.Unit
         {
             if (!GetGiftToday)
             {
-                GarviTor.Net.NetPacket_Null packet = new GarviTor.Net.NetPacket_Null(389);
+                GarviTor.Net.NetPacket_Null packet = new GarviTor.Net.NetPacket_Null((ushort)GarviTor.Net.NetPacketDef.LandRewardAddGetRewardRequest);
                 Game.Instance().SendPacket(packet);
             }
         }
@@ -399,7 +399,7 @@ namespace GarviTor.Unit
             TimeSpan cha = (DateTime.Now.ToLocalTime() - new DateTime(1970, 1, 1));
             syncBeginTime = (ulong)cha.Ticks;
 
-            GarviTor.Net.NetPacket_SynchronizeServerTime_Request packet = new GarviTor.Net.NetPacket_SynchronizeServerTime_Request(391);
+            GarviTor.Net.NetPacket_SynchronizeServerTime_Request packet = new GarviTor.Net.NetPacket_SynchronizeServerTime_Request((ushort)GarviTor.Net.NetPacketDef.SycnServerTimeRequest);
             packet.timeClient = syncBeginTime;
             Game.Instance().SendPacket(packet);
         }
@@ -457,7 +457,7 @@ namespace GarviTor.Unit
         public void RequestShopGoodsInfo(byte ySexType, byte yGoodsType,uint uPageIndex, uint uGoodsCountPerPage,
                                             byte yHotGoods, byte ySaleGoods)
         {
-            GarviTor.Net.NetPacket_ShopGoodsInfoRequest msgReq = new GarviTor.Net.NetPacket_ShopGoodsInfoRequest(554);
+            GarviTor.Net.NetPacket_ShopGoodsInfoRequest msgReq = new GarviTor.Net.NetPacket_ShopGoodsInfoRequest((ushort)GarviTor.Net.NetPacketDef.ShopInfoRequest);
             msgReq.ySexType = ySexType;
             msgReq.yGoodsType = yGoodsType;
             msgReq.uPageIndex = uPageIndex;
@@ -474,7 +474,7 @@ namespace GarviTor.Unit
         public void RequestShopGoods_Clothes(byte ySexType, uint uPageIndex, uint uGoodsCountPerPage, uint uCategoryIndex,
                                                 uint uRoomType = 0, uint uGoodsType = 0,int nDefaultGoodsID = -1)
         {
-            GarviTor.Net.NetPacket_ShopGoodsClothesInfoRequest msgReq = new GarviTor.Net.NetPacket_ShopGoodsClothesInfoRequest(556);
+            GarviTor.Net.NetPacket_ShopGoodsClothesInfoRequest msgReq = new GarviTor.Net.NetPacket_ShopGoodsClothesInfoRequest((ushort)GarviTor.Net.NetPacketDef.ShopGoodsClothesInfoRequest);
             msgReq.ySexType = ySexType;
             msgReq.uPageIndex = uPageIndex;
             msgReq.uGoodsCountPerPage = uGoodsCountPerPage;

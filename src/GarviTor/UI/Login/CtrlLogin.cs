@@ -94,7 +94,7 @@ namespace GarviTor.UI.Login
             PlayerPrefs.SetString("LastAccount", this.Input_UserName.value);
             PlayerPrefs.SetString("LastPassword", this.Input_Password.value);
             Game.Instance().CharacterManager.ChiefPlayerInfo = info;
-            NetPacket_RoleProperty_Request request = new NetPacket_RoleProperty_Request(0x179);
+            NetPacket_RoleProperty_Request request = new NetPacket_RoleProperty_Request((ushort)NetPacketDef.RolePropertyRequest);
             Game.Instance().SendPacket(request);
             if (GameSceneManager.IsHouseScene(info.nSceneID))
             {
@@ -111,7 +111,7 @@ namespace GarviTor.UI.Login
             {
                 Game.Instance().GameSceneManager.LoadLevelAsync((GameSceneType) info.nSceneID, false);
             }
-            NetPacket_Null packet_null = new NetPacket_Null(0x200);
+            NetPacket_Null packet_null = new NetPacket_Null((ushort)NetPacketDef.SceneOpenListRequest);
             Game.Instance().SendPacket(packet_null);
             Game.Instance().SendNetPktOnEnterGame();
         }
@@ -283,7 +283,7 @@ namespace GarviTor.UI.Login
                     if (!Game.Instance().IsConnect())
                     {
                         Game.Instance().ConnectServer();
-                        NetPacket_IntIntString request = new NetPacket_IntIntString(6);
+                        NetPacket_IntIntString request = new NetPacket_IntIntString((ushort)NetPacketDef.VerifyVersion);
                         request.nFirst = VersionDefine.c_nClientVersion;
                         request.nSecond = VersionDefine.c_nNetProtocolVersion;
                         request.strValue = string.Empty;
@@ -313,7 +313,7 @@ namespace GarviTor.UI.Login
                 {
                     this.m_nLoginState = LoginState.S_SendToServer;
                     this.m_nLoginStateCD = 0;
-                    NetPacket_4String request = new NetPacket_4String(0x22);
+                    NetPacket_4String request = new NetPacket_4String((ushort)NetPacketDef.LoginServer);
                     request.strFirst = Game.Instance().CharacterManager.PlayerInfo.AccountName;
                     request.strSecond = Game.Instance().CharacterManager.PlayerInfo.AccountPassword;
                     request.strThird = string.Empty;

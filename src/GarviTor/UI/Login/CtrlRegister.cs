@@ -74,7 +74,7 @@ namespace GarviTor.UI.Login
                         if (!Game.Instance().IsConnect())
                         {
                             Game.Instance().ConnectServer();
-                            NetPacket_IntIntString request = new NetPacket_IntIntString(6);
+                            NetPacket_IntIntString request = new NetPacket_IntIntString((ushort)NetPacketDef.VerifyVersion);
                             request.nFirst = VersionDefine.c_nClientVersion;
                             request.nSecond = VersionDefine.c_nNetProtocolVersion;
                             request.strValue = string.Empty;
@@ -84,7 +84,7 @@ namespace GarviTor.UI.Login
                         PlayerPrefs.SetString("LastAccount", strFirst);
                         PlayerPrefs.SetString("LastPassword", strSecond);
                         Game.Instance().MessageProcessor.EvnOnRegisterAccountExist += new MessageProcessor.Delegate_RegisterAccountExist(this.OnRegisterError_AccountExist);
-                        NetPacket_4String packet2 = new NetPacket_4String(0x25);
+                        NetPacket_4String packet2 = new NetPacket_4String((ushort)NetPacketDef.CreateNewAccount);
                         packet2.strFirst = strFirst;
                         packet2.strSecond = strSecond;
                         packet2.strThird = string.Empty;
