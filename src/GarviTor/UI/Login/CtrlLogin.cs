@@ -32,10 +32,8 @@ namespace GarviTor.UI.Login
             Game.Instance().MessageProcessor.EvnOnEnterLastScene += new MessageProcessor.Delegate_EnterLastScene(this.HandleEvnOnEnterLastScene);
             Game.Instance().MessageProcessor.EvnOnReceiveSyncHouseInfo += new MessageProcessor.Delegate_OnReceiveSyncHouseInfo(this.HandleEvnOnReceiveSyncHouseInfo);
             Game.Instance().SetNetCutFunc(new Game.OnNetCut(this.OnNetCut));
-            string @string = PlayerPrefs.GetString("LastAccount");
-            string str2 = PlayerPrefs.GetString("LastPassword");
-            this.Input_UserName.value = @string;
-            this.Input_Password.value = str2;
+            this.Input_UserName.value = PlayerPrefs.GetString("LastAccount");
+            this.Input_Password.value = PlayerPrefs.GetString("LastPassword");
             VelneLorZeemoteManager.m_bIsVelneLorUser = false;
             this.ShowLogin("login");
         }
@@ -62,8 +60,7 @@ namespace GarviTor.UI.Login
         public void DownloadVersionFailed()
         {
             string msg = "更新版本信息失败,点确定再次更新";
-            UIBase base2 = Game.Instance().UIManager.UITables[UIType.UIT_MessageBoxCtrl] as UIBase;
-            CtrlMessageBox box = base2 as CtrlMessageBox;
+            CtrlMessageBox box = Game.Instance().UIManager.UITables[UIType.UIT_MessageBoxCtrl] as CtrlMessageBox;
             if (box != null)
             {
                 box.PopupMessage(msg, "ok", new CtrlMessageBox.OnMessageBoxOK(this.DownloadVersion), null);
@@ -139,8 +136,7 @@ namespace GarviTor.UI.Login
             }
             else
             {
-                UIBase base2 = Game.Instance().UIManager.UITables[UIType.UIT_MessageBoxCtrl] as UIBase;
-                CtrlMessageBox box = base2 as CtrlMessageBox;
+                CtrlMessageBox box = Game.Instance().UIManager.UITables[UIType.UIT_MessageBoxCtrl] as CtrlMessageBox;
                 if (box != null)
                 {
                     box.PopupMessage("请输入用户名、密码！", "ok", null, null);
@@ -201,8 +197,7 @@ namespace GarviTor.UI.Login
                 this.lb_Info.text = strErrorMessage;
                 if (Game.Instance().UIManager != null)
                 {
-                    UIBase base2 = Game.Instance().UIManager.UITables[UIType.UIT_MessageBoxCtrl] as UIBase;
-                    CtrlMessageBox box = base2 as CtrlMessageBox;
+                    CtrlMessageBox box = Game.Instance().UIManager.UITables[UIType.UIT_MessageBoxCtrl] as CtrlMessageBox;
                     if (box != null)
                     {
                         box.PopupMessage(strErrorMessage, "okcancel", new CtrlMessageBox.OnMessageBoxOK(this.OnServer_Ver_Low_OK), new CtrlMessageBox.OnMessageBoxCancel(this.OnQuit));
@@ -214,8 +209,7 @@ namespace GarviTor.UI.Login
                 this.lb_Info.text = strErrorMessage;
                 if (Game.Instance().UIManager != null)
                 {
-                    UIBase base3 = Game.Instance().UIManager.UITables[UIType.UIT_MessageBoxCtrl] as UIBase;
-                    CtrlMessageBox box2 = base3 as CtrlMessageBox;
+                    CtrlMessageBox box2 = Game.Instance().UIManager.UITables[UIType.UIT_MessageBoxCtrl] as CtrlMessageBox;
                     if (box2 != null)
                     {
                         box2.PopupMessage(strErrorMessage, "ok", null, null);
@@ -232,8 +226,7 @@ namespace GarviTor.UI.Login
 
         public void ShowMessageBoxKeyBack()
         {
-            UIBase base2 = Game.Instance().UIManager.UITables[UIType.UIT_MessageBoxCtrl] as UIBase;
-            CtrlMessageBox box = base2 as CtrlMessageBox;
+            CtrlMessageBox box = Game.Instance().UIManager.UITables[UIType.UIT_MessageBoxCtrl] as CtrlMessageBox;
             if (box != null)
             {
                 box.PopupMessage("现在退出游戏么？", "okcancel", new CtrlMessageBox.OnMessageBoxOK(this.OnQuit), null);
@@ -243,8 +236,7 @@ namespace GarviTor.UI.Login
         public void ShowMessageBoxNetCut()
         {
             this.lb_Info.text = "连接服务器失败，点确定重新连接！";
-            UIBase base2 = Game.Instance().UIManager.UITables[UIType.UIT_MessageBoxCtrl] as UIBase;
-            CtrlMessageBox box = base2 as CtrlMessageBox;
+            CtrlMessageBox box = Game.Instance().UIManager.UITables[UIType.UIT_MessageBoxCtrl] as CtrlMessageBox;
             if (box != null)
             {
                 box.PopupMessage("连接服务器失败，点确定重新连接！", "ok", new CtrlMessageBox.OnMessageBoxOK(this.OnMessageBoxNetCut), null);

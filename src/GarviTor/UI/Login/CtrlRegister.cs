@@ -32,8 +32,7 @@ namespace GarviTor.UI.Login
         {
             if (Game.Instance().UIManager != null)
             {
-                UIBase base2 = Game.Instance().UIManager.UITables[UIType.UIT_MessageBoxCtrl] as UIBase;
-                CtrlMessageBox box = base2 as CtrlMessageBox;
+                CtrlMessageBox box = Game.Instance().UIManager.UITables[UIType.UIT_MessageBoxCtrl] as CtrlMessageBox;
                 if (box != null)
                 {
                     box.PopupMessage(error, "ok", null, null);
@@ -55,13 +54,13 @@ namespace GarviTor.UI.Login
             {
                 string strFirst = string.Empty;
                 string strSecond = string.Empty;
-                string str3 = string.Empty;
+                string strConfirm = string.Empty;
                 if (((this.input_UserName != null) && (this.input_password != null)) && (this.input_passwordComfirm != null))
                 {
                     strFirst = this.input_UserName.value;
                     strSecond = this.input_password.value;
-                    str3 = this.input_passwordComfirm.value;
-                    if (strSecond.CompareTo(str3) != 0)
+                    strConfirm = this.input_passwordComfirm.value;
+                    if (strSecond.CompareTo(strConfirm) != 0)
                     {
                         CtrlMessageBox box = Game.Instance().UIManager.UITables[UIType.UIT_MessageBoxCtrl] as CtrlMessageBox;
                         if (box != null)
@@ -84,12 +83,12 @@ namespace GarviTor.UI.Login
                         PlayerPrefs.SetString("LastAccount", strFirst);
                         PlayerPrefs.SetString("LastPassword", strSecond);
                         Game.Instance().MessageProcessor.EvnOnRegisterAccountExist += new MessageProcessor.Delegate_RegisterAccountExist(this.OnRegisterError_AccountExist);
-                        NetPacket_4String packet2 = new NetPacket_4String((ushort)NetPacketDef.CreateNewAccount);
-                        packet2.strFirst = strFirst;
-                        packet2.strSecond = strSecond;
-                        packet2.strThird = string.Empty;
-                        packet2.strFourth = VersionDefine.c_strPlatformName;
-                        Game.Instance().SendPacket(packet2);
+                        NetPacket_4String packet = new NetPacket_4String((ushort)NetPacketDef.CreateNewAccount);
+                        packet.strFirst = strFirst;
+                        packet.strSecond = strSecond;
+                        packet.strThird = string.Empty;
+                        packet.strFourth = VersionDefine.c_strPlatformName;
+                        Game.Instance().SendPacket(packet);
                     }
                 }
             }
