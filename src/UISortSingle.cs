@@ -33,10 +33,10 @@ public class UISortSingle : MonoBehaviour {
 		if (collider.tag == "Player") {
             uiRoot.SetActive(true);
 
-            NetPacket_IntInt xabt_Key = new NetPacket_IntInt((ushort)NetPacketDef.SortSingleList);
-            xabt_Key.nFirst = nSortID;
-            xabt_Key.nSecond = nType;
-            Game.Instance().SendPacket(xabt_Key);
+            NetPacket_IntInt packet = new NetPacket_IntInt((ushort)NetPacketDef.SortSingleList);
+            packet.nFirst = nSortID;
+            packet.nSecond = nType;
+            Game.Instance().SendPacket(packet);
 		}
 	}
 

@@ -158,14 +158,14 @@ namespace GarviTor.UI
 
                             // Gap between visible buttons; e.g. width 400, button 80, 3 visible:
                             // (400 - 240) / 4 = 40, centres at -120, 0 and 120.
-                            float _cesi = (parentWidgetSize.x - buttonWidgetSize.x * (nButtonVisibleNum * 1.0f)) / ((nButtonVisibleNum + 1) * 1.0f);
+                            float fGap = (parentWidgetSize.x - buttonWidgetSize.x * nButtonVisibleNum) / (nButtonVisibleNum + 1);
                             int nIndex = 0;
                             float fLeft = parentWidgetSize.x / 2 * -1;
                             foreach (UnityEngine.GameObject obj in buttons)
                             {
                                 if (obj != null && obj.activeSelf)
                                 {
-                                    obj.transform.localPosition = new UnityEngine.Vector3(fLeft + _cesi * (nIndex + 1) + buttonWidgetSize.x / 2 + nIndex * buttonWidgetSize.x, 0, 0);
+                                    obj.transform.localPosition = new UnityEngine.Vector3(fLeft + fGap * (nIndex + 1) + buttonWidgetSize.x / 2 + nIndex * buttonWidgetSize.x, 0, 0);
                                     // Toggling off and on makes NGUI pick up the new position.
                                     obj.SetActive(false);
                                     obj.SetActive(true);

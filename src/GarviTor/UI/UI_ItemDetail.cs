@@ -109,20 +109,20 @@ namespace GarviTor.UI
                 case UIEventIndex.UIEI_ButtonClicked_1:
                     //使用
 
-                    NetPacket_WalletUseGoods netPugi = new NetPacket_WalletUseGoods((ushort)NetPacketDef.WalletUseGoods);
-                    netPugi.btBuddy = (byte)0;
-                    netPugi.btWallet = (byte)m_goodsInfo.m_eWallet;
-                    netPugi.nSlot = (uint)m_goodsInfo.m_nSlot;
+                    NetPacket_WalletUseGoods packet = new NetPacket_WalletUseGoods((ushort)NetPacketDef.WalletUseGoods);
+                    packet.btBuddy = 0;
+                    packet.btWallet = (byte)m_goodsInfo.m_eWallet;
+                    packet.nSlot = (uint)m_goodsInfo.m_nSlot;
                     
                     if (m_goodsInfo.m_sPrototype.bCanUse)
                     {
-                        netPugi.btUseway = 2;
+                        packet.btUseway = 2;
                     }
                     else if (m_goodsInfo.m_sPrototype.bDisableAbandon)
                     {
-                        netPugi.btUseway = 0;
+                        packet.btUseway = 0;
                     }
-                    Game.Instance().SendPacket(netPugi);
+                    Game.Instance().SendPacket(packet);
 
                     Game.Instance().UIManager.Controller.CloseUI(this.UIType);
 
