@@ -8,7 +8,7 @@ using Xunit;
 namespace GarviTor.Tests
 {
     /// <summary>
-    /// The chat room (issue 12), between clients that play at the same time: Alice walks into the
+    /// The chat room, between clients that play at the same time: Alice walks into the
     /// chat-room portal of the kingdom gate square, gazes at the free chair and presses OK to invite.
     /// </summary>
     public class ChatRoomTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace GarviTor.Tests
 {
     /// <summary>
-    /// Issue 15: the public cinema (portal in the main city, card, ticket, the hall, adverts,
+    /// The public cinema (portal in the main city, card, ticket, the hall, adverts,
     /// previews, seats, invitations) and the private cinema (local movies, layout, play controls,
     /// resuming).
     /// </summary>

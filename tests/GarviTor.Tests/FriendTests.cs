@@ -10,7 +10,7 @@ using Xunit;
 namespace GarviTor.Tests
 {
     /// <summary>
-    /// Friends, the inbox and voice messages (issue 12): Alice in her house opens the main menu (J).
+    /// Friends, the inbox and voice messages: Alice in her house opens the main menu (J).
     /// </summary>
     public class FriendTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace GarviTor.Tests
 {
     /// <summary>
-    /// Issue 16: the carnival games (mazes, hive maze, swing ride), the tower, the slot machine and
+    /// The carnival games (mazes, hive maze, swing ride), the tower, the slot machine and
     /// the mystery cube.
     /// </summary>
     public class GamesTests

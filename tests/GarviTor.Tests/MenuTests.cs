@@ -12,7 +12,7 @@ using Account = GarviTor.GameServer.Account;
 namespace GarviTor.Tests
 {
     /// <summary>
-    /// Main menu, profile and options (issue 11): the player in the house presses the menu key (J).
+    /// Main menu, profile and options: the player in the house presses the menu key (J).
     /// </summary>
     public class MenuTests
     {

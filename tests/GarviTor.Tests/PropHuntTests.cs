@@ -8,7 +8,7 @@ using Xunit;
 namespace GarviTor.Tests
 {
     /// <summary>
-    /// Issue 19: the prop-hunt round (躲猫猫, SydeNo). Alice starts on the main city square, where the
+    /// The prop-hunt round (躲猫猫, SydeNo). Alice starts on the main city square, where the
     /// round's NPC stands behind the spawn area; OK on it takes her into a round (level
     /// DuoMaoMao_LuoMa01). The other player of the round is a player the server holds
     /// (World.AddDmmPlayer), standing 3 m straight ahead of where the server puts Alice, or a

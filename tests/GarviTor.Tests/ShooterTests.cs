@@ -6,7 +6,7 @@ using Xunit;
 namespace GarviTor.Tests
 {
     /// <summary>
-    /// Issue 17: the fight-undead shooter (level JNH_DaJiangShi_001, the Mn* scripts). In the
+    /// The fight-undead shooter (level JNH_DaJiangShi_001, the Mn* scripts). In the
     /// level OK (K) starts the round and fires, Back (L) pauses; the player faces the spawn point,
     /// where a zombie comes (the next one a few seconds after the last one died) and walks to the
     /// player. Weapon: 10 damage, 2 shots a second, 6 a clip (WeaponData.xml); zombie: 30 health,

@@ -6,7 +6,7 @@ using Xunit;
 namespace GarviTor.Tests
 {
     /// <summary>
-    /// Issue 13: the shop door and front page in the main city, the shop room (try on, buy), the
+    /// The shop door and front page in the main city, the shop room (try on, buy), the
     /// dressing room (put on, leave); the server's purchase rules.
     /// </summary>
     public class ShopTests

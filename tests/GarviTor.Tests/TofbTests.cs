@@ -8,7 +8,7 @@ using Xunit;
 namespace GarviTor.Tests
 {
     /// <summary>
-    /// Issue 18: the name-tag tearing activity (TOFB), normal and boss mode. Alice starts on the
+    /// The name-tag tearing activity (TOFB), normal and boss mode. Alice starts on the
     /// cliff square, where the activity's NPCs stand (left: normal mode, behind: boss mode). The
     /// other players of a match are players the server holds (World.AddTofbPlayer), placed 1 m in
     /// front of where the server puts Alice, with their back to her; a chest stands at her place.

@@ -6,7 +6,7 @@ using Xunit;
 namespace GarviTor.Tests
 {
     /// <summary>
-    /// Issue 10: travel with the holo map, portals and carnival doors, going home and visiting
+    /// Travel with the holo map, portals and carnival doors, going home and visiting
     /// houses, and who the server shows where.
     /// </summary>
     public class TravelTests

@@ -10,7 +10,7 @@ using Xunit;
 namespace GarviTor.Tests
 {
     /// <summary>
-    /// Issue 9: being in the world -- walking, the Menu and Back keys, the square's treasure chests,
+    /// Being in the world -- walking, the Menu and Back keys, the square's treasure chests,
     /// the daily-task board of the house.
     /// </summary>
     public class WorldTests

@@ -1,4 +1,4 @@
-// The game server stand-in, cinema state: the public cinema's programme (Data/cinema.txt), who holds a ticket for the showing, the open invitations, and where the media service is (map managers.md J14).
+// The game server stand-in, cinema state: the public cinema's programme (Data/cinema.txt), who holds a ticket for the showing, the open invitations, and where the media service is.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

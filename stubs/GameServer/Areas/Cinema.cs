@@ -1,4 +1,4 @@
-// The game server stand-in, cinema: the current movie, paying and entering, the viewers in the hall, the start and end of each showing, adverts, previews, watching again, and invitations (map managers.md J14; root-a.md J17; ui-a.md 1.19).
+// The game server stand-in, cinema: the current movie, paying and entering, the viewers in the hall, the start and end of each showing, adverts, previews, watching again, and invitations.
 using System;
 using System.Collections.Generic;
 using System.Threading;

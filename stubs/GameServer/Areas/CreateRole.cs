@@ -1,4 +1,4 @@
-// The game server stand-in, role creation: the dress catalogue and the new character (map protocol.md J2, CreateRole.cs).
+// The game server stand-in, role creation: the dress catalogue and the new character (CreateRole.cs).
 using System;
 using GarviTor.Common;
 using GarviTor.Net;

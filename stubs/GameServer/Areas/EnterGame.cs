@@ -1,4 +1,4 @@
-// The game server stand-in, entering the game: role property, house info, open scenes and the lists Game.SendNetPktOnEnterGame asks for (map protocol.md J2, J3).
+// The game server stand-in, entering the game: role property, house info, open scenes and the lists Game.SendNetPktOnEnterGame asks for.
 using System;
 using System.Collections.Generic;
 using GarviTor.Common;

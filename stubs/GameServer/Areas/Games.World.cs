@@ -1,4 +1,4 @@
-// The game server stand-in, the carnival games, the tower, the slot machine and the mystery cube: the round a player is in (map root-a.md J21, J25; root-b.md J3; managers.md J16-J17).
+// The game server stand-in, the carnival games, the tower, the slot machine and the mystery cube: the round a player is in.
 using System;
 using System.Collections.Generic;
 using GarviTor.Common;

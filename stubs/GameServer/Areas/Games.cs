@@ -1,4 +1,4 @@
-// The game server stand-in, the carnival games, the tower, the slot machine and the mystery cube: results, coins, records for the rankings (map root-a.md J21, J25; root-b.md J3; ui-b.md J15, J19; managers.md J16-J17).
+// The game server stand-in, the carnival games, the tower, the slot machine and the mystery cube: results, coins, records for the rankings.
 using System;
 using GarviTor.Common;
 using GarviTor.Net;

@@ -1,4 +1,4 @@
-// The game server stand-in, being in the world: the house maid's dress, greetings, and the treasure chests of each scene (issue 9).
+// The game server stand-in, being in the world: the house maid's dress, greetings, and the treasure chests of each scene.
 using System;
 using System.Collections.Generic;
 using GarviTor.Common;

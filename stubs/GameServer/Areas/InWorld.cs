@@ -1,4 +1,4 @@
-// The game server stand-in, being in the world: the house maid's dress (401), greeting a character (384) and the treasure chests (410, 411) (map root-a J9, J10, J22).
+// The game server stand-in, being in the world: the house maid's dress (401), greeting a character (384) and the treasure chests (410, 411).
 using System;
 using System.Collections.Generic;
 using GarviTor.Common;

@@ -1,4 +1,4 @@
-// The game server stand-in, daily login reward (map managers.md J18, ui-a.md 1.4): the month's data pushed once per session, the day count and the claim.
+// The game server stand-in, daily login reward: the month's data pushed once per session, the day count and the claim.
 using System;
 using GarviTor.Common;
 using GarviTor.Net;

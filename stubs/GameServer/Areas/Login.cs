@@ -1,4 +1,4 @@
-// The game server stand-in, login area: server time, ping, version check, login, register, reconnect (map protocol.md J1, J2, J4, J5).
+// The game server stand-in, login area: server time, ping, version check, login, register, reconnect.
 using System;
 using GarviTor.Common;
 using GarviTor.Net;

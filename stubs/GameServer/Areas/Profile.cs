@@ -1,4 +1,4 @@
-// The game server stand-in, profile: own card and other players' cards, hometown, birthday, photo, title, the unread mark of the main menu and the notices it pushes (map protocol.md J12, ui-b.md J1-J7, J13).
+// The game server stand-in, profile: own card and other players' cards, hometown, birthday, photo, title, the unread mark of the main menu and the notices it pushes.
 using System;
 using System.Collections.Generic;
 using GarviTor.Common;

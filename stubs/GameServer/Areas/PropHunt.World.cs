@@ -1,5 +1,5 @@
 // The game server stand-in, the prop-hunt round (躲猫猫, SydeNo) state: its rounds, their players (hunters,
-// hiders, observers), forms, hit points and the round's clock (map root-b.md J1, managers.md J27).
+// hiders, observers), forms, hit points and the round's clock.
 using System;
 using System.Collections.Generic;
 using System.Threading;

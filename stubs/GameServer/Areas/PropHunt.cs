@@ -1,5 +1,5 @@
 // The game server stand-in, the prop-hunt round (躲猫猫, SydeNo): entering a round, roles, forms, locked places,
-// shots, hits, deaths, the player count and the round's end (map root-b.md J1, managers.md J27, protocol.md 5c 560-572).
+// shots, hits, deaths, the player count and the round's end.
 using System;
 using System.Collections.Generic;
 using GarviTor.Common;

@@ -1,4 +1,4 @@
-// The game server stand-in, scenes: switching scene and who is shown where (enter, leave, move and action sent to the others in the same scene; map protocol.md J10, J11).
+// The game server stand-in, scenes: switching scene and who is shown where (enter, leave, move and action sent to the others in the same scene).
 using System;
 using System.Collections.Generic;
 using GarviTor.Common;

@@ -1,4 +1,4 @@
-// The game server stand-in, fight-undead shooter (level JNH_DaJiangShi_001): health and score during a round, the result at its end (map root-a.md J24; protocol.md 5c-5d).
+// The game server stand-in, fight-undead shooter (level JNH_DaJiangShi_001): health and score during a round, the result at its end.
 using GarviTor.Manager;
 using GarviTor.Net;
 

@@ -1,4 +1,4 @@
-// The game server stand-in, shop and wallets: shop pages, the front page, the shop room's clothes pages, buying, wallet pages, use/discard, sort and merge, outfit changes (map protocol.md J15, managers.md J9-J10).
+// The game server stand-in, shop and wallets: shop pages, the front page, the shop room's clothes pages, buying, wallet pages, use/discard, sort and merge, outfit changes.
 using System;
 using System.Collections.Generic;
 using GarviTor.Common;

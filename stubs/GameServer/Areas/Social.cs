@@ -1,4 +1,4 @@
-// The game server stand-in, social area: friends, friend requests, mail, voice messages and chat rooms, relayed between logged-in clients (maps managers.md J7, J8, J15, J20; protocol.md J6, J13).
+// The game server stand-in, social area: friends, friend requests, mail, voice messages and chat rooms, relayed between logged-in clients.
 using System;
 using System.Collections.Generic;
 using GarviTor.Common;

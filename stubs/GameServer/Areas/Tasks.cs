@@ -1,4 +1,4 @@
-// The game server stand-in, daily tasks, achievements, titles and rankings (map managers.md J12-J13, protocol.md J17; the lists asked on entering the game are in EnterGame.cs, greetings in InWorld.cs, choosing a title in Profile.cs).
+// The game server stand-in, daily tasks, achievements, titles and rankings (the lists asked on entering the game are in EnterGame.cs, greetings in InWorld.cs, choosing a title in Profile.cs).
 using System;
 using System.Collections.Generic;
 using GarviTor.Common;

@@ -1,4 +1,4 @@
-// The game server stand-in, the name-tag tearing activity (TOFB) state: its houses (arenas), their players and camps, the match clock and the chests (map managers.md J28, root-b.md J2).
+// The game server stand-in, the name-tag tearing activity (TOFB) state: its houses (arenas), their players and camps, the match clock and the chests.
 using System;
 using System.Collections.Generic;
 using System.Threading;

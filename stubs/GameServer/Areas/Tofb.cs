@@ -1,4 +1,4 @@
-// The game server stand-in, the name-tag tearing activity (TOFB, normal and boss mode): opening, entering a house (arena), camps, the match clock, chests, tears, results and leaving (map managers.md J28, root-b.md J2, protocol.md 5c 415-451).
+// The game server stand-in, the name-tag tearing activity (TOFB, normal and boss mode): opening, entering a house (arena), camps, the match clock, chests, tears, results and leaving.
 using System;
 using System.Collections.Generic;
 using GarviTor.Common;

@@ -1,4 +1,4 @@
-// The game server stand-in, travel: unlocking holo-map scenes, the unlock items, the carnival games and their cost, the host of a visited house (map managers.md J3-J4, J19; ui-a.md 1.15-1.16).
+// The game server stand-in, travel: unlocking holo-map scenes, the unlock items, the carnival games and their cost, the host of a visited house.
 using System;
 using System.Collections.Generic;
 using GarviTor.Common;
