@@ -366,13 +366,11 @@ namespace GarviTor.Common
 		// 接触绑定来源部位的锁定状态
 		public void RefreshLockDressPart(RoleDressPart part){
 			
-			// Frees only the first entry found whose bind source is the given part. The search
-			// stops there.
+			// Frees every entry whose bind source is the given part.
 			IDictionaryEnumerator enumerator = tblDressPartChangeInfo.GetEnumerator();
 				while(enumerator.MoveNext()){
 					if(((ChangeDressPartInfo)enumerator.Value).BindSourcePart == part){
 						((ChangeDressPartInfo)enumerator.Value).DressPartState = RolePartState.RPS_Free;
-						break;
 					}
 				}
 		}
