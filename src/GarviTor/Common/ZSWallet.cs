@@ -129,22 +129,21 @@ namespace GarviTor.Common
         }
 
         /// <summary>
-        /// The second search runs after the first move, so it finds the goods just moved to nSlot2
-        /// and sends them back. If only nSlot1 was filled, nothing changes; if both were, both end
-        /// in nSlot1.
+        /// Both slots are looked up before either moves, so the goods in each end in the other.
         /// </summary>
         public bool SwapItem(int nSlot1, int nSlot2)
         {
             if ((!IsValiadSlot(nSlot1)) || (!IsValiadSlot(nSlot2)))
                 return false;
 
+            ZSGoods goods2 = m_vGoods.Find(s => s.m_nSlot == nSlot2);
             if (m_vGoods.FindIndex(s => s.m_nSlot == nSlot1) != -1)
             {
                 m_vGoods.Find(s => s.m_nSlot == nSlot1).m_nSlot = nSlot2;
             }
-            if (m_vGoods.FindIndex(s => s.m_nSlot == nSlot2) != -1)
+            if (goods2 != null)
             {
-                m_vGoods.Find(s => s.m_nSlot == nSlot2).m_nSlot = nSlot1;
+                goods2.m_nSlot = nSlot1;
             }
 
             if (EvnOnUpdateAllItems != null)
