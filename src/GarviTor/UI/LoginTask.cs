@@ -77,9 +77,8 @@ namespace GarviTor.UI
             }
             else
             {
-                // When flag is not 1, the gift is requested again. A server that keeps refusing
-                // therefore makes this repeat without limit.
-                Game.Instance().UnitManager.LandRewardData.RequestLandRewardGift();
+                // When flag is not 1, the server has refused today's gift, so it is not asked again.
+                Game.Instance().UnitManager.LandRewardData.GetGiftToday = true;
             }
         }
 
