@@ -152,6 +152,8 @@ namespace GarviTor.UI
 					{
 						pageUnits[i].Activity(list[i]);
 					}
+					for (int j = list.Count; j < pageUnits.Length; j ++)
+						pageUnits[j].Clear();
 				}else{					
 					// With more than one page, the rows are filled only when the reply is for the
 					// current page.
@@ -217,11 +219,15 @@ namespace GarviTor.UI
 						//计算页码总数
 						totalPages = (countOfList - 1) / pageUnits.Length + 1;
 
-						for (int i = 0; i < pageUnits.Length; i++)
+						// The page stepped back to is now the last one and may be only partly full.
+						int i = 0;
+						for (; i < list.Count; i++)
 						{
 
 							pageUnits[i].Activity(list[i]);
 						}
+						for (int j = i; j < pageUnits.Length; j ++)
+							pageUnits[j].Clear();
 						updateType = UpdateType.Reset;
 					}else if(updateType == UpdateType.Reset){
 						if (m_nPage == totalPages)
