@@ -102,6 +102,7 @@ namespace GarviTor.UI
 			if(generator != null && !IsSameClothes(m_CharacterInfo, Game.Instance().CharacterManager.ChiefPlayerInfo))
 			{
 				ChangeClothes(m_CharacterInfo, Game.Instance().CharacterManager.ChiefPlayerInfo);
+				Game.Instance().CharacterManager.ChiefPlayerInfo.CopyTo(m_CharacterInfo);
 				generated = false;
 			}
 			
