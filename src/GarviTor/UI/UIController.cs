@@ -388,7 +388,7 @@ namespace GarviTor.UI
 		
 		/// <summary>
 		/// This is the Speciel operation mode. Touch, VR and controller input are all turned off
-		/// and the player cannot move.
+		/// and the player cannot move. Closing the UI turns touch on again.
 		/// </summary>
 		private void Special()
 		{
@@ -431,6 +431,8 @@ namespace GarviTor.UI
 				
 				if (tempui.operationType == UIOperationType.UseVRMode)
 					RayCast.HideCursor();
+				else if(tempui.operationType == UIOperationType.Speciel && m_Camera != null)
+					m_Camera.useTouch = true;
 				else if(tempui.operationType == UIOperationType.UseController && tempui.selectLastObjOnOpenUi)
 					tempui.lastSelectedObj = UICamera.selectedObject;
 				
