@@ -834,6 +834,9 @@ namespace GarviTor.Manager {
                 return texture;
             } else {
                 WWW wwwTexture = GetWWW(UpdateManager.ConvertTextureExt(strImageName));
+                if (!wwwTexture.isDone) {
+                    return null;
+                }
                 if (wwwTexture != null && (wwwTexture.texture != null)) {
                     Debug.Log("-----------UpdateManager-------------:" + "wwwTexture is valid:load texture from assetbundle for " + strImageName);
                 } else {
