@@ -117,5 +117,29 @@ namespace GarviTor.Tests
                 Assert.Equal(1u, alice.LoginDays);
             }
         }
+
+        [Fact]
+        public void ARefusedLoginGiftIsNotAskedForAgain()
+        {
+            using (GameRun run = new GameRun())
+            {
+                GarviTor.GameServer.Account alice = run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                alice.LoginGiftTakenOn = null;
+                using (GameRun.Game game = run.Start())
+                {
+                    // Today's gift is taken elsewhere while the popup is open, so the claim is refused.
+                    game.Type(InHouse("alice", "pw", "wait 1", "show"));
+                    game.WaitFor("> show");
+                    lock (run.Server.World) { alice.LoginGiftTakenOn = System.DateTime.Today; }
+                    game.Type("key Return", "wait 1", "show");
+                    game.WaitFor("> show", 2);
+                    // A claim made after this point would be given.
+                    lock (run.Server.World) { alice.LoginGiftTakenOn = null; }
+                    game.Type("wait 2", "quit");
+                    game.Exit(600000);
+                }
+                Assert.Equal(0u, alice.LoginDays);
+            }
+        }
     }
 }
