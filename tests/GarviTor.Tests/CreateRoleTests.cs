@@ -80,6 +80,27 @@ namespace GarviTor.Tests
             }
         }
 
+        /// <summary>
+        /// The woman's second upper dress comes with her third lower dress and second shoes, which
+        /// lock those two parts until the upper dress is changed again.
+        /// </summary>
+        [Fact]
+        public void ChangingAnUpperDressAgainFreesBothPartsItBound()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccount("carol", "pw");
+                run.Server.World.Data.Dress.Find(d => d.nDressID == Dress(run, 1, 2, 1)).strBindPart = "3|" + Dress(run, 1, 3, 2) + ",4|" + Dress(run, 1, 4, 1);
+                // Upper: two on; lower: one on; shoes: one on.
+                run.Play(CreateRole("carol", Down(3, "key LeftArrow", "key LeftArrow", "key DownArrow", "key LeftArrow",
+                    "key DownArrow", "key LeftArrow", "key DownArrow", "key DownArrow", "key DownArrow", "key DownArrow", "key K")));
+                CharacterInfo c = run.Server.World.FindAccount("carol").Character;
+                Assert.Equal(Dress(run, 1, 2, 2), c.nUpperBodyModelID);
+                Assert.Equal(Dress(run, 1, 3, 1), c.nLowerBodyModelID);
+                Assert.Equal(Dress(run, 1, 4, 1), c.nLowerClothesImageID);
+            }
+        }
+
         [Fact]
         public void APhotoTakenAtCreationIsUploadedAndGoesWithTheNewRole()
         {
