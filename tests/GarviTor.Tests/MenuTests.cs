@@ -292,6 +292,27 @@ namespace GarviTor.Tests
             return double.Parse(Regex.Match(prefs, key + "\t(.*)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// In the dressing room (its door is on the left in the house) Alice wears face Item1
+        /// (tou-000) and can put on Item2 (tou-001), and the menu opens over it. A click on a face of
+        /// the menu's preview finds the face only while the preview wears it.
+        /// </summary>
+        [Fact]
+        public void ThePreviewWearsTheFaceChangedBackTo()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Server.World.AddAccountWithCharacter("alice", "pw", "Alice", 1);
+                string face = "MainMenu(Clone)/Root/Preview/jszjgirl001/jszjgirl001_tou-00";
+                string[] parts = run.Play(EnterGameTests.InHouse("alice", "pw", "key LeftArrow 1.167", "key W 1.333", "wait 5",
+                    "key J", "wait 0.5", "key J", "click Item2", "wait 1", "key J", "wait 0.5", "click " + face + "1",
+                    "key J", "click Item1", "wait 1", "key J", "wait 0.5", "click " + face + "0", "click " + face + "1")).Split("> click Item1");
+                Assert.DoesNotContain("cannot click " + face, parts[0]);
+                Assert.DoesNotContain("cannot click " + face + "0", parts[1]);
+                Assert.Contains("cannot click " + face + "1", parts[1]);
+            }
+        }
+
         [Fact]
         public void NoticesShowAndHideThemselves()
         {
